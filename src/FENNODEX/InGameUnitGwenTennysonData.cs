@@ -1,0 +1,577 @@
+namespace FENNODEX
+{
+	/// <summary>
+	/// Unit that periodically grants a shield to the nearest living allied unit in its own lane,
+	/// then returns to normal attacking.
+	/// </summary>
+	public class InGameUnitGwenTennysonData : global::FENNODEX.InGameUnitData
+	{
+		private long _specialMotionPossibleTimeTicks;
+
+		private int _specialMotionRange;
+
+		private float _addShieldHP;
+
+		public InGameUnitGwenTennysonData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::QUADABEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
+			: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
+		{
+			// Shield search radius is propertyValueList[1] tiles converted to position units; e.g.
+			// 2.5 tiles with tileSize 100 gives 250.
+			_specialMotionRange = (int)(global::System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * (float)tileSize);
+			// Shield amount scales with this unit's attack stat; e.g. attack 40 and factor 0.5
+			// gives a 20 HP shield.
+			_addShieldHP = _tableUnitStatData.attack * global::System.Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+			// Starts the shield timer so the first shield cannot fire immediately on construction,
+			// although summoning later zeroes it.
+			ResetSpecialMotionPossibleTime();
+		}
+
+		protected override void OnSpecialAttack()
+		{
+		}
+
+		public override global::QUADABEX.UnitState UpdateState(long deltaTimeTicks, long playTimeTicks)
+		{
+			// Death is checked before any other update so a unit at zero HP never acts in the same
+			// tick.
+			if (_curState < global::QUADABEX.UnitState.Dead && curHP <= 0f)
+			{
+				ChangeState(global::QUADABEX.UnitState.Dead);
+				return _curState;
+			}
+			UpdateDamagePack(deltaTimeTicks, playTimeTicks);
+			FrameMove(deltaTimeTicks, playTimeTicks);
+			UpdateStatusEffectCoolTimeList(playTimeTicks);
+			UpdateStatusEffect(playTimeTicks);
+			if (_speedRate > 0f)
+			{
+				switch (_curState)
+				{
+				case global::QUADABEX.UnitState.PreSummoning:
+					UpdatePreSummoning(deltaTimeTicks, playTimeTicks);
+					break;
+				case global::QUADABEX.UnitState.Summoning:
+					UpdateSummoning(deltaTimeTicks, playTimeTicks);
+					break;
+				case global::QUADABEX.UnitState.Move:
+					UpdateMove(deltaTimeTicks, playTimeTicks);
+					break;
+				case global::QUADABEX.UnitState.Attack:
+					UpdateAttack(deltaTimeTicks, playTimeTicks);
+					break;
+				case global::QUADABEX.UnitState.SpecialAttack:
+					UpdateSpecialAttack(deltaTimeTicks, playTimeTicks);
+					break;
+				}
+				// Runs after the state update so a shield request raised this tick is picked up on
+				// a later tick, by Move or after an attack.
+				CheckSpecialMotion(deltaTimeTicks);
+			}
+			return _curState;
+		}
+
+		protected override void UpdatePreSummoning(long deltaTimeTicks, long playTimeTicks)
+		{
+			long num = _spawnTimeTicks - playTimeTicks;
+			if (num > 0)
+			{
+				return;
+			}
+			ChangeState(global::QUADABEX.UnitState.Summoning);
+		}
+
+		protected override void UpdateSummoning(long deltaTimeTicks, long playTimeTicks)
+		{
+			long num = _creationTimeTicks - playTimeTicks;
+			if (num > 0)
+			{
+				return;
+			}
+			_trackingTargetUnit = SearchingEnemy();
+			_isInvoking = false;
+			InitializeAttackCoolTime(num);
+			ResetSpecialCoolTime();
+			// Zeroing the timer lets the first shield be attempted on the very next tick after
+			// summoning completes.
+			_specialMotionPossibleTimeTicks = 0L;
+			if (PJConfigHandler.instance.IsReporterOn())
+			{
+				string msg = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", num.ToString());
+				QUADABEX.Debug.LogSave(msg);
+			}
+			if (_trackingTargetUnit != null)
+			{
+				if (IsTrackingTargetAttackPossible())
+				{
+					_attackFirstTargetUnit = _trackingTargetUnit;
+					_attackFirstTargetUnit.attackerList.Add(this);
+					ChangeState(global::QUADABEX.UnitState.Attack);
+					if (PJConfigHandler.instance.IsReporterOn())
+					{
+						string msg2 = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
+						QUADABEX.Debug.LogSave(msg2);
+					}
+				}
+				else
+				{
+					// num is zero or negative here, so dividing by a negative tick count yields a
+					// positive catch-up distance for the time overshot past creation (10,000,000
+					// ticks per second).
+					UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
+					ChangeState(global::QUADABEX.UnitState.Move);
+					if (PJConfigHandler.instance.IsReporterOn())
+					{
+						string msg3 = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+						QUADABEX.Debug.LogSave(msg3);
+					}
+				}
+			}
+			else
+			{
+				UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
+				ChangeState(global::QUADABEX.UnitState.Move);
+				if (PJConfigHandler.instance.IsReporterOn())
+				{
+					string msg4 = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+					QUADABEX.Debug.LogSave(msg4);
+				}
+			}
+		}
+
+		protected override void UpdateMove(long deltaTimeTicks, long playTimeTicks)
+		{
+			_movingCheckTime += deltaTimeTicks;
+			// A pending shield takes priority over searching for or attacking enemies while
+			// moving.
+			if (_isSpecialState && _specialFirstTargetUnit != null)
+			{
+				_isInvoking = false;
+				ChangeState(global::QUADABEX.UnitState.SpecialAttack);
+				return;
+			}
+			if (_tableUnitData.attackSpeed > 0f)
+			{
+				if (_trackingTargetUnit != null)
+				{
+					if (IsTrackingPossible())
+					{
+						if (IsTrackingTargetAttackPossible())
+						{
+							_attackFirstTargetUnit = _trackingTargetUnit;
+							_attackFirstTargetUnit.attackerList.Add(this);
+							_isInvoking = false;
+							// If the unit has already moved longer than one attack interval minus
+							// the wind-up, the attack starts fresh; otherwise the time spent
+							// moving is credited against the cooldown.
+							if (_movingCheckTime >= (long)(_tableUnitData.attackSpeed * 10000000f) - _attackInvokingTimeTicks)
+							{
+								InitializeAttackCoolTime(0L);
+							}
+							else
+							{
+								ResetAttackCoolTime(-_movingCheckTime);
+							}
+							ResetSpecialCoolTime();
+							ChangeState(global::QUADABEX.UnitState.Attack);
+							return;
+						}
+					}
+					else
+					{
+						// Dropping the target forces a fresh search on the next Move tick.
+						_trackingTargetUnit = null;
+					}
+				}
+				else
+				{
+					_trackingTargetUnit = SearchingEnemy();
+					if (_trackingTargetUnit != null && IsTrackingTargetAttackPossible())
+					{
+						_attackFirstTargetUnit = _trackingTargetUnit;
+						_attackFirstTargetUnit.attackerList.Add(this);
+						_isInvoking = false;
+						if (_movingCheckTime >= (long)(_tableUnitData.attackSpeed * 10000000f) - _attackInvokingTimeTicks)
+						{
+							InitializeAttackCoolTime(0L);
+						}
+						else
+						{
+							ResetAttackCoolTime(-_movingCheckTime);
+						}
+						ResetSpecialCoolTime();
+						ChangeState(global::QUADABEX.UnitState.Attack);
+						return;
+					}
+				}
+			}
+			if (!(_tableUnitData.moveSpeed > 0f))
+			{
+				return;
+			}
+			UpdateObjPosition((int)(_speed * ((float)deltaTimeTicks / 10000000f)));
+			float num = 0f;
+			// Allies cross their limit by moving past it to the right; enemies by moving past it
+			// to the left.
+			if (_teamDirection == StorageBattle.instance.alliesTeamDirection)
+			{
+				if (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(StorageBattle.instance.enemiesTeamDirection, _curLine))
+				{
+					num = StageManager.instance.GetLineLimitPosition(_curLine, true);
+					if (_curPositionX > num)
+					{
+						ChangeState(global::QUADABEX.UnitState.Consume);
+					}
+				}
+			}
+			else if (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(StorageBattle.instance.alliesTeamDirection, _curLine))
+			{
+				num = StageManager.instance.GetLineLimitPosition(_curLine, false);
+				if (_curPositionX < num)
+				{
+					ChangeState(global::QUADABEX.UnitState.Consume);
+				}
+			}
+		}
+
+		protected override void UpdateSpecialAttack(long deltaTimeTicks, long playTimeTicks)
+		{
+			bool flag = false;
+			// The shield target is re-picked if it vanished or died while this unit was winding
+			// up.
+			if (_specialFirstTargetUnit == null)
+			{
+				flag = true;
+			}
+			else if (_specialFirstTargetUnit.afterHP <= 0f || _specialFirstTargetUnit.state >= global::QUADABEX.UnitState.Dead)
+			{
+				flag = true;
+			}
+			if (flag)
+			{
+				_specialFirstTargetUnit = SearchingSpecialMotionTarget();
+				if (_specialFirstTargetUnit == null)
+				{
+					// With no ally left to shield, the special state ends without resetting the
+					// shield timer, so another search happens on the very next tick.
+					_isSpecialState = false;
+					_trackingTargetUnit = SearchingEnemy();
+					if (_trackingTargetUnit != null)
+					{
+						if (IsTrackingTargetAttackPossible())
+						{
+							InitializeAttackCoolTime(0L);
+							_attackFirstTargetUnit = _trackingTargetUnit;
+							_attackFirstTargetUnit.attackerList.Add(this);
+							ChangeState(global::QUADABEX.UnitState.Attack);
+						}
+						else
+						{
+							_attackFirstTargetUnit = null;
+							ChangeState(global::QUADABEX.UnitState.Move);
+						}
+					}
+					else
+					{
+						_attackFirstTargetUnit = null;
+						ChangeState(global::QUADABEX.UnitState.Move);
+					}
+					return;
+				}
+			}
+			long num = UpdateSpecialCoolTime(deltaTimeTicks);
+			// The animation and facing are triggered once, when the remaining cooldown enters the
+			// invoking window, not when it expires.
+			if (!_isInvoking && num <= _specialInvokingTimeTicks)
+			{
+				if (_specialFirstTargetUnit.curPositionX > _curPositionX)
+				{
+					_curDirection = global::QUADABEX.UnitDirection.right;
+				}
+				else
+				{
+					_curDirection = global::QUADABEX.UnitDirection.left;
+				}
+				if (_specialAttackDelegate != null)
+				{
+					_specialAttackDelegate(true);
+				}
+				_isInvoking = true;
+			}
+			// The shield itself is applied only when the special cooldown has fully elapsed.
+			if (num > 0)
+			{
+				return;
+			}
+			ResetSpecialCoolTime();
+			_isInvoking = false;
+			_isSpecialState = false;
+			if (_specialFirstTargetUnit != null)
+			{
+				// The shield timer restarts only when a shield is actually applied.
+				ResetSpecialMotionPossibleTime();
+				SpecialAttackAction(playTimeTicks, num);
+			}
+			// A previous attack target is resumed directly, skipping a new enemy search.
+			if (_attackFirstTargetUnit != null)
+			{
+				InitializeAttackCoolTime(0L);
+				ChangeState(global::QUADABEX.UnitState.Attack);
+				return;
+			}
+			_trackingTargetUnit = SearchingEnemy();
+			if (_trackingTargetUnit != null)
+			{
+				if (IsTrackingTargetAttackPossible())
+				{
+					InitializeAttackCoolTime(0L);
+					_attackFirstTargetUnit = _trackingTargetUnit;
+					_attackFirstTargetUnit.attackerList.Add(this);
+					ChangeState(global::QUADABEX.UnitState.Attack);
+				}
+				else
+				{
+					_attackFirstTargetUnit = null;
+					ChangeState(global::QUADABEX.UnitState.Move);
+				}
+			}
+			else
+			{
+				_attackFirstTargetUnit = null;
+				ChangeState(global::QUADABEX.UnitState.Move);
+			}
+		}
+
+		/// <summary>
+		/// offsetTimeTicks is accepted for signature parity and not used.
+		/// </summary>
+		private void SpecialAttackAction(long playTimeTicks, long offsetTimeTicks)
+		{
+			if (StorageBattle.instance.playMode == QUADABEX.PlayMode.SINGLE)
+			{
+				QUADABEX.Debug.LogWarning(QUADABEX.Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " AddShield : ", _addShieldHP.ToString(), " ==="));
+			}
+			_specialFirstTargetUnit.AddShieldHP(_addShieldHP);
+		}
+
+		protected override void PullTheAttackTrigger(long playTimeTicks, long offsetTimeTicks)
+		{
+			if (ChangeAttackTarget(_attackFirstTargetUnit))
+			{
+				_trackingTargetUnit = SearchingEnemy();
+				if (_tableUnitData.targetDeadReSearchType == global::QUADABEX.TargetDeadReSearchType.NotSearch)
+				{
+					_attackFirstTargetUnit = null;
+					ChangeState(global::QUADABEX.UnitState.Move);
+					return;
+				}
+				if (_trackingTargetUnit != null)
+				{
+					if (IsTrackingTargetAttackPossible())
+					{
+						_attackFirstTargetUnit = _trackingTargetUnit;
+						_attackFirstTargetUnit.attackerList.Add(this);
+					}
+					else
+					{
+						_attackFirstTargetUnit = null;
+						ChangeState(global::QUADABEX.UnitState.Move);
+						return;
+					}
+				}
+				else
+				{
+					_attackFirstTargetUnit = null;
+					ChangeState(global::QUADABEX.UnitState.Move);
+					return;
+				}
+			}
+			_targetList.Clear();
+			_targetList.Add(_attackFirstTargetUnit);
+			// targetCount 0 means no limit on splash targets; otherwise the main target counts
+			// toward the limit.
+			if (_tableUnitData.targetCount == 0f || (float)_targetList.Count < _tableUnitData.targetCount)
+			{
+				System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
+				while (enumerator.MoveNext())
+				{
+					if (((global::FENNODEX.InGameSummonDataBase)enumerator.Value).summonType == global::QUADABEX.UnitSummonType.Spell)
+					{
+						continue;
+					}
+					global::FENNODEX.InGameObjDataBase inGameObjDataBase = enumerator.Value as global::FENNODEX.InGameObjDataBase;
+					if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, inGameObjDataBase, _strikeRange))
+					{
+						_targetList.Add(inGameObjDataBase);
+					}
+					if (!(_tableUnitData.targetCount <= 0f) && (float)_targetList.Count >= _tableUnitData.targetCount)
+					{
+						break;
+					}
+				}
+			}
+			System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < _targetList.Count; i++)
+			{
+				if (_targetList[i].summonType == global::QUADABEX.UnitSummonType.Spell)
+				{
+					continue;
+				}
+				global::FENNODEX.InGameObjDataBase inGameObjDataBase2 = _targetList[i] as global::FENNODEX.InGameObjDataBase;
+				System.Collections.Generic.List<global::FENNODEX.StatusEffectPack> list2 = new System.Collections.Generic.List<global::FENNODEX.StatusEffectPack>();
+				if (_statusEffectDataList != null)
+				{
+					global::QUADABEX.UnitStatusEffectType unitStatusEffectType = global::QUADABEX.UnitStatusEffectType.NONE;
+					global::FENNODEX.StatusEffectPack item = null;
+					int num = 0;
+					for (int j = 0; j < _statusEffectDataList.statusEffectStatList.Count; j++)
+					{
+						unitStatusEffectType = _statusEffectDataList.statusEffectTypeList[j];
+						if (IsStatusEffectPossible(inGameObjDataBase2, unitStatusEffectType))
+						{
+							// Effect stat id is offset by card level, so level 1 uses the table
+							// value unchanged.
+							num = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
+							item = new global::FENNODEX.StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
+							list2.Add(item);
+							if (!list.Contains(j))
+							{
+								list.Add(j);
+							}
+						}
+					}
+				}
+				float attackDamage = GetAttackDamage(inGameObjDataBase2.summonType);
+				if (StorageBattle.instance.playMode == QUADABEX.PlayMode.SINGLE)
+				{
+					QUADABEX.Debug.LogWarning(QUADABEX.Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
+				}
+				inGameObjDataBase2.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, list2);
+				// Dead targets drop this attacker, and the main target is cleared so the later
+				// check can pick a new one.
+				if (inGameObjDataBase2.afterHP <= 0f)
+				{
+					inGameObjDataBase2.attackerList.Remove(this);
+					if (_targetList[i] == _attackFirstTargetUnit)
+					{
+						_attackFirstTargetUnit = null;
+					}
+				}
+			}
+			// Cooldowns are recorded once per effect index even if it hit several targets.
+			for (int k = 0; k < list.Count; k++)
+			{
+				int num2 = list[k];
+				if (global::QUADABEX.TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
+				{
+					long num3 = (long)(global::QUADABEX.TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
+					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new global::FENNODEX.StatusEffectCoolTime(playTimeTicks, num3));
+				}
+			}
+			// A shield request raised during the attack interrupts further attacking once this hit
+			// lands.
+			if (_isSpecialState && _specialFirstTargetUnit != null)
+			{
+				_isInvoking = false;
+				ChangeState(global::QUADABEX.UnitState.SpecialAttack);
+				return;
+			}
+			if (ChangeAttackTarget(_attackFirstTargetUnit))
+			{
+				if ((_trackingTargetUnit = SearchingEnemy()) != null)
+				{
+					if (IsTrackingTargetAttackPossible())
+					{
+						_attackFirstTargetUnit = _trackingTargetUnit;
+						_attackFirstTargetUnit.attackerList.Add(this);
+					}
+					else
+					{
+						_attackFirstTargetUnit = null;
+						ChangeState(global::QUADABEX.UnitState.Move);
+					}
+				}
+				else
+				{
+					_attackFirstTargetUnit = null;
+					ChangeState(global::QUADABEX.UnitState.Move);
+				}
+			}
+		}
+
+		private global::FENNODEX.InGameObjDataBase SearchingSpecialMotionTarget()
+		{
+			int num = int.MaxValue;
+			System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
+			global::FENNODEX.InGameObjDataBase result = null;
+			while (enumerator.MoveNext())
+			{
+				// Only regular units can be shielded; spells and other summon types are skipped.
+				if ((enumerator.Value as global::FENNODEX.InGameSummonDataBase).summonType != global::QUADABEX.UnitSummonType.Unit)
+				{
+					continue;
+				}
+				global::FENNODEX.InGameObjDataBase inGameObjDataBase = enumerator.Value as global::FENNODEX.InGameObjDataBase;
+				// Candidates must be another living, already-spawned ally in the same lane.
+				if (!(inGameObjDataBase == null) && inGameObjDataBase != this && inGameObjDataBase.teamDirection == _teamDirection && inGameObjDataBase.curLine == _curLine && !(inGameObjDataBase.state >= global::QUADABEX.UnitState.Dead) && inGameObjDataBase.state != global::QUADABEX.UnitState.PreSummoning)
+				{
+					int num2 = global::UnityEngine.Mathf.Abs(inGameObjDataBase.curPositionX - _curPositionX);
+					// Ties keep the first unit found, which is the lowest key in the sorted field
+					// list.
+					if (!(_specialMotionRange < num2) && num > num2)
+					{
+						num = num2;
+						result = inGameObjDataBase;
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Counts down only while no shield is pending; at zero it retries every tick until an ally
+		/// in range appears.
+		/// </summary>
+		private void CheckSpecialMotion(long deltaTimeTicks)
+		{
+			if (!_isSpecialState)
+			{
+				_specialMotionPossibleTimeTicks -= deltaTimeTicks;
+				if (_specialMotionPossibleTimeTicks <= 0)
+				{
+					_specialFirstTargetUnit = SearchingSpecialMotionTarget();
+					if (_specialFirstTargetUnit != null)
+					{
+						_isSpecialState = true;
+					}
+				}
+			}
+		}
+
+		private void ResetSpecialMotionPossibleTime()
+		{
+			// propertyValueList[0] is the shield interval in seconds, converted to ticks; e.g. 4
+			// seconds gives 40,000,000 ticks.
+			_specialMotionPossibleTimeTicks = (long)(global::System.Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000f);
+		}
+
+		protected override void SetStatusAfterUnitStateChangeAction(global::QUADABEX.UnitStatusEffectType statusEffectType, long offsetTimeTicks)
+		{
+			switch (statusEffectType)
+			{
+			case global::QUADABEX.UnitStatusEffectType.Stun:
+			case global::QUADABEX.UnitStatusEffectType.Knockback:
+				// Stun or knockback during a shield cancels it and restarts both the special
+				// cooldown and the shield interval.
+				if (_curState == global::QUADABEX.UnitState.SpecialIdle || _curState == global::QUADABEX.UnitState.SpecialMove || _curState == global::QUADABEX.UnitState.SpecialAttack)
+				{
+					_isInvoking = false;
+					_isSpecialState = false;
+					ResetSpecialCoolTime();
+					ResetSpecialMotionPossibleTime();
+					ChangeState(global::QUADABEX.UnitState.Move);
+				}
+				break;
+			}
+		}
+	}
+}

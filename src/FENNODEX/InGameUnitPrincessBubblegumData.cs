@@ -1,0 +1,363 @@
+using UnityEngine;
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using QUADABEX;
+
+// 공주님 - Princess Bubblegum
+namespace FENNODEX
+{
+    /// <summary>
+    /// Unit type that re-searches the nearest enemy on every move tick and, on each hit, also
+    /// damages enemies inside the strike range around its main target.
+    /// </summary>
+    public class InGameUnitPrincessBubblegumData : InGameUnitData
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public InGameUnitPrincessBubblegumData(SortedDictionary<ulong, InGameSummonDataBase> fieldUnitList, ulong objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
+            : base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
+        {
+        }
+
+        /// <summary>
+        /// Update : Move
+        /// 유닛의 Move State
+        /// </summary>
+        protected override void UpdateMove(long deltaTimeTicks, long playTimeTicks)
+        {
+            // Time spent moving accumulates here so the first attack's cooldown can be shortened
+            // by however long the unit has already been walking.
+            _movingCheckTime += deltaTimeTicks;
+            if (_tableUnitData.attackSpeed > 0f)  // 기사
+            {
+                _trackingTargetUnit = SearchingEnemy();
+                if (_trackingTargetUnit != null && IsTrackingTargetAttackPossible() == true)
+                {
+                    _attackFirstTargetUnit = _trackingTargetUnit;
+                    _attackFirstTargetUnit.attackerList.Add(this);
+
+                    _isInvoking = false;
+
+                    // coolTime 보정 - 2016.10.31
+                    if (_movingCheckTime >= ((long)(_tableUnitData.attackSpeed * 10000000.0f) - _attackInvokingTimeTicks))
+                    {
+                        // Moving long enough to cover a full cooldown minus the wind-up means the
+                        // first attack starts at once. For example, attackSpeed 1.5 s is
+                        // 15,000,000 ticks; with a 5,000,000-tick wind-up, 10,000,000 ticks of
+                        // movement is enough.
+                        InitializeAttackCoolTime(0L);
+                    }
+                    else
+                    {
+                        // Otherwise the time already spent moving is subtracted from the cooldown,
+                        // so walking still counts toward the first swing.
+                        ResetAttackCoolTime(-_movingCheckTime);
+                    }
+
+                    ResetSpecialCoolTime();
+
+                    ChangeState(UnitState.Attack);
+                    return;
+                }
+            }
+
+            // Units with zero move speed stay in place, and they never reach the line limit that
+            // triggers Consume.
+            if (_tableUnitData.moveSpeed > 0f)
+            {
+                // Speed is per second and deltaTimeTicks is in 10,000,000-per-second ticks, so
+                // 2,000 speed over a 5,000,000-tick frame moves 1,000. The cast truncates any
+                // fraction.
+                UpdateObjPosition((int)(_speed * (deltaTimeTicks / 10000000.0f)));
+
+                float limitPosX = 0.0f;
+
+                // Allies advance toward larger X and enemies toward smaller X, so the limit test
+                // is mirrored for each side.
+                if (_teamDirection == GSingleton<QUADABEX.StorageBattle>.instance.alliesTeamDirection)
+                {
+                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<QUADABEX.StorageBattle>.instance.enemiesTeamDirection, _curLine))
+                    {
+                        limitPosX = GSingleton<StageManager>.instance.GetLineLimitPosition(_curLine, true);
+                        if (_curPositionX > limitPosX)
+                        {
+                            ChangeState(UnitState.Consume);
+                        }
+                    }
+                }
+                else
+                {
+                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<QUADABEX.StorageBattle>.instance.alliesTeamDirection, _curLine))
+                    {
+                        limitPosX = GSingleton<StageManager>.instance.GetLineLimitPosition(_curLine, false);
+                        if (_curPositionX < limitPosX)
+                        {
+                            ChangeState(UnitState.Consume);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 유닛이 일단 보이는 적 중에 가장 가까운 유닛을 찾는다.
+        /// </summary>
+        protected override InGameObjDataBase SearchingEnemy()
+        {
+            _targetList.Clear();
+
+            // A unit with no attack reach never takes a target, even if enemies are within
+            // tracking reach.
+            if (_attackMaxReach <= 0f)
+            {
+                return null;
+            }
+
+            // This starts at int.MaxValue so that the first candidate within reach always becomes
+            // the nearest one.
+            int curDist = int.MaxValue;
+            ulong targetSeqNumber = 0UL;
+
+            IDictionaryEnumerator field_etor = _fieldUnitList.GetEnumerator();
+            InGameObjDataBase nearUnit = null;
+            while (field_etor.MoveNext() == true)
+            {
+                InGameSummonDataBase tempUnit = ((InGameSummonDataBase)field_etor.Value);
+                if (tempUnit.summonType == UnitSummonType.Spell)
+                {
+                    continue;
+                }
+
+                InGameObjDataBase obj = field_etor.Value as InGameObjDataBase;
+
+                // Main-target eligibility rules are applied before distance, so ineligible objects
+                // are never picked however close they are.
+                if (IsAttackableMainTargetCheck(this, obj) == false)
+                {
+                    continue;
+                }
+
+                // Only the X distance along the lane is measured.
+                int dist = Mathf.Abs(obj.curPositionX - _curPositionX);
+
+                // Candidates must lie within tracking reach, not attack reach. A target found here
+                // may still be too far to hit, which IsTrackingTargetAttackPossible decides.
+                if (_trackingReach < dist)
+                {
+                    continue;
+                }
+
+                // Once a Unit-type target is held, non-Unit objects are skipped, so Units win over
+                // closer objects of other summon types. The reverse does not apply: a Unit can
+                // still replace a held non-Unit if it is closer.
+                if (nearUnit != null && obj.summonType != UnitSummonType.Unit && nearUnit.summonType == UnitSummonType.Unit)
+                {
+                    continue;
+                }
+
+                bool choice = false;
+
+                // The comparison is strict, so on equal distance the first candidate in
+                // sequence-number order is kept.
+                if (curDist > dist)
+                {
+                    choice = true;
+                }
+
+                if (choice == true)
+                {
+                    curDist = dist;
+                    targetSeqNumber = obj.objSeqNo;
+                    nearUnit = obj;
+                }
+            }
+
+            return nearUnit;
+        }
+
+        /// <summary>
+        /// 공격의 순간이 왔을 때, 적을 찾아서 해당 유닛/시설/타워에게 데미지를 입힘.
+        /// 공격해야 할 적이 없는 경우는 탐색 상태로 변경됨.
+        /// 예외)
+        /// 1. 아처, 로드는 공격시작할 때 가장 가까운적 인덱스를 가지고있는 타입
+        ///     - 해당 타겟 죽은 경우는 탐색 상태로 변경됨
+        /// 2. 파라사이트, 메일리사는 탐색 반경내에 가장 가까운적 인덱스를 가지고 있는 타입
+        ///     - 해당 타겟 죽으면 재탐색함
+        /// </summary>
+        protected override void PullTheAttackTrigger(long playTimeTicks, long offsetTimeTicks)
+        {
+            // This runs when the held main target has to be replaced.
+            if (ChangeAttackTarget(_attackFirstTargetUnit) == true)
+            {
+                _trackingTargetUnit = SearchingEnemy();
+                // For NotSearch units, losing the main target ends the attack even if another
+                // enemy was just found.
+                if (_tableUnitData.targetDeadReSearchType == TargetDeadReSearchType.NotSearch)
+                {
+                    _attackFirstTargetUnit = null;
+                    ChangeState(UnitState.Move);
+                    return;
+                }
+                else
+                {
+                    // The replacement is used only if it is also within attack range. Otherwise
+                    // the unit goes back to moving.
+                    if (_trackingTargetUnit != null)
+                    {
+                        if (IsTrackingTargetAttackPossible() == true)
+                        {
+                            _attackFirstTargetUnit = _trackingTargetUnit;
+                            _attackFirstTargetUnit.attackerList.Add(this);
+                        }
+                        else
+                        {
+                            _attackFirstTargetUnit = null;
+                            ChangeState(UnitState.Move);
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        _attackFirstTargetUnit = null;
+                        ChangeState(UnitState.Move);
+                        return;
+                    }
+                }
+            }
+
+            // The main target is always first in the list, so it is the first to receive damage.
+            _targetList.Clear();
+            _targetList.Add(_attackFirstTargetUnit);
+
+            // A targetCount of 0 means no cap on splash targets. A targetCount of 1 means only the
+            // main target is hit.
+            if (_tableUnitData.targetCount == 0 || _tableUnitData.targetCount > _targetList.Count)
+            {
+                IDictionaryEnumerator field_etor = _fieldUnitList.GetEnumerator();
+                while (field_etor.MoveNext() == true)
+                {
+                    InGameSummonDataBase tempUnit = ((InGameSummonDataBase)field_etor.Value);
+                    if (tempUnit.summonType == UnitSummonType.Spell)
+                    {
+                        continue;
+                    }
+
+                    InGameObjDataBase obj = field_etor.Value as InGameObjDataBase;
+
+                    // Splash targets are chosen by strike range around the main target, not around
+                    // this unit.
+                    if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, obj, _strikeRange) == true)
+                    {
+                        _targetList.Add(obj);
+                    }
+
+                    // The cap includes the main target. With targetCount 3, at most two extra
+                    // objects are added.
+                    if (_tableUnitData.targetCount > 0 && _targetList.Count >= _tableUnitData.targetCount)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            List<int> removeStatusEffectIdxList = new List<int>();
+            for (int i = 0; i < _targetList.Count; i++)
+            {
+                // Spell objects do not receive damage or status effects.
+                if (_targetList[i].summonType == UnitSummonType.Spell)
+                {
+                    continue;
+                }
+
+                InGameObjDataBase targetObj = _targetList[i] as InGameObjDataBase;
+
+                List<StatusEffectPack> statusEffectPackList = new List<StatusEffectPack>();
+                if (_statusEffectDataList != null)
+                {
+                    UnitStatusEffectType statusEffectType = UnitStatusEffectType.NONE;
+                    StatusEffectPack statusEffectPack = null;
+                    int statusValue = 0;
+                    // The effect type and stat lists are read at the same index, so they must stay
+                    // the same length and in the same order.
+                    for (int j = 0; j < _statusEffectDataList.statusEffectStatList.Count; j++)
+                    {
+                        statusEffectType = _statusEffectDataList.statusEffectTypeList[j];
+                        bool chanceStatusEffect = IsStatusEffectPossible(targetObj, statusEffectType);
+                        if (chanceStatusEffect == true)
+                        {
+                            // Each card level above 1 adds one point to the table stat. For
+                            // example, stat 10 at level 3 gives 12.
+                            statusValue = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
+                            statusEffectPack = new StatusEffectPack(_userNo, statusEffectType, statusValue, _curPositionX);
+                            statusEffectPackList.Add(statusEffectPack);
+
+                            // Each effect index is recorded once, even when it lands on several
+                            // targets, so its cooldown is registered only once per attack.
+                            if (removeStatusEffectIdxList.Contains(j) == false)
+                            {
+                                removeStatusEffectIdxList.Add(j);
+                            }
+                        }
+                    }
+                }
+                
+                // 데미지는 처음에 공격한 녀석 기준.
+                float value = GetAttackDamage(targetObj.summonType);
+                if (GSingleton<QUADABEX.StorageBattle>.instance.playMode == PlayMode.SINGLE)
+                {
+                    QUADABEX.Debug.LogWarning("=== Attacker : " + _tableUnitData.no + " / AttackDmg : " + value + " ===");
+                }
+                // Status effects travel with the damage call and are applied together with the
+                // hit.
+                targetObj.UpdateHp(playTimeTicks, offsetTimeTicks, value, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, statusEffectPackList);
+
+                // The target no longer counts this unit as an attacker. The main target is added
+                // back below if it is kept.
+                targetObj.attackerList.Remove(this);
+            }
+
+            // 다단히트 몬스터의 상태이상인 경우 상태쿨타임에 정보 저장.
+            for (int i = 0; i < removeStatusEffectIdxList.Count; i++)
+            {
+                // Only effects that actually landed during this attack start a cooldown.
+                int removeEffectIdx = removeStatusEffectIdxList[i];
+                TableUnitStatusEffectData stTusd = TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[removeEffectIdx]);
+                // An effect with no restart time gets no cooldown entry.
+                if (stTusd.reStartTime > 0f)
+                {
+                    long reStartTimeTicks = (long)(stTusd.reStartTime * 10000000.0f);
+                    // The cooldown is keyed by effect type and starts at the time of this attack.
+                    _statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[removeEffectIdx], new StatusEffectCoolTime(playTimeTicks, reStartTimeTicks));
+                }
+            }
+
+            // 타겟 관련 처리.
+            _trackingTargetUnit = SearchingEnemy();
+
+            // After the hit, the unit searches again. It keeps attacking only if the nearest enemy
+            // is within attack range, and otherwise returns to moving.
+            if (_trackingTargetUnit != null)
+            {
+                if (IsTrackingTargetAttackPossible() == true)
+                {
+                    _attackFirstTargetUnit = _trackingTargetUnit;
+                    _attackFirstTargetUnit.attackerList.Add(this);
+                }
+                else
+                {
+                    _attackFirstTargetUnit = null;
+                    ChangeState(UnitState.Move);
+                }
+            }
+            else
+            {
+                _attackFirstTargetUnit = null;
+                ChangeState(UnitState.Move);
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+using SilentOrbit.ProtocolBuffers;
+namespace MessageProtocol
+{
+}

@@ -1,0 +1,14 @@
+namespace QUADABEX
+{
+	/// <summary>
+	/// Battle outcome; CastleWin is its own result, separate from Win.
+	/// </summary>
+	public enum GameResult		: int
+	{
+		NONE = 0,
+		Win							= 1,
+		Lose						= 2,
+		Draw						= 3,
+		CastleWin					= 4,
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace QUADABEX
+{
+	/// <summary>
+	/// Android bridge that forwards alarms to a native Java object; Init must run before any
+	/// register or remove call, since those use the object it creates.
+	/// </summary>
+	public class LocalPushForAndroid : LocalPushBase
+	{
+		private AndroidJavaObject _androidNativeObject;
+
+		public LocalPushForAndroid()
+		{
+		}
+
+		protected override void Init()
+		{
+			Debug.LogWarning("[LocalPushForAndroid] Init, AndroidLocalPush");
+			this._androidNativeObject = new AndroidJavaObject("com.sellevik.localpush.ParanoidPushManager", new object[0]);
+		}
+
+		protected override void RegisterPushAlarm(QUADABEX.LocalPushBase.BasePushAlarmInfo pushAlarm)
+		{
+			// Argument order must match the native RegisterAlarm signature: id, delay in
+			// milliseconds, title, description.
+			this._androidNativeObject.Call("RegisterAlarm", new object[] { pushAlarm._pushRegisterID, pushAlarm._pushLaunchDelayMillisecond, pushAlarm._pushTitle, pushAlarm._pushDescription });
+		}
+
+		protected override void RemoveRegisterPushAlarm(int registerPushID)
+		{
+			this._androidNativeObject.Call("RemoveAlarm", new object[] { registerPushID });
+		}
+	}
+}
