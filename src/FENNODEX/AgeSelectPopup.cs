@@ -90,9 +90,9 @@ namespace FENNODEX
             // without running the confirm action.
             if(_age < QUADABEX.TableInitTable.GetSnsConnectedAge((int)CountryCodeValue.KOREA))
             {
-                GSingleton<QUADABEX.GlobalMessagePopup>.instance.OpenPopup(QUADABEX.GlobalMessagePopup.PopupType.Yes, QUADABEX.TableUIString.GetUIString((int)UIStringTable.Index.LOGIN)
-                                                                                                        , QUADABEX.TableUIString.GetUIString((int)UIStringTable.Index.TEXT_BAD_CAMPS)
-                                                                                                        , QUADABEX.TableUIString.GetUIString((int)UIStringTable.Index.TEXT_CONFIRM)
+                GSingleton<QUADABEX.GlobalMessagePopup>.instance.OpenPopup(QUADABEX.GlobalMessagePopup.PopupType.Yes, QUADABEX.TableUIString.GetUIString((int)TableUIStringIndex.LOGIN)
+                                                                                                        , QUADABEX.TableUIString.GetUIString((int)TableUIStringIndex.TEXT_BAD_CAMPS)
+                                                                                                        , QUADABEX.TableUIString.GetUIString((int)TableUIStringIndex.TEXT_CONFIRM)
                                                                                                         , ClosePopup);
                 return;
             }

@@ -49,7 +49,7 @@ namespace FENNODEX
 
 		private void SetUI()
 		{
-			_title.text = TableUIString.GetUIString((int)UIStringTable.Index.RANKING_WAITING_APPROVE) + " (" + _kingdomData.kingdomWaitApproveUserDictionary.Count + ")";
+			_title.text = TableUIString.GetUIString((int)TableUIStringIndex.RANKING_WAITING_APPROVE) + " (" + _kingdomData.kingdomWaitApproveUserDictionary.Count + ")";
 		}
 
 		public void SetActionCallBack(Action<UInt64> callback)

@@ -36,7 +36,7 @@ public class MultiInGameUIRoot : NormalInGameUIRoot {
 
 		// The table time is multiplied by 0.001, so 1000 in the table becomes 1 s. A value of 0 or
 		// less makes the check run every frame.
-		_pingUICheckTime = TableInitTable.GetHeartBeatTime(TableInit.HeartBeatIndex.kMatching) * 0.001f;
+		_pingUICheckTime = TableInitTable.GetHeartBeatTime(TableInitTable.HeartBeatIndex.kMatching) * 0.001f;
 		StartCoroutine("PingCheck");
 	}
 

@@ -501,7 +501,7 @@ namespace FENNODEX
             // 일단 메시지 기능 봉인해놓자... 
             _messageTabButton.gameObject.SetActive(false);
 
-            string strLevel = string.Format(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.PLAYER_LEVEL), _profileData.userLevel);
+            string strLevel = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.PLAYER_LEVEL), _profileData.userLevel);
             _userNickName.text = strLevel + " " + _profileData.userNickName;
             _userID.text = _profileData.userID;
 
@@ -546,13 +546,13 @@ namespace FENNODEX
             {
                 _kingdomMarkItem.SetNoKingdomMarkObjectActive();
 
-                _kingdomNameLabel.text = TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.NOT_ATTENDANCE_YET);
+                _kingdomNameLabel.text = TableUIString.GetUIString((int)TableUIStringIndex.NOT_ATTENDANCE_YET);
             }
 
             _kingdomMemberGradeLabel.text = FENNODEXUtil.GetKingdomUserMemberTypeName(_profileData.userKingdomMemberType);
             _kingdomMemberGradeLabel.gameObject.SetActive(existKingdom);
 
-            _kingdomLevelLabel.text = string.Format(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.KINGDOM_LEVEL), _profileData.userKingdomLevel);
+            _kingdomLevelLabel.text = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL), _profileData.userKingdomLevel);
             _kingdomLevelLabel.gameObject.SetActive(existKingdom);
 
             _kingdomButton.gameObject.SetActive(existKingdom && !_isKingdomButtonHide);
@@ -718,7 +718,7 @@ namespace FENNODEX
 
         private void UserIdCopyButtonClick()
         {
-            MonoSingleton<ToastMessage>.instance.SetMessage(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.COPY_COMPLETE)); // 복사 완료되었습니다.
+            MonoSingleton<ToastMessage>.instance.SetMessage(TableUIString.GetUIString((int)TableUIStringIndex.COPY_COMPLETE)); // 복사 완료되었습니다.
 
             PlatformBridge.CopyToClipboard(_userID.text);
         }
@@ -763,13 +763,13 @@ namespace FENNODEX
             // 정예멤버 이상인 경우 말을 좀 달리 해줘야함
             if (_profileData.userKingdomMemberType >= KingdomMemberType.kMEMBER)
             {
-                message = string.Format(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.KINGDOM_LEVEL_SET_MANAGER_QUETION_1), _profileData.userNickName);
-                GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.CONFIRM), message, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.YES), new Action(this.RequestKingdomElevate), string.Empty, null);
+                message = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL_SET_MANAGER_QUETION_1), _profileData.userNickName);
+                GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIStringIndex.CONFIRM), message, TableUIString.GetUIString((int)TableUIStringIndex.YES), new Action(this.RequestKingdomElevate), string.Empty, null);
                 return;
             }
 
-            message = string.Format(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.KINGDOM_LEVEL_SET_MANAGER_QUETION_0), _profileData.userNickName);
-            GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.CONFIRM), message, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.YES), new Action(this.RequestKingdomElevate), string.Empty, null);
+            message = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL_SET_MANAGER_QUETION_0), _profileData.userNickName);
+            GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIStringIndex.CONFIRM), message, TableUIString.GetUIString((int)TableUIStringIndex.YES), new Action(this.RequestKingdomElevate), string.Empty, null);
         }
 
         private void RequestKingdomElevate()
@@ -797,8 +797,8 @@ namespace FENNODEX
             if (_profileData.userKingdomMemberType <= KingdomMemberType.kRECRUIT)
                 return;
 
-            string message = string.Format(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.KINGDOM_LEVEL_SET_MANAGER_QUETION_2), _profileData.userNickName);
-            GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.CONFIRM), message, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.YES), new Action(this.RequestKingdomDemotion), string.Empty, null);
+            string message = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL_SET_MANAGER_QUETION_2), _profileData.userNickName);
+            GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIStringIndex.CONFIRM), message, TableUIString.GetUIString((int)TableUIStringIndex.YES), new Action(this.RequestKingdomDemotion), string.Empty, null);
         }
 
         private void RequestKingdomDemotion()
@@ -826,8 +826,8 @@ namespace FENNODEX
             if (null == _profileData)
                 return;
 
-            string message = string.Format(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.KINGDOM_LEVEL_BANISH_QUETION), _profileData.userNickName);
-            GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.CONFIRM), message, TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.YES), new Action(this.RequestKingdomBanish), string.Empty, null);
+            string message = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL_BANISH_QUETION), _profileData.userNickName);
+            GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIStringIndex.CONFIRM), message, TableUIString.GetUIString((int)TableUIStringIndex.YES), new Action(this.RequestKingdomBanish), string.Empty, null);
         }
 
         private void RequestKingdomBanish()
@@ -897,7 +897,7 @@ namespace FENNODEX
 
         private void OpenMessage()
         {
-            MonoSingleton<ToastMessage>.instance.SetMessage(TableUIString.GetUIString((int)TableUIString.TABLE_UI_STRING_INDEX.NOT_READY_SERVICE));
+            MonoSingleton<ToastMessage>.instance.SetMessage(TableUIString.GetUIString((int)TableUIStringIndex.NOT_READY_SERVICE));
         }
 
         private void HideMessagePage()

@@ -444,6 +444,14 @@ namespace QUADABEX
 			return instance._sheet[tableNo].cardSummonReservationCost;
 		}
 
+		/// <summary>
+		/// Row numbers of the heart-beat settings, handed straight to GetHeartBeatTime.
+		/// </summary>
+		public static class HeartBeatIndex
+		{
+			public const int kMatching = 1;
+		}
+
 		public static int GetHeartBeatTime( int tableNo )
 		{
 			if( false == instance._sheet.ContainsKey( tableNo ) )
