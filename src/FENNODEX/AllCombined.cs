@@ -87,7 +87,7 @@ namespace FENNODEX
 			int totalTileCount = 0;
 			// Visits every line from Top up to, but not including, End. Lines with no tile list
 			// add nothing.
-			for (QUADABEX.LineType lineType = QUADABEX.LineType.Top; lineType < QUADABEX.LineType.End; ++lineType) {
+			for (QUADABEX.LineType lineType = QUADABEX.LineType.Top; lineType < QUADABEX.LineType.Count; ++lineType) {
 				if (_tileList.ContainsKey(lineType) == false) continue;
 				totalTileCount += GetTileCount(teamDirection, lineType);
 			}
@@ -265,7 +265,7 @@ namespace FENNODEX
 				for (Protocol.TeamDirection teamDirection = Protocol.TeamDirection.TEAM_LEFT; teamDirection <= Protocol.TeamDirection.TEAM_RIGHT; ++teamDirection)
 				{
 					_consumeCheckList.Add(teamDirection, new Dictionary<QUADABEX.LineType, bool>());
-					for (QUADABEX.LineType lineType = QUADABEX.LineType.Top; lineType < QUADABEX.LineType.End; ++lineType)
+					for (QUADABEX.LineType lineType = QUADABEX.LineType.Top; lineType < QUADABEX.LineType.Count; ++lineType)
 					{
 						_consumeCheckList[teamDirection].Add(lineType, false);
 					}

@@ -295,14 +295,14 @@ namespace FENNODEX
                     inGameObjData = curNode.Value;
                     curNode = curNode.Next;
 
-                    if (unitTableData.attackPossibleFlyingType != QUADABEX.UnitFlyingType.ALL
+                    if (unitTableData.attackPossibleFlyingType != QUADABEX.FlyingType.Both
                         && unitTableData.attackPossibleFlyingType != inGameObjData.tableUnitData.flyingType)
                         continue; //sender가 공격할 수 있는 대상
 
                     bool isFind = false; //Checks valid target
                     for (int typeIndex = 0; typeIndex < unitTableData.attackPossibleSummonTypeList.Count; ++typeIndex)
                     {
-                        if (unitTableData.attackPossibleSummonTypeList[typeIndex] == UnitSummonType.None)
+                        if (unitTableData.attackPossibleSummonTypeList[typeIndex] == UnitSummonType.NONE)
                             continue;
                         if (unitTableData.attackPossibleSummonTypeList[typeIndex] == UnitSummonType.All ||
                             unitTableData.attackPossibleSummonTypeList[typeIndex] == inGameObjData.summonType)
@@ -657,7 +657,7 @@ namespace FENNODEX
         {
             // The team sides are resolved lazily on the first call, and GetInGameBattleInfoData
             // only returns null for a side that is neither left nor right.
-            if (_aiTeamDirection == TeamDirection.TEAM_NONE)
+            if (_aiTeamDirection == TeamDirection.NONE_TD)
 			{
 				_aiTeamDirection = GSingleton<StorageBattle>.instance.enemiesTeamDirection;
 			}
@@ -667,7 +667,7 @@ namespace FENNODEX
             	_aiInGameBattleInfoData.SetPlacementInGameObjData();
 			}
 
-            if (_userTeamDirection == TeamDirection.TEAM_NONE)
+            if (_userTeamDirection == TeamDirection.NONE_TD)
             {
             	_userTeamDirection = GSingleton<StorageBattle>.instance.alliesTeamDirection;
 			}
@@ -1138,9 +1138,9 @@ namespace FENNODEX
             // 첫번째(인덱스 0)와 마지막(tileCount-1) 타일은 지형 타일이므로 생산 대상 라인이 아님
             for (int tileNoToAllyFindIndex = 1; tileNoToAllyFindIndex < tileDirections.Count - 1; ++tileNoToAllyFindIndex)
             {
-                if (tileDirections[tileNoToAllyFindIndex] != TeamDirection.TEAM_NONE && tileDirections[tileNoToAllyFindIndex] != _aiTeamDirection)
+                if (tileDirections[tileNoToAllyFindIndex] != TeamDirection.NONE_TD && tileDirections[tileNoToAllyFindIndex] != _aiTeamDirection)
                     ++whatTheFuckingNumberIS;
-                if (cardTableData.unitLocationType == QUADABEX.UnitLocationType.Ally && tileDirections[tileNoToAllyFindIndex] != _aiTeamDirection)
+                if (cardTableData.unitLocationType == QUADABEX.UnitLocationType.NONE && tileDirections[tileNoToAllyFindIndex] != _aiTeamDirection)
                     continue;
                 if (tileNoToAllyFindIndex < attackReachInt)
                     continue;

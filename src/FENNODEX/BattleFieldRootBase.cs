@@ -115,7 +115,7 @@ namespace FENNODEX
 
             // Walks every lane from Top up to, but not including, Max. The tile parent must exist
             // for each lane; the building parent is optional.
-            for ( LineType line = LineType.Top; line < LineType.Max; line++ )
+            for ( LineType line = LineType.Top; line < LineType.Count; line++ )
             {
                 float targetPos             = GSingleton<StageManager>.instance.GetLineStartPosition( line );
                 Vector3 localPos            = _lineParentList[(int)line].localPosition;
@@ -130,7 +130,7 @@ namespace FENNODEX
 
             // Half the z gap between the Mid and Bottom lane parents. For example, Mid at z 40 and
             // Bottom at z 0 give 20; buildings are placed at minus this value.
-            _buildingPosOffset              = ( _lineParentList[ (int)LineType.Mid ].localPosition.z - _lineParentList[ (int)LineType.Bottom ].localPosition.z ) / 2.0f;
+            _buildingPosOffset              = ( _lineParentList[ (int)LineType.Middle ].localPosition.z - _lineParentList[ (int)LineType.Bottom ].localPosition.z ) / 2.0f;
         }
 
         /// <summary>
@@ -602,7 +602,7 @@ namespace FENNODEX
             {
                 FennodexRangeSpellController rangeObj   = unitObj.GetComponent<FennodexRangeSpellController>();
                 rangeObj.Init( unitData );
-                rangeObj.SetDirection( unitData.isAlly ? UnitDirection.RIGHT : UnitDirection.LEFT );
+                rangeObj.SetDirection( unitData.isAlly ? UnitDirection.right : UnitDirection.left );
             }
             else
             {
@@ -682,7 +682,7 @@ namespace FENNODEX
 
                 bool isFixedTile = false;
 
-                if ( fixedTileList[i] != TeamDirection.NONE )
+                if ( fixedTileList[i] != TeamDirection.NONE_TD )
                 {
                     isFixedTile = true;
                 }

@@ -48,7 +48,7 @@ namespace FENNODEX
 			while (true)
 			{
 				// Polled every 0.1 s; any play state after SKILL_OPEN ends the wait.
-				if (MonoSingleton<BattleController>.instance.battleManager.playState > BattleManager.PlayState.SKILL_OPEN)
+				if (MonoSingleton<BattleController>.instance.battleManager.playState > PlayState.SKILL_OPEN)
 					break;
 
 				waitTime += checkTime;

@@ -959,7 +959,7 @@ namespace FENNODEX
 
             if (isTimeOver == false)
             {
-                string message = TableContentsClientError.GetMessage(requestError.Booster_Error_NotEnoughFreeBasicPackTime);
+                string message = TableContentsClientError.GetMessage((int)ContentsClientError.FreeBoosterError);
                 FENNODEXUtil.OnToastMessageAndEffectSound(message, "Sound/Se/", "failure_sound");
                 return;
             }
@@ -1175,7 +1175,7 @@ namespace FENNODEX
 
             if (isTimeOver == false)
             {
-                string message = TableContentsClientError.GetMessage(requestError.Booster_Error_NotEnoughChestTime);
+                string message = TableContentsClientError.GetMessage((int)ContentsClientError.FreeBoosterHugeError);
                 FENNODEXUtil.OnToastMessageAndEffectSound(message, "Sound/Se/", "failure_sound");
                 return;
             }
@@ -1493,7 +1493,7 @@ namespace FENNODEX
 
             if (isNotEnought == true)
             {
-                string message = TableContentsClientError.GetMessage(requestError.Booster_Error_NotEnoughTilePoint);
+                string message = TableContentsClientError.GetMessage((int)ContentsClientError.TileBoosterError);
                 FENNODEXUtil.OnToastMessageAndEffectSound(message, "Sound/Se/", "failure_sound");
                 return;
             }

@@ -108,7 +108,7 @@ namespace FENNODEX
 		public void SetData(int tableLevel, TableCardData cardData, TableUnitData unitData, TableUnitStatData statData, TableUnitStatData nextStatTable, TableCardInfoControlData infoData, int infoOrder, bool isPossibleUpgrade = false)
 		{
 			// 스탯 렌더링을 하지 않는 단위라면!
-			if (infoData.unitInfoList[infoOrder] == UnitInfoControlType.None)
+			if (infoData.unitInfoList[infoOrder] == UnitInfoControlType.NONE)
 			{
 				gameObject.SetActive(false);
 				return;

@@ -7,6 +7,7 @@ namespace FENNODEX
 	/// </summary>
 	public enum ChatType
 	{
+		kNone = -1,
 		kChat = 0,
 		kRequestBattle = 1,
 		kDonation = 2,

@@ -684,7 +684,7 @@ namespace FENNODEX {
 		/// </summary>
 		private void OpenMapInfoPage( )
 		{
-			if (GSingleton<StorageUser>.instance.userData.tier < QUADABEX.LadderTier.Forest) {
+			if (GSingleton<StorageUser>.instance.userData.tier < QUADABEX.LadderTier.Show1) {
 				return;
 			}
 			if (this._mapInfoPage.isOpen) {
@@ -1069,7 +1069,7 @@ namespace FENNODEX {
 				list.Add( GSingleton<StorageUser>.instance.GetCardData( cardNo ) );
 			}
 			for (i = 0; i < this._plunderBattleData.cardTypeMinLimitList.Count; i++) {
-				if (this._plunderBattleData.cardTypeMinLimitList[i] == CardRarity.Covenant) {
+				if (this._plunderBattleData.cardTypeMinLimitList[i] == QUADABEX.CardRarity.NONE) {
 					continue;
 				}
 				int index = list.FindIndex(delegate(CardData cardData) {

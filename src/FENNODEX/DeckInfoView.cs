@@ -687,7 +687,7 @@ namespace FENNODEX
 						
 						QUADABEX.CardPublicType cardPublicType = tableCardData.cardPublicType;
 
-						if(cardPublicType == QUADABEX.CardPublicType.Close || cardPublicType == QUADABEX.CardPublicType.None)
+						if(cardPublicType == QUADABEX.CardPublicType.Close || cardPublicType == QUADABEX.CardPublicType.NONE)
 						{
 							continue;
 						}

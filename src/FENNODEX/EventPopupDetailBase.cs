@@ -411,7 +411,7 @@ namespace FENNODEX
 
                 // A pack with a fixed tier shows that tier's contents instead of the player's
                 // current tier.
-                if (eventPopupDetailRewardObject.shopItemTableData.itemFixedTier != LadderTier.kNone)
+                if (eventPopupDetailRewardObject.shopItemTableData.itemFixedTier != LadderTier.NONE)
                 {
                     tier = eventPopupDetailRewardObject.shopItemTableData.itemFixedTier;
                 }

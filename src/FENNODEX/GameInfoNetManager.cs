@@ -308,7 +308,7 @@ namespace FENNODEX
                     {
                         gold = response[iii].DecodeUInt64("quantity");
                     }
-                    if (response[iii].DecodeInt("tableNo") == (int)WealthType.BattleTicket)
+                    if (response[iii].DecodeInt("tableNo") == (int)WealthType.PlunderTicket)
                     {
                         ticket = response[iii].DecodeUInt64("quantity");
                     }

@@ -278,7 +278,7 @@ namespace FENNODEX
 		{
 			// A failed login, or a success that left no platform type set, releases the blocker
 			// and shows an error popup instead of binding.
-			if (!result || LoginPlatformManager.instance.currentLoginPlatformType == QUADABEX.LoginPlatformType.None)
+			if (!result || LoginPlatformManager.instance.currentLoginPlatformType == QUADABEX.LoginPlatformType.NONE)
 			{
 				CancelPlatformLogin();
 				QUADABEX.GlobalMessagePopup.instance.OpenPopup(

@@ -80,7 +80,7 @@ private void RefreshData()
 
         TableHelpControlData content = (TableHelpControlData)helpControl.Value;
 
-        if (content.helpLinkType == TableHelpControl.HelpType.NONE) 
+        if (content.helpLinkType == HelpType.NONE) 
         {
             // A row with no link type hides its button; a button hidden here is not reactivated by
             // the other branch.

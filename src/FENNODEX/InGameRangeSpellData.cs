@@ -107,7 +107,7 @@ namespace FENNODEX
 			}
 
 			// 공격할 수 있는 비행 타입인지 비교
-			if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.GroundAndFlying)
+			if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.Both)
 			{
 				if (_tableUnitData.attackPossibleFlyingType != target.tableUnitData.flyingType)
 				{
@@ -121,7 +121,7 @@ namespace FENNODEX
 			// entries come from attacker's table, so both must be the same instance.
 			for (int i = 0; i < _tableUnitData.attackPossibleSummonTypeList.Count; ++i)
 			{
-				if (attacker.tableUnitData.attackPossibleSummonTypeList[i] == QUADABEX.UnitSummonType.None)
+				if (attacker.tableUnitData.attackPossibleSummonTypeList[i] == QUADABEX.UnitSummonType.NONE)
 				{
 					continue;
 				}

@@ -286,9 +286,9 @@ namespace FENNODEX
             {
                 data = _kingdomBattleRewardInfoListItemList[i];
                 calculateType = displayStringDataList[i].Key;
-                // Only RANK rows get the first background. Every other calculate type, including
-                // NONE, falls through to the percentage background.
-                var back_ground = calculateType == QUADABEX.RankCalculateType.RANK ? REWARD_DETAIL_BACKGROUND : REWARD_DETAIL_PERCENTAGE_BACKGROUND;
+                // Only exact-rank (NONE) rows get the first background. Every other calculate
+                // type falls through to the percentage background.
+                var back_ground = calculateType == QUADABEX.RankCalculateType.NONE ? REWARD_DETAIL_BACKGROUND : REWARD_DETAIL_PERCENTAGE_BACKGROUND;
                 data.SetSpriteNames(new string[] { back_ground });
                 data.SetTexts(displayStringDataList[i].Value.ToArray());
                 // Only the first label, the rank text, takes the ranker or default colour and
@@ -296,11 +296,11 @@ namespace FENNODEX
                 if (data.labelList.Count > 0)
                 {
                     var label = data.labelList[0];
-                    label.color = calculateType == QUADABEX.RankCalculateType.RANK ? _rankerLabelColor : _dafaultLabelColor;
-                    label.effectColor = calculateType == QUADABEX.RankCalculateType.RANK ? _rankerOutlineColor : _dafaultOutlineColor;
+                    label.color = calculateType == QUADABEX.RankCalculateType.NONE ? _rankerLabelColor : _dafaultLabelColor;
+                    label.effectColor = calculateType == QUADABEX.RankCalculateType.NONE ? _rankerOutlineColor : _dafaultOutlineColor;
                     // Sets the same outline size on both axes. For example, a size of 1.5 gives an
                     // offset of (1.5, 1.5).
-                    label.effectDistance = Vector2.one * (calculateType == QUADABEX.RankCalculateType.RANK ? _rankerOutlineSize : _defaultOutlineSize);
+                    label.effectDistance = Vector2.one * (calculateType == QUADABEX.RankCalculateType.NONE ? _rankerOutlineSize : _defaultOutlineSize);
                 }
                 // Runs last, after the sprite names, texts and label styling are assigned.
                 data.SetUI();

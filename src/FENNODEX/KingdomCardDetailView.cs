@@ -486,7 +486,7 @@ namespace  FENNODEX
                     kingdomCardInfoItem.SetDonationRemainingData(donationRemainCount, wealthCount, isTimeOver);
                     kingdomCardInfoItem.SetUserLeftLikeCount(kingdomLikeLeftCount);
 
-                    var cardTypeForKing = isKingdomLeader ? KingdomCardInfoItem.CardInfoItemType.kHasCardKing : KingdomCardInfoItem.CardInfoItemType.kHasCard;
+                    var cardTypeForKing = isKingdomLeader ? KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing : KingdomCardInfoItem.CardInfoItemType.kKingdomDonation;
                     kingdomCardInfoItem.SetData(kingdomCardData, cardTypeForKing, 0);
                 }
 
@@ -499,7 +499,7 @@ namespace  FENNODEX
             SetCardObjectList(_notFoundCardDataList, _notFoundCardList, _notFoundCardListGrid.transform);
             {
                 var isKing = StorageUser.instance.userData.kingdomUserData.memberType == KingdomMemberType.King;
-                var cardTypeForKing = isKing ?  KingdomCardInfoItem.CardInfoItemType.kNotFoundCardKing : KingdomCardInfoItem.CardInfoItemType.kNotFoundCardNormal;
+                var cardTypeForKing = isKing ?  KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing : KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound;
                 
                 for( var index = 0; index < _notFoundCardDataList.Count; index++)
                 {
@@ -686,7 +686,7 @@ namespace  FENNODEX
                 //-- 일반 멤버
                 var isMultipleForms = tableCardData.table115Link != -1;
 
-                popupNo = isMultipleForms ? UIPopupNo.kMultipleFormsRevolutionCardInfoPopup : UIPopupNo.kNormalRevolutionCardInfoPopup;
+                popupNo = isMultipleForms ? UIPopupNo.kKingdomCardInfoPopupWithUpgrade : UIPopupNo.kKingdomCardInfoPopupWithGuide;
             }
 
             var cardInfoPopup = PopupBase.GetPopup<KingdomCardInfoPopup>(popupNo);

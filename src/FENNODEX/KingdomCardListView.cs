@@ -592,7 +592,7 @@ namespace FENNODEX
                 seedCardSlot.SetDonationRemainingData(donationRemainingCount, maximumDonationCount, isJoinReward);
                 seedCardSlot.SetUserLeftLikeCount(userLeftKingdomLikeCount);
 
-                KingdomCardInfoItem.CardInfoItemType cardInfoItemType = IsKing ? KingdomCardInfoItem.CardInfoItemType.kKingdomKing : KingdomCardInfoItem.CardInfoItemType.kKingdom;
+                KingdomCardInfoItem.CardInfoItemType cardInfoItemType = IsKing ? KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing : KingdomCardInfoItem.CardInfoItemType.kKingdomDonation;
                 seedCardSlot.SetData(data, cardInfoItemType);
             }
 

@@ -178,12 +178,12 @@ namespace FENNODEX
 			}
 			// Only types from just above None up to Leader may be set; anything above Leader (the
 			// king's rank) or at None and below is dropped without a request.
-			if (memberType > (int)KingdomMemberType.Leader)
+			if (memberType > (int)KingdomMemberType.King)
 			{
 				//  자신이나 왕은 변경 시킬 수 없다.
 				return;
 			}
-			if (memberType <= (int)KingdomMemberType.None)
+			if (memberType <= (int)KingdomMemberType.NONE)
 			{
 				//  평민은 아직 시스템에서 사용 하지 않는다.
 				return;

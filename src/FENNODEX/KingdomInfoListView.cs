@@ -423,7 +423,7 @@ namespace FENNODEX
 			_kingdomStatsDictionary[(int)KingdomStats.kMember].text = _kingdomData.kingdomMemberCount.ToString() + "/" + _kingdomData.kingdomMaxMemberCount.ToString();
 			// The join type enum is offset by one to index the filter strings, so its first value
 			// maps to order 0.
-			_kingdomStatsDictionary[(int)KingdomStats.kType].text = TableKingdomFilter.GetKingdomFilterStringByOrder((int)KingdomTypeFilter.Type, (int)_kingdomData.kingdomJoinType - 1);
+			_kingdomStatsDictionary[(int)KingdomStats.kType].text = TableKingdomFilter.GetKingdomFilterStringByOrder((int)KingdomFilterType.SettingType, (int)_kingdomData.kingdomJoinType - 1);
 			_kingdomStatsDictionary[(int)KingdomStats.kLocation].text = _kingdomData.kingdomLocation;
 			_kingdomStatsDictionary[(int)KingdomStats.kRequiredLv].text = _kingdomData.kingdomJoinConditionLv.ToString();
 			_kingdomStatsDictionary[(int)KingdomStats.kRequiredShow].text = FENNODEXUtil.GetTierName(_kingdomData.kingdomJoinConditionTier);
@@ -753,12 +753,12 @@ namespace FENNODEX
 
 			// Only member types from 1 through KingdomGuildMasterMax are sent; 0 (None) and
 			// anything above the max are dropped without a request.
-			if (memberType > (int)KingdomMemberType.KingdomGuildMasterMax)	// 6
+			if (memberType > (int)KingdomMemberType.King)	// 6
 			{
 				return;
 			}
 
-			if (memberType <= (int)KingdomMemberType.None)		// 0
+			if (memberType <= (int)KingdomMemberType.NONE)		// 0
 			{
 				return;
 			}

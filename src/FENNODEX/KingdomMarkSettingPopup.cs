@@ -468,7 +468,7 @@ namespace FENNODEX
                     if (!_kingdomData.HasMark(logoType, _currentKingdomLogoUnitData.tableNo))
                     {
                         string buyInfoString = TableUIString.GetUIString(389);
-                        string priceString = (_currentKingdomLogoUnitData.wealthType == WealthType.None) ? "0" : Util.GetPriceStringFromValue(_currentKingdomLogoUnitData.wealthValue);
+                        string priceString = (_currentKingdomLogoUnitData.wealthType == WealthType.NONE) ? "0" : Util.GetPriceStringFromValue(_currentKingdomLogoUnitData.wealthValue);
 
                         // The buy confirmation runs KingdomMarkBuy, which reads
                         // _currentKingdomLogoUnitData; that field must not be overwritten between
@@ -486,7 +486,7 @@ namespace FENNODEX
                 {
                     // Without kingdom data only free items can be picked: no wealth type and a
                     // value of zero or less. Anything with a price shows the failure toast.
-                    if (_currentKingdomLogoUnitData.wealthType != WealthType.None || _currentKingdomLogoUnitData.wealthValue > 0)
+                    if (_currentKingdomLogoUnitData.wealthType != WealthType.NONE || _currentKingdomLogoUnitData.wealthValue > 0)
                     {
                         FENNODEXUtil.OnToastMessageAndEffectSound(TableUIString.GetUIString(390), "Sound/Se/", "failure_sound", 2.0f);
                         return;
@@ -570,7 +570,7 @@ namespace FENNODEX
                 for (int i = 0; i < kingdomLogoUnitDataList.Count; i++)
                 {
                     tempKingdomLogoUnitData = kingdomLogoUnitDataList[i];
-                    if (tempKingdomLogoUnitData.wealthType == WealthType.None && tempKingdomLogoUnitData.wealthValue <= 0)
+                    if (tempKingdomLogoUnitData.wealthType == WealthType.NONE && tempKingdomLogoUnitData.wealthValue <= 0)
                     {
                         hasCount++;
                     }
@@ -656,7 +656,7 @@ namespace FENNODEX
                     {
                         // Without kingdom data an item counts as owned only when it is free, the
                         // same rule the counter in SetSettingListUI uses.
-                        hasMark = tempKingdomLogoUnitData.wealthType == WealthType.None && !(tempKingdomLogoUnitData.wealthValue > 0);
+                        hasMark = tempKingdomLogoUnitData.wealthType == WealthType.NONE && !(tempKingdomLogoUnitData.wealthValue > 0);
                     }
                 }
                 

@@ -33,14 +33,14 @@ namespace FENNODEX
                 switch (sys)
                 {
                     case SystemLanguage.Korean:
-                        language = (int)LocalizingNations.KR;
+                        language = (int)LocalizingNations.KOR;
                         break;
                     case SystemLanguage.English:
-                        language = (int)LocalizingNations.EN;
+                        language = (int)LocalizingNations.ENG;
                         break;
                     // Every system language other than Korean maps to English.
                     default:
-                        language = (int)LocalizingNations.EN;
+                        language = (int)LocalizingNations.ENG;
                         break;
                 }
                 // Only the fallback choice is saved, so a valid user setting is never overwritten.

@@ -277,7 +277,7 @@ namespace FENNODEX
             _maxTrophyLabel.gameObject.SetActive(isMaxTrophy);
             _maxTrophyEntryInfoLabel.gameObject.SetActive(isMaxTrophy);
 
-            _mapInformationPopupOpenButton.gameObject.SetActive(userLadderTier >= LadderTier.Normal);
+            _mapInformationPopupOpenButton.gameObject.SetActive(userLadderTier >= LadderTier.Show1);
 
             var hasWatchingStoryMessage = false;
             if (_currentInfoTier == LadderTier.Prologue)

@@ -105,7 +105,7 @@ namespace FENNODEX
                         _kingdomDonationTableData = value;
                     }
                 }
-                else if(value.ladderTier != LadderTier.Undefined)
+                else if(value.ladderTier != LadderTier.NONE)
                 {
                     _privateDonationTableData.Add(value.ladderTier, value);
                 }

@@ -34,7 +34,7 @@ namespace FENNODEX
 
 		private void ResponseSummon(Response res)
 		{
-			if(res.Error != (int)Protocol.Error.Success)
+			if(res.Error != Protocol.ErrorCode.NONE_E)
 			{
                 // On any non-success error code the failure effect plays and the oldest queued
                 // request card is dropped.

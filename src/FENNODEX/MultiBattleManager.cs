@@ -602,7 +602,7 @@ namespace FENNODEX
         {
             // A consumed unit gives mana back to its owner. Any other destroyed unit is credited
             // to the unit that last attacked it.
-            DestroyType destroyType = (DestroyType)(objData.isConsume ? (int)DestroyType.RETURN_MANA : (int)DestroyType.RETURN_INITMANA);
+            DestroyType destroyType = (DestroyType)(objData.isConsume ? (int)DestroyType.RETURN_MANA : (int)DestroyType.NONE_DT);
 
             switch (objData.summonType)
             {

@@ -318,7 +318,7 @@ namespace FENNODEX
         {
             InGameTile curTile = null;
             bool isDirectionTile = false;
-            for (QUADABEX.LineType curLine = QUADABEX.LineType.Top; curLine < QUADABEX.LineType.Max; curLine += 1)
+            for (QUADABEX.LineType curLine = QUADABEX.LineType.Top; curLine < QUADABEX.LineType.Count; curLine += 1)
             {
                 for (int i = 0; i < _tileListInLine[curLine].Count; i++)
                 {
@@ -362,7 +362,7 @@ namespace FENNODEX
         {
             InGameTile curTile = null;
             bool isDirectionTile = false;
-            for (QUADABEX.LineType curLine = QUADABEX.LineType.Top; curLine < QUADABEX.LineType.Max; curLine += 1)
+            for (QUADABEX.LineType curLine = QUADABEX.LineType.Top; curLine < QUADABEX.LineType.Count; curLine += 1)
             {
                 for (int i = 0; i < _tileListInLine[curLine].Count; i++)
                 {
@@ -389,7 +389,7 @@ namespace FENNODEX
         private void CheckSetSummonTileDirectingUnitSummonTypeToSpell(QUADABEX.TableCardData cardData)
         {
             InGameTile curTile = null;
-            for (QUADABEX.LineType curLine = QUADABEX.LineType.Top; curLine < QUADABEX.LineType.Max; curLine++)
+            for (QUADABEX.LineType curLine = QUADABEX.LineType.Top; curLine < QUADABEX.LineType.Count; curLine++)
             {
                 for (int i = 0; i < _tileListInLine[curLine].Count; i++)
                 {
@@ -655,7 +655,7 @@ namespace FENNODEX
             if (attackerCardData == null) return;
 
             // 선택 가능 범위 타입, 깃발 형태일 경위 return 됨.
-            if (attackerCardData.summonRangeActivateType == QUADABEX.AttackableRangeType.None)
+            if (attackerCardData.summonRangeActivateType == QUADABEX.SummonRangeActivateType.NONE)
             {
                 return;
             }
@@ -881,7 +881,7 @@ namespace FENNODEX
 
             // This checks whether the attacker can hit the target's flying type, unless the
             // attacker's type is Both.
-            if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.UnitFlyingType.Both &&
+            if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.Both &&
                 attacker.tableUnitData.attackPossibleFlyingType != targetUnitData.flyingType)
             {
                 return false;
@@ -891,7 +891,7 @@ namespace FENNODEX
             // A None entry is skipped, and All matches any summon type.
             for (int i = 0; i < attacker.tableUnitData.attackPossibleSummonTypeList.Count; i++)
             {
-                if (attacker.tableUnitData.attackPossibleSummonTypeList[i] == QUADABEX.UnitSummonType.None)
+                if (attacker.tableUnitData.attackPossibleSummonTypeList[i] == QUADABEX.UnitSummonType.NONE)
                 {
                     continue;
                 }
@@ -944,7 +944,7 @@ namespace FENNODEX
             if (attackerCardData == null || attackerUnitData == null) return false;
             if (target == null) return false;
 
-            if (attackerUnitData.attackPossibleFlyingType != QUADABEX.UnitFlyingType.Both &&
+            if (attackerUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.Both &&
                 attackerUnitData.attackPossibleFlyingType != target.tableUnitData.flyingType)
             {
                 return false;
@@ -953,7 +953,7 @@ namespace FENNODEX
             bool anyMatch = false;
             for (int i = 0; i < attackerUnitData.attackPossibleSummonTypeList.Count; i++)
             {
-                if (attackerUnitData.attackPossibleSummonTypeList[i] == QUADABEX.UnitSummonType.None)
+                if (attackerUnitData.attackPossibleSummonTypeList[i] == QUADABEX.UnitSummonType.NONE)
                 {
                     continue;
                 }
@@ -1248,7 +1248,7 @@ namespace FENNODEX
                         if (cardData.unitSummonType == QUADABEX.UnitSummonType.Building)
                         {
                             // 룬라인은 건설이 안되므로 타일 연출은 항상 X
-                            if (tile.lineType - QUADABEX.LineType.Line_1 == 0)
+                            if (tile.lineType - QUADABEX.LineType.Top == 0)
                             {
                                 isDirectionTile = true;
                             }
@@ -1340,7 +1340,7 @@ namespace FENNODEX
                         if (cardData.unitSummonType == QUADABEX.UnitSummonType.Building)
                         {
                             // 룬라인은 건설이 안되므로 타일 연출은 항상 X
-                            if (_curSelectedTile.lineType - QUADABEX.LineType.Line_1 == 0)
+                            if (_curSelectedTile.lineType - QUADABEX.LineType.Top == 0)
                             {
                                 isDirectionTile = true;
                             }

@@ -31,7 +31,7 @@ namespace FENNODEX {
 				SkipBattleStartDirection();
 			}
 
-			NormalInGameUIBattleResult battleResult = _inGameUIList[(int)InGameWindowType.BattleResult] as NormalInGameUIBattleResult;
+			NormalInGameUIBattleResult battleResult = _inGameUIList[(int)InGameUIType.BattleResult] as NormalInGameUIBattleResult;
 			battleResult.gameObject.SetActive(false);
 
 			// Battle Result 콜백 전달
@@ -55,7 +55,7 @@ namespace FENNODEX {
 				if(StorageBattle.instance.isEndDirection) break;
 				yield return new WaitForSeconds(0.1f);
 			}
-			NormalInGameUIBattleResult view = _inGameUIList[(int)InGameWindowType.BattleResult] as NormalInGameUIBattleResult;
+			NormalInGameUIBattleResult view = _inGameUIList[(int)InGameUIType.BattleResult] as NormalInGameUIBattleResult;
 			view.OpenView();
 			// Only the first allied and first enemy user are passed; both lists must hold at least
 			// one entry, or the index throws.

@@ -568,12 +568,12 @@ namespace FENNODEX
             else
             {
                 // 무임 -> 승격 가능(없음)~ 매니저 승격 가능)
-                _kingdomElevateButton.gameObject.SetActive(!isMyData && (_profileData.userKingdomMemberType < KingdomMemberType.kMANAGER));
+                _kingdomElevateButton.gameObject.SetActive(!isMyData && (_profileData.userKingdomMemberType < KingdomMemberType.Commander));
                 // 매니저 -> 무임, 회원 강등 가능	
-                _kingdomDemotionButton.gameObject.SetActive(!isMyData && (_profileData.userKingdomMemberType > KingdomMemberType.kRECRUIT));
+                _kingdomDemotionButton.gameObject.SetActive(!isMyData && (_profileData.userKingdomMemberType > KingdomMemberType.ReserveKnight));
 
                 // 무임, 회원 -> 추방 가능
-                _kingdomBanishButton.gameObject.SetActive(!isMyData && (_profileData.userKingdomMemberType <= KingdomMemberType.kRECRUIT));
+                _kingdomBanishButton.gameObject.SetActive(!isMyData && (_profileData.userKingdomMemberType <= KingdomMemberType.ReserveKnight));
             }
 
             _statsLadderWinsLabel.text = _profileData.userWinCount.ToString();
@@ -761,7 +761,7 @@ namespace FENNODEX
             string message = string.Empty;
 
             // 정예멤버 이상인 경우 말을 좀 달리 해줘야함
-            if (_profileData.userKingdomMemberType >= KingdomMemberType.kMEMBER)
+            if (_profileData.userKingdomMemberType >= KingdomMemberType.EliteKnight)
             {
                 message = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL_SET_MANAGER_QUETION_1), _profileData.userNickName);
                 GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIStringIndex.CONFIRM), message, TableUIString.GetUIString((int)TableUIStringIndex.YES), new Action(this.RequestKingdomElevate), string.Empty, null);
@@ -794,7 +794,7 @@ namespace FENNODEX
                 return;
 
             // 신입보다 강등이 불가능한 계급(막아두는 것이 좋긴 하지만 방어)
-            if (_profileData.userKingdomMemberType <= KingdomMemberType.kRECRUIT)
+            if (_profileData.userKingdomMemberType <= KingdomMemberType.ReserveKnight)
                 return;
 
             string message = string.Format(TableUIString.GetUIString((int)TableUIStringIndex.KINGDOM_LEVEL_SET_MANAGER_QUETION_2), _profileData.userNickName);
@@ -807,7 +807,7 @@ namespace FENNODEX
                 return;
 
             // 신입보다 강등이 불가능한 계급(막아두는 것이 좋긴 하지만 방어)
-            if (_profileData.userKingdomMemberType <= KingdomMemberType.kRECRUIT)
+            if (_profileData.userKingdomMemberType <= KingdomMemberType.ReserveKnight)
                 return;
 
             // Demotion asks for the value one lower; the guard above keeps the result above

@@ -13,7 +13,7 @@ namespace FENNODEX
             base.Initialize();
             OpenBattleStartView();
 
-            _inGameUIList[(int)INGAMEUI.ReplayInGameUIResult].gameObject.SetActive(false);
+            _inGameUIList[(int)InGameUIType.BattleResult].gameObject.SetActive(false);
 
             // The cast assumes the active battle manager is a ReplayBattleManager. With any other
             // type, the cast gives null and the next line throws.
@@ -44,7 +44,7 @@ namespace FENNODEX
                 }
             }
 
-            ReplayInGameUIBattleResult view = (ReplayInGameUIBattleResult)_inGameUIList[(int)INGAMEUI.ReplayInGameUIResult];
+            ReplayInGameUIBattleResult view = (ReplayInGameUIBattleResult)_inGameUIList[(int)InGameUIType.BattleResult];
             view.OpenView();
             // Only the first user of each side's list is shown, so each list must have at least
             // one entry.

@@ -59,7 +59,7 @@ namespace FENNODEX
         {
             base.InitUI();
 
-            GameObject userHandObj = TREE.GetChildList(base.gameObject)[(int)PARTS.UserHand];
+            GameObject userHandObj = TREE.GetChildList(base.gameObject)[(int)DirectingParts.DirectingPartsParent];
             Dictionary<int, GameObject> parts = TREE.GetChildList(userHandObj);
 
             _alliesReturnManaParent = parts[(int)AddParts.AlliesReturnManaParent].transform;

@@ -11,7 +11,7 @@ namespace FENNODEX {
 		/// sees the base value instead.
 		/// </summary>
 		private MatchmakingProtocol.Target _channel = MatchmakingProtocol.Target.NONE;
-		private BattleModeType _battleModeType = BattleModeType.kNone;
+		private BattleModeType _battleModeType = BattleModeType.NONE;
 		private int _currentCount = 0; //현재 배틀 인원
 		private int _battleEntryCount = 0; //배틀을 생성한 플레이어 포함한 엔트리 수
 		private string _battleToken = string.Empty; //배틀 토큰

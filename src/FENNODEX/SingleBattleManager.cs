@@ -51,7 +51,7 @@ namespace FENNODEX
 
                 // Iterates every LineType from Top up to but not including None; the placement
                 // list index is lineType - 1, so the table list needs one entry per line.
-                for (LineType lineType = LineType.Top; lineType < LineType.None; lineType++)
+                for (LineType lineType = LineType.Top; lineType < LineType.Count; lineType++)
                 {
                     unitInfo = new Protocol.Unit();
                     TableCardData unitData = TableCard.GetData(TableStage.GetPlacementUnitList(1)[(int)lineType - 1]);
@@ -96,7 +96,7 @@ namespace FENNODEX
                 var placementUnitList = new List<Protocol.Unit>();
                 var cardList = new List<Protocol.Card>();
 
-                for (LineType lineType = LineType.Top; lineType < LineType.None; lineType++)
+                for (LineType lineType = LineType.Top; lineType < LineType.Count; lineType++)
                 {
                     unitInfo = new Protocol.Unit();
                     TableCardData unitData = TableCard.GetData(TableStage.GetPlacementUnitList((int)StorageUser.instance.userData.tier)[(int)lineType - 1]);
@@ -173,7 +173,7 @@ namespace FENNODEX
                 int section15No = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData).GetTutorialStartTableNo(TutorialSkipType.Section15);
                 if (currentSectionNo < section15No)
                 {
-                    for (LineType lineType = LineType.Top; lineType < LineType.None; lineType++)
+                    for (LineType lineType = LineType.Top; lineType < LineType.Count; lineType++)
                     {
                         unitInfo = new Protocol.Unit();
                         TableCardData unitData = TableCard.GetData(TableStage.GetPlacementUnitList(1)[(int)lineType - 1]);
@@ -187,7 +187,7 @@ namespace FENNODEX
                 }
                 else
                 {
-                    for (LineType lineType = LineType.Top; lineType < LineType.None; lineType++)
+                    for (LineType lineType = LineType.Top; lineType < LineType.Count; lineType++)
                     {
                         unitInfo = new Protocol.Unit();
                         TableCardData unitData = TableCard.GetData(TableStage.GetPlacementUnitList(1)[(int)lineType - 1]);
@@ -580,7 +580,7 @@ namespace FENNODEX
                     break;
             }
 
-            Protocol.DestroyType destroyType = objData.isConsume == true ? Protocol.DestroyType.RETURN_MANA : Protocol.DestroyType.NOT_CONSUME;
+            Protocol.DestroyType destroyType = objData.isConsume == true ? Protocol.DestroyType.RETURN_MANA : Protocol.DestroyType.NONE_DT;
 
             bool isMyUnitKillNeedManaBack = destroyType == Protocol.DestroyType.RETURN_MANA;
             // Only allied units refund mana to the player. The AI's refund is passed to the AI

@@ -281,8 +281,8 @@ namespace FENNODEX
                 DeactiveCharacter();
             }
 
-            CharacterDirection characterDirection = tableData.tutorialCharacterDirection;
-            if (characterDirection == CharacterDirection.Left)
+            TutorialCharacterDirectionType characterDirection = tableData.tutorialCharacterDirection;
+            if (characterDirection == TutorialCharacterDirectionType.NONE)
             {
                 _characterParent.localScale = Vector3.one;
                 SetSpeechLabelBackgroundTail(SpeechBackgroundTails.kLeft);

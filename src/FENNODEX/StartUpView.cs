@@ -238,7 +238,7 @@ namespace FENNODEX
 
             int language = PlayerPrefs.GetInt(LANGUAGE_KEY, (int)LocalizingNations.NONE);
             // A stored value outside NONE..END is replaced by the loader's current language.
-            if (language <= (int)LocalizingNations.NONE || language > (int)LocalizingNations.END)
+            if (language <= (int)LocalizingNations.NONE || language > (int)LocalizingNations.VNM)
             {
                 language = (int)localizing;
             }

@@ -15,7 +15,7 @@ namespace FENNODEX
 		/* MEMBER                                                               */
 		/************************************************************************/
 
-		private UnitStatusEffectType _statusEffectType = UnitStatusEffectType.NONE_UNIT_STATUS_EFFECT;	//이걸 돌리게 만든놈.
+		private UnitStatusEffectType _statusEffectType = UnitStatusEffectType.NONE;	//이걸 돌리게 만든놈.
 		private Animator						_targetAnimator = null;		
 		private AudioSource						_targetMoveSoundSrc = null;	//Move, AudioSource
 		private StatusEffectDirectionEnd		_endCallback = null;

@@ -14,12 +14,12 @@ namespace FENNODEX {
 		/// <summary>
 		/// 현재 플레이 중인 모드
 		/// </summary>
-		private PlayMode _playMode = PlayMode.kNone;
+		private PlayMode _playMode = PlayMode.NONE;
 
 		/// <summary>
 		/// 배틀 모드 타입
 		/// </summary>
-		private BattleModeType _battleMode = BattleModeType.kNone;
+		private BattleModeType _battleMode = BattleModeType.NONE;
 				
 		/// <summary>
 		/// 방 번호
@@ -34,7 +34,7 @@ namespace FENNODEX {
 		/// <summary>
 		/// 매칭 상태
 		/// </summary>
-		private GameStatus _matchingStatus = GameStatus.NONE_GAME_STATUS;
+		private GameStatus _matchingStatus = GameStatus.NONE_GS;
 
 		/// <summary>
 		/// 아군 방향

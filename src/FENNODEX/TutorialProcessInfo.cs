@@ -401,7 +401,7 @@ namespace FENNODEX
             // _isPlayTutorial is already cleared, so an early return here ends the tutorial
             // without a section jump.
             var toSkipType = _currentTutorialData.skipSection;
-            if (toSkipType == QUADABEX.TutorialSkipType.None)
+            if (toSkipType == QUADABEX.TutorialSkipType.NONE)
             {   // 스킵 기능이 없는 경우 
                 return;
             }
@@ -452,7 +452,7 @@ namespace FENNODEX
             QUADABEX.TutorialSkipType toSkipType = _currentTutorialData.skipSection;
             // Steps with no skip section do not chain any further; only steps that have a skip
             // section continue automatically.
-            if(toSkipType == QUADABEX.TutorialSkipType.None)
+            if(toSkipType == QUADABEX.TutorialSkipType.NONE)
             {   // 스킵 기능이 없는 경우 
                 return;
             }

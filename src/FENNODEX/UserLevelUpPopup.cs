@@ -94,7 +94,7 @@ namespace FENNODEX
             for (int i = 0; i < castleCardInfoControl.cardUpgradeUseList.Count; ++i)
             {
                 UnitInfoControlType unitInfoType = castleCardInfoControl.cardUpgradeUseList[i];
-                if (unitInfoType == UnitInfoControlType.Null)
+                if (unitInfoType == UnitInfoControlType.NONE)
                 {
                     continue;
                 }
@@ -130,7 +130,7 @@ namespace FENNODEX
             for (int i = 0; i < guardianCardInfoControl.cardUpgradeUseList.Count; ++i)
             {
                 UnitInfoControlType unitInfoType = guardianCardInfoControl.cardUpgradeUseList[i];
-                if (unitInfoType == UnitInfoControlType.Null)
+                if (unitInfoType == UnitInfoControlType.NONE)
                 {
                     continue;
                 }

@@ -11,5 +11,9 @@ namespace QUADABEX
 		Unique						= 3,    
 		Hero						= 4,    
 		Legend						= 5,    
+		/// <summary>
+		/// Max is one past Legend, not a rarity.
+		/// </summary>
+		Max							= 6,
 	}
 }

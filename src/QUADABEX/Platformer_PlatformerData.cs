@@ -541,6 +541,7 @@ namespace QUADABEX
         kUserCardInfoPopup = 21,
         kUserCardInfoPopupWithoutButton = 22,
         kUserCardSpecialInfoPopup = 23,
+        kUserCardInfoFindablePopup = 24,
         kCardLevelUpPopup = 29,
         // 31-40 ショップ
         kShopBuyCardPopup = 31,
@@ -571,6 +572,8 @@ namespace QUADABEX
         kKingdomCardInfoPopup = 121,
         kKingdomCardInfoPopupWithoutButton = 122,
         kKingdomCardSpecialInfoPopup = 123,
+        kKingdomCardInfoPopupWithGuide = 124,
+        kKingdomCardInfoPopupWithUpgrade = 125,
         kApproveKingdomPopup = 130,
         // 180-200 キングダムその他
         kKingdomBattleDailyRewardPopup = 180,

@@ -1,0 +1,12 @@
+namespace FENNODEX
+{
+	/// <summary>
+	/// How a bullet reaches its target.
+	/// </summary>
+	public enum BulletMoveType
+	{
+		Forward = 0,
+		Point = 1,
+		Laser = 2,
+	}
+}
