@@ -1,0 +1,4 @@
+// Stands in for SimpleJSON, which the table readers only import: the namespace alone.
+namespace SimpleJSON
+{
+}
