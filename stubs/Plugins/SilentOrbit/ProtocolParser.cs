@@ -19,7 +19,7 @@ namespace SilentOrbit.ProtocolBuffers
         {
             uint n = firstByte;
             if (firstByte >= 0x80)
-                n = (uint)((firstByte & 0x7F) | (ReadUInt64(stream) << 7));
+                n = (uint)(((ulong)firstByte & 0x7F) | (ReadUInt64(stream) << 7));
             return new Key(n >> 3, (Wire)(n & 7));
         }
 
