@@ -90,7 +90,7 @@ namespace FENNODEX {
             // Icons are filled in table order; the sheet must not hold more rows than there are
             // icon slots, or the index goes out of range.
             while (data.MoveNext()) {
-                emoticonTableData = data.Value as TableEmoticonData;
+                emoticonTableData = data.Current.Value as TableEmoticonData;
                 var emoticonIcon = _emoticonList[index];
                 emoticonIcon.SetEmoticons( emoticonTableData, ChangeEmoticonButtonClick, EmoticonInfoButtonClick );
                 ++index;

@@ -1551,9 +1551,9 @@ namespace FENNODEX
 						_curPositionX = _curPositionX - iter.Current.Value.knockbackPow;
 
 						//상태이상 넉백 위치가 맵시작 위치보다 작으면 맵시작위치로 최종 넉백위치 보정
-						if( _curPositionX < QUADABEX.GSingleton<QUADABEX.StageManager>.instance.GetLineLimitPosition(_curLine, false) )//넉백 이동후 위치좌표에 대한 보정.
+						if( _curPositionX < GSingleton<FENNODEX.StageManager>.instance.GetLineLimitPosition(_curLine, false) )//넉백 이동후 위치좌표에 대한 보정.
 						{
-							_curPositionX = QUADABEX.GSingleton<QUADABEX.StageManager>.instance.GetLineLimitPosition(_curLine, false);
+							_curPositionX = GSingleton<FENNODEX.StageManager>.instance.GetLineLimitPosition(_curLine, false);
 						}
 					}
 					else
@@ -1562,9 +1562,9 @@ namespace FENNODEX
 						_curPositionX = _curPositionX + iter.Current.Value.knockbackPow;
 
 						//상태이상 넉백 위치가 맵끝 위치보다 크면 맵끝위치로 최종 넉백위치 보정
-						if( _curPositionX > QUADABEX.GSingleton<QUADABEX.StageManager>.instance.GetLineLimitPosition(_curLine, true) )//넉백 이동후 위치좌표에 대한 보정.
+						if( _curPositionX > GSingleton<FENNODEX.StageManager>.instance.GetLineLimitPosition(_curLine, true) )//넉백 이동후 위치좌표에 대한 보정.
 						{
-							_curPositionX = QUADABEX.GSingleton<QUADABEX.StageManager>.instance.GetLineLimitPosition(_curLine, true);
+							_curPositionX = GSingleton<FENNODEX.StageManager>.instance.GetLineLimitPosition(_curLine, true);
 						}
 					}
 

@@ -107,7 +107,7 @@ namespace FENNODEX
 			{
 				// Polls every 0.1 seconds after a 1 second delay, with no timeout, until the
 				// battle is PLAYING.
-				if (MonoSingleton<BattleController>.instance.battleManager.playState == QUADABEX.PlayState.PLAYING)
+				if (MonoSingleton<BattleController>.instance.battleManager.playState == FENNODEX.PlayState.PLAYING)
 				{
 					OpenBattleMap();
 					break;
@@ -142,7 +142,7 @@ namespace FENNODEX
 
 			while(true)
 			{
-				if (MonoSingleton<BattleController>.instance.battleManager.playState == QUADABEX.PlayState.PLAYING)
+				if (MonoSingleton<BattleController>.instance.battleManager.playState == FENNODEX.PlayState.PLAYING)
 				{
 					break;
 				}

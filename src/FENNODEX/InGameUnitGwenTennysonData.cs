@@ -12,7 +12,7 @@ namespace FENNODEX
 
 		private float _addShieldHP;
 
-		public InGameUnitGwenTennysonData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::QUADABEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
+		public InGameUnitGwenTennysonData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::FENNODEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
 			: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
 		{
 			// Shield search radius is propertyValueList[1] tiles converted to position units; e.g.
@@ -30,13 +30,13 @@ namespace FENNODEX
 		{
 		}
 
-		public override global::QUADABEX.UnitState UpdateState(long deltaTimeTicks, long playTimeTicks)
+		public override global::FENNODEX.UnitState UpdateState(long deltaTimeTicks, long playTimeTicks)
 		{
 			// Death is checked before any other update so a unit at zero HP never acts in the same
 			// tick.
-			if (_curState < global::QUADABEX.UnitState.Dead && curHP <= 0f)
+			if (_curState < global::FENNODEX.UnitState.Dead && curHP <= 0f)
 			{
-				ChangeState(global::QUADABEX.UnitState.Dead);
+				ChangeState(global::FENNODEX.UnitState.Dead);
 				return _curState;
 			}
 			UpdateDamagePack(deltaTimeTicks, playTimeTicks);
@@ -47,19 +47,19 @@ namespace FENNODEX
 			{
 				switch (_curState)
 				{
-				case global::QUADABEX.UnitState.PreSummoning:
+				case global::FENNODEX.UnitState.PreSummoning:
 					UpdatePreSummoning(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::QUADABEX.UnitState.Summoning:
+				case global::FENNODEX.UnitState.Summoning:
 					UpdateSummoning(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::QUADABEX.UnitState.Move:
+				case global::FENNODEX.UnitState.Move:
 					UpdateMove(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::QUADABEX.UnitState.Attack:
+				case global::FENNODEX.UnitState.Attack:
 					UpdateAttack(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::QUADABEX.UnitState.SpecialAttack:
+				case global::FENNODEX.UnitState.SpecialAttack:
 					UpdateSpecialAttack(deltaTimeTicks, playTimeTicks);
 					break;
 				}
@@ -77,7 +77,7 @@ namespace FENNODEX
 			{
 				return;
 			}
-			ChangeState(global::QUADABEX.UnitState.Summoning);
+			ChangeState(global::FENNODEX.UnitState.Summoning);
 		}
 
 		protected override void UpdateSummoning(long deltaTimeTicks, long playTimeTicks)
@@ -96,7 +96,7 @@ namespace FENNODEX
 			_specialMotionPossibleTimeTicks = 0L;
 			if (PJConfigHandler.instance.IsReporterOn())
 			{
-				string msg = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", num.ToString());
+				string msg = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", num.ToString());
 				QUADABEX.Debug.LogSave(msg);
 			}
 			if (_trackingTargetUnit != null)
@@ -105,10 +105,10 @@ namespace FENNODEX
 				{
 					_attackFirstTargetUnit = _trackingTargetUnit;
 					_attackFirstTargetUnit.attackerList.Add(this);
-					ChangeState(global::QUADABEX.UnitState.Attack);
+					ChangeState(global::FENNODEX.UnitState.Attack);
 					if (PJConfigHandler.instance.IsReporterOn())
 					{
-						string msg2 = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
+						string msg2 = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
 						QUADABEX.Debug.LogSave(msg2);
 					}
 				}
@@ -118,10 +118,10 @@ namespace FENNODEX
 					// positive catch-up distance for the time overshot past creation (10,000,000
 					// ticks per second).
 					UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 					if (PJConfigHandler.instance.IsReporterOn())
 					{
-						string msg3 = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+						string msg3 = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
 						QUADABEX.Debug.LogSave(msg3);
 					}
 				}
@@ -129,10 +129,10 @@ namespace FENNODEX
 			else
 			{
 				UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
-				ChangeState(global::QUADABEX.UnitState.Move);
+				ChangeState(global::FENNODEX.UnitState.Move);
 				if (PJConfigHandler.instance.IsReporterOn())
 				{
-					string msg4 = global::QUADABEX.Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+					string msg4 = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
 					QUADABEX.Debug.LogSave(msg4);
 				}
 			}
@@ -146,7 +146,7 @@ namespace FENNODEX
 			if (_isSpecialState && _specialFirstTargetUnit != null)
 			{
 				_isInvoking = false;
-				ChangeState(global::QUADABEX.UnitState.SpecialAttack);
+				ChangeState(global::FENNODEX.UnitState.SpecialAttack);
 				return;
 			}
 			if (_tableUnitData.attackSpeed > 0f)
@@ -172,7 +172,7 @@ namespace FENNODEX
 								ResetAttackCoolTime(-_movingCheckTime);
 							}
 							ResetSpecialCoolTime();
-							ChangeState(global::QUADABEX.UnitState.Attack);
+							ChangeState(global::FENNODEX.UnitState.Attack);
 							return;
 						}
 					}
@@ -199,7 +199,7 @@ namespace FENNODEX
 							ResetAttackCoolTime(-_movingCheckTime);
 						}
 						ResetSpecialCoolTime();
-						ChangeState(global::QUADABEX.UnitState.Attack);
+						ChangeState(global::FENNODEX.UnitState.Attack);
 						return;
 					}
 				}
@@ -219,7 +219,7 @@ namespace FENNODEX
 					num = StageManager.instance.GetLineLimitPosition(_curLine, true);
 					if (_curPositionX > num)
 					{
-						ChangeState(global::QUADABEX.UnitState.Consume);
+						ChangeState(global::FENNODEX.UnitState.Consume);
 					}
 				}
 			}
@@ -228,7 +228,7 @@ namespace FENNODEX
 				num = StageManager.instance.GetLineLimitPosition(_curLine, false);
 				if (_curPositionX < num)
 				{
-					ChangeState(global::QUADABEX.UnitState.Consume);
+					ChangeState(global::FENNODEX.UnitState.Consume);
 				}
 			}
 		}
@@ -242,7 +242,7 @@ namespace FENNODEX
 			{
 				flag = true;
 			}
-			else if (_specialFirstTargetUnit.afterHP <= 0f || _specialFirstTargetUnit.state >= global::QUADABEX.UnitState.Dead)
+			else if (_specialFirstTargetUnit.afterHP <= 0f || _specialFirstTargetUnit.state >= global::FENNODEX.UnitState.Dead)
 			{
 				flag = true;
 			}
@@ -262,18 +262,18 @@ namespace FENNODEX
 							InitializeAttackCoolTime(0L);
 							_attackFirstTargetUnit = _trackingTargetUnit;
 							_attackFirstTargetUnit.attackerList.Add(this);
-							ChangeState(global::QUADABEX.UnitState.Attack);
+							ChangeState(global::FENNODEX.UnitState.Attack);
 						}
 						else
 						{
 							_attackFirstTargetUnit = null;
-							ChangeState(global::QUADABEX.UnitState.Move);
+							ChangeState(global::FENNODEX.UnitState.Move);
 						}
 					}
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::QUADABEX.UnitState.Move);
+						ChangeState(global::FENNODEX.UnitState.Move);
 					}
 					return;
 				}
@@ -285,11 +285,11 @@ namespace FENNODEX
 			{
 				if (_specialFirstTargetUnit.curPositionX > _curPositionX)
 				{
-					_curDirection = global::QUADABEX.UnitDirection.right;
+					_curDirection = global::FENNODEX.UnitDirection.right;
 				}
 				else
 				{
-					_curDirection = global::QUADABEX.UnitDirection.left;
+					_curDirection = global::FENNODEX.UnitDirection.left;
 				}
 				if (_specialAttackDelegate != null)
 				{
@@ -315,7 +315,7 @@ namespace FENNODEX
 			if (_attackFirstTargetUnit != null)
 			{
 				InitializeAttackCoolTime(0L);
-				ChangeState(global::QUADABEX.UnitState.Attack);
+				ChangeState(global::FENNODEX.UnitState.Attack);
 				return;
 			}
 			_trackingTargetUnit = SearchingEnemy();
@@ -326,18 +326,18 @@ namespace FENNODEX
 					InitializeAttackCoolTime(0L);
 					_attackFirstTargetUnit = _trackingTargetUnit;
 					_attackFirstTargetUnit.attackerList.Add(this);
-					ChangeState(global::QUADABEX.UnitState.Attack);
+					ChangeState(global::FENNODEX.UnitState.Attack);
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 				}
 			}
 			else
 			{
 				_attackFirstTargetUnit = null;
-				ChangeState(global::QUADABEX.UnitState.Move);
+				ChangeState(global::FENNODEX.UnitState.Move);
 			}
 		}
 
@@ -346,9 +346,9 @@ namespace FENNODEX
 		/// </summary>
 		private void SpecialAttackAction(long playTimeTicks, long offsetTimeTicks)
 		{
-			if (StorageBattle.instance.playMode == QUADABEX.PlayMode.SINGLE)
+			if (StorageBattle.instance.playMode == FENNODEX.PlayMode.SINGLE)
 			{
-				QUADABEX.Debug.LogWarning(QUADABEX.Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " AddShield : ", _addShieldHP.ToString(), " ==="));
+				QUADABEX.Debug.LogWarning(Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " AddShield : ", _addShieldHP.ToString(), " ==="));
 			}
 			_specialFirstTargetUnit.AddShieldHP(_addShieldHP);
 		}
@@ -361,7 +361,7 @@ namespace FENNODEX
 				if (_tableUnitData.targetDeadReSearchType == global::QUADABEX.TargetDeadReSearchType.NotSearch)
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 					return;
 				}
 				if (_trackingTargetUnit != null)
@@ -374,14 +374,14 @@ namespace FENNODEX
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::QUADABEX.UnitState.Move);
+						ChangeState(global::FENNODEX.UnitState.Move);
 						return;
 					}
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 					return;
 				}
 			}
@@ -441,9 +441,9 @@ namespace FENNODEX
 					}
 				}
 				float attackDamage = GetAttackDamage(inGameObjDataBase2.summonType);
-				if (StorageBattle.instance.playMode == QUADABEX.PlayMode.SINGLE)
+				if (StorageBattle.instance.playMode == FENNODEX.PlayMode.SINGLE)
 				{
-					QUADABEX.Debug.LogWarning(QUADABEX.Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
+					QUADABEX.Debug.LogWarning(Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
 				}
 				inGameObjDataBase2.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, list2);
 				// Dead targets drop this attacker, and the main target is cleared so the later
@@ -472,7 +472,7 @@ namespace FENNODEX
 			if (_isSpecialState && _specialFirstTargetUnit != null)
 			{
 				_isInvoking = false;
-				ChangeState(global::QUADABEX.UnitState.SpecialAttack);
+				ChangeState(global::FENNODEX.UnitState.SpecialAttack);
 				return;
 			}
 			if (ChangeAttackTarget(_attackFirstTargetUnit))
@@ -487,13 +487,13 @@ namespace FENNODEX
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::QUADABEX.UnitState.Move);
+						ChangeState(global::FENNODEX.UnitState.Move);
 					}
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 				}
 			}
 		}
@@ -512,7 +512,7 @@ namespace FENNODEX
 				}
 				global::FENNODEX.InGameObjDataBase inGameObjDataBase = enumerator.Value as global::FENNODEX.InGameObjDataBase;
 				// Candidates must be another living, already-spawned ally in the same lane.
-				if (!(inGameObjDataBase == null) && inGameObjDataBase != this && inGameObjDataBase.teamDirection == _teamDirection && inGameObjDataBase.curLine == _curLine && !(inGameObjDataBase.state >= global::QUADABEX.UnitState.Dead) && inGameObjDataBase.state != global::QUADABEX.UnitState.PreSummoning)
+				if (!(inGameObjDataBase == null) && inGameObjDataBase != this && inGameObjDataBase.teamDirection == _teamDirection && inGameObjDataBase.curLine == _curLine && !(inGameObjDataBase.state >= global::FENNODEX.UnitState.Dead) && inGameObjDataBase.state != global::FENNODEX.UnitState.PreSummoning)
 				{
 					int num2 = global::UnityEngine.Mathf.Abs(inGameObjDataBase.curPositionX - _curPositionX);
 					// Ties keep the first unit found, which is the lowest key in the sorted field
@@ -562,13 +562,13 @@ namespace FENNODEX
 			case global::QUADABEX.UnitStatusEffectType.Knockback:
 				// Stun or knockback during a shield cancels it and restarts both the special
 				// cooldown and the shield interval.
-				if (_curState == global::QUADABEX.UnitState.SpecialIdle || _curState == global::QUADABEX.UnitState.SpecialMove || _curState == global::QUADABEX.UnitState.SpecialAttack)
+				if (_curState == global::FENNODEX.UnitState.SpecialIdle || _curState == global::FENNODEX.UnitState.SpecialMove || _curState == global::FENNODEX.UnitState.SpecialAttack)
 				{
 					_isInvoking = false;
 					_isSpecialState = false;
 					ResetSpecialCoolTime();
 					ResetSpecialMotionPossibleTime();
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 				}
 				break;
 			}

@@ -8,7 +8,7 @@ namespace FENNODEX
 	{
 		private bool _isSummonAttack;
 
-		public InGameUnitIceKingData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::QUADABEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
+		public InGameUnitIceKingData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::FENNODEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
 			: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
 		{
 			_isSummonAttack = false;
@@ -52,7 +52,7 @@ namespace FENNODEX
 			long num = _spawnTimeTicks - playTimeTicks;
 			if (num <= 0)
 			{
-				ChangeState(global::QUADABEX.UnitState.Summoning);
+				ChangeState(global::FENNODEX.UnitState.Summoning);
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace FENNODEX
 					ResetAttackCoolTime(-_movingCheckTime);
 				}
 				ResetSpecialCoolTime();
-				ChangeState(global::QUADABEX.UnitState.Attack);
+				ChangeState(global::FENNODEX.UnitState.Attack);
 			}
 			else if (_tableUnitData.moveSpeed > 0f)
 			{
@@ -87,7 +87,7 @@ namespace FENNODEX
 						num = StageManager.instance.GetLineLimitPosition(_curLine, true);
 						if (_curPositionX > num)
 						{
-							ChangeState(global::QUADABEX.UnitState.Consume);
+							ChangeState(global::FENNODEX.UnitState.Consume);
 						}
 					}
 				}
@@ -96,7 +96,7 @@ namespace FENNODEX
 					num = StageManager.instance.GetLineLimitPosition(_curLine, false);
 					if (_curPositionX < num)
 					{
-						ChangeState(global::QUADABEX.UnitState.Consume);
+						ChangeState(global::FENNODEX.UnitState.Consume);
 					}
 				}
 			}
@@ -152,7 +152,7 @@ namespace FENNODEX
 				if (_tableUnitData.targetDeadReSearchType == global::QUADABEX.TargetDeadReSearchType.NotSearch)
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 					return;
 				}
 				if (_trackingTargetUnit != null)
@@ -165,14 +165,14 @@ namespace FENNODEX
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::QUADABEX.UnitState.Move);
+						ChangeState(global::FENNODEX.UnitState.Move);
 						return;
 					}
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::QUADABEX.UnitState.Move);
+					ChangeState(global::FENNODEX.UnitState.Move);
 					return;
 				}
 			}
@@ -227,9 +227,9 @@ namespace FENNODEX
 					}
 				}
 				float attackDamage = GetAttackDamage(inGameObjDataBase2.summonType);
-				if (StorageBattle.instance.playMode == QUADABEX.PlayMode.SINGLE)
+				if (StorageBattle.instance.playMode == FENNODEX.PlayMode.SINGLE)
 				{
-					QUADABEX.Debug.LogWarning(QUADABEX.Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
+					QUADABEX.Debug.LogWarning(Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
 				}
 				inGameObjDataBase2.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, list2);
 				// The attacker is removed from every hit target even if it survived, since the
@@ -250,7 +250,7 @@ namespace FENNODEX
 			if ((_trackingTargetUnit = SearchingEnemy()) == null)
 			{
 				_attackFirstTargetUnit = null;
-				ChangeState(global::QUADABEX.UnitState.Move);
+				ChangeState(global::FENNODEX.UnitState.Move);
 			}
 			else if (IsTrackingTargetAttackPossible())
 			{
@@ -260,7 +260,7 @@ namespace FENNODEX
 			else
 			{
 				_attackFirstTargetUnit = null;
-				ChangeState(global::QUADABEX.UnitState.Move);
+				ChangeState(global::FENNODEX.UnitState.Move);
 			}
 		}
 	}

@@ -99,7 +99,7 @@ namespace FENNODEX
                 // before spawning.
                 if (_teamDirection != GSingleton<StorageBattle>.instance.alliesTeamDirection)
                 {
-                    servantCreateTileNo = GSingleton<QUADABEX.StageManager>.instance.ConvertTileNoForEnemies(_curLine, _curTileNo);
+                    servantCreateTileNo = GSingleton<FENNODEX.StageManager>.instance.ConvertTileNoForEnemies(_curLine, _curTileNo);
                 }
 
                 UnitSpawnType unitSpawnType = UnitSpawnType.None;
@@ -115,7 +115,7 @@ namespace FENNODEX
                 long baseSummonTriggerTimeTicks = playTimeTicks + _attackSummonTriggerTimeTicks + offsetTimeTicks;
                 // The first minion uses link index 0. The minion card must define at least two
                 // links.
-                unitDataList.Add(new SummonUnit(GSingleton<QUADABEX.StorageBattle>.instance.GetCloneSeqNo(_objSeqNo, _userNo, tableData.unitLinkList[0], playTimeTicks), tableData.unitLinkList[0], _cardLevel, tableData.unitSummonType, tableData.summonCoolTime, tableData.returnManaList[0], tableData.unitLinkStatList[0]));
+                unitDataList.Add(new SummonUnit(GSingleton<FENNODEX.StorageBattle>.instance.GetCloneSeqNo(_objSeqNo, _userNo, tableData.unitLinkList[0], playTimeTicks), tableData.unitLinkList[0], _cardLevel, tableData.unitSummonType, tableData.summonCoolTime, tableData.returnManaList[0], tableData.unitLinkStatList[0]));
                 // The first minion moves away in the facing direction, offset by the property
                 // value.
                 if (_curDirection == UnitDirection.right)
@@ -134,7 +134,7 @@ namespace FENNODEX
                 baseSummonTriggerTimeTicks += _secondAttackSummonDelayTimeTicks;
 
                 unitDataList = new List<SummonUnit>();
-                unitDataList.Add(new SummonUnit(GSingleton<QUADABEX.StorageBattle>.instance.GetCloneSeqNo(_objSeqNo, _userNo, tableData.unitLinkList[1], playTimeTicks), tableData.unitLinkList[1], _cardLevel, tableData.unitSummonType, tableData.summonCoolTime, tableData.returnManaList[1], tableData.unitLinkStatList[1]));
+                unitDataList.Add(new SummonUnit(GSingleton<FENNODEX.StorageBattle>.instance.GetCloneSeqNo(_objSeqNo, _userNo, tableData.unitLinkList[1], playTimeTicks), tableData.unitLinkList[1], _cardLevel, tableData.unitSummonType, tableData.summonCoolTime, tableData.returnManaList[1], tableData.unitLinkStatList[1]));
                 // The second minion starts at attack reach and moves back toward this unit, the
                 // opposite of the facing direction.
                 if (_curDirection == UnitDirection.right)

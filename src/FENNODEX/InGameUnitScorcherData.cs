@@ -209,9 +209,9 @@ namespace FENNODEX
 
                 float limitPosX = 0.0f;
 
-                if (_teamDirection == GSingleton<QUADABEX.StorageBattle>.instance.alliesTeamDirection)
+                if (_teamDirection == GSingleton<FENNODEX.StorageBattle>.instance.alliesTeamDirection)
                 {
-                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<QUADABEX.StorageBattle>.instance.enemiesTeamDirection, _curLine))
+                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<FENNODEX.StorageBattle>.instance.enemiesTeamDirection, _curLine))
                     {
                         limitPosX = GSingleton<StageManager>.instance.GetLineLimitPosition(_curLine, true);
                         if (_curPositionX > limitPosX)
@@ -222,7 +222,7 @@ namespace FENNODEX
                 }
                 else
                 {
-                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<QUADABEX.StorageBattle>.instance.alliesTeamDirection, _curLine))
+                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<FENNODEX.StorageBattle>.instance.alliesTeamDirection, _curLine))
                     {
                         limitPosX = GSingleton<StageManager>.instance.GetLineLimitPosition(_curLine, false);
                         if (_curPositionX < limitPosX)

@@ -73,9 +73,9 @@ namespace FENNODEX
 
                 // Allies advance toward larger X and enemies toward smaller X, so the limit test
                 // is mirrored for each side.
-                if (_teamDirection == GSingleton<QUADABEX.StorageBattle>.instance.alliesTeamDirection)
+                if (_teamDirection == GSingleton<FENNODEX.StorageBattle>.instance.alliesTeamDirection)
                 {
-                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<QUADABEX.StorageBattle>.instance.enemiesTeamDirection, _curLine))
+                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<FENNODEX.StorageBattle>.instance.enemiesTeamDirection, _curLine))
                     {
                         limitPosX = GSingleton<StageManager>.instance.GetLineLimitPosition(_curLine, true);
                         if (_curPositionX > limitPosX)
@@ -86,7 +86,7 @@ namespace FENNODEX
                 }
                 else
                 {
-                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<QUADABEX.StorageBattle>.instance.alliesTeamDirection, _curLine))
+                    if (MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(GSingleton<FENNODEX.StorageBattle>.instance.alliesTeamDirection, _curLine))
                     {
                         limitPosX = GSingleton<StageManager>.instance.GetLineLimitPosition(_curLine, false);
                         if (_curPositionX < limitPosX)
@@ -291,7 +291,7 @@ namespace FENNODEX
                 
                 // 데미지는 처음에 공격한 녀석 기준.
                 float value = GetAttackDamage(targetObj.summonType);
-                if (GSingleton<QUADABEX.StorageBattle>.instance.playMode == PlayMode.SINGLE)
+                if (GSingleton<FENNODEX.StorageBattle>.instance.playMode == PlayMode.SINGLE)
                 {
                     QUADABEX.Debug.LogWarning("=== Attacker : " + _tableUnitData.no + " / AttackDmg : " + value + " ===");
                 }

@@ -655,7 +655,7 @@ namespace FENNODEX
             float amt = this.GetAttackDamage(this._specialFirstTargetUnit.summonType) * this._specialAttackDamage;
             if (GSingleton<StorageBattle>.instance.playMode == PlayMode.SINGLE)
                 QUADABEX.Debug.LogWarning((object)Util.StringFormat(new string[] { "=== Attacker : ", this._tableUnitData.no.ToString(), " / SpAttackDmg : ", amt.ToString(), " ===" }));
-            this._specialFirstTargetUnit.UpdateHp(playTimeTicks, 0L, amt, this._userNo, this._objSeqNo, 0L, (Dictionary<int, int>)null);
+            this._specialFirstTargetUnit.UpdateHp(playTimeTicks, 0L, amt, this._userNo, this._objSeqNo, 0L, (List<StatusEffectPack>)null);
             // afterHP is used so that damage already pending counts when deciding whether this hit
             // kills.
             if ((double)this._specialFirstTargetUnit.afterHP > 0.0)

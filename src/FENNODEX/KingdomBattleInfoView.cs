@@ -2,6 +2,7 @@ using QUADABEX;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Debug = QUADABEX.Debug;
 namespace FENNODEX
 {
     public class KingdomBattleInfoView : ContentsUIBase

@@ -579,7 +579,7 @@ namespace  FENNODEX
             //--킹이 아닐 경우 리턴
             if (StorageUser.instance.userData.kingdomUserData.memberType != KingdomMemberType.King)
             {
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
                 return;
             }
             
@@ -587,7 +587,7 @@ namespace  FENNODEX
             {
                 DeselectCurrentItem();
                 RefreshView();
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 419), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 419), 0.75f);
             });
         }
 
@@ -763,7 +763,7 @@ namespace  FENNODEX
                 // reloaded before redrawing. The like handler only redraws.
                 SetData();
                 RefreshView();
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( string.Format( QUADABEX.TableUIString.GetUIString( 416), cardData.cardTableData.name), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( string.Format( QUADABEX.TableUIString.GetUIString( 416), cardData.cardTableData.name), 0.75f);
             }));
         }
         
@@ -833,7 +833,7 @@ namespace  FENNODEX
             //-- 킹이 아닐 경우 리턴
             if (StorageUser.instance.userData.kingdomUserData.memberType != KingdomMemberType.King)
             {
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
                 return;
             }
             

@@ -726,7 +726,7 @@ namespace FENNODEX
 			}
 
 			ulong userNo = cuurentInfo.kingdomUserSimpleData.userNo;
-			GameInfoNetManager.instance.RequestAnotherUserInfo(userNo, (QUADABEX.ProfileData profileData)=> { 
+			GameInfoNetManager.instance.RequestAnotherUserInfo(userNo, (FENNODEX.ProfileData profileData)=> { 
 				ProfilePopup profileViewPopup = QUADABEX.PopupBase.GetPopup<ProfilePopup>(UIPopupNo.kProfilePopup);
 				profileViewPopup.OpenDefaultPopup();
 				profileViewPopup.SetData(profileData, true, isKing);

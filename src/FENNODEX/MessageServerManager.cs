@@ -1030,7 +1030,7 @@ namespace FENNODEX
 
                                         if (null != PopupBase.current)
                                         {
-                                            PopupBase.current.CloseAllPopup();
+                                            PopupBase.CloseAllPopup();
                                         }
                                     }
                                     break;

@@ -101,7 +101,7 @@ namespace FENNODEX
 		{
 			if (recordSimpleData.replayData.hasBattleData == false) 
 			{
-				QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage
+				QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage
 				(
 					QUADABEX.TableUIString.GetUIString(63), 
 					0.75f, 
@@ -131,19 +131,19 @@ namespace FENNODEX
 				return;
 			}
 			
-			QUADABEX.GSingleton<QUADABEX.GameInfoNetManager>.instance.RequestReplayView
+			GSingleton<FENNODEX.GameInfoNetManager>.instance.RequestReplayView
 			(
 				delegate() 
 				{
-					QUADABEX.GSingleton<QUADABEX.StorageReplay>.instance.SetPlayBattleReplayData
+					GSingleton<QUADABEX.StorageReplay>.instance.SetPlayBattleReplayData
 					(
 						recordSimpleData.replayData
 					);
 
 					// Play mode is set on both storage and the controller before the scene change
 					// so the replay scene starts in replay mode.
-					QUADABEX.GSingleton<QUADABEX.StorageBattle>.instance.playMode = PlayMode.REPLAY;
-					QUADABEX.MonoSingleton<QUADABEX.BattleController>.instance.SetBattleManager(PlayMode.REPLAY);
+					GSingleton<FENNODEX.StorageBattle>.instance.playMode = PlayMode.REPLAY;
+					QUADABEX.MonoSingleton<FENNODEX.BattleController>.instance.SetBattleManager(PlayMode.REPLAY);
 
 					QUADABEX.SceneChanger.ChangeScene(QUADABEX.SceneList.ReplayInGame, true);
 				}

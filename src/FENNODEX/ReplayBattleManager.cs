@@ -117,7 +117,7 @@ namespace FENNODEX {
 
                     // Each ally line key must also exist in the matching enemy line dictionary, or
                     // the indexer throws.
-                    List<TeamDirection> tileStateList = MakeTileState(lineKey, replayScoreLineList, _replayData.battleData.lineData.enemiesScoreLine[lineKey]);
+                    List<Protocol.TeamDirection> tileStateList = MakeTileState(lineKey, replayScoreLineList, _replayData.battleData.lineData.enemiesScoreLine[lineKey]);
                     _tileList.Add(lineType, tileStateList);
                 }
                 lineDataEnumerator = (IDictionaryEnumerator)_replayData.battleData.lineData.alliesFixedLine.GetEnumerator();
@@ -126,13 +126,13 @@ namespace FENNODEX {
                     List<int> replayScoreLineList = lineDataEnumerator.Value as List<int>;
                     LineType lineType = (LineType)(lineKey+1);
 
-                    List<TeamDirection> tileStateList = MakeTileState(lineKey, replayScoreLineList, _replayData.battleData.lineData.enemiesFixedLine[lineKey]);
+                    List<Protocol.TeamDirection> tileStateList = MakeTileState(lineKey, replayScoreLineList, _replayData.battleData.lineData.enemiesFixedLine[lineKey]);
                     _fixedTileList.Add(lineType, tileStateList);
                 }
                 lineDataEnumerator = (IDictionaryEnumerator)_tileList.GetEnumerator();
                 while(lineDataEnumerator.MoveNext()) {
                     LineType lineType = (LineType)lineDataEnumerator.Key;
-                    List<TeamDirection> tileState = lineDataEnumerator.Value as List<TeamDirection>;
+                    List<Protocol.TeamDirection> tileState = lineDataEnumerator.Value as List<Protocol.TeamDirection>;
                     // Every scored line needs a fixed line of the same type, otherwise the
                     // _fixedTileList lookup throws.
                     _createTileObjCallback(lineType, tileState, _fixedTileList[lineType]);

@@ -307,11 +307,11 @@ namespace FENNODEX
 			for( int i = 0; i < cardDataResArr.Length; i++ )
 			{
 				ulong no = cardDataResArr[i].DecodeUInt64( "no" );
-				int cardTableNo = cardDataResArr[i].DecodeInt( "tableNo" );
+				int cardTableNumber = cardDataResArr[i].DecodeInt( "tableNo" );
 				int level = cardDataResArr[i].DecodeInt( "level" );
 				int quantity = cardDataResArr[i].DecodeInt( "quantity" );
 				int slotCount = cardDataResArr[i].DecodeInt( "slotCount" );
-				CardData cardData = new CardData( no, cardTableNo, level, quantity, slotCount );
+				CardData cardData = new CardData( no, cardTableNumber, level, quantity, slotCount );
 				// Dictionary.Add throws on a duplicate card "no". The load relies on each card
 				// number appearing only once in the response.
 				this._allCardList.Add( no, cardData );

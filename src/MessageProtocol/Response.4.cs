@@ -4,13 +4,11 @@ using System.Text;
 
 namespace MessageProtocol
 {
-	[Serializable]
 	public partial class Response
 	{
 		/// <summary>
 		/// 왕국 탈퇴
 		/// </summary>
-		[Serializable]
 		public partial class KingdomLeave
 		{
 			/// <summary>

@@ -17,7 +17,7 @@ namespace QUADABEX
 		/// <summary>
 		/// Always null here, since nothing in this class assigns it.
 		/// </summary>
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 		
 		private Dictionary<int, TableKingdomMatchingData> _sheet = new Dictionary<int, TableKingdomMatchingData>();
 		

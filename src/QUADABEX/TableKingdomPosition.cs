@@ -56,7 +56,7 @@ namespace QUADABEX
 		/// <summary>
 		/// Always null here, since nothing in this class assigns it.
 		/// </summary>
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 		
 		private Dictionary<int, TableKingdomPositionData> _sheet = new Dictionary<int, TableKingdomPositionData>();
 		

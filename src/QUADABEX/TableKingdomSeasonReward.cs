@@ -78,7 +78,7 @@ namespace QUADABEX
 		/// <summary>
 		/// Always null here, since nothing in this class assigns it.
 		/// </summary>
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 		
 		private Dictionary<int, TableKingdomSeasonRewardData> _sheet = new Dictionary<int, TableKingdomSeasonRewardData>();
 		

@@ -91,7 +91,7 @@ namespace QUADABEX
 	internal class TableKingdomSkin : TableSingleton<TableKingdomSkin>
 	{
 		#region Variables
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 		#endregion
 
 		#region Table Data

@@ -40,7 +40,7 @@ namespace QUADABEX
 	internal class TableKingdomSpecialPurchase : TableSingleton<TableKingdomSpecialPurchase>
 	{
 		#region Variables
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 		#endregion
 
 		#region Table Data

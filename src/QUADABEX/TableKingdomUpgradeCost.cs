@@ -309,7 +309,7 @@ namespace QUADABEX
 	internal class TableKingdomUpgradeCost : TableSingleton<TableKingdomUpgradeCost>
 	{
 		#region Variables
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 		#endregion
 
 		#region Table Data

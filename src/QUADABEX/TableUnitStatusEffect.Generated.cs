@@ -14,7 +14,7 @@ namespace QUADABEX
 /// </summary>
 internal class TableUnitStatusEffect : TableSingleton<TableUnitStatusEffect>
 {
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 
 		private Dictionary<int, TableUnitStatusEffectData> _sheet = new Dictionary<int, TableUnitStatusEffectData>();
 

@@ -92,7 +92,7 @@ public class TableUnitStatusEffectAddData
 /// </summary>
 internal class TableUnitStatusEffectAdd : TableSingleton<TableUnitStatusEffectAdd>
 {
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 
 		private Dictionary<int, TableUnitStatusEffectAddData> _sheet = new Dictionary<int, TableUnitStatusEffectAddData>();
 

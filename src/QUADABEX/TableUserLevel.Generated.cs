@@ -38,7 +38,7 @@ public class TableUserLevelData
 
 internal class TableUserLevel : TableSingleton<TableUserLevel>
 {
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 
 		private Dictionary<int, TableUserLevelData> _sheet = new Dictionary<int, TableUserLevelData>();
 

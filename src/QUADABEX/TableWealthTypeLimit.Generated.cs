@@ -46,7 +46,7 @@ public class TableWealthTypeLimitData
 
 internal class TableWealthTypeLimit : TableSingleton<TableWealthTypeLimit>
 {
-		private LocalizingNations _localize = null;
+		private LocalizingNations _localize = LocalizingNations.NONE;
 
 		private Dictionary<int, TableWealthTypeLimitData> _sheet = new Dictionary<int, TableWealthTypeLimitData>();
 
