@@ -75,7 +75,7 @@ namespace FENNODEX
 			_statInfoDic = TREE.GetChildList<CardInfoSingleStatItem>(parts[(int)Parts.kStatInfo]);
 			_levelUpEffectCard = ResourceLoader.CreatePrefab("UIUnitCard/SummonCard", _levelUpEffectCardParent).GetComponent<InGameCard>();
 			_levelUpEffectCard.transform.localPosition = Vector3.back * 5f;
-			_cardExpTableData = TableCardExp.GetNextLevelExpList();
+			_cardExpTableData = TableCardExp.GetNextLevelExpList(1);
 		}
 
 		public override void OpenPopup(bool isIndependent, bool isFadeDirecting = true, bool isScaleDirecitng = true)

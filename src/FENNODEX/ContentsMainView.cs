@@ -625,7 +625,7 @@ namespace FENNODEX {
 			}
 			case 2100: {
 				processFinishAction(false);
-				QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>(QUADABEX.UIViewNo.kPlayerRankingInfoListView).OpenViewWithSetData((ulong[])null);
+				QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>(QUADABEX.UIViewNo.kPlayerRankingInfoListView).OpenViewWithSetData((System.Action)null);
 				return;
 			}
 			case 2200: {
@@ -761,7 +761,7 @@ namespace FENNODEX {
 
 		private void RankingButtonClick( )
 		{
-			QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>( QUADABEX.UIViewNo.kPlayerRankingInfoListView ).OpenViewWithSetData( (ulong[])null );
+			QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>( QUADABEX.UIViewNo.kPlayerRankingInfoListView ).OpenViewWithSetData( (System.Action)null );
 		}
 
 		private void OpenRecordRoom( )

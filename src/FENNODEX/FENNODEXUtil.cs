@@ -557,7 +557,7 @@ namespace FENNODEX
             return openCost;
 		}
 
-		public static bool IsPack(WealthType wealthType)
+		public static bool IsPack(this WealthType wealthType)
 		{
 			// Pack wealth types are the open range 100..198. Both 99 and 199 are excluded.
 			return (99 < (int)wealthType) && ((int)wealthType < 199);
@@ -588,7 +588,7 @@ namespace FENNODEX
             return strTime;
         }
         
-        public static bool HasStringValue(string inputString)
+        public static bool HasStringValue(this string inputString)
         {
             // "-1" is treated as the table's marker for "no value", alongside null and empty.
             return !string.IsNullOrEmpty(inputString) && string.Compare(inputString, "-1") != 0;
@@ -1297,7 +1297,7 @@ namespace FENNODEX
 		}
 
 		public static void OnToastMessageAndEffectSound(string message, string soundPath, string soundName, 
-            float messageDurationTime, float messageDelayTime, float soundDelayTime)
+            float messageDurationTime, float messageDelayTime = 0f, float soundDelayTime = 0f)
 		{
 			MonoSingleton<ToastMessage>.instance.SetMessage(message, messageDurationTime, messageDelayTime);
 			ResourceLoader.PlayEffectSound(soundPath, soundName, false, soundDelayTime, 0, 1.0f);

@@ -59,7 +59,7 @@ namespace FENNODEX
 
 			HelpDetailPopup helpDetailPopup = PopupBase.GetPopup<HelpDetailPopup>(UIPopupNo.kHelpDetailPopup);
 
-			helpDetailPopup.OpenPopup(useFadeEffect: true, isForceSetLayer: false, isStateBeginAfterOpen: false);
+			helpDetailPopup.OpenPopup(isIndependent: false, isFadeDirecting: true, isScaleDirecitng: false);
 			helpDetailPopup.SetPopup(_helpTableNo, _detailHelpOrder, isStateBegin);
 		}
 	}

@@ -333,7 +333,7 @@ namespace FENNODEX
         /// The collider is enabled only when there is a click action, so cards without one ignore
         /// touches.
         /// </summary>
-        public void SetData(CardData data, System.Action action)
+        public void SetData(CardData data, System.Action action = null)
         {
             OnInitialize ();
             _buttonAction = action;

@@ -172,7 +172,7 @@ namespace FENNODEX
 			return attackCoolTime;
 		}
 
-		protected void InitializeAttackCoolTime(long deltaTimeTicks)
+		protected void InitializeAttackCoolTime(long deltaTimeTicks = 0)
 		{
 			_attackCoolTimeTicks = _attackInvokingTimeTicks;
 		}

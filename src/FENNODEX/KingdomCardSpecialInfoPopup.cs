@@ -181,7 +181,7 @@ namespace FENNODEX
 
 				//　まとめて購入ダイアログのセットアップ
 				var kingdomBuyPopup = PopupBase.GetPopup<UIMultiPurposePopup>(UIPopupNo.kKingdomBuyPopup);
-				kingdomBuyPopup.OpenPopup();
+				kingdomBuyPopup.OpenPopup(true, false, true);
 				kingdomBuyPopup.SetTexts(new string[] { TableUIString.GetUIString(767), priceString });
 				kingdomBuyPopup.SetSpriteNames(new string[] { wealthImageName });
 				kingdomBuyPopup.SetOkButtonAction(this.RequestSlotExtend);
@@ -241,8 +241,8 @@ namespace FENNODEX
 		protected override PopupBase OpenSpecialCardInfoPopup(CardData cardData)
 		{
 			var kingdomCardInfoPopup = PopupBase.GetPopup<KingdomCardInfoPopup>(UIPopupNo.kKingdomCardInfoPopupWithoutButton);
-			kingdomCardInfoPopup.OpenPopup();
-			kingdomCardInfoPopup.SetData(cardData);
+			kingdomCardInfoPopup.OpenPopup(true, false, true);
+			kingdomCardInfoPopup.SetData(cardData, KingdomCardInfoItem.CardInfoItemType.kNone);
 
 			return kingdomCardInfoPopup;
 		}
@@ -305,7 +305,7 @@ namespace FENNODEX
 				EventCamera.instance.SetActive(false);
 
 				var kingdomSpecialBuyPopup = PopupBase.GetPopup<UIMultiPurposePopup>(UIPopupNo.kKingdomSpecialBuyPopup);
-				kingdomSpecialBuyPopup.OpenPopup();
+				kingdomSpecialBuyPopup.OpenPopup(true, false, true);
 				kingdomSpecialBuyPopup.SetTexts(new string[] { confirmationText, Util.GetPriceStringFromValue(this._currentSpecialPurchaseUnitData.kingdomSpecialPurchaseWealthValue) });
 				kingdomSpecialBuyPopup.SetSpriteNames(new string[] { purchaseImageName });
 				kingdomSpecialBuyPopup.SetOkButtonAction(this.KingdomCardSpecialBuy);

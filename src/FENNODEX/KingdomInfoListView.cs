@@ -184,7 +184,7 @@ namespace FENNODEX
 
 			// The member list uses vertical rows 105 units apart, and clicking a row opens that
 			// member's profile.
-			SetSimpleInfoGap(105f, LineUpType.Vertical, 1);
+			SetSimpleInfoGap(105, LineUpType.Vertical, 1);
 			SetSimpleInfoFunc(KingdomUserListItemClick);
 
 			// Kingdom rules such as the max level and the rejoin wait are always read from table

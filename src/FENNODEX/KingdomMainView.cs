@@ -736,7 +736,7 @@ namespace FENNODEX
                 {
                     var tableNoList = new List<int>();
                     tableNoList.Add(shopTableNo);
-                    packDirectingAdditionalData = new ProductDirectingComponent.PackDirectingAdditionalData(shopItemTableData.imageName, shopItemTableData.soundName, false, true, tableNoList);
+                    packDirectingAdditionalData = new ProductDirectingComponent.PackDirectingAdditionalData(shopItemTableData.imageName, shopItemTableData.soundName, false, true, tableNoList, null);
                 }
 
                 _productDirectingComponent.StartDirecting(0, productDataList, productDataListFromPack, Vector3.zero, delegate ()
@@ -755,7 +755,7 @@ namespace FENNODEX
         private void OpenApproveUserPopup()
         {
             var popup = GetPopup<ApproveKingdomPopup>(UIPopupNo.kApproveKingdomPopup);
-            popup.OpenPopup(false, profileCloseType:true , isAppearShopButton: true);
+            popup.OpenPopup(false, true, true);
             popup.SetActionCallBack(UpdateWaitMemberState);
             _waitNewIcon.gameObject.SetActive(false);
             // The list that now holds every waiting user is saved only here, marking them all as

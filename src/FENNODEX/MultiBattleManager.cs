@@ -594,7 +594,7 @@ namespace FENNODEX
             // From here on the replay holds start data, so CheckBattleResult may save it.
             _isReplaySavePossible = true;
             Debug.LogWarning("Start Game Data Initialize Complete.");
-            UpdateUnitSpawnData(0, 0);
+            UpdateUnitSpawnData(0, 0, false);
             InstantiateUnits();
         }
 

@@ -19,7 +19,7 @@ namespace FENNODEX {
         bool _isActive;
         System.Action _buttonClickAction;
 
-        public void Initialize(GameObject gameObject_, string onText_, string offText_, bool isActive_) {
+        public void Initialize(GameObject gameObject_, string onText_, string offText_, bool isActive_ = false) {
             var button = gameObject_.GetComponent<UIButton>();
             EventDelegate.Add( button.onClick, ButtonClick );
 

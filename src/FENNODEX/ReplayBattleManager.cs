@@ -198,7 +198,7 @@ namespace FENNODEX {
 			    _playState == BattleManagerBase.PlayState.GAME_RESULT ) { return; }
 			
 			long delta = 0;
-			long currentTimeTicks = _battleTimer.UpdateTimer( out delta, isReplay : true );
+			long currentTimeTicks = _battleTimer.UpdateTimer( out delta, isLocal : true );
 
 			_addedDeltaTimeTicks += delta;
 			

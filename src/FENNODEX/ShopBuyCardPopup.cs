@@ -81,7 +81,7 @@ namespace FENNODEX
 			{
 				maxLimitExp = _maxLevelContainCardQuantity;
 			}
-			_cardInfoGauge.SetData( _cardData.quantity,maxLimitExp,isMaxLevel );
+			_cardInfoGauge.SetData( _cardData.quantity,maxLimitExp,isMaxLevel,false,false );
 		}
 
 		public override void OpenPopup( bool isIndependent,bool isFadeDirecting = true,bool isScaleDirecitng = true )
@@ -321,7 +321,7 @@ namespace FENNODEX
 			_cardName.text = _cardData.cardTableData.name;
 
 			// 카드 인포 설정
-			_cardInfoGauge.UpdateDataWithDirection( _cardData.quantity,direction:true );
+			_cardInfoGauge.UpdateDataWithDirection( _cardData.quantity,true,false );
 
 			// 남아있는 카드 개수 라벨 설정
 			_remainingCardQuantityLabel.text = "x " + _remainingCardCount.ToString();

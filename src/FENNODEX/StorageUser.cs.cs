@@ -144,7 +144,7 @@ namespace FENNODEX
         TransformationData _transformationData;
 
         //서버 데이터 세팅
-        public CardData(ulong cardNo_, int tableNo_, int level_, int quantity_, int slotCount_)
+        public CardData(ulong cardNo_, int tableNo_, int level_, int quantity_, int slotCount_ = 0)
         {
             _cardNo = cardNo_;
             _originTableNo = tableNo_;

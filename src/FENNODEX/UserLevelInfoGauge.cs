@@ -216,7 +216,7 @@ namespace FENNODEX
 
                 var userLevelUpPopup = PopupBase.GetPopup<UserLevelUpPopup>(UIPopupNo.kUserLevelUpPopup);
 
-                userLevelUpPopup.OpenPopup();
+                userLevelUpPopup.OpenPopup(true);
                 // Assumes a level-up of exactly one level; the popup is given current-1 as the old
                 // level.
                 userLevelUpPopup.SetData(this._currentLevel - 1,

@@ -112,7 +112,7 @@ namespace QUADABEX
 			Analytics.CustomEvent(ANALYTICS_EVENT_NAME, _analyticsDataDictionary);
 		}
 
-		public static void LogErrorWithAdditionalData(object message, object additionalData)
+		public static void LogErrorWithAdditionalData(object message, object additionalData = null)
 		{
 			if (additionalData == null)
 				UnityEngine.Debug.LogError (message + "\t additionalData= null");
