@@ -48,16 +48,6 @@ namespace FENNODEX
 			KingdomRankingSimpleInfo = 10, 
 
             RecordSimpleInfo = 11,
-
-            LocationSimpleInfo = 12,
-
-            FriendSimpleInfo = 13,
-
-            ApproveSignSimpleInfo = 14,
-
-            LanguageSimpleInfo = 15,
-
-            SoundSimpleInfo = 16,
 		}
 
         public enum LineUpType

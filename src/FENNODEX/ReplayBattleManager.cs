@@ -195,7 +195,7 @@ namespace FENNODEX {
 			// Replay ends early once the result state is set, so neither the timeout path nor the
 			// camp-destroy path fires twice.
 			if( _playState <= 0 ||
-			    _playState == BattleManagerBase.PlayState.GAME_RESULT ) { return; }
+			    _playState == PlayState.GAME_RESULT ) { return; }
 			
 			long delta = 0;
 			long currentTimeTicks = _battleTimer.UpdateTimer( out delta, isLocal : true );
