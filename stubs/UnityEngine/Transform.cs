@@ -105,6 +105,8 @@ namespace UnityEngine
 
         public void LookAt(Transform target) => LookAt(target.position);
 
+        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position);
+
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
