@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UIHelper;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

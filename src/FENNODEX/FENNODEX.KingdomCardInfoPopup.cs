@@ -2,7 +2,7 @@ namespace FENNODEX
 {
 	using UnityEngine;
 	using QUADABEX;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	public class KingdomCardInfoPopup : CardInfoPopupBase
 	{

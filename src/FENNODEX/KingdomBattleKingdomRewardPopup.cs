@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using QUADABEX;
 using TABLE;
 using UnityEngine;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

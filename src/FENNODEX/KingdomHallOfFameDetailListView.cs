@@ -4,7 +4,7 @@ namespace FENNODEX
 	using System.Collections.Generic;
 	using UnityEngine;
 	using QUADABEX;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	/// <summary>
 	/// Shows one season's ranked kingdoms and, for the selected kingdom, one row per round with its

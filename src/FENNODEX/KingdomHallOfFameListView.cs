@@ -4,7 +4,7 @@ namespace FENNODEX
 	using System.Collections.Generic;
 	using UnityEngine;
 	using QUADABEX;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	/// <summary>
 	/// Lists hall-of-fame seasons and a fixed set of top-kingdom slots, and opens a season's detail

@@ -3,7 +3,7 @@ namespace FENNODEX
     using System.Collections.Generic;
     using QUADABEX;
     using UnityEngine;
-    using Debug = PJ.Debug;
+    using Debug = QUADABEX.Debug;
 
     public class KingdomMainView : QUADABEX.ContentsUIBase
     {

@@ -4,7 +4,7 @@ namespace FENNODEX
     using System.Collections.Generic;
     using QUADABEX;
     using UnityEngine;
-    using Debug = PJ.Debug;
+    using Debug = QUADABEX.Debug;
 
     /// <summary>
     /// Popup that upgrades a kingdom's castle (Camp) or guardian for kingdom points.

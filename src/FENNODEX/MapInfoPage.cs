@@ -5,7 +5,7 @@ namespace FENNODEX
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
-    using Debug = PJ.Debug;
+    using Debug = QUADABEX.Debug;
 
     /// <summary>
     /// Page for browsing ladder tiers: diorama, open cards, story replay and a saved favourite map

@@ -7,7 +7,7 @@ using UnityEngine;
 using QUADABEX;
 using JsonFx.Json;
 using IxviLio;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -19,6 +19,8 @@ namespace FENNODEX
         private bool _isReconnecting = false;
         
         public PVPNetHandler_Clone() {}
+
+        public static PVPNetHandler_Clone instance { get { return QUADABEX.NetSingleton<PVPNetHandler_Clone>.instance; } }
         
         public bool isFreezing { get { return this._netClient.pingType == IxviLio.TCPClient.PingType.FREEZE; } }
         

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using BW;
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX {
     /// <summary>

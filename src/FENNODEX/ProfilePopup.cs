@@ -2,7 +2,7 @@ using QUADABEX;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using QUADABEX;
 using BW;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX {
     /// <summary>

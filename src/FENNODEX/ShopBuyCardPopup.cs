@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using QUADABEX;
 using MTool;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

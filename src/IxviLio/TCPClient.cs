@@ -12,7 +12,7 @@ using QUADABEX;
 
 using UnityEngine;
 
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace IxviLio
 {

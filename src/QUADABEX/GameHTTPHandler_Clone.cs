@@ -4,6 +4,8 @@ namespace QUADABEX
 {
     public sealed class GameHTTPHandler_Clone : HTTPHandlerBase
     {
+        public static GameHTTPHandler_Clone instance { get { return NetSingleton<GameHTTPHandler_Clone>.instance; } }
+
         protected override void OnInitialize()
         {
             ResetCurrentRequestInfo();

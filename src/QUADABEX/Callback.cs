@@ -1,0 +1,4 @@
+namespace QUADABEX
+{
+    public delegate void Callback();
+}
