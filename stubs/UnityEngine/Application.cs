@@ -111,13 +111,9 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     // Nothing is ever pressed or touched.

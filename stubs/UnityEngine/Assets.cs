@@ -105,9 +105,7 @@ namespace UnityEngine
 
         public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { _u0 = u32_0; _u1 = u32_1; _u2 = u32_2; _u3 = u32_3; }
 
-        public bool isValid => _u0 != 0 || _u1 != 0 || _u2 != 0 || _u3 != 0;
-
-        public static Hash128 Parse(string hashString)
+        internal static Hash128 Parse(string hashString)
         {
             string h = (hashString ?? "").Trim().PadLeft(32, '0');
             uint Part(int i) => Convert.ToUInt32(h.Substring(i * 8, 8), 16);

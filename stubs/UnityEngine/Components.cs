@@ -18,7 +18,7 @@ namespace UnityEngine
         {
             get
             {
-                Camera cam = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+                Camera cam = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
                 if (cam != null) return cam;
                 var go = new GameObject("Main Camera") { tag = "MainCamera" };
                 return go.AddComponent<Camera>();
@@ -36,34 +36,39 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float length => 0f;
-        public float normalizedTime => 1f;
     }
 
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
-        public string playing { get; private set; }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => playing = stateName;
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
     }
 
     public class AnimationState
     {
         public AnimationClip clip { get; internal set; }
-        public string name => clip?.name;
         public float normalizedTime { get; set; }
-        public float speed { get; set; } = 1f;
     }
 
     public class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> _states = new List<AnimationState>();
         public bool isPlaying { get; private set; }
-        public string playing { get; private set; }
 
-        public bool Play() { isPlaying = _states.Count > 0; playing = _states.FirstOrDefault()?.name; return isPlaying; }
-        public bool Play(string animation) { isPlaying = true; playing = animation; return true; }
+        public bool Play() => isPlaying = _states.Count > 0;
+        public bool Play(string animation) => isPlaying = true;
+
+        // A state asked for by name is made with a blank clip of that name: missing art is a blank placeholder.
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state = _states.FirstOrDefault(s => s.clip.name == name);
+                if (state == null) _states.Add(state = new AnimationState { clip = new AnimationClip { name = name } });
+                return state;
+            }
+        }
         public void Stop() => isPlaying = false;
         public IEnumerator GetEnumerator() => _states.GetEnumerator();
     }

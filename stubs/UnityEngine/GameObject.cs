@@ -183,8 +183,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
-
         internal override void Activate()
         {
             base.Activate();

@@ -37,11 +37,9 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutines(this, c => c == routine);
         public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, null);
 
-        public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time);
         public void CancelInvoke() => PlayerLoop.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => PlayerLoop.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => PlayerLoop.IsInvoking(this, methodName);
     }
 
     public class YieldInstruction { }
@@ -90,7 +88,6 @@ namespace UnityEngine
         public bool isDone { get => _isDone; internal set => _isDone = value; }
         public float progress => _isDone ? 1f : progressValue;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     // Finds and calls the Unity messages (Awake, Start, Update...) by name on any access level.

@@ -19,7 +19,7 @@ namespace UnityEngine
 
         static readonly List<Behaviour> s_pendingStart = new List<Behaviour>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string name, float at, float repeat)> s_invokes = new();
+        static readonly List<(MonoBehaviour owner, string name, float at)> s_invokes = new();
         static readonly List<(Object obj, float at)> s_destroys = new List<(Object, float)>();
         static readonly Stopwatch s_frameClock = Stopwatch.StartNew();
         static readonly List<Action> s_posted = new List<Action>();
@@ -194,14 +194,10 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat) =>
-            s_invokes.Add((owner, name, Time.time + time, repeat));
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time) => s_invokes.Add((owner, name, Time.time + time));
 
         internal static void CancelInvoke(MonoBehaviour owner, string name) =>
             s_invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            s_invokes.Any(i => i.owner == (object)owner && i.name == name);
 
         static void RunInvokes()
         {
@@ -209,7 +205,6 @@ namespace UnityEngine
             {
                 if (inv.at > Time.time || !s_invokes.Remove(inv)) continue;
                 if (inv.owner.destroyed) continue;
-                if (inv.repeat > 0f) s_invokes.Add((inv.owner, inv.name, inv.at + inv.repeat, inv.repeat));
                 if (Messages.Find(inv.owner.GetType(), inv.name, 0) != null) Messages.Send(inv.owner, inv.name);
                 else Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.name + " couldn't be called.");
             }
@@ -244,7 +239,6 @@ namespace UnityEngine
         internal static double unscaledTime;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)s_time;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -253,7 +247,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             s_time += deltaTime;
@@ -261,7 +254,7 @@ namespace UnityEngine
 
         internal static void ResetAll()
         {
-            s_time = unscaledTime = 0; deltaTime = unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0;
+            s_time = unscaledTime = 0; deltaTime = 0f; timeScale = 1f; frameCount = 0;
         }
     }
 }
