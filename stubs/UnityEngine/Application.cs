@@ -22,9 +22,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static string version => "1.0.0";
         public static int targetFrameRate { get; set; } = -1;
@@ -69,8 +66,6 @@ namespace UnityEngine
             PlayerLoop.quitRequested = true;
             PlayerLoop.SendApplicationQuit();
         }
-
-        internal static void RaiseLog(string message, string stackTrace, LogType type) => logMessageReceived?.Invoke(message, stackTrace, type);
     }
 
     public static class Screen
@@ -106,7 +101,6 @@ namespace UnityEngine
             string text = message?.ToString() ?? "Null";
             string prefix = type == LogType.Log ? "" : type + ": ";
             (type == LogType.Log ? Console.Out : Console.Error).WriteLine(prefix + text);
-            Application.RaiseLog(text, (message as Exception)?.StackTrace ?? "", type);
         }
     }
 

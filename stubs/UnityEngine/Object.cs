@@ -134,15 +134,18 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies what Unity would serialize: public or [SerializeField] instance fields, re-pointing
-        // references into the cloned hierarchy; lists and arrays are copied, not shared.
+        // Copies what Unity would serialize: public or [SerializeField] instance fields of script classes
+        // and the state of the engine's own components, re-pointing references into the cloned hierarchy;
+        // lists and arrays are copied, not shared.
         static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            if (src is Behaviour b) ((Behaviour)dst).enabled = b.enabled;
+            for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-                    f.SetValue(dst, Remap(f.GetValue(src), map));
+                    bool engineState = t.Assembly == typeof(Object).Assembly && !f.IsInitOnly;
+                    bool serialized = !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+                    if (engineState || serialized) f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
         }
 

@@ -83,19 +83,19 @@ namespace UnityEngine
         // Sends OnApplicationPause(paused) to every live behaviour, as Unity does when the app goes to the background.
         public static void SendApplicationPause(bool paused)
         {
-            foreach (MonoBehaviour mb in Behaviours()) Messages.Send(mb, "OnApplicationPause", paused);
+            foreach (MonoBehaviour mb in Behaviours(false)) Messages.Send(mb, "OnApplicationPause", paused);
         }
 
         internal static void SendApplicationQuit()
         {
-            foreach (MonoBehaviour mb in Behaviours()) Messages.Send(mb, "OnApplicationQuit");
+            foreach (MonoBehaviour mb in Behaviours(false)) Messages.Send(mb, "OnApplicationQuit");
         }
 
-        // The enabled behaviours of a snapshot taken now, each checked again when its turn comes.
-        static IEnumerable<MonoBehaviour> Behaviours()
+        // The enabled, started behaviours of a snapshot taken now, each checked again when its turn comes.
+        static IEnumerable<MonoBehaviour> Behaviours(bool startedOnly = true)
         {
             foreach (MonoBehaviour mb in GameObject.live.SelectMany(go => go.components).OfType<MonoBehaviour>().ToList())
-                if (!mb.destroyed && mb.enableSent) yield return mb;
+                if (!mb.destroyed && mb.enableSent && (mb.started || !startedOnly)) yield return mb;
         }
 
         // Runs a callback on the next frame, as Unity's services answer on the main thread.
