@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's Application, Screen, SystemInfo, Debug, Input and PlayerPrefs.
+// Stands in for the Unity engine's Application, GUIUtility, Screen, SystemInfo, Debug, Input and PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -66,6 +66,12 @@ namespace UnityEngine
             PlayerLoop.quitRequested = true;
             PlayerLoop.SendApplicationQuit();
         }
+    }
+
+    // The clipboard, kept as a string.
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer { get; set; } = "";
     }
 
     public static class Screen
@@ -147,10 +153,14 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
 
         public static int GetInt(string key, int defaultValue = 0) =>
             Prefs.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
+
+        public static float GetFloat(string key, float defaultValue = 0f) =>
+            Prefs.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
 
         public static string GetString(string key, string defaultValue = "") =>
             Prefs.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;

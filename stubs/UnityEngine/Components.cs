@@ -40,7 +40,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        readonly Dictionary<string, int> _integers = new Dictionary<string, int>();
         public float speed { get; set; } = 1f;
+        public void SetInteger(string name, int value) => _integers[name] = value;
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
     }

@@ -23,7 +23,21 @@ namespace UnityEngine
         // Test hook (not Unity API): whether Authenticate succeeds.
         public static bool testAuthenticated;
 
-        public static ILocalUser localUser { get; } = new LocalUser();
+        // The platform a sign-in SDK installs (Google Play Games' Activate); the stand-in's own one until then.
+        public static ISocialPlatform Active { get; set; } = new LocalPlatform();
+
+        public static ILocalUser localUser => Active.localUser;
+
+        internal static void ResetAll()
+        {
+            testAuthenticated = false;
+            Active = new LocalPlatform();
+        }
+
+        sealed class LocalPlatform : ISocialPlatform
+        {
+            public ILocalUser localUser { get; } = new LocalUser();
+        }
 
         sealed class LocalUser : ILocalUser
         {
@@ -40,6 +54,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+    }
+
     public interface ILocalUser
     {
         bool authenticated { get; }

@@ -74,7 +74,7 @@ namespace UnityEngine
             PlayerPrefs.ResetAll();
             Advertisements.Advertisement.testReady = false;
             Purchasing.UnityPurchasing.testPurchaseSucceeds = false;
-            Social.testAuthenticated = false;
+            Social.ResetAll();
             fixedFrameTime = 0f;
             quitRequested = false;
             s_frameClock.Restart();

@@ -63,7 +63,7 @@ namespace UnityEngine
             return t;
         }
 
-        internal Vector3 lossyScale
+        public Vector3 lossyScale
         {
             get
             {
@@ -86,6 +86,7 @@ namespace UnityEngine
         }
 
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
