@@ -73,21 +73,16 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
-        public static Object Instantiate(Object original) => Instantiate(original, null);
+        public static Object Instantiate(Object original) => Clone(original, null);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Instantiate(original, null);
-            Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return clone;
-        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, (position, rotation));
 
-        static Object Instantiate(Object original, Transform parent)
+        // The clone is placed (under parent, or at position) before it wakes, as in Unity.
+        static Object Clone(Object original, Transform parent, (Vector3 position, Quaternion rotation)? place = null)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -105,6 +100,7 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
             if (parent != null) root.transform.SetParent(parent, false);
+            if (place.HasValue) { root.transform.position = place.Value.position; root.transform.rotation = place.Value.rotation; }
             foreach (var pair in map)
                 if (pair.Value is GameObject g) { GameObject.live.Add(g); g.inScene = true; }
             root.RefreshActive();
