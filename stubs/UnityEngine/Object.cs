@@ -68,26 +68,21 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c)) found.Add(c);
             }
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
-        public static Object Instantiate(Object original) => Instantiate(original, null);
+        public static Object Instantiate(Object original) => Clone(original, null);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Instantiate(original, null);
-            Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return clone;
-        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, (position, rotation));
 
-        static Object Instantiate(Object original, Transform parent)
+        // The clone is placed (under parent, or at position) before it wakes, as in Unity.
+        static Object Clone(Object original, Transform parent, (Vector3 position, Quaternion rotation)? place = null)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -105,6 +100,7 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
             if (parent != null) root.transform.SetParent(parent, false);
+            if (place.HasValue) { root.transform.position = place.Value.position; root.transform.rotation = place.Value.rotation; }
             foreach (var pair in map)
                 if (pair.Value is GameObject g) { GameObject.live.Add(g); g.inScene = true; }
             root.RefreshActive();
@@ -134,15 +130,18 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies what Unity would serialize: public or [SerializeField] instance fields, re-pointing
-        // references into the cloned hierarchy; lists and arrays are copied, not shared.
+        // Copies what Unity would serialize: public or [SerializeField] instance fields of script classes
+        // and the state of the engine's own components, re-pointing references into the cloned hierarchy;
+        // lists and arrays are copied, not shared.
         static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            if (src is Behaviour b) ((Behaviour)dst).enabled = b.enabled;
+            for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-                    f.SetValue(dst, Remap(f.GetValue(src), map));
+                    bool engineState = t.Assembly == typeof(Object).Assembly && !f.IsInitOnly;
+                    bool serialized = !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+                    if (engineState || serialized) f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
         }
 
