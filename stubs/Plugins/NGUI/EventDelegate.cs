@@ -52,12 +52,6 @@ public class EventDelegate
         for (int i = 0; i < parameters.Length; i++) parameters[i] = new Parameter();
     }
 
-    public MonoBehaviour target { get { return _callback != null ? _callback.Target as MonoBehaviour : _target; } }
-
-    public string methodName { get { return _callback != null ? _callback.Method.Name : _methodName; } }
-
-    public bool isValid { get { return _callback != null || _method != null; } }
-
     public bool Execute()
     {
         if (_callback != null)
@@ -105,16 +99,6 @@ public class EventDelegate
             }
             i++;
         }
-    }
-
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list == null) return false;
-        foreach (EventDelegate del in list)
-        {
-            if (del != null && del.isValid) return true;
-        }
-        return false;
     }
 
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)

@@ -44,8 +44,6 @@ public class UIInput : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     private float _value = 1f;
@@ -59,10 +57,7 @@ public class UIProgressBar : MonoBehaviour
             float clamped = Mathf.Clamp01(value);
             if (_value == clamped) return;
             _value = clamped;
-            UIProgressBar before = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = before;
         }
     }
 }

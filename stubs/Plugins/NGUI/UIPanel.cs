@@ -159,7 +159,7 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
     public int maxPerLine;
 
-    public List<Transform> GetChildList()
+    private List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)

@@ -6,8 +6,6 @@ public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
@@ -18,8 +16,6 @@ public abstract class UITweener : MonoBehaviour
     private float _startTime;
     private float _factor;
     private float _amountPerDelta = 1f;
-
-    public float tweenFactor { get { return _factor; } }
 
     private float amountPerDelta
     {
@@ -73,10 +69,7 @@ public abstract class UITweener : MonoBehaviour
         _factor = Mathf.Clamp01(_factor);
         Sample(_factor, true);
         enabled = false;
-        UITweener before = current;
-        current = this;
         EventDelegate.Execute(onFinished);
-        current = before;
     }
 
     public void AddOnFinished(EventDelegate.Callback callback)
