@@ -92,8 +92,8 @@ public class UIScrollView : MonoBehaviour
             {
                 for (int corner = 0; corner < 4; corner++)
                 {
-                    Vector3 local = new Vector3((corner % 2 == 0 ? -0.5f : 0.5f) * widget.width, (corner < 2 ? -0.5f : 0.5f) * widget.height, 0f);
-                    Vector3 point = transform.InverseTransformPoint(widget.transform.TransformPoint(local));
+                    Vector3 corner3 = new Vector3((corner % 2 == 0 ? -0.5f : 0.5f) * widget.width, (corner < 2 ? -0.5f : 0.5f) * widget.height, 0f);
+                    Vector3 point = transform.InverseTransformPoint(widget.transform.position) + corner3;
                     min = any ? new Vector3(Mathf.Min(min.x, point.x), Mathf.Min(min.y, point.y), Mathf.Min(min.z, point.z)) : point;
                     max = any ? new Vector3(Mathf.Max(max.x, point.x), Mathf.Max(max.y, point.y), Mathf.Max(max.z, point.z)) : point;
                     any = true;
@@ -103,9 +103,9 @@ public class UIScrollView : MonoBehaviour
         }
     }
 
-    public bool shouldMoveHorizontally { get { return panel != null && bounds.size.x > panel.width; } }
+    public bool shouldMoveHorizontally { get { return panel != null && bounds.max.x - bounds.min.x > panel.width; } }
 
-    public bool shouldMoveVertically { get { return panel != null && bounds.size.y > panel.height; } }
+    public bool shouldMoveVertically { get { return panel != null && bounds.max.y - bounds.min.y > panel.height; } }
 
     // Back to where the view stood when it was created.
     public void ResetPosition()

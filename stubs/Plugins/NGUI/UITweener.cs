@@ -1,4 +1,5 @@
 // Stands in for NGUI's tweens (UITweener, TweenAlpha, TweenColor, TweenPosition, TweenScale, UIPlayTween): a value moved from "from" to "to" over the engine's frames.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +14,7 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private bool _started;
-    private float _startTime;
+    private float _delayLeft;
     private float _factor;
     private float _amountPerDelta = 1f;
 
@@ -31,31 +32,34 @@ public abstract class UITweener : MonoBehaviour
     void Update()
     {
         float delta = Time.deltaTime;
-        float time = Time.time;
         if (!_started)
         {
             delta = 0f;
             _started = true;
-            _startTime = time + delay;
+            _delayLeft = delay;
         }
-        if (time < _startTime) return;
+        if (_delayLeft > 0f)
+        {
+            _delayLeft -= delta;
+            return;
+        }
 
         _factor += amountPerDelta * delta;
         if (style == Style.Loop)
         {
-            if (_factor > 1f) _factor -= Mathf.Floor(_factor);
+            if (_factor > 1f) _factor -= (float)Math.Floor(_factor);
         }
         else if (style == Style.PingPong)
         {
             if (_factor > 1f)
             {
-                _factor = 1f - (_factor - Mathf.Floor(_factor));
+                _factor = 1f - (_factor - (float)Math.Floor(_factor));
                 _amountPerDelta = -1f;
             }
             else if (_factor < 0f)
             {
                 _factor = -_factor;
-                _factor -= Mathf.Floor(_factor);
+                _factor -= (float)Math.Floor(_factor);
                 _amountPerDelta = 1f;
             }
         }

@@ -289,7 +289,9 @@ public class uScriptAct_GetPositionFromTransform : uScriptLogic
         forward = rotation * Vector3.forward;
         right = rotation * Vector3.right;
         up = rotation * Vector3.up;
-        worldMatrix = LocalToWorld(target.position, rotation, target.lossyScale);
+        Vector3 scale = target.localScale;
+        for (Transform p = target.parent; p != null; p = p.parent) scale = new Vector3(scale.x * p.localScale.x, scale.y * p.localScale.y, scale.z * p.localScale.z);
+        worldMatrix = LocalToWorld(target.position, rotation, scale);
     }
 
     // The matrix that takes a point of the object's space into the world: rotated, scaled axes as
@@ -325,7 +327,7 @@ public class uScriptAct_GetPositionAndRotation : uScriptLogic
         Transform t = Target.transform;
         Position = GetLocal ? t.localPosition : t.position;
         Rotation = GetLocal ? t.localRotation : t.rotation;
-        EulerAngles = GetLocal ? t.localEulerAngles : t.eulerAngles;
+        EulerAngles = Rotation.eulerAngles;
         Forward = t.rotation * Vector3.forward;
         Up = t.rotation * Vector3.up;
         Right = t.rotation * Vector3.right;
@@ -359,12 +361,12 @@ public class uScriptAct_SetGameObjectRotation : uScriptLogic
                 t.Rotate(new Vector3(IgnoreX ? 0f : XDegrees, IgnoreY ? 0f : YDegrees, IgnoreZ ? 0f : ZDegrees), CoordinateSystem);
                 continue;
             }
-            Vector3 euler = CoordinateSystem == Space.Self ? t.localEulerAngles : t.eulerAngles;
+            Vector3 euler = CoordinateSystem == Space.Self ? t.localEulerAngles : t.rotation.eulerAngles;
             if (!IgnoreX) euler.x = XDegrees;
             if (!IgnoreY) euler.y = YDegrees;
             if (!IgnoreZ) euler.z = ZDegrees;
             if (CoordinateSystem == Space.Self) t.localEulerAngles = euler;
-            else t.eulerAngles = euler;
+            else t.rotation = Quaternion.Euler(euler);
         }
     }
 }
