@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's Application, Screen, SystemInfo, Debug, Input and PlayerPrefs.
+// Stands in for the Unity engine's Application, GUIUtility, Screen, SystemInfo, Debug, Input and PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,9 +22,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static string version => "1.0.0";
         public static int targetFrameRate { get; set; } = -1;
@@ -69,8 +66,12 @@ namespace UnityEngine
             PlayerLoop.quitRequested = true;
             PlayerLoop.SendApplicationQuit();
         }
+    }
 
-        internal static void RaiseLog(string message, string stackTrace, LogType type) => logMessageReceived?.Invoke(message, stackTrace, type);
+    // The clipboard, kept as a string.
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer { get; set; } = "";
     }
 
     public static class Screen
@@ -106,7 +107,6 @@ namespace UnityEngine
             string text = message?.ToString() ?? "Null";
             string prefix = type == LogType.Log ? "" : type + ": ";
             (type == LogType.Log ? Console.Out : Console.Error).WriteLine(prefix + text);
-            Application.RaiseLog(text, (message as Exception)?.StackTrace ?? "", type);
         }
     }
 
@@ -153,10 +153,14 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
 
         public static int GetInt(string key, int defaultValue = 0) =>
             Prefs.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
+
+        public static float GetFloat(string key, float defaultValue = 0f) =>
+            Prefs.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
 
         public static string GetString(string key, string defaultValue = "") =>
             Prefs.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
