@@ -1,6 +1,5 @@
 // Stands in for the uScript action and condition nodes that the graphs call (uScriptAct_*, uScriptCon_*).
 using System;
-using System.Reflection;
 using UnityEngine;
 
 public class uScriptAct_AddFloat_v2 : uScriptLogic
@@ -398,15 +397,12 @@ public class uScriptAct_SetGameObjectScale : uScriptLogic
 
 public class uScriptAct_AnimatorSetParameterInt : uScriptLogic
 {
-    // Sets the int parameter on each target's Animator. The engine stand-in's Animator keeps
-    // parameters only if it has SetInteger, so that is looked up by name.
     public void In(GameObject[] Target, string Name, int Value)
     {
-        MethodInfo setInteger = typeof(Animator).GetMethod("SetInteger", new[] { typeof(string), typeof(int) });
         foreach (GameObject go in Target)
         {
             Animator animator = go != null ? go.GetComponent<Animator>() : null;
-            if (animator != null && setInteger != null) setInteger.Invoke(animator, new object[] { Name, Value });
+            if (animator != null) animator.SetInteger(Name, Value);
         }
     }
 }
