@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace FENNODEX
@@ -5,7 +6,7 @@ namespace FENNODEX
     /// <summary>
     /// Prefs meant to be kept encrypted with the keys LoginUIRoot sets. Those keys are
     /// placeholders here and no scheme is applied: values are kept in PlayerPrefs as they are,
-    /// under the same key names.
+    /// under the same key names. A float is kept as its text.
     /// </summary>
     public static class EncryptedPlayerPrefs
     {
@@ -33,12 +34,13 @@ namespace FENNODEX
 
         public static float GetFloat(string key, float defaultValue)
         {
-            return PlayerPrefs.GetFloat(key, defaultValue);
+            float value = 0f;
+            return float.TryParse(PlayerPrefs.GetString(key, string.Empty), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
         }
 
         public static void SetFloat(string key, float value)
         {
-            PlayerPrefs.SetFloat(key, value);
+            PlayerPrefs.SetString(key, value.ToString("R", CultureInfo.InvariantCulture));
         }
     }
 }

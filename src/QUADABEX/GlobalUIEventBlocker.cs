@@ -36,7 +36,7 @@ namespace QUADABEX
                 _isActive=false;
             }
             
-            Dictionary<int,GameObject> list = QUADABEX.TREE.GetChildList<GameObject>(blocker);
+            Dictionary<int,GameObject> list = FENNODEX.TREE.GetChildList<GameObject>(blocker);
             _blocker=list[(int)Parts.Blocker];
             _loading=list[(int)Parts.Loading];
             _poorNetworkImg=list[(int)Parts.PoorNetwork];
