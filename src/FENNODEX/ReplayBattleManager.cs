@@ -56,7 +56,7 @@ namespace FENNODEX {
 				_playEmoticonReplayDataList.Add( emoticonEnumerer.Current.Key, new List <ReplayEmoticonData>(emoticonEnumerer.Current.Value));
 			}
 
-            _playState = BattleManagerBase.PlayState.PLAYING;
+            _playState = PlayState.PLAYING;
 
             _battleTimer.StartTimerForSingle( GSingleton<StageManager>.instance.curStageData.inGameBattleTime );
             
