@@ -625,7 +625,7 @@ namespace FENNODEX {
 			}
 			case 2100: {
 				processFinishAction(false);
-				QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>(QUADABEX.UIViewNo.kPlayerRankingInfoListView).OpenViewWithSetData((ulong[])null);
+				QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>(QUADABEX.UIViewNo.kPlayerRankingInfoListView).OpenViewWithSetData((System.Action)null);
 				return;
 			}
 			case 2200: {
@@ -684,7 +684,7 @@ namespace FENNODEX {
 		/// </summary>
 		private void OpenMapInfoPage( )
 		{
-			if (GSingleton<StorageUser>.instance.userData.tier < QUADABEX.LadderTier.Forest) {
+			if (GSingleton<StorageUser>.instance.userData.tier < QUADABEX.LadderTier.Show1) {
 				return;
 			}
 			if (this._mapInfoPage.isOpen) {
@@ -761,7 +761,7 @@ namespace FENNODEX {
 
 		private void RankingButtonClick( )
 		{
-			QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>( QUADABEX.UIViewNo.kPlayerRankingInfoListView ).OpenViewWithSetData( (ulong[])null );
+			QUADABEX.ContentsUIBase.GetView<PlayerRankingInfoListView>( QUADABEX.UIViewNo.kPlayerRankingInfoListView ).OpenViewWithSetData( (System.Action)null );
 		}
 
 		private void OpenRecordRoom( )
@@ -1069,7 +1069,7 @@ namespace FENNODEX {
 				list.Add( GSingleton<StorageUser>.instance.GetCardData( cardNo ) );
 			}
 			for (i = 0; i < this._plunderBattleData.cardTypeMinLimitList.Count; i++) {
-				if (this._plunderBattleData.cardTypeMinLimitList[i] == CardRarity.Covenant) {
+				if (this._plunderBattleData.cardTypeMinLimitList[i] == QUADABEX.CardRarity.NONE) {
 					continue;
 				}
 				int index = list.FindIndex(delegate(CardData cardData) {
