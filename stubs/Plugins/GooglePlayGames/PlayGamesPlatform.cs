@@ -1,7 +1,6 @@
 // Stand-in for Google Play Games for Unity (GooglePlayGames): no account is signed in unless a test sets one.
 using System;
 using GooglePlayGames.BasicApi;
-using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
@@ -25,13 +24,13 @@ namespace GooglePlayGames
 		}
 
 		/// <summary>
-		/// Makes Play Games the platform behind Social.localUser.
+		/// Unity's Social.Active is not in the engine stand-in yet (stubs/UnityEngine/_Pending_sdks.cs), so
+		/// Social.localUser is not the Play Games user until it is.
 		/// </summary>
 		public static void Activate()
 		{
 			if(Instance == null)
 				Instance = new PlayGamesPlatform();
-			Social.Active = Instance;
 		}
 
 		public string GetServerAuthCode()
