@@ -7,7 +7,7 @@ namespace FENNODEX
 	/// <summary>
 	/// Base class for moving units; tracks the tile under the unit as its position changes.
 	/// </summary>
-	public class InGameUnitData : InGameObjDataBase
+	public class InGameUnitData : InGameHitDataBase
 	{
 		//-----------------------------------------------
 		// 변수 & 프로퍼티

@@ -1,0 +1,7 @@
+namespace FENNODEX
+{
+    /// <summary>
+    /// Told when a summoned object changes state.
+    /// </summary>
+    public delegate void ChangeStateAction(UnitState state);
+}
