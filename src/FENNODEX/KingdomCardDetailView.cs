@@ -486,7 +486,7 @@ namespace  FENNODEX
                     kingdomCardInfoItem.SetDonationRemainingData(donationRemainCount, wealthCount, isTimeOver);
                     kingdomCardInfoItem.SetUserLeftLikeCount(kingdomLikeLeftCount);
 
-                    var cardTypeForKing = isKingdomLeader ? KingdomCardInfoItem.CardInfoItemType.kHasCardKing : KingdomCardInfoItem.CardInfoItemType.kHasCard;
+                    var cardTypeForKing = isKingdomLeader ? KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing : KingdomCardInfoItem.CardInfoItemType.kKingdomDonation;
                     kingdomCardInfoItem.SetData(kingdomCardData, cardTypeForKing, 0);
                 }
 
@@ -499,7 +499,7 @@ namespace  FENNODEX
             SetCardObjectList(_notFoundCardDataList, _notFoundCardList, _notFoundCardListGrid.transform);
             {
                 var isKing = StorageUser.instance.userData.kingdomUserData.memberType == KingdomMemberType.King;
-                var cardTypeForKing = isKing ?  KingdomCardInfoItem.CardInfoItemType.kNotFoundCardKing : KingdomCardInfoItem.CardInfoItemType.kNotFoundCardNormal;
+                var cardTypeForKing = isKing ?  KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing : KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound;
                 
                 for( var index = 0; index < _notFoundCardDataList.Count; index++)
                 {
@@ -579,7 +579,7 @@ namespace  FENNODEX
             //--킹이 아닐 경우 리턴
             if (StorageUser.instance.userData.kingdomUserData.memberType != KingdomMemberType.King)
             {
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
                 return;
             }
             
@@ -587,7 +587,7 @@ namespace  FENNODEX
             {
                 DeselectCurrentItem();
                 RefreshView();
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 419), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 419), 0.75f);
             });
         }
 
@@ -686,7 +686,7 @@ namespace  FENNODEX
                 //-- 일반 멤버
                 var isMultipleForms = tableCardData.table115Link != -1;
 
-                popupNo = isMultipleForms ? UIPopupNo.kMultipleFormsRevolutionCardInfoPopup : UIPopupNo.kNormalRevolutionCardInfoPopup;
+                popupNo = isMultipleForms ? UIPopupNo.kKingdomCardInfoPopupWithUpgrade : UIPopupNo.kKingdomCardInfoPopupWithGuide;
             }
 
             var cardInfoPopup = PopupBase.GetPopup<KingdomCardInfoPopup>(popupNo);
@@ -763,7 +763,7 @@ namespace  FENNODEX
                 // reloaded before redrawing. The like handler only redraws.
                 SetData();
                 RefreshView();
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( string.Format( QUADABEX.TableUIString.GetUIString( 416), cardData.cardTableData.name), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( string.Format( QUADABEX.TableUIString.GetUIString( 416), cardData.cardTableData.name), 0.75f);
             }));
         }
         
@@ -833,7 +833,7 @@ namespace  FENNODEX
             //-- 킹이 아닐 경우 리턴
             if (StorageUser.instance.userData.kingdomUserData.memberType != KingdomMemberType.King)
             {
-                QUADABEX.MonoSingleton<QUADABEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
+                QUADABEX.MonoSingleton<FENNODEX.ToastMessage>.instance.SetMessage( QUADABEX.TableUIString.GetUIString( 418), 0.75f);
                 return;
             }
             

@@ -5,7 +5,7 @@ namespace FENNODEX
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
-    using Debug = PJ.Debug;
+    using Debug = QUADABEX.Debug;
 
     /// <summary>
     /// Page for browsing ladder tiers: diorama, open cards, story replay and a saved favourite map
@@ -277,7 +277,7 @@ namespace FENNODEX
             _maxTrophyLabel.gameObject.SetActive(isMaxTrophy);
             _maxTrophyEntryInfoLabel.gameObject.SetActive(isMaxTrophy);
 
-            _mapInformationPopupOpenButton.gameObject.SetActive(userLadderTier >= LadderTier.Normal);
+            _mapInformationPopupOpenButton.gameObject.SetActive(userLadderTier >= LadderTier.Show1);
 
             var hasWatchingStoryMessage = false;
             if (_currentInfoTier == LadderTier.Prologue)

@@ -594,7 +594,7 @@ namespace FENNODEX
             // From here on the replay holds start data, so CheckBattleResult may save it.
             _isReplaySavePossible = true;
             Debug.LogWarning("Start Game Data Initialize Complete.");
-            UpdateUnitSpawnData(0, 0);
+            UpdateUnitSpawnData(0, 0, false);
             InstantiateUnits();
         }
 
@@ -602,7 +602,7 @@ namespace FENNODEX
         {
             // A consumed unit gives mana back to its owner. Any other destroyed unit is credited
             // to the unit that last attacked it.
-            DestroyType destroyType = (DestroyType)(objData.isConsume ? (int)DestroyType.RETURN_MANA : (int)DestroyType.RETURN_INITMANA);
+            DestroyType destroyType = (DestroyType)(objData.isConsume ? (int)DestroyType.RETURN_MANA : (int)DestroyType.NONE_DT);
 
             switch (objData.summonType)
             {
