@@ -77,7 +77,11 @@ namespace UnityEngine
                 {
                     string path = name.TrimStart('/');
                     int slash = path.IndexOf('/');
-                    if (go.transform.parent == null && go.name == path.Substring(0, slash))
+                    if (slash < 0)
+                    {
+                        if (go.transform.parent == null && go.name == path) return go;
+                    }
+                    else if (go.transform.parent == null && go.name == path.Substring(0, slash))
                     {
                         Transform t = go.transform.Find(path.Substring(slash + 1));
                         if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;

@@ -23,14 +23,11 @@ namespace GooglePlayGames
 			Instance = new PlayGamesPlatform();
 		}
 
-		/// <summary>
-		/// Unity's Social.Active is not in the engine stand-in yet (stubs/UnityEngine/_Pending_sdks.cs), so
-		/// Social.localUser is not the Play Games user until it is.
-		/// </summary>
 		public static void Activate()
 		{
 			if(Instance == null)
 				Instance = new PlayGamesPlatform();
+			UnityEngine.Social.Active = Instance;
 		}
 
 		public string GetServerAuthCode()
