@@ -135,7 +135,7 @@ namespace FENNODEX
 			(
 				delegate() 
 				{
-					GSingleton<QUADABEX.StorageReplay>.instance.SetPlayBattleReplayData
+					GSingleton<FENNODEX.StorageReplay>.instance.SetPlayBattleReplayData
 					(
 						recordSimpleData.replayData
 					);

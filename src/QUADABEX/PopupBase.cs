@@ -16,6 +16,12 @@ namespace QUADABEX
 
         private static List<PopupBase> _openPopupList = new List<PopupBase>();
 
+        /// <summary>
+        /// The object holding the scene's popups, set by the scene's UI root once they are
+        /// initialized; null until then and again once that scene is gone.
+        /// </summary>
+        public static GameObject _popupView = null;
+
         [SerializeField]
         protected UIPopupNo _popupNo = UIPopupNo.kNone;
 
