@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using QUADABEX;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Table singletons and the language setting are process-wide, so this runs apart from other tests.
+    [CollectionDefinition("TableData", DisableParallelization = true)]
+    public class TableDataCollection
+    {
+    }
+
+    [Collection("TableData")]
+    public class TableDataTests
+    {
+        // Every shipped table loads from src/Resources through its own class, with the English
+        // language files; a malformed row, a missing file or a lost row fails here.
+        [Fact]
+        public void EveryShippedTableLoadsItsRows()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            TableSingletonManager.ClearAllTableSingleton();
+            StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
+
+            var tables = new (string file, Func<int> count, int rows)[]
+            {
+                ("51_Card", () => TableCard.GetSheet().Count, 10),
+                ("52_CardExp", () => TableCardExp.GetSheet().Count, 1),
+                ("53_CardUpgradeCost", () => TableCardUpgradeCost.GetSheet().Count, 5),
+                ("54_CardInfoControl", () => TableCardInfoControl.GetSheet().Count, 10),
+                ("56_CardInGameFormation", () => TableCardInGameFormation.GetSheet().Count, 4),
+                ("57_CardLobbyFormation", () => TableCardLobbyFormation.GetSheet().Count, 4),
+                ("58_CardSpecialRenewal", () => TableCardSpecialRenewal.GetSheet().Count, 0),
+                ("110_Unit", () => TableUnit.GetSheet().Count, 9),
+                ("111_UnitStat", () => TableUnitStat.GetSheet().Count, 135),
+                ("116_UnitStatusEffectAdd", () => TableUnitStatusEffectAdd.GetSheet().Count, 1),
+                ("117_UnitStatusEffect", () => TableUnitStatusEffect.GetSheet().Count, 15),
+                ("120_UnitStatControl", () => TableUnitStatControl.GetSheet().Count, 9),
+                ("210_Stage", () => TableStage.GetSheet().Count, 2),
+                ("221_StageTileInit", () => TableStageTileInit.GetSheet().Count, 1),
+                ("222_StageFixedTIleInit", () => TableStageFixedTIleInit.GetSheet().Count, 1),
+                ("230_StageControl", () => TableStageControl.GetSheet().Count, 3),
+                ("240_BattleMode", () => TableBattleMode.GetSheet().Count, 8),
+                ("301_LadderTier", () => TableLadderTier.GetSheet().Count, 2),
+                ("402_TierPack", () => TableTierPack.GetSheet().Count, 2),
+                ("510_Kingdom", () => TableKingdom.GetSheet().Count, 1),
+                ("511_KingdomInfo", () => TableKingdomInfo.GetSheet().Count, 3),
+                ("512_KingdomUpgradeCost", () => TableKingdomUpgradeCost.GetSheet().Count, 7),
+                ("513_Donation", () => TableDonation.GetSheet().Count, 4),
+                ("515_KingdomRoundReward", () => TableKingdomRoundReward.GetSheet().Count, 2),
+                ("516_KingdomSeasonReward", () => TableKingdomSeasonReward.GetSheet().Count, 2),
+                ("517_KingdomDailyReward", () => TableKingdomDailyReward.GetSheet().Count, 1),
+                ("518_KingdomLogo", () => TableKingdomLogo.GetSheet().Count, 1),
+                ("520_KingdomFilter", () => TableKingdomFilter.GetSheet().Count, 11),
+                ("522_KingdomSpecialPurchase", () => TableKingdomSpecialPurchase.GetSheet().Count, 1),
+                ("601_Quest", () => TableQuest.GetSheet().Count, 2),
+                ("602_QuestDetail", () => TableQuestDetail.GetSheet().Count, 3),
+                ("701_TutorialControl", () => TableTutorialControl.GetSheet().Count, 0),
+                ("702_Tutorial", () => TableTutorial.GetSheet().Count, 0),
+                ("703_TutorialAI", () => TableTutorialAI.GetSheet().Count, 2),
+                ("704_AIInfo", () => TableAIInfo.GetSheet().Count, 11),
+                ("801_ShopItem", () => TableShopItem.GetSheet().Count, 22),
+                ("802_ShopItemPack", () => TableShopItemPack.GetSheet().Count, 5),
+                ("804_ShopCardData", () => TableShopCardData.GetSheet().Count, 5),
+                ("806_ItemBox", () => TableItemBox.GetSheet().Count, 1),
+                ("807_WealthTypeLimit", () => TableWealthTypeLimit.GetSheet().Count, 2),
+                ("810_Buff", () => TableBuff.GetSheet().Count, 1),
+                ("901_UserLevel", () => TableUserLevel.GetSheet().Count, 11),
+                ("902_InitTable", () => TableInitTable.GetSheet().Count, 1),
+                ("903_SettingLocalizing", () => TableSettingLocalizing.GetSheet().Count, 1),
+                ("961_HelpControl", () => TableHelpControl.GetSheet().Count, 1),
+                ("962_Help", () => TableHelp.GetSheet().Count, 2),
+                ("963_ContentsExplanation", () => TableContentsExplanation.GetSheet().Count, 8),
+                ("964_GameTip", () => TableGameTip.GetSheet().Count, 2),
+                ("1001_UIString", () => TableUIString.GetSheet().Count, 373),
+                ("1002_CounntyCodeString", () => TableCounntyCodeString.GetSheet().Count, 3),
+                ("1003_MainServerError", () => TableMainServerError.GetSheet().Count, 373),
+                ("1004_ContentsClientError", () => TableContentsClientError.GetSheet().Count, 34),
+                ("1005_PvpServerError", () => TablePvpServerError.GetSheet().Count, 21),
+                ("1105_EventQuest", () => TableEventQuest.GetSheet().Count, 1),
+                ("1201_Emoticon", () => TableEmoticon.GetSheet().Count, 2),
+                ("1401_Sound", () => TableSound.GetSheet().Count, 1),
+                ("1501_PushNotification", () => TablePushNotification.GetSheet().Count, 1),
+                ("1701_FixedChatting", () => TableFixedChatting.GetSheet().Count, 3),
+                ("1702_FixedChattingDetail", () => TableFixedChattingDetail.GetSheet().Count, 3),
+            };
+
+            foreach (var table in tables)
+            {
+                Assert.Equal((table.file, table.rows), (table.file, table.count()));
+            }
+        }
+    }
+}
