@@ -50,12 +50,6 @@ namespace BestHTTP.SocketIO
             _options = options;
             State = States.Initial;
             Socket = new Socket(this);
-            if (_dispatcher == null)
-            {
-                UnityEngine.GameObject go = new UnityEngine.GameObject("SocketIO Dispatcher");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                _dispatcher = go.AddComponent<Dispatcher>();
-            }
             if (options.AutoConnect)
                 Open();
         }
@@ -68,6 +62,12 @@ namespace BestHTTP.SocketIO
             if (State != States.Initial && State != States.Closed)
                 return;
             State = States.Opening;
+            if (_dispatcher == null)
+            {
+                UnityEngine.GameObject go = new UnityEngine.GameObject("SocketIO Dispatcher");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                _dispatcher = go.AddComponent<Dispatcher>();
+            }
             ClientWebSocket webSocket = new ClientWebSocket();
             _webSocket = webSocket;
             int generation = ++_generation;
