@@ -5,6 +5,9 @@ using UnityEngine;
 public abstract class UIRect : MonoBehaviour
 {
     public abstract float alpha { get; set; }
+
+    // There are no anchors here, so nothing moves.
+    public void UpdateAnchors() { }
 }
 
 // The batch a widget is drawn in. Here every widget has its own, queued by depth from the
