@@ -119,6 +119,88 @@ namespace MessageProtocol
                 ProtocolParser.WriteUInt32(stream, (uint)data.Length);
                 stream.Write(data, 0, data.Length);
             }
+#if SECOND_COPY // the same 16 properties stand in Response.5.cs, which is built
+
+            /// <summary>
+            /// UInt32
+            /// </summary>
+            public uint DonationType { get; set; }
+
+            /// <summary>
+            /// GroupInfo
+            /// </summary>
+            public GroupInfo ReceiveGroup { get; set; }
+
+            /// <summary>
+            /// UInt64
+            /// </summary>
+            public ulong DonationRegisterUserNo { get; set; }
+
+            /// <summary>
+            /// String
+            /// </summary>
+            public string DonationRegisterUserNick { get; set; }
+
+            /// <summary>
+            /// String
+            /// </summary>
+            public string DonationRegisterUserId { get; set; }
+
+            /// <summary>
+            /// UInt64
+            /// </summary>
+            public ulong Sequence { get; set; }
+
+            /// <summary>
+            /// UInt64
+            /// </summary>
+            public long RegisterTime { get; set; }
+
+            /// <summary>
+            /// UInt64
+            /// </summary>
+            public long RemainingTime { get; set; }
+
+            /// <summary>
+            /// UInt64
+            /// </summary>
+            public long EndTime { get; set; }
+
+            /// <summary>
+            /// String
+            /// </summary>
+            public string ChattingMessage { get; set; }
+
+            /// <summary>
+            /// UInt32
+            /// </summary>
+            public uint DonationCardTableNo { get; set; }
+
+            /// <summary>
+            /// UInt32
+            /// </summary>
+            public uint DonationCardQuantity { get; set; }
+
+            /// <summary>
+            /// UInt32
+            /// </summary>
+            public uint DonationCardLimitQuantity { get; set; }
+
+            /// <summary>
+            /// UInt32
+            /// </summary>
+            public uint ReceiverCardNo { get; set; }
+
+            /// <summary>
+            /// UInt32
+            /// </summary>
+            public uint ReceiverCardQuantity { get; set; }
+
+            /// <summary>
+            /// List<DonationProgress>
+            /// </summary>
+            public List<DonationProgress> DonationProgressList { get; set; }
+#endif
         }
     }
 }

@@ -705,4 +705,138 @@ namespace QUADABEX
 			}
         }
 	}
+#if SECOND_COPY // TableContentsExplanationData is built from TableContentsExplanation.cs
+
+    //------------------------------------------------------------------------------------
+
+    /////////////////////////////////////////////////////////////////////////////////////
+	//
+	//	TableContentsExplanation Table Underlying Data Using C#
+	//
+	//	Do not add, fix
+	//
+	/////////////////////////////////////////////////////////////////////////////////////
+
+	public class TableContentsExplanationData
+    {
+		//	member field
+
+		protected int	_no;
+		protected LadderTier	_speechBubbleTierLimit;
+		protected SpeechBubbleImgConditionType	_speechBubbleImgCondition;
+		protected SpeechBubbleImgOnType	_speechBubbleOnType;
+		protected int	_speechBubbleImgFlow;
+		protected List<SpeechBubbleImgType>	_speechBubbleImgTypeList = new List<SpeechBubbleImgType>();
+		protected List<string>	_speechBubbleImgList = new List<string>();
+		protected List<float>	_speechBubbleImgXLocationList = new List<float>();
+		protected List<float>	_speechBubbleImgYLocationList = new List<float>();
+		protected List<float>	_speechBubbleImgPlayTimeList = new List<float>();
+		protected List<float>	_speechBubbleImgExposureList = new List<float>();
+		protected List<string>	_speechBubbleImgStringList = new List<string>();
+
+        //	constructor
+
+	    public TableContentsExplanationData(string[] splitData)
+        {
+			_no	=	Convert.ToInt32(splitData[0]);
+			_speechBubbleTierLimit	=	(LadderTier)Convert.ToInt32(splitData[1]);
+			_speechBubbleImgCondition	=	(SpeechBubbleImgConditionType)Convert.ToInt32(splitData[2]);
+			_speechBubbleOnType	=	(SpeechBubbleImgOnType)Convert.ToInt32(splitData[3]);
+			_speechBubbleImgFlow	=	Convert.ToInt32(splitData[4]);
+			// Columns 5 to 11 describe the first bubble image and columns 12 to 18 the second, one
+			// value per list; each "-1" is dropped independently, so the lists can differ in
+			// length and index i in one list need not match index i in another.
+			if(splitData[5] != "-1")
+				_speechBubbleImgTypeList.Add( (SpeechBubbleImgType)Convert.ToInt32(splitData[5]) );
+			if(splitData[6] != "-1")
+				_speechBubbleImgList.Add( splitData[6]);
+			if(splitData[7] != "-1")
+				_speechBubbleImgXLocationList.Add( Convert.ToSingle(splitData[7]) );
+			if(splitData[8] != "-1")
+				_speechBubbleImgYLocationList.Add( Convert.ToSingle(splitData[8]) );
+			if(splitData[9] != "-1")
+				_speechBubbleImgPlayTimeList.Add( Convert.ToSingle(splitData[9]) );
+			if(splitData[10] != "-1")
+				_speechBubbleImgExposureList.Add( Convert.ToSingle(splitData[10]) );
+			if(splitData[11] != "-1")
+				_speechBubbleImgStringList.Add( splitData[11]);
+			if(splitData[12] != "-1")
+				_speechBubbleImgTypeList.Add( (SpeechBubbleImgType)Convert.ToInt32(splitData[12]) );
+			if(splitData[13] != "-1")
+				_speechBubbleImgList.Add( splitData[13]);
+			if(splitData[14] != "-1")
+				_speechBubbleImgXLocationList.Add( Convert.ToSingle(splitData[14]) );
+			if(splitData[15] != "-1")
+				_speechBubbleImgYLocationList.Add( Convert.ToSingle(splitData[15]) );
+			if(splitData[16] != "-1")
+				_speechBubbleImgPlayTimeList.Add( Convert.ToSingle(splitData[16]) );
+			if(splitData[17] != "-1")
+				_speechBubbleImgExposureList.Add( Convert.ToSingle(splitData[17]) );
+			if(splitData[18] != "-1")
+				_speechBubbleImgStringList.Add( splitData[18]);
+        }
+
+		//	public method
+
+		public int no
+		{
+			get { return _no; }
+		}
+		public LadderTier speechBubbleTierLimit
+		{
+			get { return _speechBubbleTierLimit; }
+		}
+		public SpeechBubbleImgConditionType speechBubbleImgCondition
+		{
+			get { return _speechBubbleImgCondition; }
+		}
+		public SpeechBubbleImgOnType speechBubbleOnType
+		{
+			get { return _speechBubbleOnType; }
+		}
+		public int speechBubbleImgFlow
+		{
+			get { return _speechBubbleImgFlow; }
+		}
+		public List<SpeechBubbleImgType> speechBubbleImgTypeList
+		{
+			get { return _speechBubbleImgTypeList; }
+		}
+		public List<string> speechBubbleImgList
+		{
+			get { return _speechBubbleImgList; }
+		}
+		public List<float> speechBubbleImgXLocationList
+		{
+			get { return _speechBubbleImgXLocationList; }
+		}
+		public List<float> speechBubbleImgYLocationList
+		{
+			get { return _speechBubbleImgYLocationList; }
+		}
+		public List<float> speechBubbleImgPlayTimeList
+		{
+			get { return _speechBubbleImgPlayTimeList; }
+		}
+		public List<float> speechBubbleImgExposureList
+		{
+			get { return _speechBubbleImgExposureList; }
+		}
+		public List<string> speechBubbleImgStringList
+		{
+			get { return _speechBubbleImgStringList; }
+		}
+
+        public void ChangeLocalizeData(List<string> localizeString)
+        {
+			// Only overwrites entries that the base row actually filled, so a localized string for
+			// a missing bubble is ignored; if the base row has two strings, the localized row
+			// needs at least two columns after the number.
+			if(_speechBubbleImgStringList.Count > 0)
+				_speechBubbleImgStringList[0] = localizeString[0];
+			if(_speechBubbleImgStringList.Count > 1)
+				_speechBubbleImgStringList[1] = localizeString[1];
+        }
+    }
+#endif
 }
