@@ -1,0 +1,20 @@
+// Stand-in for the game's servers: starts every part on 127.0.0.1 and runs until stopped (Ctrl+C).
+using System;
+using System.Threading;
+
+namespace Servers
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            StandIn.Start();
+            Console.WriteLine("Stand-in servers on 127.0.0.1: login " + Http.Login + ", billing " + Http.Billing + ", game " + Http.Game
+                + ", replay " + Http.Replay + ", coupon " + Http.Coupon + ", asset download " + Http.Assets + ". Ctrl+C stops.");
+            var stop = new ManualResetEventSlim();
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            stop.Wait();
+            StandIn.Stop();
+        }
+    }
+}
