@@ -59,7 +59,7 @@ namespace Servers
     {
         public const int Login = 8181, Billing = 8183, Game = 8184, Replay = 8186, Coupon = 8700;
         // Ports this program hands out itself (in replies), not fixed by the client.
-        public const int Assets = 8190;
+        public const int Assets = 8190, Message = 8191, Matchmaking = 8192;
 
         class Route { public Handler Handler; public bool Keyed; }
 

@@ -1,6 +1,5 @@
 // Stand-in for the game's servers: starts every part on 127.0.0.1 and runs until stopped (Ctrl+C).
 using System;
-using System.Threading;
 
 namespace Servers
 {
@@ -11,9 +10,7 @@ namespace Servers
             StandIn.Start();
             Console.WriteLine("Stand-in servers on 127.0.0.1: login " + Http.Login + ", billing " + Http.Billing + ", game " + Http.Game
                 + ", replay " + Http.Replay + ", coupon " + Http.Coupon + ", asset download " + Http.Assets + ". Ctrl+C stops.");
-            var stop = new ManualResetEventSlim();
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            stop.Wait();
+            StandIn.WaitForShutdown();
             StandIn.Stop();
         }
     }

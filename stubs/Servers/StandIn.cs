@@ -56,6 +56,9 @@ namespace Servers
             }
         }
 
+        // Until Ctrl+C or SIGTERM (the host's console lifetime catches both).
+        public static void WaitForShutdown() => s_app?.Lifetime.ApplicationStopping.WaitHandle.WaitOne();
+
         // A part with its own listener (e.g. the PvP TCP server) closes it here.
         public static void OnStop(Action a) { lock (s_gate) s_onStop.Add(a); }
     }
