@@ -446,6 +446,11 @@ namespace IxviLio
                     SocketErrorReservationDisconnect(socketException.ToString());
                 }
             }
+            catch (Exception exception)
+            {
+                // .NET ends a read pending at Close with IOException or ObjectDisposedException.
+                Debug.LogWarning(@"[TCPClient] OnReadDataCallBack, read ended. " + exception.Message);
+            }
         }
 
         private Protocol.Request GetPingRequest()

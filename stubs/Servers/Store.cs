@@ -19,6 +19,9 @@ namespace Servers
     public class Quest { public int TableNo; public int DetailTableNo; public int Count; public bool IsComplete; public long NextRefreshTime; }
     public class BattleResult { public int BattleType; public int ResultType; public int Count; }
     public class ShopItemLimit { public int TableNo; public int Count; public long ResetTime; }
+    // What a PvP token the matchmaking server hands out stands for: who plays, in which battle mode, against whom
+    // (OpponentNo 0: nobody else came, the PvP server seats its stand-in opponent).
+    public class PvpTicket { public long UserNo; public int BattleMode; public long OpponentNo; }
 
     public class User
     {
@@ -49,6 +52,8 @@ namespace Servers
     {
         public static readonly object Lock = new object();
         public static readonly Dictionary<long, User> Users = new Dictionary<long, User>();
+        // PvP tokens by token: issued by matchmaking, checked by the PvP server's Matching, dropped when the match ends.
+        public static readonly Dictionary<string, PvpTicket> PvpTokens = new Dictionary<string, PvpTicket>();
         static long s_nextUserNo = 10000, s_nextNo = 1;
 
         // A fresh number for a user's card, pack or item (unique across the store).
@@ -79,6 +84,13 @@ namespace Servers
                 u.Decks.Add(new Deck { Idx = d, Cards = u.Cards.Take(deckSize).Select(c => new DeckCard { CardNo = c.No }).ToList() });
             Users[u.UserNo] = u;
             return u;
+        }
+
+        public static string IssuePvpToken(long userNo, int battleMode, long opponentNo = 0)
+        {
+            string token = NewKey();
+            PvpTokens[token] = new PvpTicket { UserNo = userNo, BattleMode = battleMode, OpponentNo = opponentNo };
+            return token;
         }
 
         // Issues a new session key; the user's earlier keys answer KeyExpired from then on.

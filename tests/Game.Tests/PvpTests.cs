@@ -1,0 +1,334 @@
+extern alias servers;
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using FENNODEX;
+using IxviLio;
+using QUADABEX;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Stand = servers::Servers;
+
+namespace Game.Tests
+{
+    // The PvP jobs against the stand-in PvP server, started in this process: the match goes through the
+    // client's own TCP handler, battle manager and replay storage. Where a scene's view needs its map prefab
+    // and numbered parts (MultiBattleFieldRoot, ReplayBattleFieldRoot, RecordRoomView), the test does the
+    // view's calls into the logic below it.
+    public class PvpTests : IDisposable
+    {
+        private readonly string _previousPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
+        private GameResult? _result;
+        private ulong _emoticonFrom;
+
+        public PvpTests()
+        {
+            Stand.StandIn.Start();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
+            PlayerLoop.Reset();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            GSingleton<PJConfigHandler>.instance.Initialize();
+            GSingleton<PJConfigHandler>.instance.ServerAddressResetting();
+            TableSingletonManager.ClearAllTableSingleton();
+            TableCustomDataManager.ClearTableCustomDataList();
+            StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
+            // The input blocker each scene's UI Root holds, with its numbered parts.
+            GameObject blocker = new GameObject("EventBlocker");
+            UnityEngine.Object.DontDestroyOnLoad(blocker);
+            foreach (string part in new[] { "1", "2", "3" })
+            {
+                new GameObject(part).transform.SetParent(blocker.transform, false);
+            }
+            if (GSingleton<GlobalMessagePopup>.instance.isOpen)
+            {
+                GSingleton<GlobalMessagePopup>.instance.Answer(false);
+            }
+        }
+
+        public void Dispose()
+        {
+            // The app closes: its socket goes with it.
+            NetSingleton<PVPNetHandler_Clone>.instance.DisconnectServer(false);
+            PlayerLoop.fixedFrameTime = 0;
+            PlayerLoop.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _previousPath);
+            if (Directory.Exists(_dataPath))
+            {
+                Directory.Delete(_dataPath, true);
+            }
+        }
+
+        // J28: a ladder match from the matching popup to the result; the result is the server's, and the store
+        // holds what the client was told.
+        [Fact]
+        public void LadderMatchRunsFromMatchingToResult()
+        {
+            StartUp(NewNick(), true);
+            StartMatch(BattleModeType.Ladder);
+            MultiBattleManager battle = LoadBattle();
+            Summon(battle);
+            Wait(() => _result != null);
+
+            Assert.Equal(GameResult.Win, _result);
+            Stand.User stored = StoredUser();
+            Assert.Equal((ulong)stored.Gold, GSingleton<StorageUser>.instance.gold);
+            Assert.True(stored.LadderPoint > 0);
+            Assert.True(stored.TilePoint > 0);
+            Assert.Contains(stored.BattleResults, r => r.BattleType == (int)BattleModeType.Ladder && r.ResultType == (int)GameResult.Win);
+        }
+
+        // J31: an emoticon sent in battle comes back from the server to the battle's receiver.
+        [Fact]
+        public void EmoticonGoesThroughTheServer()
+        {
+            StartUp(NewNick(), true);
+            StartMatch(BattleModeType.Ladder);
+            LoadBattle();
+
+            // As NormalInGameUIUserHand.RequestEmoticon sends it.
+            Protocol.Request req = new Protocol.Request();
+            req.Emoticon = new Protocol.Request.EmoticonReq();
+            req.Emoticon.SendUserNo = StorageBattle.instance.GetUserNoList();
+            req.Emoticon.EmoticonTableNo = StorageBattle.instance.GetUserEmoticonTableNo(StorageBattle.instance.myUserNo);
+            req.Emoticon.EmoticonIdx = 1;
+            NetSingleton<PVPNetHandler_Clone>.instance.Send(Protocol.PacketType.Emoticon, req);
+            Wait(() => _emoticonFrom != 0);
+
+            Assert.Equal(StorageBattle.instance.myUserNo, _emoticonFrom);
+        }
+
+        // J29: the app closes mid-match; at the next start-up get_user says isRestart, the client goes back into
+        // the running match, gets again what it missed (its summon) and plays on to the result.
+        [Fact]
+        public void StartUpReconnectsToTheRunningMatch()
+        {
+            string nick = NewNick();
+            StartUp(nick, true);
+            StartMatch(BattleModeType.Ladder);
+            ulong summoned = Summon(LoadBattle());
+            NetSingleton<PVPNetHandler_Clone>.instance.DisconnectServer(false);
+            PlayerLoop.Reset();
+
+            StartUp(nick, true);
+            StorageUser user = GSingleton<StorageUser>.instance;
+            Assert.True(user.isRestart);
+            // StartUpView's restart branch.
+            ServerInfo serverInfo = new ServerInfo();
+            serverInfo.server_ip = user.RestartIp;
+            serverInfo.server_port = user.RestartPort;
+            NetSingleton<PVPNetHandler_Clone>.instance.SetServerInfo(serverInfo);
+            user.battleConnectToken = user.RestartToken;
+            Protocol.Response reply = null;
+            NetSingleton<PVPNetHandler_Clone>.instance.StartReconnectionMatching(res => reply = res);
+            Wait(() => reply != null);
+            Assert.Equal(Protocol.GameStatus.RECONN, reply.Matching.Status);
+
+            MultiBattleManager battle = LoadBattle();
+            Wait(() => battle.fieldUnitList.ContainsKey(summoned) || _result != null);
+            Assert.True(battle.fieldUnitList.ContainsKey(summoned) || battle.saveToReplayData == null);
+            Wait(() => _result != null);
+            Assert.Equal(GameResult.Win, _result);
+        }
+
+        // J30: the finished match is saved, listed in the record room and played back to the same result.
+        [Fact]
+        public void SavedMatchPlaysBackToTheSameResult()
+        {
+            StartUp(NewNick(), true);
+            StartMatch(BattleModeType.Ladder);
+            Summon(LoadBattle());
+            Wait(() => _result != null);
+
+            // The record room's list and its watch button.
+            StorageReplay replays = GSingleton<StorageReplay>.instance;
+            replays.LoadLocalDataList(GSingleton<StorageUser>.instance.userNo);
+            ReplayData replay = replays.recordDataList[0];
+            Assert.True(replay.hasBattleData);
+            replay.SetBattleData(replays.LoadReplayBattleDataLocal(replay.recordData.owner, replay.recordData.dataFileName));
+            bool viewed = false;
+            GSingleton<GameInfoNetManager>.instance.RequestReplayView(() =>
+            {
+                replays.SetPlayBattleReplayData(replay);
+                GSingleton<StorageBattle>.instance.playMode = PlayMode.REPLAY;
+                MonoSingleton<BattleController>.instance.SetBattleManager(PlayMode.REPLAY);
+                viewed = true;
+            });
+            Wait(() => viewed);
+
+            // ReplayBattleFieldRoot's calls, the replay clock running ten times faster than the wall clock.
+            ReplayBattleManager playback = (ReplayBattleManager)MonoSingleton<BattleController>.instance.battleManager;
+            GSingleton<StageManager>.instance.InitStage((int)replay.battleData.roomStageTier);
+            int[] scores = null;
+            playback.replayGameResultCallBack = (result, allies, enemies, alliesCamp, enemiesCamp) => scores = new[] { (int)result, allies, enemies };
+            playback.receiveEmoticonCallBack = (userNo, no, idx) => { };
+            playback.LoadingComplete((unit, name, pos, randY) => { }, (line, tiles, fixedTiles) => { }, (line, tile, dir) => { }, (line, tile, dir) => { }, null);
+            playback.SetBattleMana(GSingleton<StageManager>.instance.curStageData.increaseMana, GSingleton<StageManager>.instance.curStageData.burningIncreaseMana);
+            playback.SetPlacementUnitList();
+            PlayerLoop.fixedFrameTime = 0.1f;
+            Wait(() => scores != null);
+
+            Assert.Equal(new[] { (int)replay.recordData.result, (int)replay.recordData.alliesTileScore, (int)replay.recordData.enemiesTileScore }, scores);
+            Assert.Equal(_result, replay.recordData.result);
+        }
+
+        // Matching refused: a client without the served data version, a token no matchmaking issued, and
+        // another protocol version.
+        [Fact]
+        public void MatchingIsRefused()
+        {
+            StartUp(NewNick(), false);
+            string token = IssueToken(BattleModeType.Ladder);
+            Assert.Equal(Protocol.ErrorCode.NOT_MATCHED_GAMEDATA, Match(token).Error);
+            // The popup's answer to it: a message, then back to log-in.
+            new GameObject("MatchingPopup").AddComponent<MatchingPopup>().StartGame();
+            Wait(() => GSingleton<GlobalMessagePopup>.instance.isOpen);
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
+            Assert.Equal(SceneList.Login, SceneChanger.nextScene);
+
+            LoadBundles();
+            Assert.Equal(Protocol.ErrorCode.MATCHING_FAILED, Match("not-issued").Error);
+
+            Protocol.Request req = new Protocol.Request();
+            req.Matching = new Protocol.Request.MatchingReq();
+            req.Matching.UserNo = GSingleton<StorageUser>.instance.userNo;
+            req.Matching.Token = token;
+            req.Matching.GameDataVersion = MonoSingleton<AssetBundleLoader>.instance.currentAssetBundleTableKey;
+            req.Matching.ProtocolVersion = "an-older-protocol";
+            Protocol.Response reply = null;
+            NetSingleton<PVPNetHandler_Clone>.instance.Send(Protocol.PacketType.Matching, req, res => reply = res);
+            Wait(() => reply != null);
+            Assert.Equal(Protocol.ErrorCode.NOT_MATCHED_PROTOCOL, reply.Error);
+            Assert.Equal(Protocol.ErrorCode.NONE_E, Match(token).Error);
+        }
+
+        private static string NewNick()
+        {
+            return "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        private static void Wait(Func<bool> until)
+        {
+            PlayerLoop.Run(15, until);
+            Assert.True(until());
+        }
+
+        private static Stand.User StoredUser()
+        {
+            lock (Stand.Store.Lock)
+            {
+                return Stand.Store.Users[(long)GSingleton<StorageUser>.instance.userNo];
+            }
+        }
+
+        // Logs in by nick as a debug build does, then (with the data) starts up as StartUpView does: the bundles
+        // give the table key, get_user fills StorageUser.
+        private static void StartUp(string nick, bool withData)
+        {
+            HTTPRequest login = new HTTPRequest("login/nick");
+            login.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
+            login.EncodeStr("nick", nick);
+            bool done = false;
+            NetSingleton<LoginHTTPHandler_Clone>.instance.SendRequest(login, (res, p) =>
+            {
+                GSingleton<StorageUser>.instance.userNo = res.DecodeUInt64("userNo");
+                GSingleton<StorageUser>.instance.key = res.DecodeStr("key");
+                done = true;
+            });
+            Wait(() => done);
+            if (!withData)
+            {
+                return;
+            }
+
+            LoadBundles();
+            done = false;
+            GSingleton<GameInfoNetManager>.instance.RequestMyInfo(GSingleton<StorageUser>.instance.key, GSingleton<StorageUser>.instance.userNo, res =>
+            {
+                GSingleton<StorageUser>.instance.SetUserData(res);
+                done = true;
+            });
+            Wait(() => done);
+        }
+
+        private static void LoadBundles()
+        {
+            HTTPRequest bundle = new HTTPRequest("version/bundle");
+            bundle.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
+            string url = null;
+            NetSingleton<LoginHTTPHandler_Clone>.instance.SendRequest(bundle, (res, p) => url = res.DecodeStr("url"));
+            Wait(() => url != null);
+            bool done = false;
+            MonoSingleton<AssetBundleLoader>.instance.LoadAssetBundles(() => done = true, null, (size, allow) => allow(), url);
+            Wait(() => done);
+        }
+
+        // The token the matchmaking server hands out in successMatchmaking; nobody else waits, so the PvP
+        // server seats its stand-in opponent.
+        private static string IssueToken(BattleModeType mode)
+        {
+            lock (Stand.Store.Lock)
+            {
+                return Stand.Store.IssuePvpToken((long)GSingleton<StorageUser>.instance.userNo, (int)mode);
+            }
+        }
+
+        // As MatchmakingServerManager takes successMatchmaking: the PvP address, the token and the battle mode.
+        private static void TakeMatch(string token, BattleModeType mode)
+        {
+            ServerInfo serverInfo = new ServerInfo();
+            serverInfo.server_ip = "127.0.0.1";
+            serverInfo.server_port = Stand.PvpServer.Port;
+            NetSingleton<PVPNetHandler_Clone>.instance.SetServerInfo(serverInfo);
+            GSingleton<StorageUser>.instance.battleConnectToken = token;
+            GSingleton<StorageBattle>.instance.battleMode = mode;
+        }
+
+        // ... then the matching popup's StartGame.
+        private static void StartMatch(BattleModeType mode)
+        {
+            TakeMatch(IssueToken(mode), mode);
+            new GameObject("MatchingPopup").AddComponent<MatchingPopup>().StartGame();
+        }
+
+        // The matching reply for a token, as the handler gives it to the popup.
+        private static Protocol.Response Match(string token)
+        {
+            TakeMatch(token, BattleModeType.Ladder);
+            Protocol.Response reply = null;
+            NetSingleton<PVPNetHandler_Clone>.instance.StartInGame(res => reply = res);
+            Wait(() => reply != null);
+            return reply;
+        }
+
+        // MultiBattleFieldRoot's calls once the MultiInGame scene is loaded, and the result view's callback;
+        // runs until the server starts the game.
+        private MultiBattleManager LoadBattle()
+        {
+            Wait(() => MonoSingleton<BattleController>.instance.battleManager is MultiBattleManager);
+            MultiBattleManager battle = (MultiBattleManager)MonoSingleton<BattleController>.instance.battleManager;
+            _result = null;
+            battle.gameResultCallBack = (result, endTime, ladderPoint, shopItemNo, tilePoint, gold, mode) => _result = result;
+            battle.receiveEmoticonCallBack = (userNo, no, idx) => _emoticonFrom = userNo;
+            GSingleton<StageManager>.instance.InitStage((int)GSingleton<StorageBattle>.instance.ladderTier);
+            battle.LoadingComplete((unit, name, pos, randY) => { }, (line, tiles, fixedTiles) => { }, (line, tile, dir) => { }, (line, tile, dir) => { }, null);
+            battle.SetBattleMana(GSingleton<StageManager>.instance.curStageData.increaseMana, GSingleton<StageManager>.instance.curStageData.burningIncreaseMana);
+            Wait(() => battle.playState == PlayState.PLAYING);
+            return battle;
+        }
+
+        // Summons the first card in hand on the middle line, as the field root does on a tile tap; returns the
+        // sequence number the server gave its first unit.
+        private static ulong Summon(MultiBattleManager battle)
+        {
+            battle.selectedCardData = GSingleton<StorageBattle>.instance.GetMyUserData().inGameUserData.inGameDeckData.GetCardBySlotInOrderDeck(0);
+            Protocol.Response summoned = null;
+            Assert.True(battle.RequestSummon(LineType.Middle, 2, res => summoned = res));
+            Wait(() => summoned != null);
+            Assert.Equal(Protocol.ErrorCode.NONE_E, summoned.Error);
+            return summoned.UnitSummon.Units[0].UnitSeq;
+        }
+    }
+}
