@@ -36,10 +36,11 @@ namespace Servers
                 {
                     foreach (int port in Http.Ports) k.Listen(IPAddress.Loopback, port);
                 });
-                s_app = builder.Build();
-                s_app.UseWebSockets();
-                s_app.Run(Http.Dispatch);
-                s_app.StartAsync().GetAwaiter().GetResult();
+                WebApplication app = builder.Build();
+                app.UseWebSockets();
+                app.Run(Http.Dispatch);
+                app.StartAsync().GetAwaiter().GetResult();
+                s_app = app;
             }
         }
 
