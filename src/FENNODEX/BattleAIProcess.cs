@@ -295,7 +295,7 @@ namespace FENNODEX
                     inGameObjData = curNode.Value;
                     curNode = curNode.Next;
 
-                    if (unitTableData.attackPossibleFlyingType != QUADABEX.FlyingType.Both
+                    if (unitTableData.attackPossibleFlyingType != QUADABEX.FlyingType.NONE
                         && unitTableData.attackPossibleFlyingType != inGameObjData.tableUnitData.flyingType)
                         continue; //sender가 공격할 수 있는 대상
 

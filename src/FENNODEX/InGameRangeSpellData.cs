@@ -107,7 +107,7 @@ namespace FENNODEX
 			}
 
 			// 공격할 수 있는 비행 타입인지 비교
-			if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.Both)
+			if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.NONE)
 			{
 				if (_tableUnitData.attackPossibleFlyingType != target.tableUnitData.flyingType)
 				{

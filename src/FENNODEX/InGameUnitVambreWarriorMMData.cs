@@ -660,7 +660,7 @@ namespace FENNODEX
                     continue;
                 }
                 // The grab obeys the same ground and flying restriction as the normal attack.
-                if (_tableUnitData.attackPossibleFlyingType != FlyingType.Both && _tableUnitData.attackPossibleFlyingType != testData.tableUnitData.flyingType)
+                if (_tableUnitData.attackPossibleFlyingType != FlyingType.NONE && _tableUnitData.attackPossibleFlyingType != testData.tableUnitData.flyingType)
                 {
                     continue;
                 }

@@ -881,7 +881,7 @@ namespace FENNODEX
 
             // This checks whether the attacker can hit the target's flying type, unless the
             // attacker's type is Both.
-            if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.Both &&
+            if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.NONE &&
                 attacker.tableUnitData.attackPossibleFlyingType != targetUnitData.flyingType)
             {
                 return false;
@@ -944,7 +944,7 @@ namespace FENNODEX
             if (attackerCardData == null || attackerUnitData == null) return false;
             if (target == null) return false;
 
-            if (attackerUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.Both &&
+            if (attackerUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.NONE &&
                 attackerUnitData.attackPossibleFlyingType != target.tableUnitData.flyingType)
             {
                 return false;

@@ -413,10 +413,10 @@ namespace FENNODEX
             // The three lines are ground units, air units and buildings. Each shows the "can" or
             // "cannot" string, and the unit lines need both the flying type and a character
             // target.
-            infoString = ((unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.Ground || unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.Both) && isCanAttackCharacter) ? QUADABEX.TableUIString.GetUIString(672) : QUADABEX.TableUIString.GetUIString(673);
+            infoString = ((unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.Ground || unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.NONE) && isCanAttackCharacter) ? QUADABEX.TableUIString.GetUIString(672) : QUADABEX.TableUIString.GetUIString(673);
             attackTypeStringList.Add(infoString);
 
-            infoString = ((unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.Flying || unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.Both) && isCanAttackCharacter) ? QUADABEX.TableUIString.GetUIString(674) : QUADABEX.TableUIString.GetUIString(675);
+            infoString = ((unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.Flying || unitTableData.attackPossibleFlyingType == QUADABEX.FlyingType.NONE) && isCanAttackCharacter) ? QUADABEX.TableUIString.GetUIString(674) : QUADABEX.TableUIString.GetUIString(675);
             attackTypeStringList.Add(infoString);
 
             infoString = isCanAttackBuilding ? QUADABEX.TableUIString.GetUIString(676) : QUADABEX.TableUIString.GetUIString(677);
