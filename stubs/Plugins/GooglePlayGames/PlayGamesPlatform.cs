@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games for Unity (GooglePlayGames): no account is signed in unless a test sets one.
 using System;
 using GooglePlayGames.BasicApi;
+using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
@@ -24,13 +25,13 @@ namespace GooglePlayGames
 		}
 
 		/// <summary>
-		/// Unity's Social.Active is not in the engine stand-in yet (stubs/UnityEngine/_Pending_sdks.cs), so
-		/// Social.localUser is not the Play Games user until it is.
+		/// Makes Play Games the platform behind Social.localUser.
 		/// </summary>
 		public static void Activate()
 		{
 			if(Instance == null)
 				Instance = new PlayGamesPlatform();
+			Social.Active = Instance;
 		}
 
 		public string GetServerAuthCode()
