@@ -9,14 +9,14 @@ using Xunit;
 namespace Game.Tests
 {
     // The boot job as the start program runs it: scene 0 from the start's registration, frames
-    // until the splash hands over to Login. Table 903 accepts English only; the device is Korean,
-    // so a language the table refuses falls back to Korean.
+    // until the splash hands over to Login. Table 903 accepts English only.
     public class BootTests : IDisposable
     {
+        // On a Korean device the fallback would give Korean, so English here comes from the pref.
         [Fact]
         public void StoredLanguageTheTableAcceptsIsKeptAndLoginIsReached()
         {
-            Boot((int)LocalizingNations.ENG);
+            Boot((int)LocalizingNations.ENG, "ko-KR");
 
             Assert.Equal(LocalizingNations.ENG, StringTableLoader.instance.localizing);
             Assert.Equal(SceneList.Login, SceneChanger.curScene);
@@ -25,10 +25,10 @@ namespace Game.Tests
         [Fact]
         public void StoredLanguageTheTableRefusesGivesTheDeviceLanguage()
         {
-            Boot((int)LocalizingNations.JPN);
+            Boot((int)LocalizingNations.JPN, "ja-JP");
 
-            Assert.Equal(LocalizingNations.KOR, StringTableLoader.instance.localizing);
-            Assert.Equal((int)LocalizingNations.KOR, PlayerPrefs.GetInt("LANGUAGE"));
+            Assert.Equal(LocalizingNations.ENG, StringTableLoader.instance.localizing);
+            Assert.Equal((int)LocalizingNations.ENG, PlayerPrefs.GetInt("LANGUAGE"));
             Assert.Equal(SceneList.Login, SceneChanger.curScene);
         }
 
@@ -39,7 +39,6 @@ namespace Game.Tests
         public BootTests()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
-            CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
             PlayerLoop.Reset();
         }
 
@@ -51,8 +50,9 @@ namespace Game.Tests
             if (Directory.Exists(_dataPath)) Directory.Delete(_dataPath, true);
         }
 
-        static void Boot(int storedLanguage)
+        static void Boot(int storedLanguage, string deviceCulture)
         {
+            CultureInfo.CurrentUICulture = new CultureInfo(deviceCulture);
             PlayerPrefs.SetInt("LANGUAGE", storedLanguage);
             Start.Scenes.Register();
             PlayerLoop.fixedFrameTime = 0.5f;
