@@ -194,7 +194,7 @@ namespace Servers
                     Sequence = MessageServer.NextSequence((MessageProtocol.Target)group.Target, group.No),
                     OpenUserNo = (ulong)c.UserNo,
                     OpenUserNick = c.User.Nick,
-                    EntryUserCount = 1,
+                    EntryUserCount = 2,             // the entries a friendly battle takes, its opener counted
                     MatchmakingToken = Store.NewKey(),
                     Tier = open.Tier,
                     SenderUserNo = (ulong)c.UserNo,
@@ -223,7 +223,7 @@ namespace Servers
                     Sequence = open.Sequence,
                     OpenUserNo = open.OpenUserNo,
                     OpenUserNick = open.OpenUserNick,
-                    EntryUserCount = 2,
+                    EntryUserCount = 2,             // the entries it has now: full
                     MatchmakingToken = open.MatchmakingToken,
                     SenderUserNo = (ulong)c.UserNo,
                 },
