@@ -20,12 +20,26 @@ namespace Game.Tests
     // The chat, cheat, donation and matchmaking jobs through MessageServerManager, MatchmakingServerManager and
     // CheatManager against the stand-in servers in-process. Each test logs a new user in as the login screen does,
     // applies its get_user as the start-up view does, and starts both Socket.IO links from the hosts it names.
-    public class MessageMatchmakingTests
+    public class MessageMatchmakingTests : IDisposable
     {
         private static readonly HttpClient s_http = new HttpClient();
         private static int s_kingdomNo = 5000;
 
         private readonly List<MatchmakingProtocol.Response> _matchmaking = new List<MatchmakingProtocol.Response>();
+        private readonly List<Peer> _peers = new List<Peer>();
+        private readonly string _previousPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
+
+        // Every link closes, so no later test meets this one's players in a queue or group.
+        public void Dispose()
+        {
+            foreach (Peer peer in _peers)
+                peer.Close();
+            PlayerLoop.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _previousPath);
+            if (Directory.Exists(_dataPath))
+                Directory.Delete(_dataPath, true);
+        }
 
         private static JsonElement Post(int port, string path, object body)
         {
@@ -50,10 +64,10 @@ namespace Game.Tests
             return s_http.PostAsync("http://127.0.0.1:" + Servers.Http.Game + "/get_user", content).Result.Content.ReadAsStringAsync().Result;
         }
 
-        private static void Reset()
+        private void Reset()
         {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
             PlayerLoop.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "MessageMatchmakingTests"));
             Servers.StandIn.Start();
             GSingleton<PJConfigHandler>.instance.Initialize();
             GSingleton<GlobalMessagePopup>.instance.Answer(false);
@@ -96,6 +110,13 @@ namespace Game.Tests
             return _matchmaking.FirstOrDefault(r => r.PacketType == type);
         }
 
+        private Peer NewPeer(long kingdomNo)
+        {
+            Peer peer = new Peer(kingdomNo);
+            _peers.Add(peer);
+            return peer;
+        }
+
         // A second player on the matchmaking server, on its own link.
         private class Peer
         {
@@ -113,6 +134,11 @@ namespace Game.Tests
                 _manager.Socket.On("binaryevent", (socket, packet, args) => Received.Add(MatchmakingProtocol.Response.Deserialize(packet.Attachments[0])));
                 _manager.Open();
                 PlayerLoop.Run(5, () => Received.Count > 0);
+            }
+
+            public void Close()
+            {
+                _manager.Socket.Disconnect();
             }
 
             public MatchmakingProtocol.Response Send(MatchmakingProtocol.Request request, MatchmakingProtocol.PacketType replyType)
@@ -220,7 +246,7 @@ namespace Game.Tests
         public void FriendMatchIsMatchedWhenTheFriendAttends()
         {
             StartUp(++s_kingdomNo);
-            Peer friend = new Peer(0);
+            Peer friend = NewPeer(0);
 
             MonoSingleton<MatchmakingServerManager>.instance.RequestCustomizeFriendMatchOpen(BattleModeType.FriendshipBattle,
                 MatchmakingProtocol.Target.USER, GSingleton<StorageUser>.instance.userNo, LadderTier.Show6, "730");
@@ -249,7 +275,7 @@ namespace Game.Tests
         {
             long kingdomNo = ++s_kingdomNo;
             StartUp(kingdomNo);
-            Peer member = new Peer(kingdomNo);
+            Peer member = NewPeer(kingdomNo);
             MatchmakingProtocol.Request join = new MatchmakingProtocol.Request { PacketType = MatchmakingProtocol.PacketType.join };
             join.JoinField = new MatchmakingProtocol.Request.Join { JoinGroup = new MatchmakingProtocol.GroupInfo { Target = MatchmakingProtocol.Target.KINGDOM, No = (ulong)kingdomNo } };
             member.Send(join, MatchmakingProtocol.PacketType.join);
@@ -306,7 +332,7 @@ namespace Game.Tests
         public void TwoLadderRequestsArePaired()
         {
             StartUp();
-            Peer other = new Peer(0);
+            Peer other = NewPeer(0);
             MatchmakingProtocol.Request request = new MatchmakingProtocol.Request { PacketType = MatchmakingProtocol.PacketType.requestOfficialMatch };
             request.RequestOfficialMatchField = new MatchmakingProtocol.Request.RequestOfficialMatch { BattleModeType = (uint)BattleModeType.Ladder };
             other.Send(request, MatchmakingProtocol.PacketType.requestOfficialMatch);
