@@ -3,7 +3,8 @@
 // history (chat, donation and server-message records, the last 50) and who is on; chatting is stamped with the
 // sender as the store knows them and a per-group sequence and sent to every member; latency is echoed.
 // The HTTP side raises kingdom and donation events through Raise. Where the server would decide, the plainest
-// choice: an auto-assigned channel is the first below table 902's channelAutoJoinLimitCount, a kingdom group takes only the kingdom's members.
+// choice: an auto-assigned channel is the first below table 902's channelAutoJoinLimitCount, a kingdom group
+// takes only the kingdom's members.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace Servers
             Http.AddRaw(Http.Message, "socket.io/", ctx => SocketIo.Serve(ctx, c => { }, OnBinary, OnClose));
         }
 
+        // Under Store.Lock.
         public static ulong NextSequence(Target target, ulong no)
         {
             s_sequences.TryGetValue((target, no), out ulong seq);
@@ -175,8 +177,8 @@ namespace Servers
 
         static void OnClose(SioClient c)
         {
-            foreach (KeyValuePair<(Target, ulong), Group> g in s_groups.Where(g => g.Value.Members.Remove(c)))
-                if (!g.Value.Members.Any(m => m.UserNo == c.UserNo))
+            foreach (KeyValuePair<(Target, ulong), Group> g in s_groups)
+                if (g.Value.Members.Remove(c) && !g.Value.Members.Any(m => m.UserNo == c.UserNo))
                     foreach (SioClient m in g.Value.Members)
                         Send(m, new Response { PacketType = PacketType.logout, LogoutField = new Response.Logout { ReceiveGroup = new GroupInfo { Target = g.Key.Item1, No = g.Key.Item2 }, UserNo = (ulong)c.UserNo } });
         }
