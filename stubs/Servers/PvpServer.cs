@@ -1,6 +1,6 @@
 // Stand-in for the game's PvP battle server: TCP on 127.0.0.1:Port, framed as src/IxviLio/TCPClient.cs frames
 // it (a protobuf PacketHeader{Type, Size} padded to 10 bytes, then a Protocol.Request or Protocol.Response body).
-// Matching takes a token the matchmaking server issued (Store.PvpTokens), the table key the download stand-in
+// Matching takes a token the matchmaking server issued (Matchmaking.Tickets), the table key the download stand-in
 // serves and the protocol version; the room's users, decks and tier come from the store, camps, lines and tiles
 // from the stage tables the client loads (stage = ladder tier). Every Ping is answered. Summons, tile changes,
 // destroys, emoticons, plunder picks, freezes and leaves go to every player with a room-wide Seq, kept per
@@ -26,7 +26,7 @@ namespace Servers
 {
     public static class PvpServer
     {
-        public const int Port = 8193;
+        public const int Port = Matchmaking.PvpPort;
         const int HeaderSize = 10;
         const long SpawnLeadMs = 500, TileChangeMs = 1000;
         const int WinLadderPoints = 10, WinGold = 10;
@@ -220,7 +220,7 @@ namespace Servers
             PvpTicket ticket = null;
             ErrorCode error = req.ProtocolVersion != ProtoVersion.HashKey ? ErrorCode.NOT_MATCHED_PROTOCOL
                 : req.GameDataVersion != AssetRoutes.TableKey ? ErrorCode.NOT_MATCHED_GAMEDATA
-                : req.Token == null || !Store.PvpTokens.TryGetValue(req.Token, out ticket) || ticket.UserNo != (long)req.UserNo || !Store.Users.ContainsKey(ticket.UserNo) ? ErrorCode.MATCHING_FAILED
+                : req.Token == null || !Matchmaking.Tickets.TryGetValue(req.Token, out ticket) || ticket.UserNo != (long)req.UserNo || !Store.Users.ContainsKey(ticket.UserNo) ? ErrorCode.MATCHING_FAILED
                 : ErrorCode.NONE_E;
             if (error != ErrorCode.NONE_E)
             {
@@ -276,9 +276,9 @@ namespace Servers
             User first = Store.Users[ticket.UserNo];
             // The stage is the ladder tier's, as the client loads it; the first stage where the tier has none.
             Dictionary<string, string> stage = Tables.Rows(210).FirstOrDefault(r => Tables.Int(r, "no") == first.Tier) ?? Tables.Rows(210).First();
-            var room = new Room { No = s_nextRoomNo++, Mode = ticket.BattleMode, Stage = stage };
+            var room = new Room { No = s_nextRoomNo++, Mode = (int)ticket.BattleMode, Stage = stage };
             room.Seats.Add(NewSeat(room, first, TeamDirection.TEAM_LEFT));
-            room.Seats.Add(NewSeat(room, Store.Users.TryGetValue(ticket.OpponentNo, out User other) ? other : null, TeamDirection.TEAM_RIGHT));
+            room.Seats.Add(NewSeat(room, Store.Users.TryGetValue(ticket.OpponentUserNo, out User other) ? other : null, TeamDirection.TEAM_RIGHT));
 
             int lines = Lines(stage);
             room.Tiles = new List<TeamDirection>[lines];
@@ -529,7 +529,7 @@ namespace Servers
                 : null;
             room.Ended = true;
             room.Winner = winner?.Team ?? TeamDirection.NONE_TD;
-            foreach (Seat s in room.Seats) Store.PvpTokens.Remove(s.Token ?? "");
+            foreach (Seat s in room.Seats) Matchmaking.Tickets.Remove(s.Token ?? "");
 
             long endTime = Http.Now;
             var replies = new Dictionary<Seat, Response>();

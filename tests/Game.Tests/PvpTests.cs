@@ -9,7 +9,7 @@ using QUADABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Stand = servers::Servers;
+using Servers = servers::Servers;
 
 namespace Game.Tests
 {
@@ -26,7 +26,7 @@ namespace Game.Tests
 
         public PvpTests()
         {
-            Stand.StandIn.Start();
+            Servers.StandIn.Start();
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
             PlayerLoop.Reset();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -73,7 +73,7 @@ namespace Game.Tests
             Wait(() => _result != null);
 
             Assert.Equal(GameResult.Win, _result);
-            Stand.User stored = StoredUser();
+            Servers.User stored = StoredUser();
             Assert.Equal((ulong)stored.Gold, GSingleton<StorageUser>.instance.gold);
             Assert.True(stored.LadderPoint > 0);
             Assert.True(stored.TilePoint > 0);
@@ -215,11 +215,11 @@ namespace Game.Tests
             Assert.True(until());
         }
 
-        private static Stand.User StoredUser()
+        private static Servers.User StoredUser()
         {
-            lock (Stand.Store.Lock)
+            lock (Servers.Store.Lock)
             {
-                return Stand.Store.Users[(long)GSingleton<StorageUser>.instance.userNo];
+                return Servers.Store.Users[(long)GSingleton<StorageUser>.instance.userNo];
             }
         }
 
@@ -269,9 +269,9 @@ namespace Game.Tests
         // server seats its stand-in opponent.
         private static string IssueToken(BattleModeType mode)
         {
-            lock (Stand.Store.Lock)
+            lock (Servers.Store.Lock)
             {
-                return Stand.Store.IssuePvpToken((long)GSingleton<StorageUser>.instance.userNo, (int)mode);
+                return Servers.Matchmaking.IssueToken((long)GSingleton<StorageUser>.instance.userNo, mode);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Game.Tests
         {
             ServerInfo serverInfo = new ServerInfo();
             serverInfo.server_ip = "127.0.0.1";
-            serverInfo.server_port = Stand.PvpServer.Port;
+            serverInfo.server_port = Servers.PvpServer.Port;
             NetSingleton<PVPNetHandler_Clone>.instance.SetServerInfo(serverInfo);
             GSingleton<StorageUser>.instance.battleConnectToken = token;
             GSingleton<StorageBattle>.instance.battleMode = mode;
