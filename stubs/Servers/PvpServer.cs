@@ -313,13 +313,13 @@ namespace Servers
             {
                 Deck deck = u.Decks.FirstOrDefault(d => d.Idx == u.SelectedDeckIdx) ?? u.Decks.FirstOrDefault();
                 cards = (deck == null ? new List<DeckCard>() : deck.Cards).Select(d => u.Cards.FirstOrDefault(c => c.No == d.CardNo)).Where(c => c != null)
-                    .Select(c => new Protocol.Card { CardNo = (ulong)c.No, TableNo = c.TableNo, Level = c.Level, Qty = c.Quantity, BaseTableNo = c.TableNo }).ToList();
+                    .Select(c => new Protocol.Card { CardNo = (ulong)c.No, TableNo = c.TableNo, Level = c.Level, Qty = c.Quantity }).ToList();
             }
             else
             {
                 Dictionary<string, string> init = Tables.Init;
                 cards = Enumerable.Range(0, Tables.Int(init, "deckCount", 8)).Where(i => Tables.Int(init, "initUnitNo" + i, -1) > 0)
-                    .Select(i => new Protocol.Card { CardNo = (ulong)(i + 1), TableNo = Tables.Int(init, "initUnitNo" + i), Level = 1, Qty = 1, BaseTableNo = Tables.Int(init, "initUnitNo" + i) }).ToList();
+                    .Select(i => new Protocol.Card { CardNo = (ulong)(i + 1), TableNo = Tables.Int(init, "initUnitNo" + i), Level = 1, Qty = 1 }).ToList();
             }
             int lines = Lines(room.Stage);
             for (int l = 0; l < lines; l++)

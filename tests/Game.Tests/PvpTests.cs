@@ -271,7 +271,7 @@ namespace Game.Tests
         {
             lock (Servers.Store.Lock)
             {
-                return Servers.Matchmaking.IssueToken((long)GSingleton<StorageUser>.instance.userNo, mode);
+                return Servers.Matchmaking.IssueToken((long)GSingleton<StorageUser>.instance.userNo, (servers::QUADABEX.BattleModeType)(int)mode);
             }
         }
 
