@@ -557,6 +557,9 @@ namespace FENNODEX
 				case QUADABEX.UnitCreateType.BuildingBananaGuardBarracks:
 					createUnitData = new InGameBuildingBananaGuardBarracksData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
 					break;
+				case QUADABEX.UnitCreateType.UnitDeath:
+					createUnitData = new InGameUnitDeathData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
+					break;
 				case QUADABEX.UnitCreateType.UnitFireWolfPup:
 					createUnitData = new InGameUnitFireWolfPupData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
 					break;

@@ -56,7 +56,7 @@ namespace Game.Tests
                 ("522_KingdomSpecialPurchase", () => TableKingdomSpecialPurchase.GetSheet().Count, 1),
                 ("601_Quest", () => TableQuest.GetSheet().Count, 2),
                 ("602_QuestDetail", () => TableQuestDetail.GetSheet().Count, 3),
-                ("701_TutorialControl", () => TableTutorialControl.GetSheet().Count, 0),
+                ("701_TutorialControl", () => TableTutorialControl.GetSheet().Count, 3),
                 ("702_Tutorial", () => TableTutorial.GetSheet().Count, 0),
                 ("703_TutorialAI", () => TableTutorialAI.GetSheet().Count, 2),
                 ("704_AIInfo", () => TableAIInfo.GetSheet().Count, 11),

@@ -1,0 +1,258 @@
+extern alias servers;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using FENNODEX;
+using Protocol;
+using QUADABEX;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The single battle against the AI: a player started up from the stand-in servers, the field root
+    // of the SingleInGame scene, SingleBattleManager driven by BattleController's Update on the wall
+    // clock, BattleAIProcess playing the other side. The match lasts the tutorial AI table's limitTime
+    // (1 s) plus the timer's 3 s.
+    public class SingleBattleTests : IDisposable
+    {
+        private readonly string _previousPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"));
+        private readonly List<InGameSummonDataBase> _drawnUnits = new List<InGameSummonDataBase>();
+        private readonly List<string> _tileChanges = new List<string>();
+        private GameResult? _result;
+        private int _gainLadderPoint;
+        private BattleModeType _resultMode;
+
+        public SingleBattleTests()
+        {
+            servers::Servers.StandIn.Start();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
+            PlayerLoop.Reset();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            TableSingletonManager.ClearAllTableSingleton();
+            TableCustomDataManager.ClearTableCustomDataList();
+            StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
+            GSingleton<PJConfigHandler>.instance.Initialize();
+            GSingleton<PJConfigHandler>.instance.ServerAddressResetting();
+            // The input blocker each scene's UI Root holds, with its numbered parts.
+            GameObject blocker = new GameObject("EventBlocker");
+            UnityEngine.Object.DontDestroyOnLoad(blocker);
+            for (int i = 1; i <= 3; i++)
+            {
+                new GameObject(i.ToString()).transform.SetParent(blocker.transform, false);
+            }
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _previousPath);
+            if (Directory.Exists(_dataPath))
+            {
+                Directory.Delete(_dataPath, true);
+            }
+        }
+
+        // After the tutorial's last section (here: the battle tutorial skipped at StartUp), the
+        // battle is Training against an AI of the player's tier; the AI summons, its units fight and
+        // take tiles, and at time-out the tiles decide a result kept on this side.
+        [Fact]
+        public void TrainingBattleEndsInALocalResult()
+        {
+            StartUp(TutorialSkipType.SkipBattleTutorial);
+            SingleBattleManager battle = StartBattle();
+            PlayerLoop.Run(10, () => _result != null);
+
+            Assert.Equal(BattleModeType.Training, StorageBattle.instance.battleMode);
+            Assert.Contains(StorageBattle.instance.aiTableNo, TableLadderTier.GetTrainingAILinkList((int)StorageUser.instance.userData.tier));
+            Assert.Contains(_drawnUnits, unit => !unit.isAlly && unit.summonType == UnitSummonType.Unit);
+            Assert.Contains(_drawnUnits, unit => unit is InGameObjDataBase && ((InGameObjDataBase)unit).curHP < unit.tableUnitStatData.baseHp);
+            Assert.Contains("TEAM_RIGHT", _tileChanges);
+            int allies = battle.GetTileCount(StorageBattle.instance.alliesTeamDirection);
+            int enemies = battle.GetTileCount(StorageBattle.instance.enemiesTeamDirection);
+            Assert.Equal(allies > enemies ? GameResult.Win : allies < enemies ? GameResult.Lose : GameResult.Draw, _result);
+            Assert.Equal(-1, _gainLadderPoint);
+            Assert.Equal(BattleModeType.Training, _resultMode);
+            Assert.Equal(PlayState.GAME_RESULT, battle.playState);
+            Assert.True(StorageBattle.instance.isEndDirection);
+        }
+
+        // Before the tutorial's last section, a new player who takes the battle tutorial at StartUp
+        // fights the tutorial AI; the result goes to the server as tutorial/result, whose answer
+        // is stored and handed to the result view.
+        [Fact]
+        public void TutorialBattleSendsItsResultToTheServer()
+        {
+            StartUp(TutorialSkipType.Section1);
+            SingleBattleManager battle = StartBattle();
+            PlayerLoop.Run(15, () => _result != null);
+
+            Assert.Equal(BattleModeType.TutorialBattle, StorageBattle.instance.battleMode);
+            Assert.Equal(1, StorageBattle.instance.aiTableNo);
+            Assert.Equal(BattleModeType.TutorialBattle, _resultMode);
+            Assert.Equal(0, _gainLadderPoint);
+            Assert.Equal(1, StorageUser.instance.GetBattleResultCount(BattleModeType.TutorialBattle));
+            servers::Servers.User stored = servers::Servers.Store.Users[(long)StorageUser.instance.userNo];
+            Assert.Equal((int)_result, stored.BattleResults.Single().ResultType);
+            Assert.Equal(battle.GetTileCount(StorageBattle.instance.alliesTeamDirection), stored.TilePoint);
+        }
+
+        // RequestSummon takes the card's cost from the player's mana and refuses a card the mana
+        // doesn't cover.
+        [Fact]
+        public void SummonIsRefusedWithoutTheCardsMana()
+        {
+            StartUp(TutorialSkipType.SkipBattleTutorial);
+            SingleBattleManager battle = StartBattle();
+            InGameUserData me = StorageBattle.instance.GetMyUserData().inGameUserData;
+            CardData card = me.inGameDeckData.cardListInDeck.First(c => c.cardTableData.unitSummonType == UnitSummonType.Unit);
+            int cost = card.cardTableData.summonCost;
+
+            me.SetManaValue(cost - 1);
+            battle.selectedCardData = card;
+            Assert.False(battle.RequestSummon(LineType.Top, 2));
+            Assert.Equal(cost - 1, me.mana);
+
+            me.SetManaValue(cost);
+            Assert.True(battle.RequestSummon(LineType.Top, 2));
+            Assert.Equal(0, me.mana);
+        }
+
+        // The camp's fall ends the match at once: its owner loses.
+        [Fact]
+        public void DestroyedCampEndsTheGame()
+        {
+            StartUp(TutorialSkipType.SkipBattleTutorial);
+            SingleBattleManager battle = StartBattle();
+            PlayerLoop.Run(1, () => _drawnUnits.Count >= 6);
+            ((InGameObjDataBase)_drawnUnits.First(unit => !unit.isAlly && unit.summonType == UnitSummonType.Camp)).ForceDead();
+            PlayerLoop.Run(1, () => _result != null);
+
+            Assert.Equal(GameResult.Win, _result);
+            Assert.Equal(PlayState.GAME_RESULT, battle.playState);
+            Assert.True(battle.battleTimer.leftTimeSecond > 0);
+        }
+
+        // A unit walking onto a tile its team doesn't hold takes it a second later, for the tile
+        // count that decides a time-out.
+        [Fact]
+        public void UnitTakesTheTilesItWalksOnto()
+        {
+            StartUp(TutorialSkipType.SkipBattleTutorial);
+            SingleBattleManager battle = StartBattle();
+            TeamDirection allies = StorageBattle.instance.alliesTeamDirection;
+            int held = battle.GetTileCount(allies, LineType.Top);
+            InGameUserData me = StorageBattle.instance.GetMyUserData().inGameUserData;
+            me.SetManaValue(10);
+            // The deck's fastest unit, summoned on the last tile the player holds.
+            battle.selectedCardData = me.inGameDeckData.cardListInDeck.Where(c => c.cardTableData.unitSummonType == UnitSummonType.Unit)
+                .OrderByDescending(c => TableUnit.GetData(c.cardTableData.unitLinkList[0]).moveSpeed).First();
+            Assert.True(battle.RequestSummon(LineType.Top, held - 1));
+            PlayerLoop.Run(5, () => battle.GetTileCount(allies, LineType.Top) > held);
+
+            Assert.Equal(held + 1, battle.GetTileCount(allies, LineType.Top));
+            Assert.Contains(allies.ToString(), _tileChanges);
+        }
+
+        // Logs in a new player by nick (a debug build) and starts up as StartUpView does: the bundles
+        // (for the table key), get_user into StorageUser and the tutorial progress; then the
+        // tutorial choice StartUp offers a new player: its proceed button sets the progress to
+        // Section1's start, its skip button to SkipBattleTutorial's.
+        private static void StartUp(TutorialSkipType choice)
+        {
+            HTTPRequest login = new HTTPRequest("login/nick");
+            login.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
+            login.EncodeStr("nick", "b" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            HTTPResponse loggedIn = Send<LoginHTTPHandler_Clone>(login);
+            StorageUser.instance.userNo = loggedIn.DecodeUInt64("userNo");
+            StorageUser.instance.key = loggedIn.DecodeStr("key");
+
+            HTTPRequest bundle = new HTTPRequest("version/bundle");
+            bundle.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
+            string url = Send<LoginHTTPHandler_Clone>(bundle).DecodeStr("url");
+            bool loaded = false;
+            MonoSingleton<AssetBundleLoader>.instance.LoadAssetBundles(() => loaded = true, null, (size, allow) => allow(), url);
+            PlayerLoop.Run(15, () => loaded);
+
+            HTTPResponse user = null;
+            GSingleton<GameInfoNetManager>.instance.RequestMyInfo(StorageUser.instance.key, StorageUser.instance.userNo, res => user = res);
+            PlayerLoop.Run(15, () => user != null);
+            StorageUser.instance.SetUserData(user);
+            MonoSingleton<TutorialProcessInfo>.instance.SetTutorialCompleteTableNo(user.DecodeInt("completedTutorial"));
+
+            int start = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData).GetTutorialStartTableNo(choice);
+            MonoSingleton<TutorialProcessInfo>.instance.SetCurrentTutorialTableNo(start);
+        }
+
+        private static HTTPResponse Send<T>(HTTPRequest request) where T : HTTPHandlerBase
+        {
+            HTTPResponse reply = null;
+            NetSingleton<T>.instance.SendRequest(request, (res, param) => reply = res);
+            PlayerLoop.Run(15, () => reply != null);
+            Assert.NotNull(reply);
+            return reply;
+        }
+
+        // The SingleInGame scene's field root, as SingleBattleFieldRoot.Initialize sets the battle up.
+        // Its drawing builds on the map prefab's numbered children, which are scene content: Initialize
+        // is cut off at BattleFieldInitialize, and the rest of it runs here with callbacks standing in
+        // for DrawTile, StartChangeTile, SetChangedTile and RenderSummonObj, which note what they get.
+        // The result goes where SingleInGameUIRoot's OpenResultView would take it.
+        private SingleBattleManager StartBattle()
+        {
+            GameObject fieldObject = new GameObject("SingleBattleFieldRoot");
+            fieldObject.SetActive(false);
+            FieldRoot root = fieldObject.AddComponent<FieldRoot>();
+            root.InitializeUpToDrawing();
+
+            SingleBattleManager battle = (SingleBattleManager)BattleController.instance.battleManager;
+            battle.LoadingComplete(
+                (unit, resourceName, offset, isRandPos) => _drawnUnits.Add(unit),
+                (line, tiles, fixedTiles) => { },
+                (line, tileNo, team) => { },
+                (line, tileNo, team) => _tileChanges.Add(team.ToString()),
+                root.myDummyUnitList);
+            battle.SetBattleMana(StageManager.instance.curStageData.increaseMana, StageManager.instance.curStageData.burningIncreaseMana);
+            root.PreLoadUnits();
+            battle.SetPlacementUnitList();
+            battle.gameResultCallBack = (result, endTime, gainLadderPoint, gainShopItemNo, gainTilePoint, gainGold, mode) =>
+            {
+                _result = result;
+                _gainLadderPoint = gainLadderPoint;
+                _resultMode = mode;
+            };
+            return battle;
+        }
+
+        private class FieldRoot : SingleBattleFieldRoot
+        {
+            private class DrawingLeftOut : Exception
+            {
+            }
+
+            public void InitializeUpToDrawing()
+            {
+                try
+                {
+                    Initialize();
+                }
+                catch (DrawingLeftOut)
+                {
+                }
+            }
+
+            public void PreLoadUnits()
+            {
+                SetUnitPreLoad();
+            }
+
+            protected override void BattleFieldInitialize()
+            {
+                throw new DrawingLeftOut();
+            }
+        }
+    }
+}
