@@ -150,6 +150,7 @@ namespace FENNODEX
                 case QUADABEX.UnitSummonType.Spell:
 
                     FennodexRangeSpellController spellComp = obj.GetComponent<FennodexRangeSpellController>();
+                    // Likewise a spell prefab without its controller: the spell hits at once.
                     if (spellComp == null)
                     {
                         _spellControllerDataList.Add(key, new SpellControllerData(0.0, new List<float>()));

@@ -21,7 +21,7 @@ namespace Game.Tests
         private readonly string _previousPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"));
         private readonly List<InGameSummonDataBase> _drawnUnits = new List<InGameSummonDataBase>();
-        private readonly List<string> _tileChanges = new List<string>();
+        private readonly List<TeamDirection> _tileChanges = new List<TeamDirection>();
         private GameResult? _result;
         private int _gainLadderPoint;
         private BattleModeType _resultMode;
@@ -70,7 +70,7 @@ namespace Game.Tests
             Assert.Contains(StorageBattle.instance.aiTableNo, TableLadderTier.GetTrainingAILinkList((int)StorageUser.instance.userData.tier));
             Assert.Contains(_drawnUnits, unit => !unit.isAlly && unit.summonType == UnitSummonType.Unit);
             Assert.Contains(_drawnUnits, unit => unit is InGameObjDataBase && ((InGameObjDataBase)unit).curHP < unit.tableUnitStatData.baseHp);
-            Assert.Contains("TEAM_RIGHT", _tileChanges);
+            Assert.Contains(StorageBattle.instance.enemiesTeamDirection, _tileChanges);
             int allies = battle.GetTileCount(StorageBattle.instance.alliesTeamDirection);
             int enemies = battle.GetTileCount(StorageBattle.instance.enemiesTeamDirection);
             Assert.Equal(allies > enemies ? GameResult.Win : allies < enemies ? GameResult.Lose : GameResult.Draw, _result);
@@ -154,7 +154,7 @@ namespace Game.Tests
             PlayerLoop.Run(5, () => battle.GetTileCount(allies, LineType.Top) > held);
 
             Assert.Equal(held + 1, battle.GetTileCount(allies, LineType.Top));
-            Assert.Contains(allies.ToString(), _tileChanges);
+            Assert.Contains(allies, _tileChanges);
         }
 
         // Logs in a new player by nick (a debug build) and starts up as StartUpView does: the bundles
@@ -213,7 +213,7 @@ namespace Game.Tests
                 (unit, resourceName, offset, isRandPos) => _drawnUnits.Add(unit),
                 (line, tiles, fixedTiles) => { },
                 (line, tileNo, team) => { },
-                (line, tileNo, team) => _tileChanges.Add(team.ToString()),
+                (line, tileNo, team) => _tileChanges.Add(team),
                 root.myDummyUnitList);
             battle.SetBattleMana(StageManager.instance.curStageData.increaseMana, StageManager.instance.curStageData.burningIncreaseMana);
             root.PreLoadUnits();
