@@ -273,8 +273,9 @@ namespace FENNODEX {
 				if( summonDataList == null ) { continue; }
 				if( summonDataList.Count <= 0 ) { continue; }
 				// At most one summon per player is replayed per step, since only the head of each
-				// sorted list is checked.
-				if( summonDataList[0].spawnTimeTicks > curTimeTicks ) { continue; }
+				// sorted list is checked. It is pushed a step ahead, as a live summon arrives before its
+				// spawn time: UpdateUnitSpawnData refuses a spawn time already past.
+				if( summonDataList[0].spawnTimeTicks > curTimeTicks + deltaTimeTicks ) { continue; }
 				ulong userNo = _userIndexList[userIndex];
 				ReplayUnitSpawnData currentData = summonDataList[0];
 				// The card is looked up by table number in the deck shuffled with the recorded

@@ -28,6 +28,17 @@ namespace Game.Tests
         {
             Servers.StandIn.Start();
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _dataPath);
+            Restart();
+            if (GSingleton<GlobalMessagePopup>.instance.isOpen)
+            {
+                GSingleton<GlobalMessagePopup>.instance.Answer(false);
+            }
+        }
+
+        // The app starting: the engine's objects anew, the config read, the language the Logo scene leaves set,
+        // and the input blocker each scene's UI Root holds.
+        private static void Restart()
+        {
             PlayerLoop.Reset();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             GSingleton<PJConfigHandler>.instance.Initialize();
@@ -35,16 +46,11 @@ namespace Game.Tests
             TableSingletonManager.ClearAllTableSingleton();
             TableCustomDataManager.ClearTableCustomDataList();
             StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
-            // The input blocker each scene's UI Root holds, with its numbered parts.
             GameObject blocker = new GameObject("EventBlocker");
             UnityEngine.Object.DontDestroyOnLoad(blocker);
             foreach (string part in new[] { "1", "2", "3" })
             {
                 new GameObject(part).transform.SetParent(blocker.transform, false);
-            }
-            if (GSingleton<GlobalMessagePopup>.instance.isOpen)
-            {
-                GSingleton<GlobalMessagePopup>.instance.Answer(false);
             }
         }
 
@@ -110,7 +116,7 @@ namespace Game.Tests
             StartMatch(BattleModeType.Ladder);
             ulong summoned = Summon(LoadBattle());
             NetSingleton<PVPNetHandler_Clone>.instance.DisconnectServer(false);
-            PlayerLoop.Reset();
+            Restart();
 
             StartUp(nick, true);
             StorageUser user = GSingleton<StorageUser>.instance;
@@ -158,16 +164,18 @@ namespace Game.Tests
             });
             Wait(() => viewed);
 
-            // ReplayBattleFieldRoot's calls, the replay clock running ten times faster than the wall clock.
+            // The ReplayInGame scene's field root, as ReplayBattleFieldRoot.Initialize sets the playback up, the
+            // replay clock (frame time) running ahead of the wall clock in steps of 10 ms.
             ReplayBattleManager playback = (ReplayBattleManager)MonoSingleton<BattleController>.instance.battleManager;
-            GSingleton<StageManager>.instance.InitStage((int)replay.battleData.roomStageTier);
             int[] scores = null;
             playback.replayGameResultCallBack = (result, allies, enemies, alliesCamp, enemiesCamp) => scores = new[] { (int)result, allies, enemies };
             playback.receiveEmoticonCallBack = (userNo, no, idx) => { };
+            ReplayFieldRoot root = NewFieldRoot<ReplayFieldRoot>();
             playback.LoadingComplete((unit, name, pos, randY) => { }, (line, tiles, fixedTiles) => { }, (line, tile, dir) => { }, (line, tile, dir) => { }, null);
             playback.SetBattleMana(GSingleton<StageManager>.instance.curStageData.increaseMana, GSingleton<StageManager>.instance.curStageData.burningIncreaseMana);
+            root.PreLoadUnits();
             playback.SetPlacementUnitList();
-            PlayerLoop.fixedFrameTime = 0.1f;
+            PlayerLoop.fixedFrameTime = 0.01f;
             Wait(() => scores != null);
 
             Assert.Equal(new[] { (int)replay.recordData.result, (int)replay.recordData.alliesTileScore, (int)replay.recordData.enemiesTileScore }, scores);
@@ -303,8 +311,10 @@ namespace Game.Tests
             return reply;
         }
 
-        // MultiBattleFieldRoot's calls once the MultiInGame scene is loaded, and the result view's callback;
-        // runs until the server starts the game.
+        // The MultiInGame scene's field root, as MultiBattleFieldRoot.Initialize sets the battle up: its drawing
+        // builds on the map prefab's numbered children (scene content), so Initialize is cut off there and the
+        // rest runs here with callbacks standing in for the drawing. The result goes where the UI root's
+        // OpenResultView would take it. Runs until the server starts the game.
         private MultiBattleManager LoadBattle()
         {
             Wait(() => MonoSingleton<BattleController>.instance.battleManager is MultiBattleManager);
@@ -312,20 +322,84 @@ namespace Game.Tests
             _result = null;
             battle.gameResultCallBack = (result, endTime, ladderPoint, shopItemNo, tilePoint, gold, mode) => _result = result;
             battle.receiveEmoticonCallBack = (userNo, no, idx) => _emoticonFrom = userNo;
-            GSingleton<StageManager>.instance.InitStage((int)GSingleton<StorageBattle>.instance.ladderTier);
+            MultiFieldRoot root = NewFieldRoot<MultiFieldRoot>();
+            root.PreLoadUnits();
             battle.LoadingComplete((unit, name, pos, randY) => { }, (line, tiles, fixedTiles) => { }, (line, tile, dir) => { }, (line, tile, dir) => { }, null);
             battle.SetBattleMana(GSingleton<StageManager>.instance.curStageData.increaseMana, GSingleton<StageManager>.instance.curStageData.burningIncreaseMana);
             Wait(() => battle.playState == PlayState.PLAYING);
             return battle;
         }
 
-        // Summons the first card in hand on the middle line, as the field root does on a tile tap; returns the
-        // sequence number the server gave its first unit.
+        private static T NewFieldRoot<T>() where T : BattleFieldRootBase, IFieldRoot
+        {
+            GameObject fieldObject = new GameObject(typeof(T).Name);
+            fieldObject.SetActive(false);
+            T root = fieldObject.AddComponent<T>();
+            try
+            {
+                root.InitializeUpToDrawing();
+            }
+            catch (DrawingLeftOut)
+            {
+            }
+            return root;
+        }
+
+        private class DrawingLeftOut : Exception
+        {
+        }
+
+        private interface IFieldRoot
+        {
+            void InitializeUpToDrawing();
+        }
+
+        private class MultiFieldRoot : MultiBattleFieldRoot, IFieldRoot
+        {
+            public void InitializeUpToDrawing()
+            {
+                Initialize();
+            }
+
+            public void PreLoadUnits()
+            {
+                SetUnitPreLoad();
+            }
+
+            protected override void BattleFieldInitialize()
+            {
+                throw new DrawingLeftOut();
+            }
+        }
+
+        private class ReplayFieldRoot : ReplayBattleFieldRoot, IFieldRoot
+        {
+            public void InitializeUpToDrawing()
+            {
+                Initialize();
+            }
+
+            public void PreLoadUnits()
+            {
+                SetUnitPreLoad();
+            }
+
+            protected override void BattleFieldInitialize()
+            {
+                throw new DrawingLeftOut();
+            }
+        }
+
+        // Summons the deck's fastest unit on the last tile the player holds on the top line, as the field root
+        // does on a tile tap; returns the sequence number the server gave its first unit.
         private static ulong Summon(MultiBattleManager battle)
         {
-            battle.selectedCardData = GSingleton<StorageBattle>.instance.GetMyUserData().inGameUserData.inGameDeckData.GetCardBySlotInOrderDeck(0);
+            int held = battle.GetTileCount(StorageBattle.instance.alliesTeamDirection, LineType.Top);
+            battle.selectedCardData = StorageBattle.instance.GetMyUserData().inGameUserData.inGameDeckData.cardListInDeck
+                .Where(c => c.cardTableData.unitSummonType == UnitSummonType.Unit)
+                .OrderByDescending(c => TableUnit.GetData(c.cardTableData.unitLinkList[0]).moveSpeed).First();
             Protocol.Response summoned = null;
-            Assert.True(battle.RequestSummon(LineType.Middle, 2, res => summoned = res));
+            Assert.True(battle.RequestSummon(LineType.Top, held - 1, res => summoned = res));
             Wait(() => summoned != null);
             Assert.Equal(Protocol.ErrorCode.NONE_E, summoned.Error);
             return summoned.UnitSummon.Units[0].UnitSeq;
