@@ -20,6 +20,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Protocol;
+using QUADABEX;
 using SilentOrbit.ProtocolBuffers;
 
 namespace Servers
@@ -76,7 +77,6 @@ namespace Servers
             public Room Room;
         }
 
-        static TcpListener s_listener;
         static readonly List<Room> s_rooms = new List<Room>();
         static readonly List<Conn> s_conns = new List<Conn>();
         static ulong s_nextRoomNo = 1;
@@ -88,7 +88,7 @@ namespace Servers
                 s_rooms.Clear();
                 s_conns.Clear();
             }
-            TcpListener listener = s_listener = new TcpListener(IPAddress.Loopback, Port);
+            var listener = new TcpListener(IPAddress.Loopback, Port);
             listener.Start();
             StandIn.OnStop(() =>
             {
@@ -193,18 +193,18 @@ namespace Servers
                     Broadcast(room, type, s => new Response { Freeze = new Response.FreezeAck { Freeze = req.Freeze.Freeze } });
                     break;
                 case PacketType.Leave:
-                    Broadcast(room, type, s => new Response { Leave = new Response.LeaveAck { UserNo = seat.UserNo } });
+                    Broadcast(room, type, s => new Response { Leave = new Response.LeaveAck { UserNo = seat.UserNo } }, seat);
                     break;
             }
         }
 
         static void Error(Seat seat, PacketType type, ErrorCode error) => Send(seat.Conn, type, new Response { Error = error });
 
-        // One Seq for the room; each player gets its own body, kept for a resend after a reconnect.
-        static void Broadcast(Room room, PacketType type, Func<Seat, Response> body)
+        // One Seq for the room; each player (but one left out) gets its own body, kept for a resend after a reconnect.
+        static void Broadcast(Room room, PacketType type, Func<Seat, Response> body, Seat except = null)
         {
             ulong seq = ++room.Seq;
-            foreach (Seat s in room.Seats.Where(s => !s.StandIn))
+            foreach (Seat s in room.Seats.Where(s => !s.StandIn && s != except))
             {
                 Response res = body(s);
                 res.Seq = seq;
@@ -365,7 +365,8 @@ namespace Servers
         #region Play
 
         // Every player in: one StartTime for all, each player's GameStart from its own side. A player coming
-        // back gets its GameStart again and what it missed.
+        // back gets what it missed, then its GameStart again: the client takes the missed packets in before
+        // its clock starts, and then plays them through from the start.
         static void GameStart(Room room, Seat seat, Request.GameStartReq req)
         {
             seat.Ready = true;
@@ -385,8 +386,8 @@ namespace Servers
                 foreach (Seat s in room.Seats.Where(s => !s.StandIn)) Send(s.Conn, PacketType.GameStart, GameStartReply(room, s));
                 return;
             }
-            Send(seat.Conn, PacketType.GameStart, GameStartReply(room, seat));
             foreach (var sent in seat.Sent.Where(p => p.Seq > req.LastPacketSeq)) Send(seat.Conn, sent.Type, sent.Res);
+            Send(seat.Conn, PacketType.GameStart, GameStartReply(room, seat));
         }
 
         static Response GameStartReply(Room room, Seat seat)
@@ -576,7 +577,8 @@ namespace Servers
         // After a plunder match the winner picks a card of the loser's deck; the pick made, it gets one copy.
         static void Plunder(Room room, Seat seat, Request.PlunderCardReq req)
         {
-            if (!room.Ended || room.Winner != seat.Team)
+            var plunderModes = new[] { BattleModeType.Plunder, BattleModeType.PlunderNormal, BattleModeType.PlunderHard, BattleModeType.PlunderHell };
+            if (!room.Ended || room.Winner != seat.Team || !plunderModes.Contains((BattleModeType)room.Mode))
             {
                 Error(seat, PacketType.PlunderCard, ErrorCode.PLUNDERCARD_FAILED);
                 return;

@@ -67,13 +67,13 @@ namespace Game.Tests
             }
         }
 
-        // J28: a ladder match from the matching popup to the result; the result is the server's, and the store
-        // holds what the client was told.
+        // J28: a plunder match from the matching popup to the result, then the winner's pick from the loser's
+        // deck; the result is the server's, and the store holds what the client was told.
         [Fact]
-        public void LadderMatchRunsFromMatchingToResult()
+        public void PlunderMatchRunsFromMatchingToResultAndPick()
         {
             StartUp(NewNick(), true);
-            StartMatch(BattleModeType.Ladder);
+            StartMatch(BattleModeType.PlunderNormal);
             MultiBattleManager battle = LoadBattle();
             Summon(battle);
             Wait(() => _result != null);
@@ -83,7 +83,20 @@ namespace Game.Tests
             Assert.Equal((ulong)stored.Gold, GSingleton<StorageUser>.instance.gold);
             Assert.True(stored.LadderPoint > 0);
             Assert.True(stored.TilePoint > 0);
-            Assert.Contains(stored.BattleResults, r => r.BattleType == (int)BattleModeType.Ladder && r.ResultType == (int)GameResult.Win);
+            Assert.Contains(stored.BattleResults, r => r.BattleType == (int)BattleModeType.PlunderNormal && r.ResultType == (int)GameResult.Win);
+
+            // As InGameUIPlunderSelect.RequestSelectCard sends the pick.
+            int picked = StorageBattle.instance.GetEnemiesList()[0].inGameUserData.inGameDeckData.cardListInDeck[0].tableNo;
+            int had = stored.Cards.Where(c => c.TableNo == picked).Sum(c => c.Quantity);
+            Protocol.Request request = new Protocol.Request();
+            request.PlunderCard = new Protocol.Request.PlunderCardReq();
+            request.PlunderCard.PlunderCardTableNo = picked;
+            request.PlunderCard.Selected = true;
+            NetSingleton<PVPNetHandler_Clone>.instance.Send(Protocol.PacketType.PlunderCard, request, null, EncryptionMode.kNone);
+            Wait(() => battle.plunderSelectData.isSelectComplete);
+
+            Assert.Equal(picked, battle.plunderSelectData.selectCardTableNo);
+            Assert.Equal(had + battle.plunderSelectData.cardQty, stored.Cards.Where(c => c.TableNo == picked).Sum(c => c.Quantity));
         }
 
         // J31: an emoticon sent in battle comes back from the server to the battle's receiver.
@@ -106,15 +119,18 @@ namespace Game.Tests
             Assert.Equal(StorageBattle.instance.myUserNo, _emoticonFrom);
         }
 
-        // J29: the app closes mid-match; at the next start-up get_user says isRestart, the client goes back into
-        // the running match, gets again what it missed (its summon) and plays on to the result.
+        // J29: the app closes mid-match, after its summon has spawned; at the next start-up get_user says
+        // isRestart, the client goes back into the running match, gets again what it missed and plays it
+        // through from the start, then plays on to the result.
         [Fact]
         public void StartUpReconnectsToTheRunningMatch()
         {
             string nick = NewNick();
             StartUp(nick, true);
             StartMatch(BattleModeType.Ladder);
-            ulong summoned = Summon(LoadBattle());
+            MultiBattleManager battle = LoadBattle();
+            ulong summoned = Summon(battle);
+            Wait(() => battle.fieldUnitList.ContainsKey(summoned) && battle.battleTimer.playTimeSecond > 1.5);
             NetSingleton<PVPNetHandler_Clone>.instance.DisconnectServer(false);
             Restart();
 
@@ -132,10 +148,10 @@ namespace Game.Tests
             Wait(() => reply != null);
             Assert.Equal(Protocol.GameStatus.RECONN, reply.Matching.Status);
 
-            MultiBattleManager battle = LoadBattle();
-            Wait(() => battle.fieldUnitList.ContainsKey(summoned) || _result != null);
-            Assert.True(battle.fieldUnitList.ContainsKey(summoned) || battle.saveToReplayData == null);
+            battle = LoadBattle();
+            Assert.True(battle.fieldUnitList.ContainsKey(summoned));
             Wait(() => _result != null);
+            Assert.False(GSingleton<GlobalMessagePopup>.instance.isOpen);
             Assert.Equal(GameResult.Win, _result);
         }
 
