@@ -114,7 +114,7 @@ namespace Game.Tests
                     { 2, new List<ReplayEmoticonData> { new ReplayEmoticonData(15000000L, 1, 7) } },
                 });
 
-                StorageReplay storageReplay = new StorageReplay();
+                StorageReplay storageReplay = GSingleton<StorageReplay>.instance;
                 storageReplay.SaveReplayData(replayData);
                 storageReplay.LoadLocalDataList(42UL);
 
