@@ -243,6 +243,9 @@ namespace FENNODEX
                 language = (int)localizing;
             }
             StringTableLoader.instance.ChangeLocalizeNation((LocalizingNations)language);
+
+            // The store is built once the tables of the new content are in place.
+            MonoSingleton<IAPManager>.instance.Initialize();
             
             GSingleton<GameInfoNetManager>.instance.RequestMyInfo(GSingleton<StorageUser>.instance.key, GSingleton<StorageUser>.instance.userNo, (HTTPResponse res) =>
             {

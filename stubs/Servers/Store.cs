@@ -75,7 +75,9 @@ namespace Servers
                     u.Cards.Add(new Card { No = NextNo(), TableNo = tableNo, Level = Tables.Int(init, "initUnitLevel" + i, 1), Quantity = Tables.Int(init, "initUnitQuantity" + i) });
             }
             int deckSize = Tables.Int(init, "deckCount", 8);
-            for (int d = 0; d < Tables.Int(init, "deckListCount", 1); d++)
+            // The client numbers decks from 1 (its deck tabs run 1..deckListCount).
+            u.SelectedDeckIdx = 1;
+            for (int d = 1; d <= Tables.Int(init, "deckListCount", 1); d++)
                 u.Decks.Add(new Deck { Idx = d, Cards = u.Cards.Take(deckSize).Select(c => new DeckCard { CardNo = c.No }).ToList() });
             Users[u.UserNo] = u;
             return u;

@@ -21,7 +21,6 @@ namespace Servers
 
         public static void Register()
         {
-            GetUserParts.Clear();
             Http.Add(Http.Game, "user/nick/validation", NickValidation);
             Http.Add(Http.Game, "user/nick/set", NickSet);
             Http.Add(Http.Game, "get_user", GetUser);

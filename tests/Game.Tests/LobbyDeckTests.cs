@@ -1,0 +1,61 @@
+extern alias servers;
+using System.Linq;
+using FENNODEX;
+using QUADABEX;
+using Xunit;
+using DeckCard = servers::Servers.DeckCard;
+
+namespace Game.Tests
+{
+    // J10: the deck view's requests through GameInfoNetManager, from the stand-in into StorageUser.
+    public class LobbyDeckTests
+    {
+        // A deck is chosen, a card won later fills its empty slot, and a card with enough copies and gold
+        // levels up; the storage the deck view reads holds each result.
+        [Fact]
+        public void DeckAndCardChangesReachTheStorage()
+        {
+            ulong knight = 0, fighter = 0;
+            LobbySession.LogIn(u =>
+            {
+                foreach (var deck in u.Decks) deck.Cards[7] = new DeckCard();
+                knight = (ulong)u.Cards.First(c => c.TableNo == 105).No;
+                fighter = (ulong)u.Cards.First(c => c.TableNo == 1).No;
+                u.Cards.First(c => c.TableNo == 1).Quantity = 10;
+            });
+            GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
+
+            net.RequestSelectdeck(2, deckIdx => { });
+            LobbySession.Settle();
+            Assert.Equal(2, StorageUser.instance.userData.privateUserData.selectedDeckNo);
+
+            net.RequestSetCardInDeck(2, 8, knight, (deckIdx, slot, cardNo) => StorageUser.instance.GetDeckData(deckIdx).SetCardUnitNoInDeck(slot - 1, cardNo));
+            LobbySession.Settle();
+            Assert.Equal(knight, StorageUser.instance.GetDeckData(2).cardUnitNoList[7]);
+
+            CardData levelled = null;
+            net.RequestCardLevelUp(fighter, card => levelled = card);
+            LobbySession.Settle();
+            Assert.Same(StorageUser.instance.GetCardData(fighter), levelled);
+            Assert.Equal(2, levelled.level);
+            Assert.Equal(0, levelled.quantity);
+            Assert.Equal(980UL, StorageUser.instance.gold);
+            Assert.Equal(5, StorageUser.instance.exp);
+        }
+
+        // Too few copies: the server refuses, the player is told, and the card stays as it was.
+        [Fact]
+        public void LevelUpWithoutTheCopiesIsRefused()
+        {
+            LobbySession.LogIn();
+            CardData card = StorageUser.instance.GetCardData(StorageUser.instance.userData.privateUserData.currentDeckData.cardUnitNoList[0]);
+
+            GSingleton<GameInfoNetManager>.instance.RequestCardLevelUp(card.cardNo, c => Assert.Fail("levelled"));
+            LobbySession.Settle();
+
+            LobbySession.AssertRefused(MainServerErrorCode.NotEnoughCardQuantity);
+            Assert.Equal(1, card.level);
+            Assert.Equal(1000UL, StorageUser.instance.gold);
+        }
+    }
+}
