@@ -4,7 +4,8 @@
 // item/use. Where the server would decide, the plainest choice the client accepts: a level-up costs what the
 // client shows (52 nextLevelExp cards, 53 nextUpgradeCost gold) and gives 53 upgradeEXP; a quest step gives its
 // 602 items and questClearExp, then moves to questLinkTableNo keeping its count, or is complete (a daily one until
-// midnight); quests count only replays viewed; the ranking is every user by ladder points, search by nick only
+// midnight); quests count only replays viewed; every event quest (1105) is on each month from eventStartDay at
+// eventStartTime hours through the whole of eventEndDay (the month's last day at most), plus eventEndTime hours; the ranking is every user by ladder points, search by nick only
 // (no location); a Google/Apple/Facebook id is taken as the platform's answer, unchecked; every other user bound
 // to Facebook counts as a friend; a daily-candy item gives its 810 buffContinueImmediatelyValue once a day.
 using System;
@@ -22,6 +23,7 @@ namespace Servers
         public static void Register()
         {
             s_platformIds.Clear();
+            UserRoutes.GetUserParts.Add((u, d) => d["contents"] = new { on = EventQuests(true), events = EventQuests(false) });
             Http.Add(Http.Game, "select_deck", SelectDeck);
             Http.Add(Http.Game, "set_card", SetCard);
             Http.Add(Http.Game, "card_level_up", CardLevelUp);
@@ -148,6 +150,22 @@ namespace Servers
             reply["level"] = u.Level;
             reply["exp"] = u.Exp;
             return reply;
+        }
+
+        // The event quests on this month, as get_user's contents.on (one entry) or contents.events (one per row).
+        static List<object> EventQuests(bool on)
+        {
+            const int EventQuest = 12;    // the client's ContentsOnType.EventQuest
+            DateTime month = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, 1, 0, 0, 0, DateTimeKind.Utc);
+            int days = DateTime.DaysInMonth(month.Year, month.Month);
+            var events = Tables.Rows(1105).Select(r => new
+            {
+                contentsType = EventQuest, eventType = Tables.Int(r, "eventType"), increase = Tables.Int(r, "no"),
+                startTime = new DateTimeOffset(month.AddDays(Tables.Int(r, "eventStartDay", 1) - 1).AddHours(Tables.Int(r, "eventStartTime"))).ToUnixTimeMilliseconds().ToString(),
+                endTime = new DateTimeOffset(month.AddDays(Math.Min(Tables.Int(r, "eventEndDay", days), days)).AddHours(Tables.Int(r, "eventEndTime"))).ToUnixTimeMilliseconds().ToString(),
+            }).ToList();
+            if (!on) return events.Cast<object>().ToList();
+            return events.Count == 0 ? new List<object>() : new List<object> { new { contentsType = EventQuest, startTime = events.Min(e => e.startTime), endTime = events.Max(e => e.endTime) } };
         }
 
         static object ReplayView(Req req)

@@ -60,6 +60,8 @@ namespace Game.Tests
                 StorageUser.instance.SetUserData(res);
                 GSingleton<StorageShop>.instance.SetShopData(res.DecodeDic()["shop"], true);
                 StorageUser.instance.SetShopItemLimitDataList(res.DecodeArr("shopItemLimits"));
+                GSingleton<StorageEvent>.instance.SetContentsOnData(res.DecodeDic()["contents"].DecodeDic()["on"]);
+                GSingleton<StorageEvent>.instance.SetContentsEventData(res.DecodeDic()["contents"].DecodeDic()["events"]);
                 stored = true;
             });
             Wait(() => stored);

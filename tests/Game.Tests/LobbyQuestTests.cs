@@ -1,0 +1,55 @@
+extern alias servers;
+using FENNODEX;
+using QUADABEX;
+using Xunit;
+using Quest = servers::Servers.Quest;
+
+namespace Game.Tests
+{
+    // J14 and J15: achievements, daily quests and event quests claimed through GameInfoNetManager.
+    public class LobbyQuestTests
+    {
+        // A reached achievement step pays its reward and exp and moves to its next step; the month's event
+        // quest is open and its daily quest, once reached, pays and closes until midnight.
+        [Fact]
+        public void ReachedQuestsPayTheirRewards()
+        {
+            LobbySession.LogIn(u =>
+            {
+                u.Quests.Add(new Quest { TableNo = 1, DetailTableNo = 1, Count = 1 });
+                u.Quests.Add(new Quest { TableNo = 2, DetailTableNo = 3, Count = 3 });
+            });
+            GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
+            StorageUser storage = StorageUser.instance;
+
+            TableShopItemData reward = null;
+            net.RequestQuestReward(1, (item, items, products, fromPack) => reward = item);
+            LobbySession.Settle();
+            Assert.Equal(WealthType.Gold, reward.wealthType);
+            Assert.Equal(1100UL, storage.gold);
+            Assert.Equal(10, storage.exp);
+            Assert.Equal(2, storage.GetQuestData(1).detailTableNo);
+
+            EventData quest = Assert.Single(GSingleton<StorageEvent>.instance.GetOpenedEventQuestList());
+            int questNo = TableEventQuest.GetData(quest.increase).questTableLink;
+            net.RequestQuestReward(questNo, (item, items, products, fromPack) => { });
+            LobbySession.Settle();
+            Assert.Equal(1200UL, storage.gold);
+            Assert.True(storage.GetQuestData(questNo).isComplete);
+        }
+
+        // A quest not yet reached is refused and pays nothing.
+        [Fact]
+        public void UnreachedQuestIsRefused()
+        {
+            LobbySession.LogIn();
+
+            GSingleton<GameInfoNetManager>.instance.RequestQuestReward(2, (item, items, products, fromPack) => Assert.Fail("paid"));
+            LobbySession.Settle();
+
+            LobbySession.AssertRefused(MainServerErrorCode.NotAttainObjective);
+            Assert.Equal(1000UL, StorageUser.instance.gold);
+            Assert.False(StorageUser.instance.GetQuestData(2).isComplete);
+        }
+    }
+}
