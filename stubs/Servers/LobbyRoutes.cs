@@ -6,7 +6,7 @@
 // 602 items and questClearExp, then moves to questLinkTableNo keeping its count, or is complete (a daily one until
 // midnight); quests count only replays viewed; every event quest (1105) is on each month from eventStartDay at
 // eventStartTime hours through the whole of eventEndDay (the month's last day at most), plus eventEndTime hours; the ranking is every user by ladder points, search by nick only
-// (no location); a Google/Apple/Facebook id is taken as the platform's answer, unchecked; every other user bound
+// (no location); a profile's favourite card is its deck's first, its kingdom figures 0; a Google/Apple/Facebook id is taken as the platform's answer, unchecked; every other user bound
 // to Facebook counts as a friend; a daily-candy item gives its 810 buffContinueImmediatelyValue once a day.
 using System;
 using System.Collections.Generic;
@@ -208,8 +208,16 @@ namespace Servers
                 "kingdomMarkPatternColor", "kingdomMarkSymbol", "kingdomMarkSymbolColor", "kingdomMarkBorder", "cards", "costumes", "decks", "emoticons", "items" })
                 d[key] = all[key];
             d["maxLadderPoint"] = u.LadderPoint;
-            d["winCount"] = u.BattleResults.Where(b => b.ResultType == 1).Sum(b => b.Count);
-            d["loseCount"] = u.BattleResults.Where(b => b.ResultType == 2).Sum(b => b.Count);
+            int wins = u.BattleResults.Where(b => b.ResultType == 1).Sum(b => b.Count), losses = u.BattleResults.Where(b => b.ResultType == 2).Sum(b => b.Count);
+            d["winCount"] = wins;
+            d["loseCount"] = losses;
+            d["winningRate"] = wins + losses == 0 ? 0f : (float)wins / (wins + losses);
+            d["castleWinCount"] = wins;
+            Deck deck = u.Decks.FirstOrDefault(k => k.Idx == u.SelectedDeckIdx);
+            d["favoriteCardTableNo"] = u.Cards.FirstOrDefault(c => deck != null && deck.Cards.Count > 0 && c.No == deck.Cards[0].CardNo)?.TableNo ?? 0;
+            foreach (string key in new[] { "kingdomLevel", "kingdomMemberType", "kingdomDonationQuantity", "userDonationQuantity", "kingdomMaxRoundScore",
+                "kingdomMaxSeasonScore", "kingdomMemberRoundScore", "kingdomMemberMaxRoundScore", "kingdomWinCount", "kingdomMemberWinCount" })
+                d[key] = 0;
             return d;
         }
 
