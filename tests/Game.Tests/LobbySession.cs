@@ -20,12 +20,7 @@ namespace Game.Tests
             s_output = new StringWriter();
             Console.SetOut(s_output);
             Console.SetError(s_output);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "lobby-tests-" + Guid.NewGuid().ToString("N")));
-            PlayerLoop.Reset();
-            // The scene's input blocker (its numbered parts), as every scene's UI Root holds it.
-            GameObject blocker = new GameObject("EventBlocker");
-            blocker.transform.SetParent(new GameObject("UI Root").transform);
-            for (int part = 1; part <= 3; part++) new GameObject(part.ToString()).transform.SetParent(blocker.transform);
+            FreshStart();
             servers::Servers.StandIn.Start();
             GSingleton<PJConfigHandler>.instance.Initialize();
             // The language the logo scene settles on.
@@ -62,10 +57,22 @@ namespace Game.Tests
                 StorageUser.instance.SetShopItemLimitDataList(res.DecodeArr("shopItemLimits"));
                 GSingleton<StorageEvent>.instance.SetContentsOnData(res.DecodeDic()["contents"].DecodeDic()["on"]);
                 GSingleton<StorageEvent>.instance.SetContentsEventData(res.DecodeDic()["contents"].DecodeDic()["events"]);
+                GSingleton<GameOptionController>.instance.SetPushNotificationEnable(res.DecodeBool("enablePush"));
+                MonoSingleton<LocalPushManager>.instance.isLocalPushEnable = res.DecodeBool("enablePush");
                 stored = true;
             });
             Wait(() => stored);
             return StorageUser.instance.userNo;
+        }
+
+        // A new device: empty prefs, no objects, and the scene's input blocker (its numbered parts) under UI Root.
+        public static void FreshStart()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "lobby-tests-" + Guid.NewGuid().ToString("N")));
+            PlayerLoop.Reset();
+            GameObject blocker = new GameObject("EventBlocker");
+            blocker.transform.SetParent(new GameObject("UI Root").transform);
+            for (int part = 1; part <= 3; part++) new GameObject(part.ToString()).transform.SetParent(blocker.transform);
         }
 
         // The stand-in's copy of the logged-in user (read it under Store.Lock).

@@ -1,0 +1,69 @@
+extern alias servers;
+using System.Reflection;
+using FENNODEX;
+using QUADABEX;
+using UnityEngine;
+using Xunit;
+using Store = servers::Servers.Store;
+
+namespace Game.Tests
+{
+    // J6 and J33: the options popup's settings kept in prefs, and push switched through the server and the
+    // push SDK stand-in.
+    public class LobbyOptionTests
+    {
+        // Frame rate and effect volume apply at once, are kept in prefs, and apply again at the next start
+        // (the login scene loads them).
+        [Fact]
+        public void OptionsAreKeptForTheNextStart()
+        {
+            LobbySession.FreshStart();
+            var options = new GameOptionController();
+            options.SetSettingFlag(GameOptionController.OptionFlag.FPS, (int)GameOptionController.FPSOption.kLow);
+            options.SetSettingValue(GameOptionController.OptionFlag.EFFECT_SOUND, 0.25f);
+            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Equal(0.25f, NGUITools.soundVolume);
+
+            Application.targetFrameRate = 60;
+            NGUITools.soundVolume = 1f;
+            PlayerLoop.Reset();
+            new GameOptionController().LoadOptionValueAndProcessing();
+
+            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Equal(0.25f, MonoSingleton<EffectAudioController>.instance.effectAudioVolume);
+            Assert.Equal(0.25f, NGUITools.soundVolume);
+        }
+
+        // Once the push service has a token, the push switch goes to the server (user/push) and the
+        // player's language topic follows what the server kept.
+        [Fact]
+        public void PushSwitchFollowsTheServer()
+        {
+            LobbySession.LogIn();
+            MonoSingleton<FirebaseNotificationManager>.instance.Initialize();
+            LobbySession.Wait(() =>
+            {
+                Firebase.Messaging.FirebaseMessaging.RaiseTokenReceivedForTest("token");
+                GameOptionController.instance.SetPushNotificationEnable(true);
+                return Firebase.Messaging.FirebaseMessaging.subscribedTopics.Contains("ENG");
+            });
+
+            // The popup's push button, wired as its OnInitialize wires it.
+            GameOptionSettingPopup popup = new GameObject("options").AddComponent<GameOptionSettingPopup>();
+            GameObject buttonObject = new GameObject("push");
+            UIButton button = buttonObject.AddComponent<UIButton>();
+            new GameObject("1").AddComponent<UILabel>().transform.SetParent(buttonObject.transform);
+            new GameObject("2").transform.SetParent(buttonObject.transform);
+            OptionButton pushButton = (OptionButton)typeof(GameOptionSettingPopup).GetField("_allowPush", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+            pushButton.Initialize(buttonObject, string.Empty, string.Empty, false);
+            pushButton.SetButtonClickAction((System.Action)typeof(GameOptionSettingPopup).GetMethod("PushNotificationButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).CreateDelegate(typeof(System.Action), popup));
+
+            button.OnClick();
+            LobbySession.Settle();
+
+            Assert.False(GameOptionController.instance.isPushNotificationEnable);
+            Assert.DoesNotContain("ENG", Firebase.Messaging.FirebaseMessaging.subscribedTopics);
+            lock (Store.Lock) Assert.False(LobbySession.ServerUser.EnablePush);
+        }
+    }
+}
