@@ -4,6 +4,7 @@ using FENNODEX;
 using QUADABEX;
 using Xunit;
 using DeckCard = servers::Servers.DeckCard;
+using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
@@ -56,6 +57,23 @@ namespace Game.Tests
             LobbySession.AssertRefused(MainServerErrorCode.NotEnoughCardQuantity);
             Assert.Equal(1, card.level);
             Assert.Equal(1000UL, StorageUser.instance.gold);
+        }
+
+        // After a log-in elsewhere the old key has expired: the deck change is refused, the deck stays,
+        // and answering the message goes back to the login scene.
+        [Fact]
+        public void RequestWithAnExpiredKeyGoesBackToLogin()
+        {
+            LobbySession.LogIn();
+            lock (Store.Lock) Store.IssueKey(LobbySession.ServerUser);
+
+            GSingleton<GameInfoNetManager>.instance.RequestSelectdeck(2, deckIdx => Assert.Fail("selected"));
+            LobbySession.Settle();
+
+            LobbySession.AssertRefused(MainServerErrorCode.KeyExpired);
+            Assert.Equal(1, StorageUser.instance.userData.privateUserData.selectedDeckNo);
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
+            Assert.Equal(SceneList.Login, SceneChanger.nextScene);
         }
     }
 }
