@@ -4,12 +4,13 @@ using FENNODEX;
 using QUADABEX;
 using UnityEngine;
 using Xunit;
+using LobbyState = servers::Servers.LobbyState;
 using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J6 and J33: the options popup's settings kept in prefs, and push switched through the server and the
-    // push SDK stand-in.
+    // J6, J7 and J33: the options popup's settings kept in prefs, the account tab's binding, and push switched
+    // through the server and the push SDK stand-in.
     public class LobbyOptionTests
     {
         // Frame rate and effect volume apply at once, are kept in prefs, and apply again at the next start
@@ -64,6 +65,36 @@ namespace Game.Tests
             Assert.False(GameOptionController.instance.isPushNotificationEnable);
             Assert.DoesNotContain("ENG", Firebase.Messaging.FirebaseMessaging.subscribedTopics);
             lock (Store.Lock) Assert.False(LobbySession.ServerUser.EnablePush);
+        }
+
+        // The account tab binds a Google account: not signed in, the player is told and nothing is bound;
+        // signed in, bind/google ties the account to the player, who goes back to log in with it.
+        [Fact]
+        public void GoogleAccountBindsOnlyWhenSignedIn()
+        {
+            LobbySession.LogIn();
+            GameOptionAccountPopup popup = new GameObject("account").AddComponent<GameOptionAccountPopup>();
+            MethodInfo googleButton = typeof(GameOptionAccountPopup).GetMethod("GooglePlatformButtonClick", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            googleButton.Invoke(popup, null);
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
+            LobbySession.Settle();
+            Assert.Contains(TableUIString.GetUIString(804), LobbySession.Output);
+            lock (Store.Lock) Assert.False(LobbyState.Of(LobbySession.ServerUser).Bound);
+
+            GooglePlayGames.PlayGamesPlatform.testServerAuthCode = "google-account";
+            try
+            {
+                googleButton.Invoke(popup, null);
+                GSingleton<GlobalMessagePopup>.instance.Answer(true);
+                LobbySession.Wait(() => SceneChanger.nextScene == SceneList.Login);
+            }
+            finally
+            {
+                GooglePlayGames.PlayGamesPlatform.testServerAuthCode = null;
+            }
+            lock (Store.Lock) Assert.True(LobbyState.Of(LobbySession.ServerUser).Bound);
+            Assert.Equal(LoginPlatformType.Google.ToString(), EncryptedPlayerPrefs.GetString(PJConst.LOGIN_PLATFORM_KEY));
         }
     }
 }

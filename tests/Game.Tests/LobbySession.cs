@@ -62,6 +62,8 @@ namespace Game.Tests
                 stored = true;
             });
             Wait(() => stored);
+            // The player is in the lobby (its scene content isn't built here).
+            SceneChanger.ChangeScene(SceneList.Lobby, false);
             return StorageUser.instance.userNo;
         }
 
