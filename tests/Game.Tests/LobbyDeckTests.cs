@@ -59,8 +59,8 @@ namespace Game.Tests
             Assert.Equal(1000UL, StorageUser.instance.gold);
         }
 
-        // After a log-in elsewhere the old key has expired: the deck change is refused, the deck stays,
-        // and answering the message goes back to the login scene.
+        // After a log-in elsewhere the old key has expired: the deck change is refused, and answering the
+        // message goes back to the login scene.
         [Fact]
         public void RequestWithAnExpiredKeyGoesBackToLogin()
         {
@@ -72,7 +72,6 @@ namespace Game.Tests
 
             LobbySession.AssertRefused(MainServerErrorCode.KeyExpired);
             Assert.Equal(1, StorageUser.instance.userData.privateUserData.selectedDeckNo);
-            GSingleton<GlobalMessagePopup>.instance.Answer(true);
             Assert.Equal(SceneList.Login, SceneChanger.nextScene);
         }
     }

@@ -102,11 +102,12 @@ namespace Game.Tests
         // What the game logged since the log-in (the message popup logs each message it shows).
         public static string Output => s_output.ToString();
 
-        // The server's refusal <code> reached the player as its message.
+        // The server's refusal <code> reached the player as its message, which the player then answers.
         public static void AssertRefused(MainServerErrorCode code)
         {
             Assert.True(GSingleton<GlobalMessagePopup>.instance.isOpen);
             Assert.Contains(TableMainServerError.GetMessage((int)code), Output);
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
         }
     }
 }

@@ -51,6 +51,7 @@ namespace Game.Tests
             LobbySession.Wait(() => MonoSingleton<IAPManager>.instance.isInitialize);
             MonoSingleton<IAPManager>.instance.BuyProduct(1201);
             Assert.Contains(TableContentsClientError.GetMessage(11), LobbySession.Output);
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
             LobbySession.Settle();
             Assert.Equal(100UL, StorageUser.instance.candy);
         }
