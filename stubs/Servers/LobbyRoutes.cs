@@ -23,7 +23,12 @@ namespace Servers
         public static void Register()
         {
             s_platformIds.Clear();
-            UserRoutes.GetUserParts.Add((u, d) => d["contents"] = new { on = EventQuests(true), events = EventQuests(false) });
+            UserRoutes.GetUserParts.Add((u, d) =>
+            {
+                Rewards.RefreshQuests(u);
+                d["quests"] = u.Quests.Select(UserRoutes.QuestJson).ToList();
+                d["contents"] = new { on = EventQuests(true), events = EventQuests(false) };
+            });
             Http.Add(Http.Game, "select_deck", SelectDeck);
             Http.Add(Http.Game, "set_card", SetCard);
             Http.Add(Http.Game, "card_level_up", CardLevelUp);

@@ -63,7 +63,7 @@ namespace Servers
         {
             User u = req.User;
             Pack p = SlotPack(packs, req);
-            long left = p.Unlocked ? p.OpenTime - Http.Now : CoolTime(p.TableNo);
+            long left = Math.Max(0, p.Unlocked ? p.OpenTime - Http.Now : CoolTime(p.TableNo));
             if (req.Bool("useCandy"))
             {
                 double unit = Tables.Int(Tables.Init, "boosterRightOffOpenTime", 1);
@@ -74,7 +74,7 @@ namespace Servers
             var g = new Grant();
             Rewards.OpenPack(u, p.TableNo, p.Tier, g);
             packs.Remove(p);
-            LobbyState.Of(u).OpenAdSlots.Remove(packs == u.AdsPacks ? p.Idx : 0);
+            if (packs == u.AdsPacks) LobbyState.Of(u).OpenAdSlots.Remove(p.Idx);
             Dictionary<string, object> reply = g.Reply(u);
             reply["packNo"] = p.TableNo;
             if (packs == u.AdsPacks) reply["shopItemLimits"] = ShopRoutes.LimitsJson(u);

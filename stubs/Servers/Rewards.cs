@@ -160,15 +160,22 @@ namespace Servers
             u.Level = Tables.Rows(901).Where(r => Tables.Int(r, "needExp") <= u.Exp).Select(r => Tables.Int(r, "no")).DefaultIfEmpty(u.Level).Max();
         }
 
-        // A quest the user has no record of stands at its first step (601 beginDetailNo) with no count.
+        // A quest the user has no record of, or a repeating one past its refresh time, stands at its first step
+        // (601 beginDetailNo) with no count.
         public static Quest QuestOf(User u, int tableNo)
         {
             Quest q = u.Quests.FirstOrDefault(k => k.TableNo == tableNo);
-            if (q != null) return q;
+            if (q != null && (q.NextRefreshTime == 0 || q.NextRefreshTime > Http.Now)) return q;
+            u.Quests.Remove(q);
             Dictionary<string, string> row = Row(601, tableNo);
             if (row == null) throw new ApiError(MainServerErrorCode.InvalidQuestTableNo);
             u.Quests.Add(q = new Quest { TableNo = tableNo, DetailTableNo = Tables.Int(row, "beginDetailNo") });
             return q;
+        }
+
+        public static void RefreshQuests(User u)
+        {
+            foreach (Quest q in u.Quests.Where(k => k.NextRefreshTime > 0 && k.NextRefreshTime <= Http.Now).ToList()) QuestOf(u, q.TableNo);
         }
 
         // Counts one more toward every open quest whose target (601 questTargetType) is <target>.
