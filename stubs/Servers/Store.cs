@@ -49,6 +49,7 @@ namespace Servers
     {
         public static readonly object Lock = new object();
         public static readonly Dictionary<long, User> Users = new Dictionary<long, User>();
+        public static readonly Dictionary<long, Kingdom> Kingdoms = new Dictionary<long, Kingdom>();   // by kingdomNo (Kingdom.cs)
         static long s_nextUserNo = 10000, s_nextNo = 1;
 
         // A fresh number for a user's card, pack or item (unique across the store).

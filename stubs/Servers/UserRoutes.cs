@@ -13,7 +13,8 @@ namespace Servers
 {
     public static class UserRoutes
     {
-        // Other parts add their fields to get_user here (kingdom name and marks, a PvP restart...).
+        // Other parts add their fields to get_user here (kingdom name and marks, a PvP restart...), once each:
+        // parts register in no set order, so this list is never cleared.
         public static readonly List<Action<User, Dictionary<string, object>>> GetUserParts = new List<Action<User, Dictionary<string, object>>>();
 
         public static string MessageHost => "http://127.0.0.1:" + Http.Message + "/socket.io/";
@@ -21,7 +22,6 @@ namespace Servers
 
         public static void Register()
         {
-            GetUserParts.Clear();
             Http.Add(Http.Game, "user/nick/validation", NickValidation);
             Http.Add(Http.Game, "user/nick/set", NickSet);
             Http.Add(Http.Game, "get_user", GetUser);
