@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games for Unity (GooglePlayGames): no account is signed in unless a test sets one.
 using System;
 using GooglePlayGames.BasicApi;
+using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
@@ -23,11 +24,14 @@ namespace GooglePlayGames
 			Instance = new PlayGamesPlatform();
 		}
 
+		/// <summary>
+		/// Makes Play Games the platform behind Social.localUser.
+		/// </summary>
 		public static void Activate()
 		{
 			if(Instance == null)
 				Instance = new PlayGamesPlatform();
-			UnityEngine.Social.Active = Instance;
+			Social.Active = Instance;
 		}
 
 		public string GetServerAuthCode()
