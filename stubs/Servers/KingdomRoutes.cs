@@ -32,9 +32,6 @@ namespace Servers
 
         public static long RoundMillis = Day;
 
-        // The message server's group events; MessageServer sets it (returns the event's sequence).
-        public static Func<Msg.Target, ulong, Msg.Response, ulong> RaiseEvent = (target, no, res) => 0;
-
         static readonly Dictionary<long, KingdomUser> s_users = new Dictionary<long, KingdomUser>();
 
         public static void Register()
@@ -127,7 +124,8 @@ namespace Servers
             if (k.History.Count > 50) k.History.RemoveAt(50);
         }
 
-        static ulong Raise(Kingdom k, Msg.Response res) => RaiseEvent(Msg.Target.KINGDOM, (ulong)k.No, res);
+        // An event to the kingdom's group on the message server; answers the event's sequence there.
+        static ulong Raise(Kingdom k, Msg.Response res) => MessageServer.Raise(Msg.Target.KINGDOM, (ulong)k.No, res);
 
         static void AddMember(Kingdom k, User u, KingdomMemberType type)
         {
