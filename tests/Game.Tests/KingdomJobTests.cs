@@ -7,7 +7,9 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using BestHTTP.SocketIO;
 using FENNODEX;
+using PlatformSupport.Collections.ObjectModel;
 using QUADABEX;
 using UnityEngine;
 using Xunit;
@@ -15,7 +17,7 @@ using Servers = servers::Servers;
 
 namespace Game.Tests
 {
-    // The kingdom jobs (J21-J25) through GameInfoNetManager, the approval row and the donation request as the
+    // The kingdom jobs (J21-J26) through GameInfoNetManager, the approval row and the donation request as the
     // views send them, against the stand-in servers in-process, into KingdomData, the kingdom pool and StorageUser.
     // The client is one logged-in user; the other members act by direct requests to the stand-in. Each test's
     // kingdoms leave the store with it, so rankings see only its own.
@@ -427,6 +429,70 @@ namespace Game.Tests
             Run(done => net.RequestKingdomRanking(string.Empty, 0, 0, 0, (schedules, top, all, own) => { mine = own; done(); }));
             Assert.Equal(kingdom.kingdomNo, mine.kingdomNo);
             Assert.Equal(1, mine.rank);
+        }
+
+        // J26, the friendly path: the King (in the kingdom's matchmaking group since founding it) offers a
+        // friendly battle to the kingdom as the chat view does; a member who joined through the kingdom routes
+        // attends from their own link, and both are matched.
+        [Fact]
+        public void FriendlyKingdomBattleIsOfferedToTheMembers()
+        {
+            Member member = NewUser();
+            Client();
+            StorageUser storage = GSingleton<StorageUser>.instance;
+            List<MatchmakingProtocol.Response> mine = new List<MatchmakingProtocol.Response>(), theirs = new List<MatchmakingProtocol.Response>();
+            NetSingleton<MatchmakingNetHandler>.instance.AddBinaryResponseDelegate(res => { mine.Add(res); return false; });
+            MonoSingleton<MatchmakingServerManager>.instance.Initialize(storage.MatchmakingServerAddress);
+            KingdomData kingdom = Create();
+            Act(member, "kingdom/join", new Dictionary<string, object> { ["kingdomNo"] = kingdom.kingdomNo });
+            StorageChatMessage chat = GSingleton<StorageChatMessage>.instance;
+            PlayerLoop.Run(10, () => chat.GetChannelRoomIndex(MessageProtocol.Target.KINGDOM, StorageChatMessage.ChatServerType.kMatchmaking) == (long)kingdom.kingdomNo);
+
+            SocketOptions options = new SocketOptions { AutoConnect = false, AdditionalQueryParams = new ObservableDictionary<string, string>() };
+            options.AdditionalQueryParams.Add("userno", member.UserNo.ToString());
+            options.AdditionalQueryParams.Add("key", member.Key);
+            SocketManager link = new SocketManager(new Uri(Servers.UserRoutes.MatchmakingHost), options);
+            link.Socket.On("binaryevent", (socket, packet, args) => theirs.Add(MatchmakingProtocol.Response.Deserialize(packet.Attachments[0])));
+            try
+            {
+                link.Open();
+                PlayerLoop.Run(5, () => theirs.Count > 0);
+                MatchmakingProtocol.GroupInfo group = new MatchmakingProtocol.GroupInfo { Target = MatchmakingProtocol.Target.KINGDOM, No = kingdom.kingdomNo };
+                Send(link, theirs, new MatchmakingProtocol.Request { PacketType = MatchmakingProtocol.PacketType.join, JoinField = new MatchmakingProtocol.Request.Join { JoinGroup = group } });
+                Assert.Equal(kingdom.kingdomNo, theirs.Last().JoinField.JoinGroup.No);
+
+                MonoSingleton<MatchmakingServerManager>.instance.RequestCustomizeKingdomMatchOpen(BattleModeType.KingdomFriendshipBattle, MatchmakingProtocol.Target.KINGDOM,
+                    chat.GetChannelRoomIndex(MessageProtocol.Target.KINGDOM, StorageChatMessage.ChatServerType.kMatchmaking));
+                PlayerLoop.Run(5, () => theirs.Any(r => r.PacketType == MatchmakingProtocol.PacketType.openCustomizeMatch));
+                MatchmakingProtocol.Response.OpenCustomizeMatch open = theirs.Last(r => r.PacketType == MatchmakingProtocol.PacketType.openCustomizeMatch).OpenCustomizeMatchField;
+                Send(link, theirs, new MatchmakingProtocol.Request
+                {
+                    PacketType = MatchmakingProtocol.PacketType.attendCustomizeMatch,
+                    AttendCustomizeMatchField = new MatchmakingProtocol.Request.AttendCustomizeMatch
+                    {
+                        BattleModeType = open.BattleModeType, ReceiveGroup = group, Sequence = open.Sequence, MatchmakingToken = open.MatchmakingToken,
+                    },
+                });
+                PlayerLoop.Run(5, () => mine.Any(r => r.PacketType == MatchmakingProtocol.PacketType.successMatchmaking));
+
+                Assert.Equal((uint)BattleModeType.KingdomFriendshipBattle, open.BattleModeType);
+                MatchmakingProtocol.Response.SuccessMatchmaking success = mine.Single(r => r.PacketType == MatchmakingProtocol.PacketType.successMatchmaking).SuccessMatchmakingField;
+                Assert.Equal((uint)BattleModeType.KingdomFriendshipBattle, success.BattleModeType);
+                Assert.Contains(theirs, r => r.PacketType == MatchmakingProtocol.PacketType.successMatchmaking);
+            }
+            finally
+            {
+                link.Socket.Disconnect();
+            }
+        }
+
+        private static void Send(SocketManager link, List<MatchmakingProtocol.Response> received, MatchmakingProtocol.Request request)
+        {
+            int before = received.Count;
+            MemoryStream ms = new MemoryStream();
+            MatchmakingProtocol.Request.Serialize(ms, request);
+            link.Socket.Emit("binaryEvent", ms.ToArray());
+            PlayerLoop.Run(5, () => received.Count > before);
         }
     }
 }
