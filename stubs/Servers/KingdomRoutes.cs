@@ -36,7 +36,7 @@ namespace Servers
 
         public static void Register()
         {
-            if (!UserRoutes.GetUserParts.Contains(UserPart)) UserRoutes.GetUserParts.Add(UserPart);
+            UserRoutes.GetUserParts.Add(UserPart);
             var routes = new Dictionary<string, Handler>
             {
                 ["kingdom/create"] = Create, ["kingdom/list"] = List, ["kingdom/search"] = Search, ["kingdom/info"] = Info,

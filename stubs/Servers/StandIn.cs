@@ -25,6 +25,7 @@ namespace Servers
             {
                 if (s_app != null) return;
                 Http.Clear();
+                UserRoutes.GetUserParts.Clear();
                 foreach (MethodInfo register in typeof(StandIn).Assembly.GetTypes()
                     .Select(t => t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes))
                     .Where(m => m != null))

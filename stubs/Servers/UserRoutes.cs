@@ -13,8 +13,7 @@ namespace Servers
 {
     public static class UserRoutes
     {
-        // Other parts add their fields to get_user here (kingdom name and marks, a PvP restart...), once each:
-        // parts register in no set order, so this list is never cleared.
+        // Other parts add their fields to get_user here (kingdom name and marks, a PvP restart...).
         public static readonly List<Action<User, Dictionary<string, object>>> GetUserParts = new List<Action<User, Dictionary<string, object>>>();
 
         public static string MessageHost => "http://127.0.0.1:" + Http.Message + "/socket.io/";
