@@ -14,7 +14,7 @@
 // - rounds last RoundMillis (a UTC day; a test may shorten it), counted from the unix epoch, seven to a season.
 //   Kingdom and member scores stay 0 (the official kingdom battle is not open), so rankings follow kingdom
 //   numbers. A kingdom's reward is its kingdom exp and points; a member's and the daily reward are the linked
-//   shop items, given only where they are plain wealth (gold, candy...). Costumes and card slots cost nothing.
+//   shop items as Rewards.cs gives them. Costumes and card slots cost nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -281,11 +281,10 @@ namespace Servers
             if (string.IsNullOrEmpty(name)) throw new ApiError(MainServerErrorCode.KingdomNameRequired);
             if (name.Length < Tables.Int(t, "kingdomNameLimitMin") || name.Length > Tables.Int(t, "kingdomNameLimitMax", int.MaxValue)) throw new ApiError(MainServerErrorCode.KingdomNameTooLong);
             if (Store.Kingdoms.Values.Any(k => string.Equals(k.Name, name, StringComparison.OrdinalIgnoreCase))) throw new ApiError(MainServerErrorCode.DuplicateKingdomName);
-            if (u.Gold < Tables.Int(t, "requiredGold")) throw new ApiError(MainServerErrorCode.NotEnoughGold);
 
             var kingdom = new Kingdom { No = Store.NextNo(), Name = name, CreatedTime = Http.Now };
             ApplySettings(kingdom, req);
-            u.Gold -= Tables.Int(t, "requiredGold");
+            Rewards.Spend(u, (int)WealthType.Gold, Tables.Int(t, "requiredGold"));
             kingdom.Points = 0;
             for (int i = 0; Tables.Int(t, "kingdomStartCard" + i, -1) > 0; i++)
                 kingdom.Cards[Tables.Int(t, "kingdomStartCard" + i)] = new KingdomCard { TableNo = Tables.Int(t, "kingdomStartCard" + i), Level = Tables.Int(t, "cardLV" + i, 1), Quantity = Tables.Int(t, "cardCount" + i) };
@@ -643,24 +642,12 @@ namespace Servers
 
         static Card UserCard(User u, long no) => u.Cards.FirstOrDefault(c => c.No == no) ?? throw new ApiError(MainServerErrorCode.InvalidCardNo);
 
-        // A plain-wealth shop item (801) given to the user, as the product the client shows.
-        static void GiveShopItem(User u, int no, int count, List<object> products)
-        {
-            Dictionary<string, string> item = Row(801, no);
-            int type = Tables.Int(item, "wealthType");
-            if (item == null || count <= 0 || type <= 0 || type > (int)WealthType.Special) return;
-            long amount = (long)Tables.Int(item, "wealthValue") * count;
-            if (type == (int)WealthType.Exp) u.Exp += (int)amount;
-            else u.Wealth[type] = (u.Wealth.TryGetValue(type, out long had) ? had : 0) + amount;
-            products.Add(new { no = Store.NextNo(), wealthType = type, directionType = 0, subValue = 0, deltaQuantity = amount });
-        }
-
         // The donor's part of a donation (513 of the donor's tier, the card's rarity): player exp and the reward shop item.
         static void DonorReward(User u, Dictionary<string, string> row, int i, int quantity, DonationType type)
         {
             KingdomUser ku = Of(u);
-            u.Exp += Tables.Int(row, "playerExp" + i) * quantity;
-            GiveShopItem(u, Tables.Int(row, "rewardGold" + i), quantity, new List<object>());
+            Rewards.AddExp(u, Tables.Int(row, "playerExp" + i) * quantity);
+            Rewards.GiveShopItem(u, Tables.Int(row, "rewardGold" + i), quantity, new Grant());
             ku.DailyByType[(int)type] = (ku.DailyByType.TryGetValue((int)type, out int d) ? d : 0) + quantity;
             ku.TotalByType[(int)type] = (ku.TotalByType.TryGetValue((int)type, out int n) ? n : 0) + quantity;
         }
@@ -865,19 +852,19 @@ namespace Servers
             int type = req.Int("type");
             KingdomUser ku = Of(u);
             var prev = PrevRanking(k, type, ku.Rewarded, k.Members[u.UserNo].JoinTime);
-            var products = new List<object>();
+            var grant = new Grant();
             var shopItems = new List<int>();
             for (int i = 0; Tables.Int(prev.Row, "kingdomRoundBelongRewardLink" + i, -1) > 0; i++)
             {
                 shopItems.Add(Tables.Int(prev.Row, "kingdomRoundBelongRewardLink" + i));
-                GiveShopItem(u, shopItems[i], Tables.Int(prev.Row, "kingdomRoundBelongRewardValue" + i), products);
+                Rewards.GiveShopItem(u, shopItems[i], Tables.Int(prev.Row, "kingdomRoundBelongRewardValue" + i), grant);
             }
             ku.Rewarded[type] = prev.No;
-            return new
-            {
-                tableNo = Tables.Int(prev.Row, "no"), shopItemTableNos = shopItems, products, productsFromPack = new object[0], wealth = UserRoutes.WealthJson(u),
-                kingdomMemberRankingRewardRecords = RewardRecords(ku.Rewarded, (t, no) => new { userNo = u.UserNo, type = t, lastRankingNo = no }),
-            };
+            Dictionary<string, object> reply = grant.Reply(u);
+            reply["tableNo"] = Tables.Int(prev.Row, "no");
+            reply["shopItemTableNos"] = shopItems;
+            reply["kingdomMemberRankingRewardRecords"] = RewardRecords(ku.Rewarded, (t, no) => new { userNo = u.UserNo, type = t, lastRankingNo = no });
+            return reply;
         }
 
         // 517's row the member's battles today reach, once a day.
@@ -889,11 +876,13 @@ namespace Servers
             Dictionary<string, string> row = Tables.Rows(517).Where(r => Tables.Int(r, "kingdomTicketUseCount") <= me.DailyBattleCount)
                 .OrderByDescending(r => Tables.Int(r, "kingdomTicketUseCount")).FirstOrDefault() ?? throw new ApiError(MainServerErrorCode.NotSatisfyKingdomBattleCount);
             if (me.LastDailyRewardTableNo == Tables.Int(row, "no")) throw new ApiError(MainServerErrorCode.AlreadyGainedDailyReward);
-            var products = new List<object>();
+            var grant = new Grant();
             for (int i = 0; Tables.Int(row, "kingdomPointRewardLink" + i, -1) > 0; i++)
-                GiveShopItem(u, Tables.Int(row, "kingdomPointRewardLink" + i), Tables.Int(row, "pointRewardCount" + i), products);
+                Rewards.GiveShopItem(u, Tables.Int(row, "kingdomPointRewardLink" + i), Tables.Int(row, "pointRewardCount" + i), grant);
             me.LastDailyRewardTableNo = Tables.Int(row, "no");
-            return new { products, productsFromPack = new object[0], wealth = UserRoutes.WealthJson(u), kingdomMembers = new[] { MemberJson(me, u) } };
+            Dictionary<string, object> reply = grant.Reply(u);
+            reply["kingdomMembers"] = new[] { MemberJson(me, u) };
+            return reply;
         }
 
         static Dictionary<string, object> RankedKingdomJson(Kingdom k, int rank, int score) => new Dictionary<string, object>
