@@ -30,6 +30,11 @@ namespace QUADABEX
             get { return _isOpen; }
         }
 
+        /// <summary>
+        /// The last message shown, kept for logs and tests.
+        /// </summary>
+        public string message { get; private set; }
+
         public void OpenPopup(PopupType type, string title, string message,
                               string callback1Label = "", Action callback1 = null,
                               string callback2Label = "", Action callback2 = null)
@@ -49,6 +54,7 @@ namespace QUADABEX
             Debug.Log("[GlobalMessagePopup] " + type + " | " + title + " | " + message
                       + (string.IsNullOrEmpty(description) ? string.Empty : " | " + description));
 
+            this.message = message;
             _yesAction = callback1;
             // A Yes popup has no second button, so its second callback can never run.
             _noAction = type == PopupType.YesNo ? callback2 : null;

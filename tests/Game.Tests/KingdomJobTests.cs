@@ -166,7 +166,7 @@ namespace Game.Tests
             Assert.Equal(KingdomJoinType.Open, kingdom.kingdomJoinType);
             Assert.Equal(gold - (ulong)TableKingdom.GetRequiredGold(1), GSingleton<StorageUser>.instance.gold);
             Assert.Equal(TableKingdom.GetCardCountByOrder(1, 0), kingdom.GetKingdomCardData((ulong)TableKingdom.GetKingdomStartCardByOrder(1, 0)).quantity);
-            Assert.Equal(8, kingdom.kingdomDeckDataDictionary[1].cardUnitNoList.Count);
+            Assert.Equal(TableKingdom.GetKingdomDeckBaseCardList(1).Count, kingdom.kingdomDeckDataDictionary[1].cardUnitNoList.Count);
             Assert.NotNull(kingdom.GetKingdomNonUnitCardData(QUADABEX.UnitSummonType.Camp));
         }
 
@@ -298,7 +298,7 @@ namespace Game.Tests
             Client();
 
             Assert.False(Run(done => GSingleton<GameInfoNetManager>.instance.RequestJoinKingdom(full, (wait, k) => done())));
-            Assert.True(GSingleton<GlobalMessagePopup>.instance.isOpen);
+            Assert.Equal(TableMainServerError.GetMessage((int)MainServerErrorCode.MaxKingdomMember), GSingleton<GlobalMessagePopup>.instance.message);
             Assert.Equal(0UL, Me.GetUserKingdomNo());
             Assert.Equal(0, Servers.Store.Users[(long)GSingleton<StorageUser>.instance.userNo].KingdomNo);
             GSingleton<GlobalMessagePopup>.instance.Answer(true);
@@ -307,13 +307,13 @@ namespace Game.Tests
             lock (Servers.Store.Lock)
                 Servers.Store.Kingdoms[(long)open].Exp = TableKingdomInfo.GetKingdomExp(2);
             Assert.False(Run(done => GSingleton<GameInfoNetManager>.instance.RequestKingdomLevelUp(open, done.Invoke)));
-            Assert.True(GSingleton<GlobalMessagePopup>.instance.isOpen);
+            Assert.Equal(TableMainServerError.GetMessage((int)MainServerErrorCode.MemberTypeNotAuthorized), GSingleton<GlobalMessagePopup>.instance.message);
             Assert.Equal(1, member.kingdomLevel);
             Assert.Equal(1, Servers.Store.Kingdoms[(long)open].Level);
         }
 
-        // J23: the King gives a card to the kingdom, upgrades it with the kingdom's points, opens another, likes
-        // one and upgrades the camp; the history tells it all.
+        // J23: the King gives a card to the kingdom, upgrades it with the kingdom's points, opens another, puts it
+        // in the kingdom deck, likes it and upgrades the camp; the history tells it all.
         [Fact]
         public void KingdomCardsAreDonatedUpgradedAndBought()
         {
@@ -340,6 +340,8 @@ namespace Game.Tests
             int bought = TableKingdomInfo.GetData(1).kingdomLVOpenCardList.First(no => kingdom.GetKingdomCardData((ulong)no) == null);
             Run(done => net.RequestKingdomCardBuy(kingdom.kingdomNo, bought, done.Invoke));
             Assert.NotNull(kingdom.GetKingdomCardData((ulong)bought));
+            Run(done => net.RequestKingdomDeckSetting(kingdom.kingdomNo, 1, 1, bought, done.Invoke));
+            Assert.Equal((ulong)bought, kingdom.kingdomDeckDataDictionary[1].cardUnitNoList[0]);
             Run(done => net.RequestKingdomCardLike(kingdom.kingdomNo, bought, true, done.Invoke));
             Assert.Equal(1, kingdom.GetKingdomCardData((ulong)bought).like);
             Assert.True(Me.kingdomPrivateUserData.IsUserLikeCard(bought));
