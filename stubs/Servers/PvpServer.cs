@@ -88,6 +88,7 @@ namespace Servers
                 s_rooms.Clear();
                 s_conns.Clear();
             }
+            UserRoutes.GetUserParts.Add(RestartPart);
             var listener = new TcpListener(IPAddress.Loopback, Port);
             listener.Start();
             StandIn.OnStop(() =>
@@ -234,7 +235,6 @@ namespace Servers
             {
                 room = NewRoom(ticket);
                 s_rooms.Add(room);
-                if (!UserRoutes.GetUserParts.Contains(RestartPart)) UserRoutes.GetUserParts.Add(RestartPart);
             }
             Seat seat = room.Seats.First(s => s.UserNo == req.UserNo);
             if (seat.Conn != null && seat.Conn != conn) seat.Conn.Client.Close();
@@ -263,13 +263,26 @@ namespace Servers
             {
                 RoomNo = room.No,
                 Users = room.Seats.Select(s => s.Info).ToList(),
-                Kingdoms = new List<Kingdom>(),
+                Kingdoms = room.Seats.Where(s => s.User != null && Store.Kingdoms.ContainsKey(s.User.KingdomNo)).Select(s => KingdomInfo(Store.Kingdoms[s.User.KingdomNo])).ToList(),
                 // A reconnecting client starts over from the game start (Seq 1) and gets everything after it.
                 LastPacketSeq = room.StartTime > 0 ? 1UL : 0UL,
                 StageNo = Tables.Int(room.Stage, "no"),
                 Status = status,
             },
         };
+
+        // A player's kingdom as the battle shows it: name, level, scores and the marks in use.
+        static Protocol.Kingdom KingdomInfo(Kingdom k)
+        {
+            int Mark(LogoType type) => k.Marks.Where(m => m.Value && m.Key.Type == (int)type).Select(m => m.Key.TableNo).FirstOrDefault();
+            return new Protocol.Kingdom
+            {
+                KingdomNo = (ulong)k.No, KingdomName = k.Name, KingdomLevel = k.Level, RoundScore = k.RoundScore, SeasonScore = k.SeasonScore,
+                KingdomMarkSymbol = Mark(LogoType.Symbol), KingdomMarkSymbolColor = Mark(LogoType.SymbolColor), KingdomMarkPattern = Mark(LogoType.Pattern),
+                KingdomMarkPatternColor = Mark(LogoType.PatternColor), KingdomMarkBorder = Mark(LogoType.Border), KingdomLocation = k.Location,
+                Cards = new List<Protocol.Card>(), PlacementUnits = new List<Protocol.Unit>(),
+            };
+        }
 
         static Room NewRoom(PvpTicket ticket)
         {
