@@ -405,6 +405,8 @@ namespace Game.Tests
         {
             Servers.KingdomRoutes.RoundMillis = 2000;
             Client();
+            // The kingdom is made early in a round, so that round is still running at the first schedule.
+            PlayerLoop.Run(3, () => Servers.Http.Now % Servers.KingdomRoutes.RoundMillis < 300);
             KingdomData kingdom = Create();
             KingdomDataPoolManager pool = GSingleton<KingdomDataPoolManager>.instance;
             GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
