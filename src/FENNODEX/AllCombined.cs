@@ -85,7 +85,7 @@ namespace FENNODEX
 		/// </summary>
 		public int GetTileCount(Protocol.TeamDirection teamDirection) {
 			int totalTileCount = 0;
-			// Visits every line from Top up to, but not including, End. Lines with no tile list
+			// Visits every line from Top up to, but not including, Count. Lines with no tile list
 			// add nothing.
 			for (QUADABEX.LineType lineType = QUADABEX.LineType.Top; lineType < QUADABEX.LineType.Count; ++lineType) {
 				if (_tileList.ContainsKey(lineType) == false) continue;

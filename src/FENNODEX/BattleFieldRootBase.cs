@@ -113,7 +113,7 @@ namespace FENNODEX
             _lineParentList                 = TREE.GetChildList<Transform>( temp[(int)Parts.kTileParent].gameObject );
             _buildingLineParentList         = TREE.GetChildList<Transform>( temp[(int)Parts.kBuildingTileParent].gameObject );
 
-            // Walks every lane from Top up to, but not including, Max. The tile parent must exist
+            // Walks every lane from Top up to, but not including, Count. The tile parent must exist
             // for each lane; the building parent is optional.
             for ( LineType line = LineType.Top; line < LineType.Count; line++ )
             {
@@ -602,7 +602,7 @@ namespace FENNODEX
             {
                 FennodexRangeSpellController rangeObj   = unitObj.GetComponent<FennodexRangeSpellController>();
                 rangeObj.Init( unitData );
-                rangeObj.SetDirection( unitData.isAlly ? UnitDirection.right : UnitDirection.left );
+                rangeObj.SetDirection( unitData.isAlly ? UnitDirection.RIGHT : UnitDirection.LEFT );
             }
             else
             {

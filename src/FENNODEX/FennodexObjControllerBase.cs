@@ -1322,7 +1322,7 @@ namespace FENNODEX {
 
             _curDirection = direction;
 
-            if(direction == UnitDirection.left) {
+            if(direction == UnitDirection.LEFT) {
                 // Facing left restores the yaw captured when the animator was first looked up.
                 // This is only correct after GetAnimator has run once, because that call is what
                 // records _animatorOriginRotationY.

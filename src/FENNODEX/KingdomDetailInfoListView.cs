@@ -176,7 +176,7 @@ namespace FENNODEX
 				Debug.LogErrorWithAdditionalData("[KingdomDetailInfoListView] KingdomMemberElevateButtonClick, kingdomUserData is null. userNo= ", userNo);
 				return;
 			}
-			// Only types from just above None up to Leader may be set; anything above Leader (the
+			// Only types from just above None up to King may be set; anything above King (the
 			// king's rank) or at None and below is dropped without a request.
 			if (memberType > (int)KingdomMemberType.King)
 			{

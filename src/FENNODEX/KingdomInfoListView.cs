@@ -751,7 +751,7 @@ namespace FENNODEX
 				return;
 			}
 
-			// Only member types from 1 through KingdomGuildMasterMax are sent; 0 (None) and
+			// Only member types from 1 through King are sent; 0 (None) and
 			// anything above the max are dropped without a request.
 			if (memberType > (int)KingdomMemberType.King)	// 6
 			{

@@ -880,7 +880,7 @@ namespace FENNODEX
             if (targetCardData == null || targetUnitData == null) return false;
 
             // This checks whether the attacker can hit the target's flying type, unless the
-            // attacker's type is Both.
+            // attacker's type is NONE (both).
             if (attacker.tableUnitData.attackPossibleFlyingType != QUADABEX.FlyingType.NONE &&
                 attacker.tableUnitData.attackPossibleFlyingType != targetUnitData.flyingType)
             {

@@ -9,5 +9,6 @@ namespace FENNODEX
 		SINGLE = 1,
 		MULTI = 2,
 		REPLAY = 3,
+		kNone = NONE,
 	}
 }

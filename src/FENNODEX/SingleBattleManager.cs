@@ -49,7 +49,7 @@ namespace FENNODEX
                 var placementUnitList = new List<Protocol.Unit>();
                 var cardList = new List<Protocol.Card>();
 
-                // Iterates every LineType from Top up to but not including None; the placement
+                // Iterates every LineType from Top up to but not including Count; the placement
                 // list index is lineType - 1, so the table list needs one entry per line.
                 for (LineType lineType = LineType.Top; lineType < LineType.Count; lineType++)
                 {

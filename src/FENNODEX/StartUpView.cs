@@ -237,7 +237,7 @@ namespace FENNODEX
             MonoSingleton<IAPManager>.instance.ReadyForInitialize();
 
             int language = PlayerPrefs.GetInt(LANGUAGE_KEY, (int)LocalizingNations.NONE);
-            // A stored value outside NONE..END is replaced by the loader's current language.
+            // A stored value outside NONE..VNM is replaced by the loader's current language.
             if (language <= (int)LocalizingNations.NONE || language > (int)LocalizingNations.VNM)
             {
                 language = (int)localizing;

@@ -14,7 +14,7 @@ namespace FENNODEX {
 		/// <summary>
 		/// 현재 플레이 중인 모드
 		/// </summary>
-		private PlayMode _playMode = PlayMode.NONE;
+		private PlayMode _playMode = PlayMode.kNone;
 
 		/// <summary>
 		/// 배틀 모드 타입

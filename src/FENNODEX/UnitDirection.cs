@@ -8,5 +8,7 @@ namespace FENNODEX
 	{
 		left = 0,
 		right = 1,
+		LEFT = left,
+		RIGHT = right,
 	}
 }

@@ -15,7 +15,7 @@ namespace QUADABEX
 	internal class TableKingdomMatching : TableSingleton<TableKingdomMatching>
 	{		
 		/// <summary>
-		/// Always null here, since nothing in this class assigns it.
+		/// Always NONE here, since nothing in this class assigns it.
 		/// </summary>
 		private LocalizingNations _localize = LocalizingNations.NONE;
 		

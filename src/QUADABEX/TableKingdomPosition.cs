@@ -54,7 +54,7 @@ namespace QUADABEX
 	internal class TableKingdomPosition : TableSingleton<TableKingdomPosition>
 	{		
 		/// <summary>
-		/// Always null here, since nothing in this class assigns it.
+		/// Always NONE here, since nothing in this class assigns it.
 		/// </summary>
 		private LocalizingNations _localize = LocalizingNations.NONE;
 		

@@ -79,7 +79,7 @@ namespace QUADABEX
 	internal class TableKingdomRoundReward : TableSingleton<TableKingdomRoundReward>
 	{		
 		/// <summary>
-		/// Always null here, since nothing in this class assigns it.
+		/// Always NONE here, since nothing in this class assigns it.
 		/// </summary>
 		private LocalizingNations _localize = LocalizingNations.NONE;
 		

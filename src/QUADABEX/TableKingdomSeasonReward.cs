@@ -76,7 +76,7 @@ namespace QUADABEX
 	internal class TableKingdomSeasonReward : TableSingleton<TableKingdomSeasonReward>
 	{		
 		/// <summary>
-		/// Always null here, since nothing in this class assigns it.
+		/// Always NONE here, since nothing in this class assigns it.
 		/// </summary>
 		private LocalizingNations _localize = LocalizingNations.NONE;
 		
