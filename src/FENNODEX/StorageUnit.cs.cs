@@ -109,13 +109,6 @@ namespace FENNODEX
                 case QUADABEX.UnitSummonType.Guardian:
                 case QUADABEX.UnitSummonType.Building:
                     FennodexObjControllerBase comp = obj.GetComponent<FennodexObjControllerBase>();
-                    // A prefab without a controller (a blank placeholder) has no authored timing:
-                    // its units hit at once, with no multi triggers and no bullets.
-                    if (comp == null)
-                    {
-                        _unitControllerDataList.Add(key, new UnitControllerData(0f, 0f, 0f, 0f, new List<float>(), new List<float>(), new List<BulletMoveType>(), new List<BulletMoveType>()));
-                        break;
-                    }
 
                     // The bullet move types are copied into new lists in the same order as
                     // bulletOriginObjectList, so index i matches bullet origin i.
@@ -150,12 +143,6 @@ namespace FENNODEX
                 case QUADABEX.UnitSummonType.Spell:
 
                     FennodexRangeSpellController spellComp = obj.GetComponent<FennodexRangeSpellController>();
-                    // Likewise a spell prefab without its controller: the spell hits at once.
-                    if (spellComp == null)
-                    {
-                        _spellControllerDataList.Add(key, new SpellControllerData(0.0, new List<float>()));
-                        break;
-                    }
                     SpellControllerData spellData = new SpellControllerData(spellComp.attackTriggerTime, spellComp.attackMultiTriggerTimeList);
                     _spellControllerDataList.Add(key, spellData);
                     break;

@@ -44,6 +44,56 @@ namespace Game.Tests
             {
                 new GameObject(i.ToString()).transform.SetParent(blocker.transform, false);
             }
+            GiveUnitPrefabsControllers();
+        }
+
+        private static readonly Dictionary<UnitCreateType, Type> ControllerTypes = new Dictionary<UnitCreateType, Type>
+        {
+            { UnitCreateType.UnitCommon, typeof(FennodexUnitController) },
+            { UnitCreateType.BuildingCommon, typeof(FennodexBuildingController) },
+            { UnitCreateType.SpellCommon, typeof(FennodexRangeSpellController) },
+            { UnitCreateType.CampCommon, typeof(FennodexCampController) },
+            { UnitCreateType.GuardCommon, typeof(FennodexGuardController) },
+        };
+
+        // The unit prefabs (blank placeholders here) get the controller a prefab carries, with plain
+        // timings: an attack of 0.3 s that hits at 0.2 s, no multi triggers, no bullets. The preload
+        // reads these through the same cached load; call after each PlayerLoop.Reset, before a battle.
+        internal static void GiveUnitPrefabsControllers()
+        {
+            foreach (TableUnitData unit in TableUnit.GetSheet().Values)
+            {
+                GameObject prefab = ResourceLoader.LoadResource<GameObject>("ingameunit/" + unit.resourceName, true);
+                if (prefab.GetComponent<FennodexSummonControllerBase>() != null)
+                {
+                    continue;
+                }
+                Component controller = prefab.AddComponent(ControllerTypes[unit.createType]);
+                FennodexObjControllerBase obj = controller as FennodexObjControllerBase;
+                if (obj == null)
+                {
+                    ((FennodexRangeSpellController)controller).attackTriggerTime = 0.2;
+                    ((FennodexRangeSpellController)controller).attackMultiTriggerTimeList = new List<float>();
+                    continue;
+                }
+                obj.attackAnimationData = Timings();
+                obj.specialAnimationData = Timings();
+                if (obj is FennodexCampController)
+                {
+                    ((FennodexCampController)obj).awakePlayTime = 0.3f;
+                }
+            }
+        }
+
+        private static FennodexObjControllerBase.AnimationPack Timings()
+        {
+            return new FennodexObjControllerBase.AnimationPack
+            {
+                animationStartTime = 0.3f,
+                damageTriggerTime = 0.2f,
+                multiAttackTriggerTimeList = new List<float>(),
+                bulletOriginObjectList = new List<FennodexObjControllerBase.BulletPack>(),
+            };
         }
 
         public void Dispose()
