@@ -7,7 +7,6 @@ using FENNODEX;
 using IxviLio;
 using QUADABEX;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Servers = servers::Servers;
 
@@ -36,7 +35,7 @@ namespace Game.Tests
         }
 
         // The app starting: the engine's objects anew, the config read, the language the Logo scene leaves set,
-        // and the input blocker each scene's UI Root holds.
+        // the input blocker each scene's UI Root holds, and the unit prefabs' controllers.
         private static void Restart()
         {
             PlayerLoop.Reset();
@@ -52,6 +51,7 @@ namespace Game.Tests
             {
                 new GameObject(part).transform.SetParent(blocker.transform, false);
             }
+            SingleBattleTests.GiveUnitPrefabsControllers();
         }
 
         public void Dispose()
