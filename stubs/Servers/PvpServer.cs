@@ -238,6 +238,7 @@ namespace Servers
             }
             Seat seat = room.Seats.First(s => s.UserNo == req.UserNo);
             if (seat.Conn != null && seat.Conn != conn) seat.Conn.Client.Close();
+            bool arriving = seat.Token == null;
             seat.Token = req.Token;
             seat.Conn = conn;
             conn.Room = room;
@@ -253,8 +254,9 @@ namespace Servers
                 Send(conn, PacketType.Matching, MatchingReply(room, GameStatus.RECONN));
                 return;
             }
-            // The last player came: the ones waiting get the same answer pushed.
-            foreach (Seat s in room.Seats.Where(s => !s.StandIn)) Send(s.Conn, PacketType.Matching, MatchingReply(room, GameStatus.SUCCEED));
+            // The last player came: the ones waiting get the same answer pushed (one coming back before the
+            // start gets it alone).
+            foreach (Seat s in room.Seats.Where(s => !s.StandIn && (arriving || s == seat))) Send(s.Conn, PacketType.Matching, MatchingReply(room, GameStatus.SUCCEED));
         }
 
         static Response MatchingReply(Room room, GameStatus status) => new Response
