@@ -19,7 +19,7 @@ namespace Game.Tests
         public void OptionsAreKeptForTheNextStart()
         {
             LobbySession.FreshStart();
-            var options = new GameOptionController();
+            GameOptionController options = GSingleton<GameOptionController>.instance;
             options.SetSettingFlag(GameOptionController.OptionFlag.FPS, (int)GameOptionController.FPSOption.kLow);
             options.SetSettingValue(GameOptionController.OptionFlag.EFFECT_SOUND, 0.25f);
             Assert.Equal(30, Application.targetFrameRate);
@@ -28,7 +28,7 @@ namespace Game.Tests
             Application.targetFrameRate = 60;
             NGUITools.soundVolume = 1f;
             PlayerLoop.Reset();
-            new GameOptionController().LoadOptionValueAndProcessing();
+            GSingleton<GameOptionController>.instance.LoadOptionValueAndProcessing();
 
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal(0.25f, MonoSingleton<EffectAudioController>.instance.effectAudioVolume);
