@@ -215,8 +215,8 @@ namespace IxviLio
 
             try
             {
-                _tcpClient.BeginConnect(address, port, OnConnect, null);
                 _currentConnectionState = ConnectionState.kConnecting;
+                _tcpClient.BeginConnect(address, port, OnConnect, null);
             }
             catch (SocketException socketException)
             {
