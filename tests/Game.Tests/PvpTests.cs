@@ -161,7 +161,12 @@ namespace Game.Tests
         {
             StartUp(NewNick(), true);
             StartMatch(BattleModeType.Ladder);
-            Summon(LoadBattle());
+            MultiBattleManager battle = LoadBattle();
+            // Summoned 0.4 s in, the unit's tile changes (0.66 s apart) fall a third of a second either side of the
+            // 4 s time-out: the live battle steps on to its frame's wall-clock time before it sees the time-out and
+            // the replay stops on it, so a change close to the end would count in one and not in the other.
+            Wait(() => battle.battleTimer.playTimeSecond > 0.4);
+            Summon(battle);
             Wait(() => _result != null);
 
             // The record room's list and its watch button.
