@@ -18,8 +18,11 @@ namespace Game.Tests
         public static ulong LogIn(Action<User> setup = null)
         {
             s_output = new StringWriter();
-            Console.SetOut(s_output);
-            Console.SetError(s_output);
+            // One lock for both (SetOut and SetError would each wrap it under a lock of its own): the game logs
+            // from socket, timer and task threads too, and a StringWriter written by two at once breaks.
+            TextWriter output = TextWriter.Synchronized(s_output);
+            Console.SetOut(output);
+            Console.SetError(output);
             FreshStart();
             servers::Servers.StandIn.Start();
             GSingleton<PJConfigHandler>.instance.Initialize();
