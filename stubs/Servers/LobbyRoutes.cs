@@ -107,7 +107,7 @@ namespace Servers
             return new { cardNo = card.No, costumes = mine.Select(UserRoutes.CostumeJson).ToList() };
         }
 
-        // One more costume slot on the card, for the 58 row's playerAddSlotActivateValue candy.
+        // One more costume slot on the card, for the price of shop item (801) playerAddSlotActivateValue, as the client shows it.
         static object SlotExtend(Req req)
         {
             User u = req.User;
@@ -115,7 +115,8 @@ namespace Servers
             Card card = u.Cards.FirstOrDefault(c => c.TableNo == tableNo) ?? throw new ApiError(MainServerErrorCode.NotHasCard);
             Dictionary<string, string> renewal = Tables.Rows(58).FirstOrDefault(r => Tables.Int(r, "baseCardIndex") == tableNo) ?? throw new ApiError(MainServerErrorCode.CanNotUseCostume);
             if (card.SlotCount >= Tables.Int(renewal, "specialSlotMaxValue")) throw new ApiError(MainServerErrorCode.MaxSlotCount);
-            Rewards.Spend(u, (int)WealthType.Candy, Tables.Int(renewal, "playerAddSlotActivateValue"));
+            Dictionary<string, string> price = Rewards.Row(801, Tables.Int(renewal, "playerAddSlotActivateValue"));
+            Rewards.Spend(u, Tables.Int(price, "wealthType"), Tables.Int(price, "wealthValue"));
             card.SlotCount++;
             return new { wealth = UserRoutes.WealthJson(u), cards = new[] { UserRoutes.CardJson(card) } };
         }

@@ -74,9 +74,12 @@ namespace Servers
         static object Product(long no, int wealthType, int directionType, long subValue, long delta) =>
             new { no, wealthType, directionType, subValue, deltaQuantity = delta };
 
-        // The lowest-numbered card of a rarity that a player can hold (the castle and guardian are no cards).
+        // A card a player can hold: the castle and guardian are no cards, a closed card (cardPublicType 2) is a costume's look.
+        public static bool Holdable(Dictionary<string, string> r) => Tables.Int(r, "unitSummonType") != 2 && Tables.Int(r, "unitSummonType") != 3 && Tables.Int(r, "cardPublicType") != 2;
+
+        // The lowest-numbered card of a rarity that a player can hold.
         public static int CardOfRarity(int rarity) => Tables.Rows(51)
-            .Where(r => Tables.Int(r, "rarity") == rarity && Tables.Int(r, "unitSummonType") != 2 && Tables.Int(r, "unitSummonType") != 3)
+            .Where(r => Tables.Int(r, "rarity") == rarity && Holdable(r))
             .Select(r => Tables.Int(r, "no")).DefaultIfEmpty(0).Min();
 
         public static Card GiveCard(User u, int tableNo, int count, List<object> into)

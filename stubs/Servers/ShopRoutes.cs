@@ -84,7 +84,7 @@ namespace Servers
         {
             Dictionary<string, string> offer = ShopCardAt(idx) ?? throw new ApiError(MainServerErrorCode.InvalidShopCardIdx);
             int tableNo = Tables.Int(offer, "no"), current = CardOffer(u, tableNo);
-            List<int> same = Tables.Rows(51).Where(r => Tables.Int(r, "rarity") == Tables.Int(offer, "shopCardRarityData") && Tables.Int(r, "unitSummonType") != 2 && Tables.Int(r, "unitSummonType") != 3)
+            List<int> same = Tables.Rows(51).Where(r => Tables.Int(r, "rarity") == Tables.Int(offer, "shopCardRarityData") && Rewards.Holdable(r))
                 .Select(r => Tables.Int(r, "no")).OrderBy(n => n).ToList();
             LobbyState.Of(u).ShopCardTableNo[tableNo] = same.FirstOrDefault(n => n > current) is int next && next > 0 ? next : same.FirstOrDefault();
             LobbyState.Of(u).ShopBuyCount.Remove(tableNo);

@@ -3,13 +3,14 @@ using System.Linq;
 using FENNODEX;
 using QUADABEX;
 using Xunit;
+using Costume = servers::Servers.Costume;
 using DeckCard = servers::Servers.DeckCard;
 using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
     // J10: the deck view's requests through GameInfoNetManager, from the stand-in into StorageUser.
-    public class LobbyDeckTests
+    public class LobbyDeckTests : LobbyTestBase
     {
         // A deck is chosen, a card won later fills its empty slot, and a card with enough copies and gold
         // levels up; the storage the deck view reads holds each result.
@@ -42,6 +43,30 @@ namespace Game.Tests
             Assert.Equal(0, levelled.quantity);
             Assert.Equal(980UL, StorageUser.instance.gold);
             Assert.Equal(5, StorageUser.instance.exp);
+        }
+
+        // A card's costume slot is bought and the costume put on, as UserCardSpecialInfoPopup asks and reads:
+        // the slot for its 801 price, then the card wears the costume's look.
+        [Fact]
+        public void CostumeIsPutOnInABoughtSlot()
+        {
+            LobbySession.LogIn(u => u.Costumes.Add(new Costume { TableNo = 1, CardTableNo = 2 }));
+            GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
+            CardData card = StorageUser.instance.GetCardDataByOriginTableNo(1);
+            TableShopItemData price = TableShopItem.GetData(TableCustomDataManager.GetTableCustomData<TableCustomDataManager.CardSpecialData>(
+                TableCustomDataManager.TableCustomDataType.kCardSpecialData).GetSpecialData(TableCard.GetTable115Link(card.originTableNo)).addUserSlotShopItemTableNo);
+            Assert.Equal(0, card.slotCount);
+
+            net.RequestUserSpecialSlotExtend(card.originTableNo, () => { });
+            LobbySession.Settle();
+            Assert.Equal(1, card.slotCount);
+            Assert.Equal(100UL - (ulong)price.wealthValue, StorageUser.instance.GetUserWealthQuantity(price.wealthType));
+
+            net.RequestUseUserSpecial(card.cardNo, 2, 1, () => { });
+            LobbySession.Settle();
+            Assert.Equal(1, StorageUser.instance.GetSpecialData(card.cardNo, 2).slotIndex);
+            Assert.Equal(2, card.tableNo);
+            Assert.Equal("Red Fighter", card.cardTableData.name);
         }
 
         // Too few copies: the server refuses, the player is told, and the card stays as it was.

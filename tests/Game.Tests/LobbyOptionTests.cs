@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     // J6, J7 and J33: the options popup's settings kept in prefs, the account tab's binding, and push switched
     // through the server and the push SDK stand-in.
-    public class LobbyOptionTests
+    public class LobbyOptionTests : LobbyTestBase
     {
         // Frame rate and effect volume apply at once, are kept in prefs, and apply again at the next start
         // (the login scene loads them).

@@ -13,7 +13,7 @@ using Store = servers::Servers.Store;
 namespace Game.Tests
 {
     // J11 and J32: the booster page's packs and rewarded ads through GameInfoNetManager and AdManager.
-    public class LobbyPackTests
+    public class LobbyPackTests : LobbyTestBase
     {
         static ulong AddSlotPack(servers::Servers.User u, int idx)
         {

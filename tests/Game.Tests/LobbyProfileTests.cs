@@ -9,7 +9,7 @@ using Store = servers::Servers.Store;
 namespace Game.Tests
 {
     // J16 and J8: the ranking list, another player's profile, the emoticon choice and the nick change.
-    public class LobbyProfileTests
+    public class LobbyProfileTests : LobbyTestBase
     {
         // The ranking orders players by ladder points, a rival's profile shows their cards, and the chosen
         // emoticon becomes the one in use.

@@ -7,7 +7,7 @@ using Quest = servers::Servers.Quest;
 namespace Game.Tests
 {
     // J14 and J15: achievements, daily quests and event quests claimed through GameInfoNetManager.
-    public class LobbyQuestTests
+    public class LobbyQuestTests : LobbyTestBase
     {
         // A reached achievement step pays its reward and exp and moves to its next step; the month's event
         // quest is open and its daily quest, once reached, pays and closes until midnight.
@@ -36,6 +36,18 @@ namespace Game.Tests
             LobbySession.Settle();
             Assert.Equal(1200UL, storage.gold);
             Assert.True(storage.GetQuestData(questNo).isComplete);
+        }
+
+        // J30's watch button: a watched replay counts toward the replay achievement (601 questTargetType Replay).
+        [Fact]
+        public void WatchedReplayCountsTowardItsQuest()
+        {
+            LobbySession.LogIn();
+
+            GSingleton<GameInfoNetManager>.instance.RequestReplayView(() => { });
+            LobbySession.Settle();
+
+            Assert.Equal(1, StorageUser.instance.GetQuestData(3).count);
         }
 
         // A quest not yet reached is refused and pays nothing.

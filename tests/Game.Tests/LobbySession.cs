@@ -49,6 +49,7 @@ namespace Game.Tests
                 lock (Store.Lock) setup(Store.Users[(long)StorageUser.instance.userNo]);
 
             bool stored = false;
+            GSingleton<BuffDataManager>.instance.ClearData();
             GSingleton<GameInfoNetManager>.instance.RequestMyInfo(key, StorageUser.instance.userNo, res =>
             {
                 GSingleton<ServerTimeManager>.instance.SetServerTimeGap(ServerType.kLobby, res.DecodeStr("serverTime"));
@@ -98,6 +99,14 @@ namespace Game.Tests
             (bool)typeof(HTTPHandlerBase).GetField("_isWaitingForResponse", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(handler);
 
         static StringWriter s_output = new StringWriter();
+        static readonly TextWriter s_stdout = Console.Out, s_stderr = Console.Error;
+
+        // Gives the console back, so the output of the tests that follow isn't caught here.
+        public static void End()
+        {
+            Console.SetOut(s_stdout);
+            Console.SetError(s_stderr);
+        }
 
         // What the game logged since the log-in (the message popup logs each message it shows).
         public static string Output => s_output.ToString();
@@ -109,5 +118,11 @@ namespace Game.Tests
             Assert.Contains(TableMainServerError.GetMessage((int)code), Output);
             GSingleton<GlobalMessagePopup>.instance.Answer(true);
         }
+    }
+
+    // A lobby test class: each test's log-in hands the console back when the test ends.
+    public abstract class LobbyTestBase : IDisposable
+    {
+        public void Dispose() => LobbySession.End();
     }
 }

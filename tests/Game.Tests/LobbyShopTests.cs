@@ -1,11 +1,17 @@
+extern alias servers;
+using System;
 using FENNODEX;
 using QUADABEX;
 using Xunit;
+using Http = servers::Servers.Http;
+using Item = servers::Servers.Item;
+using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J12: the shop view's requests through GameInfoNetManager and IAPManager, into StorageShop and StorageUser.
-    public class LobbyShopTests
+    // J12 and J13: the shop view's requests through GameInfoNetManager and IAPManager, into StorageShop and
+    // StorageUser, and the daily candy buff used through item/use.
+    public class LobbyShopTests : LobbyTestBase
     {
         // The offers load, a pack bought with candy opens into the storage, and a bought boost becomes an
         // applied buff.
@@ -33,6 +39,32 @@ namespace Game.Tests
             LobbySession.Settle();
             Assert.Equal(31UL, storage.candy);
             Assert.Equal(ShopBuffType.GoldUp, GSingleton<BuffDataManager>.instance.GetAppliedBuffDataByAppliedType(WealthType.Gold).buffType);
+
+            // Two copies of the shop's normal card, the second dearer by cardIncrease (as ShopBuyCardPopup prices them).
+            ShopCardData offer = GSingleton<StorageShop>.instance.GetShopCardData(2001);
+            ulong gold = storage.gold;
+            net.RequestShopBuy(2001, null, (products, fromPack) => { }, 2, offer.cardTableNo);
+            LobbySession.Settle();
+            Assert.Equal(2, GSingleton<StorageShop>.instance.GetShopCardData(2001).buyCount);
+            Assert.Equal(gold - 41, storage.gold);
+            Assert.Equal(6, storage.GetCardDataByOriginTableNo(offer.cardTableNo).quantity);
+        }
+
+        // J13: a daily candy item held is shown as claimable (DailyRewardBuff's test), pays its candy once used,
+        // and is not claimable again until its next time.
+        [Fact]
+        public void DailyCandyIsClaimedOnce()
+        {
+            LobbySession.LogIn(u => u.Items.Add(new Item { No = Store.NextNo(), TableNo = 1005, Quantity = 1, ExpireTime = Http.Now + 86400000, NextAvailableTime = Http.Now }));
+            BuffData buff = Assert.Single(GSingleton<BuffDataManager>.instance.GetAppliedBuffDataList());
+            Assert.Equal(ShopBuffType.DailyCandy, buff.buffType);
+            Func<bool> claimable = () => GSingleton<ServerTimeManager>.instance.IsTimeOver(ServerType.kLobby, Util.ConvertUnixTimeToDateTime(buff.nextAvailableTime));
+            Assert.True(claimable());
+
+            GSingleton<GameInfoNetManager>.instance.RequestItemUse(buff.shopItemTableData.no, () => { });
+            LobbySession.Settle();
+            Assert.Equal(110UL, StorageUser.instance.candy);
+            Assert.False(claimable());
         }
 
         // A cash offer is never given for nothing: bought as a plain shop item the server refuses it, and
