@@ -1,4 +1,5 @@
 extern alias servers;
+using System;
 using System.Reflection;
 using FENNODEX;
 using QUADABEX;
@@ -19,7 +20,10 @@ namespace Game.Tests
         public void OptionsAreKeptForTheNextStart()
         {
             LobbySession.FreshStart();
+            // Controllers of their own, as at two starts; neither may be finalized, since a GSingleton's finalizer
+            // clears the shared instance the other tests use.
             var options = new GameOptionController();
+            GC.SuppressFinalize(options);
             options.SetSettingFlag(GameOptionController.OptionFlag.FPS, (int)GameOptionController.FPSOption.kLow);
             options.SetSettingValue(GameOptionController.OptionFlag.EFFECT_SOUND, 0.25f);
             Assert.Equal(30, Application.targetFrameRate);
@@ -28,7 +32,9 @@ namespace Game.Tests
             Application.targetFrameRate = 60;
             NGUITools.soundVolume = 1f;
             PlayerLoop.Reset();
-            new GameOptionController().LoadOptionValueAndProcessing();
+            var next = new GameOptionController();
+            GC.SuppressFinalize(next);
+            next.LoadOptionValueAndProcessing();
 
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal(0.25f, MonoSingleton<EffectAudioController>.instance.effectAudioVolume);
