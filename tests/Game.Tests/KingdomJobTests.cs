@@ -310,6 +310,7 @@ namespace Game.Tests
             Assert.Equal(TableMainServerError.GetMessage((int)MainServerErrorCode.MemberTypeNotAuthorized), GSingleton<GlobalMessagePopup>.instance.message);
             Assert.Equal(1, member.kingdomLevel);
             Assert.Equal(1, Servers.Store.Kingdoms[(long)open].Level);
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
         }
 
         // J23: the King gives a card to the kingdom, upgrades it with the kingdom's points, opens another, puts it
