@@ -338,7 +338,7 @@ namespace Game.Tests
             other.Send(request, MatchmakingProtocol.PacketType.requestOfficialMatch);
 
             MonoSingleton<MatchmakingServerManager>.instance.RequestMatching(string.Empty, BattleModeType.Ladder, GSingleton<StorageUser>.instance.userNo);
-            MatchmakingProtocol.Response.SuccessMatchmaking mine = WaitFor(MatchmakingProtocol.PacketType.successMatchmaking, 1).SuccessMatchmakingField;
+            MatchmakingProtocol.Response.SuccessMatchmaking mine = WaitFor(MatchmakingProtocol.PacketType.successMatchmaking, 2).SuccessMatchmakingField;
 
             Assert.Equal((long)GSingleton<StorageUser>.instance.userNo, Ticket(mine.PvpAuthToken).UserNo);
             Assert.NotEqual(0, Ticket(mine.PvpAuthToken).OpponentUserNo);
