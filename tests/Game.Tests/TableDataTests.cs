@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using QUADABEX;
 using Xunit;
 
@@ -68,7 +72,7 @@ namespace Game.Tests
                 ("810_Buff", () => TableBuff.GetSheet().Count, 2),
                 ("901_UserLevel", () => TableUserLevel.GetSheet().Count, 11),
                 ("902_InitTable", () => TableInitTable.GetSheet().Count, 1),
-                ("903_SettingLocalizing", () => TableSettingLocalizing.GetSheet().Count, 1),
+                ("903_SettingLocalizing", () => TableSettingLocalizing.GetSheet().Count, 2),
                 ("961_HelpControl", () => TableHelpControl.GetSheet().Count, 1),
                 ("962_Help", () => TableHelp.GetSheet().Count, 2),
                 ("963_ContentsExplanation", () => TableContentsExplanation.GetSheet().Count, 8),
@@ -91,5 +95,29 @@ namespace Game.Tests
                 Assert.Equal((table.file, table.rows), (table.file, table.count()));
             }
         }
+
+        // Each language file's rows, English and Korean, are the same rows with as many cells and the
+        // same format placeholders; the message names the rows that differ.
+        [Fact]
+        public void EveryEnglishRowHasItsKoreanRow()
+        {
+            var differing = new List<string>();
+            foreach (string english in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "tabledatalocalize"), "*_ENG.txt"))
+            {
+                Dictionary<string, string> englishRows = Rows(english), koreanRows = Rows(english.Replace("_ENG.txt", "_KOR.txt"));
+                foreach (string no in englishRows.Keys.Union(koreanRows.Keys))
+                {
+                    if (!englishRows.TryGetValue(no, out string englishRow) || !koreanRows.TryGetValue(no, out string koreanRow) || Shape(englishRow) != Shape(koreanRow))
+                        differing.Add(Path.GetFileName(english) + " " + no);
+                }
+            }
+            Assert.Empty(differing);
+        }
+
+        static Dictionary<string, string> Rows(string file) =>
+            File.Exists(file) ? File.ReadAllLines(file).Skip(1).Where(line => line.Contains('\t')).ToDictionary(line => line.Split('\t')[0]) : new Dictionary<string, string>();
+
+        static string Shape(string row) =>
+            row.Split('\t').Length + " " + string.Join(" ", Regex.Matches(row, @"\{\d+\}").Select(m => m.Value).OrderBy(v => v));
     }
 }
