@@ -3,8 +3,8 @@
 // kingdom and between members, the battle schedule, rankings and their rewards, each computed from the request
 // and the store (Kingdom.cs), with the matching message-server events raised to the kingdom's group.
 // Costs, limits and rewards are the tables' (510 Kingdom, 511 KingdomInfo, 512 KingdomUpgradeCost, 513 Donation,
-// 515/516 round and season rewards, 517 daily reward, 518 logos, 520 filters). Where the server would decide,
-// the plainest choice the client accepts:
+// 515/516 round and season rewards, 517 daily reward, 518 logos, 520 filters, 522 costume prices, 58 and 801
+// card slots). Where the server would decide, the plainest choice the client accepts:
 // - only the King may manage (settings, marks, ranks, banish, approvals, disband, level up, card buy, upgrade,
 //   deck, costumes, like reset, kingdom rewards), as the client's own buttons assume; anyone else gets
 //   MemberTypeNotAuthorized. The King can't leave others behind: he delegates first, and disbands alone.
@@ -14,7 +14,7 @@
 // - rounds last RoundMillis (a UTC day; a test may shorten it), counted from the unix epoch, seven to a season.
 //   Kingdom and member scores stay 0 (the official kingdom battle is not open), so rankings follow kingdom
 //   numbers. A kingdom's reward is its kingdom exp and points; a member's and the daily reward are the linked
-//   shop items as Rewards.cs gives them. Costumes and card slots cost nothing.
+//   shop items as Rewards.cs gives them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,10 +108,11 @@ namespace Servers
 
         static int Rarity(int cardTableNo) => Tables.Int(Row(51, cardTableNo), "rarity");
 
-        static void Spend(Kingdom k, long points)
+        static void Spend(Kingdom k, long amount, int type = (int)WealthType.KingdomPoint)
         {
-            if (k.Points < points) throw new ApiError(MainServerErrorCode.NotEnoughKingdomWealthQuantity);
-            k.Points -= points;
+            long had = k.Wealth.TryGetValue(type, out long q) ? q : 0;
+            if (had < amount) throw new ApiError(MainServerErrorCode.NotEnoughKingdomWealthQuantity);
+            k.Wealth[type] = had - amount;
         }
 
         static void AddHistory(Kingdom k, User u, KingdomHistoryType type, Dictionary<string, object> more)
@@ -601,19 +602,32 @@ namespace Servers
             return new { kingdomMembers = MembersJson(k, req.User), kingdomCardLikes = CardLikesJson(k, req.User) };
         }
 
+        // One more costume slot on the card, for the kingdom's wealth of shop item (801) kingdomAddSlotActivateValue, as the client checks it.
         static object SlotExtend(Req req)
         {
             Kingdom k = KingOnly(req);
             KingdomCard card = Card(k, req.Int("tableNo"));
+            Dictionary<string, string> renewal = Tables.Rows(58).FirstOrDefault(r => Tables.Int(r, "baseCardIndex") == card.TableNo) ?? throw new ApiError(MainServerErrorCode.CanNotUseCostume);
+            if (card.SlotCount >= Tables.Int(renewal, "specialSlotMaxValue")) throw new ApiError(MainServerErrorCode.MaxSlotCount);
+            Dictionary<string, string> price = Row(801, Tables.Int(renewal, "kingdomAddSlotActivateValue"));
+            Spend(k, Tables.Int(price, "wealthValue"), Tables.Int(price, "wealthType"));
             card.SlotCount++;
             return new { kingdomWealth = WealthJson(k), kingdomCards = new[] { CardJson(card) } };
         }
 
+        // For the 522 price of the costume's special type (the 58 category that links it): kingdom points from the
+        // kingdom, other wealth from the King, as the client checks it.
         static object CostumeBuy(Req req)
         {
             Kingdom k = KingOnly(req);
             int tableNo = req.Int("tableNo");
             if (k.Costumes.ContainsKey(tableNo)) throw new ApiError(MainServerErrorCode.AlreadyHadKingdomCostume);
+            int special = Tables.Rows(58).SelectMany(r => Enumerable.Range(0, 10).Where(i => Tables.Int(r, "specialUnitLink" + i, -1) == tableNo)
+                .Select(i => Tables.Int(r, "specialType" + Tables.Int(r, "specialSlotLink" + i)))).FirstOrDefault();
+            Dictionary<string, string> price = Tables.Rows(522).FirstOrDefault(r => Tables.Int(r, "kingdomSpecialBuyType") == special) ?? throw new ApiError(MainServerErrorCode.InvalidKingdomCardTableNo);
+            int type = Tables.Int(price, "kingdomSpecialPurchaseType"), value = Tables.Int(price, "kingdomSpecialPurchaseValue");
+            if (type == (int)WealthType.KingdomPoint) Spend(k, value);
+            else Rewards.Spend(req.User, type, value);
             k.Costumes[tableNo] = 0;
             AddHistory(k, req.User, KingdomHistoryType.BuySpecial, new Dictionary<string, object> { ["cardTableNo"] = tableNo });
             return new { kingdomWealth = WealthJson(k), kingdomCostumes = CostumesJson(k), wealth = UserRoutes.WealthJson(req.User) };
@@ -623,8 +637,9 @@ namespace Servers
         {
             Kingdom k = KingOnly(req);
             int costume = req.Int("costumeCardTableNo");
-            if (!k.Cards.ContainsKey(req.Int("originalCardTableNo"))) throw new ApiError(MainServerErrorCode.NotOpenedOriginalKingdomCard);
+            if (!k.Cards.TryGetValue(req.Int("originalCardTableNo"), out KingdomCard card)) throw new ApiError(MainServerErrorCode.NotOpenedOriginalKingdomCard);
             if (!k.Costumes.ContainsKey(costume)) throw new ApiError(MainServerErrorCode.InvalidKingdomCardTableNo);
+            if (req.Int("slotIdx") > card.SlotCount) throw new ApiError(MainServerErrorCode.InvalidSlotIdx);
             k.Costumes[costume] = req.Int("slotIdx");
             return new { kingdomCostumes = CostumesJson(k) };
         }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using BestHTTP.SocketIO;
@@ -353,6 +354,54 @@ namespace Game.Tests
             Run(done => net.RequestKingdomHistory(kingdom.kingdomNo, list => { history = list; done(); }));
             Assert.Equal(new[] { KingdomHistoryType.NonUnitLevelUp, KingdomHistoryType.BuyCard, KingdomHistoryType.CardLevelUp, KingdomHistoryType.KingdomDonation },
                 history.Select(h => h.historyType));
+        }
+
+        // J23, a kingdom card's costume slot: KingdomCardSpecialInfoPopup checks the slot's 801 price against the
+        // kingdom's own wealth and asks for it; the kingdom pays that price for one more slot.
+        [Fact]
+        public void KingdomCardSlotIsExtendedForTheKingdomsWealth()
+        {
+            Client();
+            ulong no = Create().kingdomNo;
+            lock (Servers.Store.Lock)
+                Servers.Store.Kingdoms[(long)no].Points = 100;
+            KingdomData kingdom = Info(no);
+            int cardNo = TableKingdom.GetKingdomStartCardByOrder(1, 0);
+            var specials = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.CardSpecialData>(TableCustomDataManager.TableCustomDataType.kCardSpecialData);
+            TableShopItemData price = TableShopItem.GetData(specials.GetSpecialData(TableCard.GetTable115Link(cardNo)).addKingdomSlotShopItemTableNo);
+
+            // The popup without its scene parts: OnInitialize's table, and no addon for SetData to fill.
+            KingdomCardSpecialInfoPopup popup = new GameObject("special").AddComponent<KingdomCardSpecialInfoPopup>();
+            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(CardSpecialInfoPopupBase).GetField("_cardSpecialCustomTableData", hidden).SetValue(popup, specials);
+            typeof(CardSpecialInfoPopupBase).GetField("_cardSpecialInfoPopupAddonDictionary", hidden).SetValue(popup, new Dictionary<int, CardSpecialInfoPopupAddonBase>());
+            popup.SetData(kingdom, kingdom.GetKingdomCardData((ulong)cardNo), true);
+            typeof(KingdomCardSpecialInfoPopup).GetMethod("RequestSlotExtend", hidden).Invoke(popup, null);
+            PlayerLoop.Run(15, () => kingdom.GetKingdomCardData((ulong)cardNo).slotCount > 0 || GSingleton<GlobalMessagePopup>.instance.isOpen);
+
+            Assert.Equal(1, kingdom.GetKingdomCardData((ulong)cardNo).slotCount);
+            Assert.Equal(100UL - (ulong)price.wealthValue, kingdom.GetKingdomWealthQuantity(WealthType.KingdomPoint));
+        }
+
+        // J23, a kingdom costume: bought for its 522 price from the kingdom's wealth, and refused a slot that the
+        // card doesn't have.
+        [Fact]
+        public void KingdomCostumeCostsItsPriceAndWantsASlot()
+        {
+            Client();
+            KingdomData kingdom = Create();
+            lock (Servers.Store.Lock)
+                Servers.Store.Kingdoms[(long)kingdom.kingdomNo].Points = 100;
+            GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
+            int cardNo = TableKingdom.GetKingdomStartCardByOrder(1, 0), costume = 2;   // Red Fighter, the Fighter's costume (58)
+            int price = TableKingdomSpecialPurchase.GetKingdomSpecialPurchaseUnitDataDictionary()[SpecialType.NormalSpecial].kingdomSpecialPurchaseWealthValue;
+
+            Run(done => net.RequestKingdomCardSpecialBuy(kingdom.kingdomNo, costume, done.Invoke));
+            Assert.Equal(100UL - (ulong)price, kingdom.GetKingdomWealthQuantity(WealthType.KingdomPoint));
+
+            Assert.Equal(0, kingdom.GetKingdomCardData((ulong)cardNo).slotCount);
+            Assert.False(Run(done => net.RequestUseKingdomSpecial(kingdom.kingdomNo, cardNo, costume, 1, done.Invoke)));
+            GSingleton<GlobalMessagePopup>.instance.Answer(true);
         }
 
         // J24: a member asks the kingdom for a card as the chat view asks; another member gives one, and the

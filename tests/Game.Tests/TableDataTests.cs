@@ -60,7 +60,7 @@ namespace Game.Tests
                 ("702_Tutorial", () => TableTutorial.GetSheet().Count, 0),
                 ("703_TutorialAI", () => TableTutorialAI.GetSheet().Count, 2),
                 ("704_AIInfo", () => TableAIInfo.GetSheet().Count, 11),
-                ("801_ShopItem", () => TableShopItem.GetSheet().Count, 29),
+                ("801_ShopItem", () => TableShopItem.GetSheet().Count, 30),
                 ("802_ShopItemPack", () => TableShopItemPack.GetSheet().Count, 10),
                 ("804_ShopCardData", () => TableShopCardData.GetSheet().Count, 5),
                 ("806_ItemBox", () => TableItemBox.GetSheet().Count, 1),
