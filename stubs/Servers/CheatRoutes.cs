@@ -2,9 +2,10 @@
 // (FENNODEX.CheatManager): each changes the stored user and answers with the part it changed, in the keys
 // CheatManager.ResponseCheat reads. Where the server would decide, the plainest choice: GetWealth adds (a
 // negative quantity takes away, never below 0); every card of table 51 is given at level 1, with its rarity's
-// maxCardValue (table 53) when asked, else one; costumes are those of table 58 whose base card is owned; a
-// cheat pack goes to the first free slot with the shop row (table 801) of its pack type; the level's exp is the
-// table 901 need; a quest reset starts every quest over.
+// maxCardValue (table 53) when asked, else one; costumes are the looks that table 58 links to an owned base
+// card; a cheat pack goes to the first free slot (1..boosterPackSlotCount, as the booster page numbers them)
+// with the shop row (table 801) of its pack type; the level's exp is the table 901 need; a quest reset starts
+// every quest over.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,8 +60,14 @@ namespace Servers
             foreach (Dictionary<string, string> row in Tables.Rows(58))
             {
                 int tableNo = Tables.Int(row, "no"), baseCard = Tables.Int(row, "baseCardIndex");
-                if (u.Cards.Any(c => c.TableNo == baseCard) && !u.Costumes.Any(c => c.TableNo == tableNo))
-                    u.Costumes.Add(new Costume { TableNo = tableNo, CardTableNo = baseCard, SlotIdx = -1 });
+                if (!u.Cards.Any(c => c.TableNo == baseCard)) continue;
+                // Each look linked to a slot (specialSlotLinkN, specialUnitLinkN) but the base card's own is a costume.
+                for (int i = 0; i < 10; i++)
+                {
+                    int look = Tables.Int(row, "specialUnitLink" + i, -1);
+                    if (Tables.Int(row, "specialSlotLink" + i, -1) >= 0 && look > 0 && look != baseCard && !u.Costumes.Any(c => c.CardTableNo == look))
+                        u.Costumes.Add(new Costume { TableNo = tableNo, CardTableNo = look, SlotIdx = -1 });
+                }
             }
             return new { costumes = u.Costumes.Select(UserRoutes.CostumeJson).ToList() };
         }
@@ -102,7 +109,7 @@ namespace Servers
             User u = req.User;
             int type = req.Int("boosterPackType");
             int slots = Tables.Int(Tables.Init, "boosterPackSlotCount", 4);
-            int idx = Enumerable.Range(0, slots).FirstOrDefault(i => u.Packs.All(p => p.Idx != i), -1);
+            int idx = Enumerable.Range(1, slots).FirstOrDefault(i => u.Packs.All(p => p.Idx != i), -1);
             if (idx < 0) throw new ApiError(MainServerErrorCode.ClosedPackSlot);
             var pack = new Pack
             {

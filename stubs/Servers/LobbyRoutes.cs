@@ -18,11 +18,11 @@ namespace Servers
     public static class LobbyRoutes
     {
         const int DailyCandy = 4;    // the client's ShopBuffType.DailyCandy
-        static readonly Dictionary<string, long> s_platformIds = new Dictionary<string, long>();
+        public static readonly Dictionary<string, long> PlatformIds = new Dictionary<string, long>();   // "google:"/"apple:" id → userNo
 
         public static void Register()
         {
-            s_platformIds.Clear();
+            PlatformIds.Clear();
             UserRoutes.GetUserParts.Add((u, d) =>
             {
                 Rewards.RefreshQuests(u);
@@ -263,9 +263,9 @@ namespace Servers
         {
             User u = req.User;
             bool alreadySigned = LobbyState.Of(u).Bound;
-            if (s_platformIds.TryGetValue(platformId, out long holder) && holder != u.UserNo)
+            if (PlatformIds.TryGetValue(platformId, out long holder) && holder != u.UserNo)
                 return new { alreadySigned, differentUser = true, nick = Store.Users[holder].Nick };
-            s_platformIds[platformId] = u.UserNo;
+            PlatformIds[platformId] = u.UserNo;
             LobbyState.Of(u).Bound = true;
             return new { alreadySigned, differentUser = false, nick = u.Nick };
         }

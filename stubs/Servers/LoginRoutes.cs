@@ -1,7 +1,8 @@
-// Stand-in for the game's login server (port 8181): the version check, guest sign-up, and log-in by guest id
-// or (debug builds) by nick, which creates or finds the user and issues a fresh key. Where the server would
-// decide, the plainest choice the client accepts: every client version is current (the reply names the
-// caller's own GameVersion), every OS gets the same asset download address.
+// Stand-in for the game's login server (port 8181): the version check, guest sign-up, and log-in by guest id,
+// by Google or Apple id, or (debug builds) by nick, which creates or finds the user and issues a fresh key.
+// Where the server would decide, the plainest choice the client accepts: every client version is current (the
+// reply names the caller's own GameVersion), every OS gets the same asset download address, a Google auth code
+// or Apple player id is taken as the account's id, unchecked, as bind/google|apple take it.
 using QUADABEX;
 
 namespace Servers
@@ -15,6 +16,8 @@ namespace Servers
             Http.Add(Http.Login, "signin/guest", SignInGuest);
             Http.Add(Http.Login, "login/guest", LoginGuest);
             Http.Add(Http.Login, "login/nick", LoginNick);
+            Http.Add(Http.Login, "login/google", r => LoginPlatform(r, "google:", r.Str("authCode"), MainServerErrorCode.GoogleAuthCodeRequired));
+            Http.Add(Http.Login, "login/apple", r => LoginPlatform(r, "apple:", r.Str("playerID"), MainServerErrorCode.AppleGameCenterIDRequired));
         }
 
         static void NeedOs(Req req)
@@ -57,6 +60,16 @@ namespace Servers
                 u.Nick = nick;
             }
             return LoggedIn(u);
+        }
+
+        // A platform's id names the user bound to it (bind/google|apple); an unknown one a new user, bound to it.
+        static object LoginPlatform(Req req, string platform, string id, MainServerErrorCode required)
+        {
+            NeedOs(req);
+            if (string.IsNullOrEmpty(id)) throw new ApiError(required);
+            if (!LobbyRoutes.PlatformIds.TryGetValue(platform + id, out long userNo))
+                LobbyRoutes.PlatformIds[platform + id] = userNo = Store.NewUser(platform + id).UserNo;
+            return LoggedIn(Store.Users[userNo]);
         }
 
         static object LoggedIn(User u)

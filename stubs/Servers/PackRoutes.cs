@@ -5,9 +5,9 @@
 // for the candy the client shows (902 boosterRightOffOpenCandy per started boosterRightOffOpenTime minutes); a
 // free or tile pack is ready again gainCoolTime after it opens; a tile pack costs the tier's 301
 // needTilePointForReward tile points; every user holds one free, one huge-free and one tile pack; an ad counts
-// toward its own 801 limit and the daily total (73) until midnight or gainCoolTime; an ad pack (70) gives the
-// free pack's (100) contents, an ad slot (71) opens the ad slots, a card reset (72) moves the shop card to the
-// next card of its rarity.
+// toward its own 801 limit and the daily total (73) until midnight, and the next ad of a limit waits its
+// gainCoolTime after the last; an ad pack (70) gives the free pack's (100) contents, an ad slot (71) opens the
+// ad slots, a card reset (72) moves the shop card to the next card of its rarity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -122,16 +122,23 @@ namespace Servers
                 yield return Tables.Int(card, "advertisementRarityLimitLink");
         }
 
+        // An ad is refused past its limits' counts and before their next ad time.
+        static void CheckAdLimits(User u, int ad, int shopCardIdx)
+        {
+            foreach (int limit in AdLimits(u, ad, shopCardIdx))
+            {
+                ShopItemLimit l = ShopRoutes.LimitOf(u, limit);
+                if (l.Count >= Tables.Int(Rewards.Row(801, limit), "ableToGainCount")) throw new ApiError(MainServerErrorCode.ItemLimitReached);
+                if (l.NextAdTime > Http.Now) throw new ApiError(MainServerErrorCode.NotAvailableThisTime);
+            }
+        }
+
         static object AdsStart(Req req)
         {
             User u = req.User;
             int ad = req.Int("adsTableNo");
             if (Rewards.Row(801, ad) == null) throw new ApiError(MainServerErrorCode.InvalidShopItemTableNo);
-            foreach (int limit in AdLimits(u, ad, req.Int("shopCardIdx")))
-            {
-                ShopItemLimit l = ShopRoutes.LimitOf(u, limit);
-                if (l.Count >= Tables.Int(Rewards.Row(801, limit), "ableToGainCount")) throw new ApiError(MainServerErrorCode.ItemLimitReached);
-            }
+            CheckAdLimits(u, ad, req.Int("shopCardIdx"));
             LobbyState s = LobbyState.Of(u);
             s.AdStarted = ad;
             s.AdCardIdx = req.Int("shopCardIdx");
@@ -145,13 +152,13 @@ namespace Servers
             LobbyState s = LobbyState.Of(u);
             int ad = req.Int("adsTableNo");
             if (s.AdStarted != ad) throw new ApiError(MainServerErrorCode.NotAvailableThisTime);
+            CheckAdLimits(u, ad, s.AdCardIdx);
             s.AdStarted = 0;
             foreach (int limit in AdLimits(u, ad, s.AdCardIdx))
             {
                 ShopItemLimit l = ShopRoutes.LimitOf(u, limit);
                 l.Count++;
-                long cool = CoolTime(limit);
-                if (cool > 0) l.ResetTime = Http.Now + cool;
+                l.NextAdTime = Http.Now + CoolTime(limit);
             }
             var g = new Grant();
             Dictionary<string, object> reply;

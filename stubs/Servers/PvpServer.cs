@@ -567,6 +567,7 @@ namespace Servers
                     BattleResult counted = u.BattleResults.FirstOrDefault(b => b.BattleType == room.Mode && b.ResultType == (int)result);
                     if (counted == null) u.BattleResults.Add(counted = new BattleResult { BattleType = room.Mode, ResultType = (int)result });
                     counted.Count++;
+                    Rewards.CountBattle(u, room.Mode, result == QUADABEX.GameResult.Win);
                 }
                 replies[s] = new Response
                 {

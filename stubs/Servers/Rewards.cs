@@ -2,7 +2,8 @@
 // share it), read from the same tables the client loads. Where the server would decide, the plainest choice:
 // a pack gives its tier's lowest gold and candy (402 gainGoldMin, gainCandyMin) and, for each rarity, its
 // appearCardCount copies of the lowest-numbered unit card of that rarity (51); a reward of a card type picks
-// the same way; user levels follow 901's needExp as totals. No wealth cap is applied.
+// the same way; user levels follow 901's needExp as totals; a finished battle counts toward the battle quests
+// of its mode, and a win toward the win quests (a tutorial battle as a ladder one). No wealth cap is applied.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,6 +59,17 @@ namespace Servers
     {
         const int DirectionCard = 1;    // the client's DirectionType.Card
         public const int QuestReplay = 9, QuestCardCollection = 5;    // the client's QuestTargetType
+
+        // The quest types (the client's QuestTargetType) that a finished battle of a mode counts toward: every
+        // battle, and every win (0: none).
+        static readonly Dictionary<BattleModeType, int[]> s_battleQuests = new Dictionary<BattleModeType, int[]>
+        {
+            [BattleModeType.Ladder] = new[] { 10, 11 }, [BattleModeType.TutorialBattle] = new[] { 10, 11 },
+            [BattleModeType.Plunder] = new[] { 14, 15 }, [BattleModeType.PlunderNormal] = new[] { 14, 15 },
+            [BattleModeType.PlunderHard] = new[] { 14, 15 }, [BattleModeType.PlunderHell] = new[] { 14, 15 },
+            [BattleModeType.KingdomBattle] = new[] { 17, 18 }, [BattleModeType.KingdomTeamBattle] = new[] { 17, 18 },
+            [BattleModeType.FriendshipBattle] = new[] { 8, 0 }, [BattleModeType.KingdomFriendshipBattle] = new[] { 8, 0 },
+        };
 
         public static Dictionary<string, string> Row(int table, int no) => Tables.Rows(table).FirstOrDefault(r => Tables.Int(r, "no") == no);
 
@@ -189,6 +201,14 @@ namespace Servers
                 Quest q = QuestOf(u, Tables.Int(row, "no"));
                 if (!q.IsComplete) q.Count++;
             }
+        }
+
+        // Counts a finished battle of <mode> (BattleModeType), and a win, toward the quests of its types.
+        public static void CountBattle(User u, int mode, bool won)
+        {
+            if (!s_battleQuests.TryGetValue((BattleModeType)mode, out int[] types)) return;
+            CountQuest(u, types[0]);
+            if (won && types[1] > 0) CountQuest(u, types[1]);
         }
     }
 }

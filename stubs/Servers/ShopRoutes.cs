@@ -5,7 +5,7 @@
 // midnight; a card costs what the client shows (wealthValue + cardIncrease per copy already bought) up to
 // repeatCount copies; a cash (999) offer is never sold for nothing: shop/buy refuses it (CantBuyDirectly) and
 // only shop/cash/provide gives it, once, for a verified order; each limited 801 item (limitType > 0) has a
-// count that starts at 0 and resets at its reset time.
+// count that starts at 0 and resets at its reset time (midnight).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,8 @@ namespace Servers
 {
     public static class ShopRoutes
     {
+        const int WatchAdvertisement = 4;    // the client's ShopLimitType
+
         public class Order { public string Id, Token, Sku, TransactionId; public long UserNo; public int TableNo; public bool Verified, Provided; }
 
         public static readonly Dictionary<string, Order> Tokens = new Dictionary<string, Order>(), Orders = new Dictionary<string, Order>();
@@ -103,10 +105,18 @@ namespace Servers
             return l;
         }
 
+        // An ad limit (801 limitType WatchAdvertisement) counts until midnight too, but the client reads its
+        // resetTime as the time the next ad may be watched.
+        static bool IsAdLimit(int tableNo) => Tables.Int(Rewards.Row(801, tableNo), "limitType") == WatchAdvertisement;
+
         public static object LimitsJson(User u)
         {
             foreach (Dictionary<string, string> row in Tables.Rows(801).Where(r => Tables.Int(r, "limitType") > 0)) LimitOf(u, Tables.Int(row, "no"));
-            return u.ShopItemLimits.Select(l => new { userNo = u.UserNo, tableNo = l.TableNo, count = l.Count, resetTime = l.ResetTime.ToString() }).ToList();
+            return u.ShopItemLimits.Select(l => new
+            {
+                userNo = u.UserNo, tableNo = l.TableNo, count = l.Count,
+                resetTime = (IsAdLimit(l.TableNo) ? Math.Max(l.NextAdTime, Http.Now) : l.ResetTime).ToString(),
+            }).ToList();
         }
 
         #endregion

@@ -18,7 +18,7 @@ namespace Servers
     public class Item { public long No; public int TableNo; public long Quantity; public long ExpireTime; public long NextAvailableTime; }
     public class Quest { public int TableNo; public int DetailTableNo; public int Count; public bool IsComplete; public long NextRefreshTime; }
     public class BattleResult { public int BattleType; public int ResultType; public int Count; }
-    public class ShopItemLimit { public int TableNo; public int Count; public long ResetTime; }
+    public class ShopItemLimit { public int TableNo; public int Count; public long ResetTime; public long NextAdTime; }
 
     public class User
     {

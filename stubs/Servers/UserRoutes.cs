@@ -189,7 +189,8 @@ namespace Servers
             return reply;
         }
 
-        // The tutorial battle's result: counted among the user's battle results, its tiles added to tilePoint.
+        // The tutorial battle's result: counted among the user's battle results and toward the quests, its tiles
+        // added to tilePoint.
         static object TutorialResult(Req req)
         {
             User u = req.User;
@@ -197,6 +198,7 @@ namespace Servers
             BattleResult r = u.BattleResults.FirstOrDefault(b => b.BattleType == (int)BattleModeType.TutorialBattle && b.ResultType == type);
             if (r == null) u.BattleResults.Add(r = new BattleResult { BattleType = (int)BattleModeType.TutorialBattle, ResultType = type });
             r.Count++;
+            Rewards.CountBattle(u, (int)BattleModeType.TutorialBattle, type == (int)GameResult.Win || type == (int)GameResult.CastleWin);
             u.TilePoint += Math.Max(0, req.Int("tilePoint"));
             return new Dictionary<string, object> { ["battleResults"] = BattleResultsJson(u), ["tilePoint"] = u.TilePoint, ["wealth"] = WealthJson(u), ["packs"] = new object[0] };
         }

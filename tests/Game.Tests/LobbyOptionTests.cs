@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         // The account tab binds a Google account: not signed in, the player is told and nothing is bound;
-        // signed in, bind/google ties the account to the player, who goes back to log in with it.
+        // signed in, bind/google ties the account to the player, who goes back to log in with it, as itself.
         [Fact]
         public void GoogleAccountBindsOnlyWhenSignedIn()
         {
@@ -88,6 +88,18 @@ namespace Game.Tests
                 googleButton.Invoke(popup, null);
                 GSingleton<GlobalMessagePopup>.instance.Answer(true);
                 LobbySession.Wait(() => SceneChanger.nextScene == SceneList.Login);
+
+                // The Login view's request for the Google platform (LoginView.WaitingServerAuthKey) finds the player.
+                ulong loggedIn = 0;
+                GSingleton<LoginPlatformManager>.instance.GetAccountLoginInfo(info =>
+                {
+                    HTTPRequest login = new HTTPRequest("login/google");
+                    login.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
+                    login.EncodeStr("authCode", info[0]);
+                    NetSingleton<LoginHTTPHandler_Clone>.instance.SendRequest(login, (res, param) => loggedIn = res.DecodeUInt64("userNo"));
+                });
+                LobbySession.Wait(() => loggedIn != 0);
+                Assert.Equal(StorageUser.instance.userNo, loggedIn);
             }
             finally
             {

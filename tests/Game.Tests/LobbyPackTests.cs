@@ -12,7 +12,8 @@ using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J11 and J32: the booster page's packs and rewarded ads through GameInfoNetManager and AdManager.
+    // J11 and J32: the booster page's packs and rewarded ads through GameInfoNetManager and AdManager, and the
+    // test builds' pack and costume cheats.
     public class LobbyPackTests : LobbyTestBase
     {
         static ulong AddSlotPack(servers::Servers.User u, int idx)
@@ -115,7 +116,9 @@ namespace Game.Tests
             Assert.True(failed);
 
             Advertisement.testReady = true;
+            // The ad button shows (BoosterPackPage.RefreshAdPackState): an ad is allowed and its time has come.
             Assert.True(AdManager.AbleToShowAd(PJConst.ADS_SLOT_OPEN_TABLE_NO, out next));
+            Assert.True(GSingleton<ServerTimeManager>.instance.IsTimeOver(ServerType.kLobby, next));
             bool rewarded = false;
             net.RequestAdsStart(PJConst.ADS_SLOT_OPEN_TABLE_NO, () =>
                 AdManager.ShowRewardedAd(() => net.RequestAdsReward(PJConst.ADS_SLOT_OPEN_TABLE_NO, () => rewarded = true), () => Assert.Fail("no ad")));
@@ -124,6 +127,34 @@ namespace Game.Tests
             Assert.True(StorageUser.instance.IsOpenAdsSlotByIdx(1));
             Assert.Equal(1, StorageUser.instance.GetShopItemLimitData(PJConst.ADS_SLOT_OPEN_TABLE_NO).count);
             Assert.Equal(1, StorageUser.instance.GetShopItemLimitData(73).count);
+
+            // The next ad of the kind waits its 801 gainCoolTime, and the server refuses it before then.
+            Assert.True(AdManager.AbleToShowAd(PJConst.ADS_SLOT_OPEN_TABLE_NO, out next));
+            Assert.False(GSingleton<ServerTimeManager>.instance.IsTimeOver(ServerType.kLobby, next));
+            net.RequestAdsStart(PJConst.ADS_SLOT_OPEN_TABLE_NO, () => Assert.Fail("started"));
+            LobbySession.Settle();
+            LobbySession.AssertRefused(MainServerErrorCode.NotAvailableThisTime);
+        }
+
+        // The test builds' //GetPack puts the pack in the booster page's first slot (1), and //GetSpecialAll
+        // gives the costume looks of the owned cards, which a card then wears.
+        [Fact]
+        public void CheatPackAndCostumesAreUsable()
+        {
+            LobbySession.LogIn();
+            StorageUser storage = StorageUser.instance;
+            CardData fighter = storage.GetCardDataByOriginTableNo(1);
+
+            GSingleton<CheatManager>.instance.UseCheatCode("//GetPack SilverPack Prologue");
+            LobbySession.Settle();
+            Assert.Equal(104, storage.GetBoosterPackData(1).tableNo);
+
+            GSingleton<CheatManager>.instance.UseCheatCode("//GetSpecialAll");
+            LobbySession.Settle();
+            Assert.NotNull(storage.GetSpecialData(fighter.cardNo, 2));
+            GSingleton<GameInfoNetManager>.instance.RequestUseUserSpecial(fighter.cardNo, 2, 1, () => { });
+            LobbySession.Settle();
+            Assert.Equal(2, fighter.tableNo);
         }
     }
 }

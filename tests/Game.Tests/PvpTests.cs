@@ -99,6 +99,28 @@ namespace Game.Tests
             Assert.Equal(had + battle.plunderSelectData.cardQty, stored.Cards.Where(c => c.TableNo == picked).Sum(c => c.Quantity));
         }
 
+        // A won ladder match counts toward the daily battle quest (quest 2, 601 questTargetType NormalBattleChallenge,
+        // two of its three battles played before) and the first win's quest; the reached daily quest then pays.
+        [Fact]
+        public void WonMatchCountsTowardTheQuests()
+        {
+            StartUp(NewNick(), true);
+            lock (Servers.Store.Lock)
+            {
+                StoredUser().Quests.Add(new Servers.Quest { TableNo = 2, DetailTableNo = 3, Count = 2 });
+            }
+            StartMatch(BattleModeType.Ladder);
+            Summon(LoadBattle());
+            Wait(() => _result != null);
+            Assert.Equal(GameResult.Win, _result);
+
+            bool paid = false;
+            GSingleton<GameInfoNetManager>.instance.RequestQuestReward(2, (item, items, products, fromPack) => paid = true);
+            Wait(() => paid);
+            Assert.True(GSingleton<StorageUser>.instance.GetQuestData(2).isComplete);
+            Assert.Equal(1, GSingleton<StorageUser>.instance.GetQuestData(1).count);
+        }
+
         // J31: an emoticon sent in battle comes back from the server to the battle's receiver.
         [Fact]
         public void EmoticonGoesThroughTheServer()
