@@ -7,17 +7,17 @@ public static class NetUtil
     /// <summary>
     /// Turns a server address and port into "scheme://IPv4:port/", ready for API paths to be
     /// appended, e.g. ("http://127.0.0.1", "8184") gives "http://127.0.0.1:8184/". A host name is
-    /// looked up first. An empty address, or a host that cannot be looked up, gives an empty
-    /// string.
+    /// looked up first. An empty or unreadable address (such as "http://" of an empty manual IP),
+    /// or a host that cannot be looked up, gives an empty string.
     /// </summary>
     public static string ResolveIPv4Address(string url, string port)
     {
-        if (string.IsNullOrEmpty(url))
+        Uri uri = null;
+        if (string.IsNullOrEmpty(url) || Uri.TryCreate(url, UriKind.Absolute, out uri) == false)
         {
             return string.Empty;
         }
 
-        Uri uri = new Uri(url);
         IPAddress address = null;
 
         if (IPAddress.TryParse(uri.Host, out address) == false)

@@ -46,6 +46,14 @@ namespace FENNODEX
                 popup.Initialize();
             }
             PopupBase._popupView = this.gameObject;
+
+            // The chat view sits under the root too; it wires its parts, buttons and fixed-phrase
+            // popup here, before the main view opens and unlocks it.
+            ChattingView chattingView = this.GetComponentInChildren<ChattingView>(true);
+            if (chattingView != null)
+            {
+                chattingView.Initialize();
+            }
         }
     }
 }

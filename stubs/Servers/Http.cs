@@ -60,6 +60,8 @@ namespace Servers
         public const int Login = 8181, Billing = 8183, Game = 8184, Replay = 8186, Coupon = 8700;
         // Ports this program hands out itself (in replies), not fixed by the client.
         public const int Assets = 8190, Message = 8191, Matchmaking = 8192;
+        // Where the engine stand-in's UNITY_WEB_HOSTS setting sends the notice hosts the client names (NoticeRoutes).
+        public const int Notices = 8194;
 
         class Route { public Handler Handler; public bool Keyed; }
 

@@ -1,7 +1,9 @@
 // Stands in for the Unity engine's service modules: Analytics (records nothing), Advertisements (never ready
 // unless a test sets Advertisement.testReady), Purchasing (a billing stand-in: every purchase is declined
 // unless a test sets UnityPurchasing.testPurchaseSucceeds), SocialPlatforms (not signed in unless a test sets
-// Social.testAuthenticated), AndroidJavaObject (no Java here), and the namespaces imported but unused.
+// Social.testAuthenticated), AndroidJavaObject (the device's side of the Java classes: PermissionChecker on a
+// device where the storage permission was granted; any other class does nothing), and the namespaces imported
+// but unused.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,10 +14,48 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
+        readonly PermissionChecker _permissionChecker;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            if (className == PermissionChecker.ClassName) _permissionChecker = new PermissionChecker();
+        }
+
+        public void Call(string methodName, params object[] args) => _permissionChecker?.Call(methodName, args);
+        public T Call<T>(string methodName, params object[] args) => _permissionChecker?.Call(methodName, args) is T result ? result : default;
         public void Dispose() { }
+    }
+
+    // com.beldevik.permission.PermissionChecker on a device where the storage permission was granted: Initialize
+    // names the GameObject its answers go to, HasPermission tells whether a permission is granted, and
+    // RequestPermission answers on the next frame through UnitySendMessage: OnAllow when granted, else OnDeny.
+    sealed class PermissionChecker
+    {
+        internal const string ClassName = "com.beldevik.permission.PermissionChecker";
+        static readonly HashSet<string> s_granted = new HashSet<string> { "android.permission.WRITE_EXTERNAL_STORAGE" };
+        string _objectName;
+
+        internal object Call(string methodName, object[] args)
+        {
+            switch (methodName)
+            {
+                case "Initialize": _objectName = (string)args[0]; return null;
+                case "HasPermission": return s_granted.Contains((string)args[0]);
+                case "RequestPermission":
+                    string answer = s_granted.Contains((string)args[0]) ? "OnAllow" : "OnDeny";
+                    PlayerLoop.Post(() => UnitySendMessage(_objectName, answer));
+                    return null;
+                default: return null;
+            }
+        }
+
+        // As the Java side's UnitySendMessage: every component of the named active object gets the message.
+        static void UnitySendMessage(string objectName, string methodName)
+        {
+            GameObject target = GameObject.Find(objectName);
+            if (target == null) return;
+            foreach (Component c in target.components.ToArray()) Messages.Send(c, methodName, "");
+        }
     }
 
     public static class Social

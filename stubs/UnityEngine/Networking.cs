@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's WWW, WWWForm and UnityEngine.Networking (UnityWebRequest) over HttpClient:
-// the request runs on a background task and isDone flips when it ends; no automatic decompression.
+// the request runs on a background task and isDone flips when it ends; no automatic decompression. The setting
+// UNITY_WEB_HOSTS ("host=address:port,...") sends a request for a listed host to that address, over plain HTTP.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +50,7 @@ namespace UnityEngine
                     else error = "Couldn't open file " + path;
                     return;
                 }
-                using var request = new HttpRequestMessage(method, url) { Content = content };
+                using var request = new HttpRequestMessage(method, MapHost(url)) { Content = content };
                 foreach (var h in requestHeaders)
                     if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && content != null)
                     {
@@ -76,6 +77,19 @@ namespace UnityEngine
         }
 
         public void Abort() => _cancel.Cancel();
+
+        // The address UNITY_WEB_HOSTS gives the URL's host, with the URL's path and query; else the URL itself.
+        static string MapHost(string url)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri)) return url;
+            foreach (string entry in (Environment.GetEnvironmentVariable("UNITY_WEB_HOSTS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] pair = entry.Split('=');
+                if (pair.Length == 2 && string.Equals(pair[0].Trim(), uri.Host, StringComparison.OrdinalIgnoreCase))
+                    return "http://" + pair[1].Trim() + uri.PathAndQuery;
+            }
+            return url;
+        }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable

@@ -1,3 +1,4 @@
+extern alias servers;
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -10,11 +11,14 @@ namespace Game.Tests
 {
     static class TestRun
     {
-        // Prefs and replays of a test run go to a folder of its own, not the user's.
+        // Prefs and replays of a test run go to a folder of its own, not the user's; the notice hosts the code
+        // names go to the stand-in servers.
         [ModuleInitializer]
         internal static void UseOwnDataPath()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+            Environment.SetEnvironmentVariable("UNITY_WEB_HOSTS", "maintenance.example=127.0.0.1:" + servers::Servers.Http.Notices
+                + ",review-state.example=127.0.0.1:" + servers::Servers.Http.Notices);
         }
     }
 }

@@ -36,6 +36,11 @@ namespace Game.Tests
         public void Dispose()
         {
             PlayerLoop.Reset();
+            // The settings as pjconfig gives them: the Login scene's tests change them as the player would.
+            PJConfigData config = GSingleton<PJConfigHandler>.instance.configData, loaded = PJConfigHandler.LoadConfig();
+            config.debugMode = loaded.debugMode;
+            config.devMode = loaded.devMode;
+            config.manualIP = loaded.manualIP;
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _previousPath);
             if (Directory.Exists(_dataPath))
             {
@@ -122,6 +127,65 @@ namespace Game.Tests
             Assert.Equal((int)SceneList.Login, SceneManager.GetActiveScene().buildIndex);
         }
 
+        // The debug screen's Manual button on a device that has no address kept yet shows the address field;
+        // the servers have no address until one is entered.
+        [Fact]
+        public void ManualServerWithoutAddressShowsItsField()
+        {
+            LoadLogin();
+            Assert.False(LoginPart("10/3/1").activeSelf);
+
+            EventDelegate.Execute(LoginPart("10/3").GetComponent<UIButton>().onClick);
+
+            Assert.True(LoginPart("10/3/1").activeSelf);
+            Assert.Equal("", GSingleton<PJConfigHandler>.instance.LoginServerURL);
+        }
+
+        // J2, debug build: the device has granted the storage permission, so the chain goes on to the terms;
+        // agreeing to both runs review, maintenance and version (debug builds skip their downloads and leave
+        // the log-in to the nick entry) with no popup.
+        [Fact]
+        public void DebugLogInChainGoesFromPermissionToTerms()
+        {
+            LoadLogin();
+            PlayerLoop.Run(5, () => LoginPart("2").activeSelf);
+            Assert.True(LoginPart("2").activeSelf);
+            Assert.False(LoginPart("3").activeSelf);
+
+            EventDelegate.Execute(LoginPart("2/3").GetComponent<UIButton>().onClick);
+            EventDelegate.Execute(LoginPart("2/4").GetComponent<UIButton>().onClick);
+
+            Assert.False(LoginPart("2").activeSelf);
+            Assert.True(PJPlayerPrefs.GetBool(PJConst.DID_AGREE_TERMS));
+            Assert.False(GSingleton<GlobalMessagePopup>.instance.isOpen);
+        }
+
+        // J2, release build: a returning guest's chain runs permission, terms (agreed before), review (a PC
+        // reads no notice), the maintenance notice, the version check and the previous platform, whose log-in
+        // reaches StartUp. The review notice an Android or iOS device reads says this version is not in review.
+        [Fact]
+        public void ReleaseLogInChainReachesStartUp()
+        {
+            GSingleton<PJConfigHandler>.instance.configData.debugMode = false;
+            string id = Guid.NewGuid().ToString("N");
+            servers::Servers.User guest;
+            lock (servers::Servers.Store.Lock) (guest = servers::Servers.Store.NewUser(id)).Nick = NewNick();
+            PJPlayerPrefs.SetBool(PJConst.DID_AGREE_TERMS, true);
+            EncryptedPlayerPrefs.SetString(PJConst.LOGIN_PLATFORM_KEY, LoginPlatformType.Guest.ToString());
+            EncryptedPlayerPrefs.SetString("LOGIN_GUEST_ID", id);
+            RegisterScenes();
+            LoadLogin();
+
+            PlayerLoop.Run(15, () => SceneManager.GetActiveScene().buildIndex == (int)SceneList.StartUp);
+            Assert.Equal((int)SceneList.StartUp, SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(guest.UserNo, (long)GSingleton<StorageUser>.instance.userNo);
+
+            bool? inReview = null;
+            new GameObject("Review").AddComponent<ReviewStateCheckComponent>().StartCoroutine("DownloadReviewStateData", (Action<bool>)(review => inReview = review));
+            PlayerLoop.Run(5, () => inReview != null);
+            Assert.False(inReview);
+        }
+
         private static string NewNick()
         {
             return "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -176,9 +240,13 @@ namespace Game.Tests
             });
         }
 
-        private static GameObject StartUpPart(string path)
+        private static GameObject StartUpPart(string path) => ViewPart<StartUpView>(path);
+
+        private static GameObject LoginPart(string path) => ViewPart<LoginView>(path);
+
+        private static GameObject ViewPart<TView>(string path) where TView : Component
         {
-            StartUpView view = UnityEngine.Object.FindObjectOfType<StartUpView>();
+            TView view = UnityEngine.Object.FindObjectOfType<TView>();
             Transform part = view == null ? null : view.transform.Find(path);
             return part == null ? null : part.gameObject;
         }
@@ -213,7 +281,30 @@ namespace Game.Tests
             });
         }
 
-        private static GameObject Part(GameObject root, string path, Type component = null)
+        // The Login scene, its view holding the parts it looks up: platform buttons, nick entry, terms,
+        // permission, server switches.
+        private static void LoadLogin()
+        {
+            SceneManager.RegisterScene((int)SceneList.Login, "Login", () =>
+            {
+                GameObject root = new GameObject("UI Root");
+                GameObject view = Part(root, "1_LoginView");
+                foreach (string path in new[] { "1/100/1/2", "1/100/1/3", "1/100/1/4", "1/100/2/2", "1/100/2/3", "2/1", "2/2", "2/3", "2/4", "3/1", "10/1", "10/2", "10/3", "12" })
+                    Part(view, path, typeof(UIButton));
+                foreach (string path in new[] { "1/100/2/1", "10/3/1", "11" })
+                    Part(view, path, typeof(UIInput));
+                Part(view, "1/100/2/4", typeof(UISprite));
+                Part(view, "1/100/2/2/Lock");
+                Part(view, "1/100/2/3/Lock");
+                Part(view, "10/10");
+                view.AddComponent<LoginView>();
+                root.AddComponent<LoginUIRoot>();
+            });
+            SceneChanger.ChangeScene(SceneList.Login, false);
+            PlayerLoop.Run(5, () => LoginPart("1") != null);
+        }
+
+        internal static GameObject Part(GameObject root, string path, Type component = null)
         {
             Transform parent = root.transform;
             foreach (string name in path.Split('/'))
