@@ -1,6 +1,6 @@
 // Stand-in for the game's main server (port 8184), the lobby's user part: decks and cards (select_deck, set_card,
 // card_level_up, costume/use, card/slot/extend), quests (user/quest, quest/reward, quest/replay/view), ranking and
-// profiles (ranking/user, get_another_user, emoticon/use), the nick change, push, account binding and friends, and
+// profiles (ranking/user, get_another_user, emoticon/use), the nick change (told to the user's kingdom chat), push, account binding and friends, and
 // item/use. Where the server would decide, the plainest choice the client accepts: a level-up costs what the
 // client shows (52 nextLevelExp cards, 53 nextUpgradeCost gold) and gives 53 upgradeEXP; a quest step gives its
 // 602 items and questClearExp, then moves to questLinkTableNo keeping its count, or is complete (a daily one until
@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QUADABEX;
+using Msg = MessageProtocol;
 
 namespace Servers
 {
@@ -254,6 +255,8 @@ namespace Servers
             if (!check.Ok()) throw new ApiError(MainServerErrorCode.NickHasProhibitedWord);
             Dictionary<string, string> price = Rewards.Row(801, Tables.Int(Tables.Init, "nickNameChangeCandy"));
             Rewards.Spend(u, Tables.Int(price, "wealthType"), Tables.Int(price, "wealthValue"));
+            if (u.KingdomNo != 0)
+                MessageServer.Raise(Msg.Target.KINGDOM, (ulong)u.KingdomNo, new Msg.Response { PacketType = Msg.PacketType.changeNickname, ChangeNicknameField = new Msg.Response.ChangeNickname { UserNo = (ulong)u.UserNo, BeforeNick = u.Nick, AfterNick = nick } });
             u.Nick = nick;
             return new { nick, wealth = UserRoutes.WealthJson(u) };
         }

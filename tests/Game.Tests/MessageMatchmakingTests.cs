@@ -173,6 +173,22 @@ namespace Game.Tests
             }
         }
 
+        // A nick change through the client's request reaches the kingdom's chat as MessageServerManager records it.
+        [Fact]
+        public void NickChangeReachesTheKingdomChat()
+        {
+            StartUp(++s_kingdomNo);
+            string before = GSingleton<StorageUser>.instance.userData.nickName, after = "n" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            StorageChatMessage chat = GSingleton<StorageChatMessage>.instance;
+
+            GSingleton<GameInfoNetManager>.instance.RequestNickSet(after, () => { });
+            PlayerLoop.Run(5, () => chat.GetChatMessageDataList(MessageProtocol.Target.KINGDOM).Any(m => m is KingdomSystemMessageData));
+
+            ChatMessageData told = Assert.IsType<KingdomSystemMessageData>(chat.GetChatMessageDataList(MessageProtocol.Target.KINGDOM).Single(m => m is KingdomSystemMessageData));
+            Assert.Equal(GSingleton<StorageUser>.instance.userNo, told.userNo);
+            Assert.Equal(string.Format(TableUIString.GetUIString(1005), before, after), told.message);
+        }
+
         // J19: a cheat typed into chat in a test build goes to the game server, which changes the stored user:
         // the client's wealth and the next get_user both show it.
         [Fact]
