@@ -4,7 +4,9 @@
 // sender as the store knows them and a per-group sequence and sent to every member; latency is echoed.
 // The HTTP side raises kingdom and donation events through Raise. Where the server would decide, the plainest
 // choice: an auto-assigned channel is the first below table 902's channelAutoJoinLimitCount, a kingdom group
-// takes only the kingdom's members.
+// takes only the kingdom's members; a chat outside 902's chattingStringLimitMin..Max characters is refused as
+// UnhandledRequest, and a message sent more than chattingOverlapCount times in chattingOverlapTimeLimit seconds
+// bans the user's chat for chattingBlockTime seconds (each chat refused meanwhile as RepeatChattingBan).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,14 +26,25 @@ namespace Servers
             public readonly HashSet<SioClient> Members = new HashSet<SioClient>();
         }
 
+        class ChatLog
+        {
+            public readonly List<(long At, string Message)> Sent = new List<(long, string)>();
+            public long BannedUntil;
+        }
+
         static readonly Dictionary<(Target, ulong), Group> s_groups = new Dictionary<(Target, ulong), Group>();
         // One sequence per group, shared with the matchmaking server: the client keeps both servers'
         // records of a group in one list keyed by sequence.
         static readonly Dictionary<(Target, ulong), ulong> s_sequences = new Dictionary<(Target, ulong), ulong>();
+        static readonly Dictionary<long, ChatLog> s_chatLogs = new Dictionary<long, ChatLog>();
 
         public static void Register()
         {
-            lock (Store.Lock) s_groups.Clear();
+            lock (Store.Lock)
+            {
+                s_groups.Clear();
+                s_chatLogs.Clear();
+            }
             Http.AddRaw(Http.Message, "socket.io/", ctx => SocketIo.Serve(ctx, c => { }, OnBinary, OnClose));
         }
 
@@ -118,6 +131,17 @@ namespace Servers
                 c.Emit("serverError", new { code = (int)MainServerErrorCode.InvalidTarget });
                 return;
             }
+            string message = chat.Message ?? "";
+            if (message.Length < Tables.Int(Tables.Init, "chattingStringLimitMin") || message.Length > Tables.Int(Tables.Init, "chattingStringLimitMax", int.MaxValue))
+            {
+                c.Emit("serverError", new { code = (int)MainServerErrorCode.UnhandledRequest });
+                return;
+            }
+            if (Banned(c.UserNo, message))
+            {
+                c.Emit("serverError", new { code = (int)MainServerErrorCode.RepeatChattingBan });
+                return;
+            }
             User u = c.User;
             Publish(target, no, new Response
             {
@@ -126,9 +150,23 @@ namespace Servers
                 {
                     Sender = new MessageProtocol.User { UserNo = (ulong)u.UserNo, Nick = u.Nick, Id = u.Id ?? "", Level = u.Level, Tier = u.Tier, LadderPoint = u.LadderPoint },
                     ReceiveGroup = new GroupInfo { Target = target, No = no },
-                    Message = chat.Message ?? "",
+                    Message = message,
                 },
             });
+        }
+
+        // True while the user's chat is banned; the ban starts when this message makes more than 902's
+        // chattingOverlapCount of its kind in the last chattingOverlapTimeLimit seconds.
+        static bool Banned(long userNo, string message)
+        {
+            Dictionary<string, string> init = Tables.Init;
+            long now = Http.Now;
+            if (!s_chatLogs.TryGetValue(userNo, out ChatLog log)) s_chatLogs[userNo] = log = new ChatLog();
+            log.Sent.RemoveAll(s => s.At <= now - Tables.Int(init, "chattingOverlapTimeLimit") * 1000L);
+            log.Sent.Add((now, message));
+            if (now >= log.BannedUntil && log.Sent.Count(s => s.Message == message) > Tables.Int(init, "chattingOverlapCount", int.MaxValue))
+                log.BannedUntil = now + Tables.Int(init, "chattingBlockTime") * 1000L;
+            return now < log.BannedUntil;
         }
 
         /// <summary>

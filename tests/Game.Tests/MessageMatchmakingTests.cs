@@ -189,6 +189,29 @@ namespace Game.Tests
             Assert.Equal(string.Format(TableUIString.GetUIString(1005), before, after), told.message);
         }
 
+        // Table 902's chat rules: a phrase sent more than chattingOverlapCount times within chattingOverlapTimeLimit
+        // seconds is refused, the client toasting the ban, and the next chat is refused too while the ban lasts.
+        [Fact]
+        public void RepeatedChatIsBanned()
+        {
+            StartUp();
+            // The toast's prefab (a blank placeholder here) with the panel, label and script it holds.
+            GameObject toast = Resources.Load<GameObject>("UIPrefab/ToastMessagePrefab");
+            toast.AddComponent<UIPanel>();
+            new GameObject("Label").AddComponent<UILabel>().transform.SetParent(toast.transform, false);
+            toast.AddComponent<ToastMessagePrefab>();
+            StorageChatMessage chat = GSingleton<StorageChatMessage>.instance;
+            int allowed = TableInitTable.GetChattingOverlapCount(1);
+
+            foreach (int detail in Enumerable.Repeat(2, allowed + 1).Append(3))
+                MonoSingleton<MessageServerManager>.instance.SendChat(MessageProtocol.Target.CHANNEL, FENNODEXUtil.MakeFixedChatStringAddPrefix(TableFixedChattingDetail.GetData(detail)));
+            Func<int> toasts = () => UnityEngine.Object.FindObjectsOfType<UILabel>().Count(l => l.text == TableMainServerError.GetMessage((int)MainServerErrorCode.RepeatChattingBan));
+            PlayerLoop.Run(5, () => toasts() == 2);
+
+            Assert.Equal(2, toasts());
+            Assert.Equal(allowed, chat.GetChatMessageDataList(MessageProtocol.Target.CHANNEL).Count(m => m.userNo == GSingleton<StorageUser>.instance.userNo));
+        }
+
         // J19: a cheat typed into chat in a test build goes to the game server, which changes the stored user:
         // the client's wealth and the next get_user both show it.
         [Fact]
