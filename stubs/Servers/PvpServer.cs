@@ -8,10 +8,11 @@
 // the store, since nothing reports it over HTTP.
 // Where the server would decide, the plainest choice the client accepts: where only one player came the
 // opponent is a stand-in that never plays; a summon spawns SpawnLeadMs after it arrives; a tile changes
-// TileChangeMs after the request (as a replay changes it); the first GameResult ends the match: a lost camp
-// loses, else more destroyed guardians win, else more tiles, else a draw; the winner gets WinLadderPoints and
-// WinGold, the loser loses WinLadderPoints, each gets its tiles as tile points (plus the tier's winner bonus);
-// a plunder pick gives one copy of a card of the loser's deck and no exchange gold.
+// TileChangeMs after the play time the request names (as a replay changes it); the first GameResult ends the
+// match, with the tile changes due by its play time made in the order they were sent (as the clients make
+// them): a lost camp loses, else more destroyed guardians win, else more tiles, else a draw; the winner gets
+// WinLadderPoints and WinGold, the loser loses WinLadderPoints, each gets its tiles as tile points (plus the
+// tier's winner bonus); a plunder pick gives one copy of a card of the loser's deck and no exchange gold.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,6 +65,7 @@ namespace Servers
             public ulong NextUnitSeq = 1;
             public readonly Dictionary<ulong, Unit> Units = new Dictionary<ulong, Unit>();
             public List<TeamDirection>[] Tiles; // per line, in TEAM_RIGHT's tile numbering (the clients send that)
+            public readonly List<(long At, int Line, int Tile, TeamDirection Team)> Changes = new List<(long, int, int, TeamDirection)>(); // made at the end
             public Seat CampLost;
             public bool Ended;
             public TeamDirection Winner;
@@ -473,7 +475,7 @@ namespace Servers
             });
         }
 
-        // Both clients ask for the same change; the first one makes it.
+        // Both clients ask for the same change; the first one plans it.
         static void TileChange(Room room, Seat seat, Request.TileChangeReq req)
         {
             Seat owner = room.Seats.FirstOrDefault(s => s.UserNo == req.OwnerUserNo);
@@ -482,15 +484,17 @@ namespace Servers
                 Error(seat, PacketType.TileChange, ErrorCode.TILECHANGE_FAILED);
                 return;
             }
-            if (room.Tiles[req.LineIdx][req.TileIdx] == owner.Team)
+            TeamDirection planned = room.Changes.Where(c => c.Line == req.LineIdx && c.Tile == req.TileIdx).Select(c => c.Team).DefaultIfEmpty(room.Tiles[req.LineIdx][req.TileIdx]).Last();
+            if (planned == owner.Team)
             {
                 Error(seat, PacketType.TileChange, ErrorCode.TILECHANGE_ALREADY_CHANGED);
                 return;
             }
-            room.Tiles[req.LineIdx][req.TileIdx] = owner.Team;
+            long changedTime = req.ChangeTime + TileChangeMs;
+            room.Changes.Add((changedTime, req.LineIdx, req.TileIdx, owner.Team));
             Broadcast(room, PacketType.TileChange, s => new Response
             {
-                TileChange = new Response.TileChangeAck { OwnerUserNo = req.OwnerUserNo, LineIdx = req.LineIdx, TileIdx = req.TileIdx, ChangedTime = req.ChangeTime + TileChangeMs },
+                TileChange = new Response.TileChangeAck { OwnerUserNo = req.OwnerUserNo, LineIdx = req.LineIdx, TileIdx = req.TileIdx, ChangedTime = changedTime },
             });
         }
 
@@ -537,6 +541,8 @@ namespace Servers
                 Error(seat, PacketType.GameResult, ErrorCode.GAMERESULT_FAILED);
                 return;
             }
+            // A change not yet due holds back those after it, as in the clients' queue.
+            foreach (var c in room.Changes.TakeWhile(c => c.At <= room.PlayMs)) room.Tiles[c.Line][c.Tile] = c.Team;
             Seat left = room.Seats[0], right = room.Seats[1];
             int Tiles(Seat s) => room.Tiles.Sum(line => line.Count(t => t == s.Team));
             Seat winner = room.CampLost != null ? room.Seats.First(s => s != room.CampLost)

@@ -21,6 +21,7 @@ namespace Game.Tests
         private readonly string _previousPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
         private GameResult? _result;
+        private int _tilePoint;
         private ulong _emoticonFrom;
 
         public PvpTests()
@@ -203,6 +204,29 @@ namespace Game.Tests
             Assert.Equal(_result, replay.recordData.result);
         }
 
+        // A tile change asked for in the match's last half second is due after the time-out: neither side makes
+        // it, so the server's count (the result's tile points, as the match is drawn) is the one the client shows.
+        [Fact]
+        public void ServerAndClientTileCountsAgree()
+        {
+            StartUp(NewNick(), true);
+            StartMatch(BattleModeType.Ladder);
+            MultiBattleManager battle = LoadBattle();
+            Wait(() => battle.battleTimer.leftTimeSecond < 0.5);
+
+            // As MultiBattleManager.RequestTileChange asks for a tile: the top line's middle one, which neither holds.
+            Protocol.Request req = new Protocol.Request();
+            req.TileChange = new Protocol.Request.TileChangeReq();
+            req.TileChange.OwnerUserNo = StorageBattle.instance.myUserNo;
+            req.TileChange.LineIdx = 0;
+            req.TileChange.TileIdx = GSingleton<StageManager>.instance.GetTileCount(LineType.Top) / 2;
+            req.TileChange.ChangeTime = battle.battleTimer.playTimeTicks / 10000L;
+            NetSingleton<PVPNetHandler_Clone>.instance.Send(Protocol.PacketType.TileChange, req);
+            Wait(() => _result != null);
+
+            Assert.Equal(battle.GetTileCount(StorageBattle.instance.alliesTeamDirection), _tilePoint);
+        }
+
         // Matching refused: a client without the served data version, a token no matchmaking issued, and
         // another protocol version.
         [Fact]
@@ -341,7 +365,11 @@ namespace Game.Tests
             Wait(() => MonoSingleton<BattleController>.instance.battleManager is MultiBattleManager);
             MultiBattleManager battle = (MultiBattleManager)MonoSingleton<BattleController>.instance.battleManager;
             _result = null;
-            battle.gameResultCallBack = (result, endTime, ladderPoint, shopItemNo, tilePoint, gold, mode) => _result = result;
+            battle.gameResultCallBack = (result, endTime, ladderPoint, shopItemNo, tilePoint, gold, mode) =>
+            {
+                _result = result;
+                _tilePoint = tilePoint;
+            };
             battle.receiveEmoticonCallBack = (userNo, no, idx) => _emoticonFrom = userNo;
             MultiFieldRoot root = NewFieldRoot<MultiFieldRoot>();
             root.PreLoadUnits();
