@@ -525,7 +525,7 @@ namespace IxviLio
                 }
                 else
                 {
-                    ReadData(received.buffer, readOffset, received.buffer_size - readBufferSize, ReadBodySuccess, received);
+                    ReadData(received.buffer, readOffset, received.buffer_size - readOffset, ReadBodySuccess, received);
                 }
             }
             else if (readBufferSize == 0)

@@ -3,6 +3,9 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using FENNODEX;
 using IxviLio;
 using QUADABEX;
@@ -227,6 +230,65 @@ namespace Game.Tests
             Assert.Equal(battle.GetTileCount(StorageBattle.instance.alliesTeamDirection), _tilePoint);
         }
 
+        // A body that comes in three reads arrives whole: the matching reply, through a relay that splits each
+        // body the PvP server sends.
+        [Fact]
+        public void BodySplitInThreeReadsArrivesWhole()
+        {
+            StartUp(NewNick(), true);
+            using (SplittingRelay relay = new SplittingRelay())
+            {
+                Protocol.Response reply = Match(IssueToken(BattleModeType.Ladder), relay.Port);
+
+                Assert.Equal(Protocol.ErrorCode.NONE_E, reply.Error);
+                Assert.Contains(reply.Matching.Users, u => u.UserNo == GSingleton<StorageUser>.instance.userNo);
+            }
+        }
+
+        // Between the client and the PvP stand-in: what the client sends goes on as it is; each packet the server
+        // sends goes on as its header, then its body in three writes 0.1 s apart.
+        private sealed class SplittingRelay : IDisposable
+        {
+            private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
+            private readonly TcpClient _server = new TcpClient();
+            private TcpClient _client;
+
+            public SplittingRelay()
+            {
+                _listener.Start();
+                Task.Run(async () =>
+                {
+                    _client = await _listener.AcceptTcpClientAsync();
+                    _client.NoDelay = true;
+                    await _server.ConnectAsync(IPAddress.Loopback, Servers.PvpServer.Port);
+                    NetworkStream toClient = _client.GetStream(), fromServer = _server.GetStream();
+                    _ = toClient.CopyToAsync(fromServer);
+                    byte[] header = new byte[10];
+                    while (true)
+                    {
+                        await fromServer.ReadExactlyAsync(header);
+                        byte[] body = new byte[Protocol.PacketHeader.Deserialize(header).Size];
+                        await fromServer.ReadExactlyAsync(body);
+                        await toClient.WriteAsync(header);
+                        for (int piece = 0; piece < 3; piece++)
+                        {
+                            await Task.Delay(100);
+                            await toClient.WriteAsync(body, body.Length * piece / 3, body.Length * (piece + 1) / 3 - body.Length * piece / 3);
+                        }
+                    }
+                });
+            }
+
+            public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
+
+            public void Dispose()
+            {
+                _listener.Stop();
+                _client?.Close();
+                _server.Close();
+            }
+        }
+
         // Matching refused: a client without the served data version, a token no matchmaking issued, and
         // another protocol version.
         [Fact]
@@ -329,11 +391,11 @@ namespace Game.Tests
         }
 
         // As MatchmakingServerManager takes successMatchmaking: the PvP address, the token and the battle mode.
-        private static void TakeMatch(string token, BattleModeType mode)
+        private static void TakeMatch(string token, BattleModeType mode, int port = Servers.PvpServer.Port)
         {
             ServerInfo serverInfo = new ServerInfo();
             serverInfo.server_ip = "127.0.0.1";
-            serverInfo.server_port = Servers.PvpServer.Port;
+            serverInfo.server_port = port;
             NetSingleton<PVPNetHandler_Clone>.instance.SetServerInfo(serverInfo);
             GSingleton<StorageUser>.instance.battleConnectToken = token;
             GSingleton<StorageBattle>.instance.battleMode = mode;
@@ -347,9 +409,9 @@ namespace Game.Tests
         }
 
         // The matching reply for a token, as the handler gives it to the popup.
-        private static Protocol.Response Match(string token)
+        private static Protocol.Response Match(string token, int port = Servers.PvpServer.Port)
         {
-            TakeMatch(token, BattleModeType.Ladder);
+            TakeMatch(token, BattleModeType.Ladder, port);
             Protocol.Response reply = null;
             NetSingleton<PVPNetHandler_Clone>.instance.StartInGame(res => reply = res);
             Wait(() => reply != null);
