@@ -3,6 +3,9 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using FENNODEX;
 using IxviLio;
 using QUADABEX;
@@ -21,6 +24,7 @@ namespace Game.Tests
         private readonly string _previousPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
         private GameResult? _result;
+        private int _tilePoint;
         private ulong _emoticonFrom;
 
         public PvpTests()
@@ -225,6 +229,88 @@ namespace Game.Tests
             Assert.Equal(_result, replay.recordData.result);
         }
 
+        // A tile change asked for in the match's last half second is due after the time-out: neither side makes
+        // it, so the server's count (the result's tile points, as the match is drawn) is the one the client shows.
+        [Fact]
+        public void ServerAndClientTileCountsAgree()
+        {
+            StartUp(NewNick(), true);
+            StartMatch(BattleModeType.Ladder);
+            MultiBattleManager battle = LoadBattle();
+            Wait(() => battle.battleTimer.leftTimeSecond < 0.5);
+
+            // As MultiBattleManager.RequestTileChange asks for a tile: the top line's middle one, which neither holds.
+            Protocol.Request req = new Protocol.Request();
+            req.TileChange = new Protocol.Request.TileChangeReq();
+            req.TileChange.OwnerUserNo = StorageBattle.instance.myUserNo;
+            req.TileChange.LineIdx = 0;
+            req.TileChange.TileIdx = GSingleton<StageManager>.instance.GetTileCount(LineType.Top) / 2;
+            req.TileChange.ChangeTime = battle.battleTimer.playTimeTicks / 10000L;
+            NetSingleton<PVPNetHandler_Clone>.instance.Send(Protocol.PacketType.TileChange, req);
+            Wait(() => _result != null);
+
+            Assert.Equal(battle.GetTileCount(StorageBattle.instance.alliesTeamDirection), _tilePoint);
+        }
+
+        // A body that comes in three reads arrives whole: the matching reply, through a relay that splits each
+        // body the PvP server sends.
+        [Fact]
+        public void BodySplitInThreeReadsArrivesWhole()
+        {
+            StartUp(NewNick(), true);
+            using (SplittingRelay relay = new SplittingRelay())
+            {
+                Protocol.Response reply = Match(IssueToken(BattleModeType.Ladder), relay.Port);
+
+                Assert.Equal(Protocol.ErrorCode.NONE_E, reply.Error);
+                Assert.Contains(reply.Matching.Users, u => u.UserNo == GSingleton<StorageUser>.instance.userNo);
+            }
+        }
+
+        // Between the client and the PvP stand-in: what the client sends goes on as it is; each packet the server
+        // sends goes on as its header, then its body in three writes 0.1 s apart.
+        private sealed class SplittingRelay : IDisposable
+        {
+            private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
+            private readonly TcpClient _server = new TcpClient();
+            private TcpClient _client;
+
+            public SplittingRelay()
+            {
+                _listener.Start();
+                Task.Run(async () =>
+                {
+                    _client = await _listener.AcceptTcpClientAsync();
+                    _client.NoDelay = true;
+                    await _server.ConnectAsync(IPAddress.Loopback, Servers.PvpServer.Port);
+                    NetworkStream toClient = _client.GetStream(), fromServer = _server.GetStream();
+                    _ = toClient.CopyToAsync(fromServer);
+                    byte[] header = new byte[10];
+                    while (true)
+                    {
+                        await fromServer.ReadExactlyAsync(header);
+                        byte[] body = new byte[Protocol.PacketHeader.Deserialize(header).Size];
+                        await fromServer.ReadExactlyAsync(body);
+                        await toClient.WriteAsync(header);
+                        for (int piece = 0; piece < 3; piece++)
+                        {
+                            await Task.Delay(100);
+                            await toClient.WriteAsync(body, body.Length * piece / 3, body.Length * (piece + 1) / 3 - body.Length * piece / 3);
+                        }
+                    }
+                });
+            }
+
+            public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
+
+            public void Dispose()
+            {
+                _listener.Stop();
+                _client?.Close();
+                _server.Close();
+            }
+        }
+
         // Matching refused: a client without the served data version, a token no matchmaking issued, and
         // another protocol version.
         [Fact]
@@ -327,11 +413,11 @@ namespace Game.Tests
         }
 
         // As MatchmakingServerManager takes successMatchmaking: the PvP address, the token and the battle mode.
-        private static void TakeMatch(string token, BattleModeType mode)
+        private static void TakeMatch(string token, BattleModeType mode, int port = Servers.PvpServer.Port)
         {
             ServerInfo serverInfo = new ServerInfo();
             serverInfo.server_ip = "127.0.0.1";
-            serverInfo.server_port = Servers.PvpServer.Port;
+            serverInfo.server_port = port;
             NetSingleton<PVPNetHandler_Clone>.instance.SetServerInfo(serverInfo);
             GSingleton<StorageUser>.instance.battleConnectToken = token;
             GSingleton<StorageBattle>.instance.battleMode = mode;
@@ -345,9 +431,9 @@ namespace Game.Tests
         }
 
         // The matching reply for a token, as the handler gives it to the popup.
-        private static Protocol.Response Match(string token)
+        private static Protocol.Response Match(string token, int port = Servers.PvpServer.Port)
         {
-            TakeMatch(token, BattleModeType.Ladder);
+            TakeMatch(token, BattleModeType.Ladder, port);
             Protocol.Response reply = null;
             NetSingleton<PVPNetHandler_Clone>.instance.StartInGame(res => reply = res);
             Wait(() => reply != null);
@@ -363,7 +449,11 @@ namespace Game.Tests
             Wait(() => MonoSingleton<BattleController>.instance.battleManager is MultiBattleManager);
             MultiBattleManager battle = (MultiBattleManager)MonoSingleton<BattleController>.instance.battleManager;
             _result = null;
-            battle.gameResultCallBack = (result, endTime, ladderPoint, shopItemNo, tilePoint, gold, mode) => _result = result;
+            battle.gameResultCallBack = (result, endTime, ladderPoint, shopItemNo, tilePoint, gold, mode) =>
+            {
+                _result = result;
+                _tilePoint = tilePoint;
+            };
             battle.receiveEmoticonCallBack = (userNo, no, idx) => _emoticonFrom = userNo;
             MultiFieldRoot root = NewFieldRoot<MultiFieldRoot>();
             root.PreLoadUnits();
