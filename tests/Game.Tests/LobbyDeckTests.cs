@@ -4,7 +4,6 @@ using FENNODEX;
 using QUADABEX;
 using Xunit;
 using Costume = servers::Servers.Costume;
-using DeckCard = servers::Servers.DeckCard;
 using Store = servers::Servers.Store;
 
 namespace Game.Tests
@@ -12,16 +11,16 @@ namespace Game.Tests
     // J10: the deck view's requests through GameInfoNetManager, from the stand-in into StorageUser.
     public class LobbyDeckTests : LobbyTestBase
     {
-        // A deck is chosen, a card won later fills its empty slot, and a card with enough copies and gold
-        // levels up; the storage the deck view reads holds each result.
+        // A deck is chosen, the new user's card that no deck holds (902 gives more cards than a deck takes) is
+        // set in its last slot, and a card with enough copies and gold levels up; the storage the deck view reads
+        // holds each result.
         [Fact]
         public void DeckAndCardChangesReachTheStorage()
         {
-            ulong knight = 0, fighter = 0;
+            ulong spare = 0, fighter = 0;
             LobbySession.LogIn(u =>
             {
-                foreach (var deck in u.Decks) deck.Cards[7] = new DeckCard();
-                knight = (ulong)u.Cards.First(c => c.TableNo == 105).No;
+                spare = (ulong)u.Cards.First(c => u.Decks.All(d => d.Cards.All(k => k.CardNo != c.No))).No;
                 fighter = (ulong)u.Cards.First(c => c.TableNo == 1).No;
                 u.Cards.First(c => c.TableNo == 1).Quantity = 10;
             });
@@ -31,9 +30,9 @@ namespace Game.Tests
             LobbySession.Settle();
             Assert.Equal(2, StorageUser.instance.userData.privateUserData.selectedDeckNo);
 
-            net.RequestSetCardInDeck(2, 8, knight, (deckIdx, slot, cardNo) => StorageUser.instance.GetDeckData(deckIdx).SetCardUnitNoInDeck(slot - 1, cardNo));
+            net.RequestSetCardInDeck(2, 8, spare, (deckIdx, slot, cardNo) => StorageUser.instance.GetDeckData(deckIdx).SetCardUnitNoInDeck(slot - 1, cardNo));
             LobbySession.Settle();
-            Assert.Equal(knight, StorageUser.instance.GetDeckData(2).cardUnitNoList[7]);
+            Assert.Equal(spare, StorageUser.instance.GetDeckData(2).cardUnitNoList[7]);
 
             CardData levelled = null;
             net.RequestCardLevelUp(fighter, card => levelled = card);

@@ -22,8 +22,9 @@ namespace Game.Tests
             return (ulong)p.No;
         }
 
-        // A won pack is unlocked and opened; the free and tile packs open too. Each pack's tier contents
-        // (402 row 1: 10 gold, 1 candy, 3 rarity-1 and 1 rarity-2 cards) land in the storage.
+        // A won pack is unlocked, which starts its 801 cool time and the booster page's unlock push (1501 row 4,
+        // naming the pack), and opened early for the candy the page shows; the free and tile packs open too. Each
+        // pack's tier contents (402 row 1: 10 gold, 1 candy, 3 rarity-1 and 1 rarity-2 cards) land in the storage.
         [Fact]
         public void PacksOpenIntoTheStorage()
         {
@@ -37,12 +38,22 @@ namespace Game.Tests
             StorageUser storage = StorageUser.instance;
             CardData fighter = storage.GetCardDataByOriginTableNo(1);
 
-            net.RequestBoosterPackUnlock(packNo, data => storage.SetBoosterPackData(data));
+            TimeSpan wait = TimeSpan.Zero;
+            bool pushed = false;
+            net.RequestBoosterPackUnlock(packNo, data =>
+            {
+                storage.SetBoosterPackData(data);
+                wait = Util.ConvertUnixTimeToDateTime(data.openTime) - GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby);
+                pushed = FENNODEXUtil.AddLocalPushData(4, (int)wait.TotalMilliseconds, TableShopItem.GetData(data.tableNo).name);
+            });
             LobbySession.Settle();
             Assert.True(storage.GetBoosterPackData(1).isUnlocked);
+            Assert.True(pushed);
+            Assert.InRange(wait.TotalSeconds, 1, TableShopItem.GetData(104).gainCoolTime + 1);
+            int cost = FENNODEXUtil.GetPackImmediatelyOpenCost(wait.TotalMinutes);
 
             int opened = 0;
-            net.RequestBoosterPackOpen(packNo, false, (tableNo, products, fromPack, buffs) =>
+            net.RequestBoosterPackOpen(packNo, true, (tableNo, products, fromPack, buffs) =>
             {
                 Assert.Equal(104, tableNo);
                 Assert.Equal(4, fromPack.Count);
@@ -53,7 +64,8 @@ namespace Game.Tests
             Assert.Equal(4, fighter.quantity);
             Assert.Equal(2, storage.GetCardDataByOriginTableNo(5).quantity);
             Assert.Equal(1010UL, storage.gold);
-            Assert.Equal(101UL, storage.candy);
+            // Paid, and no more than the page showed (the server counts the time left a moment later).
+            Assert.InRange(storage.candy, 101UL - (ulong)cost, 100UL);
 
             net.RequestFreeBoosterPackOpen(storage.freePackDictionary.Keys.First(), (tableNo, products, fromPack, buffs) => opened++);
             LobbySession.Settle();

@@ -1,6 +1,8 @@
 extern alias servers;
+using System.Reflection;
 using FENNODEX;
 using QUADABEX;
+using UnityEngine;
 using Xunit;
 using Quest = servers::Servers.Quest;
 
@@ -9,15 +11,16 @@ namespace Game.Tests
     // J14 and J15: achievements, daily quests and event quests claimed through GameInfoNetManager.
     public class LobbyQuestTests : LobbyTestBase
     {
-        // A reached achievement step pays its reward and exp and moves to its next step; the month's event
-        // quest is open and its daily quest, once reached, pays and closes until midnight.
+        // A reached achievement step pays both rewards the achievements view reads (gold and candy) and exp and
+        // moves to its next step; the month's event quest is open, its daily event quest lights the main view's
+        // event badge and, once claimed, pays, closes until midnight and puts the badge out.
         [Fact]
         public void ReachedQuestsPayTheirRewards()
         {
             LobbySession.LogIn(u =>
             {
                 u.Quests.Add(new Quest { TableNo = 1, DetailTableNo = 1, Count = 1 });
-                u.Quests.Add(new Quest { TableNo = 2, DetailTableNo = 3, Count = 3 });
+                u.Quests.Add(new Quest { TableNo = 4, DetailTableNo = 5, Count = 1 });
             });
             GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
             StorageUser storage = StorageUser.instance;
@@ -27,15 +30,20 @@ namespace Game.Tests
             LobbySession.Settle();
             Assert.Equal(WealthType.Gold, reward.wealthType);
             Assert.Equal(1100UL, storage.gold);
+            Assert.Equal(110UL, storage.candy);
             Assert.Equal(10, storage.exp);
             Assert.Equal(2, storage.GetQuestData(1).detailTableNo);
 
             EventData quest = Assert.Single(GSingleton<StorageEvent>.instance.GetOpenedEventQuestList());
             int questNo = TableEventQuest.GetData(quest.increase).questTableLink;
+            ContentsMainView main = new GameObject("main").AddComponent<ContentsMainView>();
+            MethodInfo badge = typeof(ContentsMainView).GetMethod("CheckTopRightMenuNewIcon", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)badge.Invoke(main, new object[] { ContentsMainView.TopRight.kEventQuestButton }));
             net.RequestQuestReward(questNo, (item, items, products, fromPack) => { });
             LobbySession.Settle();
             Assert.Equal(1200UL, storage.gold);
             Assert.True(storage.GetQuestData(questNo).isComplete);
+            Assert.False((bool)badge.Invoke(main, new object[] { ContentsMainView.TopRight.kEventQuestButton }));
         }
 
         // J30's watch button: a watched replay counts toward the replay achievement (601 questTargetType Replay).

@@ -1,11 +1,8 @@
-extern alias servers;
 using System;
+using System.Linq;
 using FENNODEX;
 using QUADABEX;
 using Xunit;
-using Http = servers::Servers.Http;
-using Item = servers::Servers.Item;
-using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
@@ -13,8 +10,8 @@ namespace Game.Tests
     // StorageUser, and the daily candy buff used through item/use.
     public class LobbyShopTests : LobbyTestBase
     {
-        // The offers load, a pack bought with candy opens into the storage, and a bought boost becomes an
-        // applied buff.
+        // The offers load (a card offer for each rarity of 804), a pack bought with candy opens into the storage,
+        // and a bought boost becomes an applied buff.
         [Fact]
         public void BoughtOffersReachTheStorage()
         {
@@ -25,7 +22,7 @@ namespace Game.Tests
             net.RequestShopInfo(() => { });
             LobbySession.Settle();
             Assert.NotNull(GSingleton<StorageShop>.instance.GetShopItemPackData(1001));
-            Assert.Equal(4, GSingleton<StorageShop>.instance.GetShopCardCount());
+            Assert.Equal(TableShopCardData.GetSheet().Count, GSingleton<StorageShop>.instance.GetShopCardCount());
 
             int packCards = 0;
             net.RequestShopBuy(1001, null, (products, fromPack) => packCards = fromPack.Count);
@@ -50,12 +47,18 @@ namespace Game.Tests
             Assert.Equal(6, storage.GetCardDataByOriginTableNo(offer.cardTableNo).quantity);
         }
 
-        // J13: a daily candy item held is shown as claimable (DailyRewardBuff's test), pays its candy once used,
-        // and is not claimable again until its next time.
+        // J13: the daily candy item, bought as a buff offer of the player's tier (the shop view's 301
+        // shopBuffFixedData), is shown as claimable (DailyRewardBuff's test), pays its candy once used, and is not
+        // claimable again until its next time.
         [Fact]
         public void DailyCandyIsClaimedOnce()
         {
-            LobbySession.LogIn(u => u.Items.Add(new Item { No = Store.NextNo(), TableNo = 1005, Quantity = 1, ExpireTime = Http.Now + 86400000, NextAvailableTime = Http.Now }));
+            LobbySession.LogIn();
+            int offer = TableLadderTier.GetData((int)StorageUser.instance.userData.tier).shopBuffFixedDataList.Single(no => TableShopItemPack.GetData(no).shopItemLinkList.Contains(1005));
+            GSingleton<GameInfoNetManager>.instance.RequestShopBuy(offer, null, (products, fromPack) => { });
+            LobbySession.Settle();
+            ulong candy = 100UL - (ulong)TableShopItemPack.GetData(offer).wealthValue;
+            Assert.Equal(candy, StorageUser.instance.candy);
             BuffData buff = Assert.Single(GSingleton<BuffDataManager>.instance.GetAppliedBuffDataList());
             Assert.Equal(ShopBuffType.DailyCandy, buff.buffType);
             Func<bool> claimable = () => GSingleton<ServerTimeManager>.instance.IsTimeOver(ServerType.kLobby, Util.ConvertUnixTimeToDateTime(buff.nextAvailableTime));
@@ -63,7 +66,7 @@ namespace Game.Tests
 
             GSingleton<GameInfoNetManager>.instance.RequestItemUse(buff.shopItemTableData.no, () => { });
             LobbySession.Settle();
-            Assert.Equal(110UL, StorageUser.instance.candy);
+            Assert.Equal(candy + 10, StorageUser.instance.candy);
             Assert.False(claimable());
         }
 

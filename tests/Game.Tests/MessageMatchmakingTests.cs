@@ -291,7 +291,16 @@ namespace Game.Tests
             StorageChatMessage chat = GSingleton<StorageChatMessage>.instance;
             PlayerLoop.Run(5, () => chat.GetChatMessageData(MessageProtocol.Target.KINGDOM, seq) != null);
             RequestBattleMessageData request = Assert.IsType<RequestBattleMessageData>(chat.GetChatMessageData(MessageProtocol.Target.KINGDOM, seq));
-            MonoSingleton<MatchmakingServerManager>.instance.RequestCustomizedKingdomMatchAccept(request.battleModeType, request.channel, request.battleToken, request.sequence);
+            // The chat's battle request item (its message part 10, its accept button 21) shows the offer by the
+            // sender's nick and accepts it.
+            RequestBattleChatItem item = new GameObject("request").AddComponent<RequestBattleChatItem>();
+            UILabel message = new GameObject("10").AddComponent<UILabel>();
+            message.transform.SetParent(item.transform);
+            new GameObject("21").AddComponent<UIButton>().transform.SetParent(item.transform);
+            item.Initialize();
+            item.SetData(request);
+            Assert.StartsWith(request.nickName + " ", message.text);
+            EventDelegate.Execute(item.GetComponentInChildren<UIButton>().onClick);
 
             MatchmakingProtocol.Response.SuccessMatchmaking mine = WaitFor(MatchmakingProtocol.PacketType.successMatchmaking).SuccessMatchmakingField;
             Assert.Null(chat.GetChatMessageData(MessageProtocol.Target.KINGDOM, seq));
