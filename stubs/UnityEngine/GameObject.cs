@@ -110,7 +110,8 @@ namespace UnityEngine
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => Walk(includeInactive).OfType<T>().FirstOrDefault();
+        // The object itself is searched whether it is active or not, as in Unity.
+        public T GetComponentInChildren<T>(bool includeInactive = false) => components.Concat(Walk(includeInactive)).OfType<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Walk(includeInactive).OfType<T>().ToArray();
 
         // Components of this object and its descendants, depth first; inactive objects only when asked.
