@@ -161,14 +161,15 @@ namespace Servers
         #region Tutorial
 
         // Records the furthest step reached and gives that step's rewards (table 702: tutorialReward0..2 as
-        // wealth types with their counts, tutorialSeasonPromotion as a tier).
+        // wealth types with their counts, tutorialSeasonPromotion as a tier); a step 702 doesn't hold is refused.
         static object TutorialComplete(Req req)
         {
             User u = req.User;
             int tableNo = req.Int("tableNo");
             var reply = new Dictionary<string, object>();
             Dictionary<string, string> row = Tables.Rows(702).FirstOrDefault(r => Tables.Int(r, "no") == tableNo);
-            if (row != null && tableNo > u.CompletedTutorial)
+            if (row == null) throw new ApiError(MainServerErrorCode.InvalidTutorialTableNo);
+            if (tableNo > u.CompletedTutorial)
             {
                 for (int i = 0; i < 3; i++)
                 {
