@@ -84,8 +84,7 @@ namespace Game.Tests
         }
 
         // J4: the StartUp scene fetches the bundle address and the table key, loads the user from
-        // get_user, then goes on to the tutorial check: a new player is offered the tutorial, or (with
-        // no tutorial sections in the tables) goes on to the synopsis.
+        // get_user, then goes on to the tutorial check: a new player is offered the tutorial.
         [Fact]
         public void StartUpFillsTheUserFromGetUser()
         {
@@ -94,7 +93,7 @@ namespace Game.Tests
             RegisterScenes();
 
             StorageUser user = GSingleton<StorageUser>.instance;
-            Func<bool> tutorialChecked = () => SceneChanger.nextScene == SceneList.Synopsis || (StartUpPart("100") != null && StartUpPart("100").activeSelf);
+            Func<bool> tutorialChecked = () => StartUpPart("100") != null && StartUpPart("100").activeSelf;
             RunStartUp(() => user.userData != null && user.userData.nickName == nick && tutorialChecked());
 
             Assert.True(tutorialChecked());
@@ -122,13 +121,13 @@ namespace Game.Tests
             Assert.Equal((int)SceneList.Login, SceneManager.GetActiveScene().buildIndex);
         }
 
-        private static string NewNick()
+        internal static string NewNick()
         {
             return "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
         // Sent as LoginView sends its log-in requests.
-        private static HTTPResponse LogIn(string type, string field, string value)
+        internal static HTTPResponse LogIn(string type, string field, string value)
         {
             HTTPRequest request = new HTTPRequest(type);
             request.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
@@ -137,7 +136,7 @@ namespace Game.Tests
         }
 
         // As LoginView.ResponseLogin keeps the session.
-        private static void UseLogIn(HTTPResponse login)
+        internal static void UseLogIn(HTTPResponse login)
         {
             GSingleton<StorageUser>.instance.userNo = login.DecodeUInt64("userNo");
             GSingleton<StorageUser>.instance.key = login.DecodeStr("key");
@@ -162,7 +161,7 @@ namespace Game.Tests
         }
 
         // Runs the StartUp scene as the player would, agreeing to the download it asks for.
-        private static void RunStartUp(Func<bool> until)
+        internal static void RunStartUp(Func<bool> until)
         {
             SceneChanger.ChangeScene(SceneList.StartUp);
             PlayerLoop.Run(20, () =>
@@ -176,7 +175,7 @@ namespace Game.Tests
             });
         }
 
-        private static GameObject StartUpPart(string path)
+        internal static GameObject StartUpPart(string path)
         {
             StartUpView view = UnityEngine.Object.FindObjectOfType<StartUpView>();
             Transform part = view == null ? null : view.transform.Find(path);
@@ -184,7 +183,7 @@ namespace Game.Tests
         }
 
         // The scenes a log-in leads through, holding the parts their views look up.
-        private static void RegisterScenes()
+        internal static void RegisterScenes()
         {
             SceneManager.RegisterScene((int)SceneList.Login, "Login", null);
             SceneManager.RegisterScene((int)SceneList.Synopsis, "Synopsis", null);
@@ -213,7 +212,7 @@ namespace Game.Tests
             });
         }
 
-        private static GameObject Part(GameObject root, string path, Type component = null)
+        internal static GameObject Part(GameObject root, string path, Type component = null)
         {
             Transform parent = root.transform;
             foreach (string name in path.Split('/'))

@@ -4,10 +4,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using FENNODEX;
 using Protocol;
 using QUADABEX;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +24,7 @@ namespace Game.Tests
         private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"));
         private readonly List<InGameSummonDataBase> _drawnUnits = new List<InGameSummonDataBase>();
         private readonly List<TeamDirection> _tileChanges = new List<TeamDirection>();
+        private readonly List<int> _steps = new List<int>();
         private GameResult? _result;
         private int _gainLadderPoint;
         private BattleModeType _resultMode;
@@ -106,13 +109,13 @@ namespace Game.Tests
             }
         }
 
-        // After the tutorial's last section (here: the battle tutorial skipped at StartUp), the
-        // battle is Training against an AI of the player's tier; the AI summons, its units fight and
-        // take tiles, and at time-out the tiles decide a result kept on this side.
+        // From the tutorial's Section15 on, the battle is Training against an AI of the player's
+        // tier; the AI summons, its units fight and take tiles, and at time-out the tiles decide a
+        // result kept on this side.
         [Fact]
         public void TrainingBattleEndsInALocalResult()
         {
-            StartUp(TutorialSkipType.SkipBattleTutorial);
+            StartUp(TutorialSkipType.Section15);
             SingleBattleManager battle = StartBattle();
             PlayerLoop.Run(10, () => _result != null);
 
@@ -130,13 +133,13 @@ namespace Game.Tests
             Assert.True(StorageBattle.instance.isEndDirection);
         }
 
-        // Before the tutorial's last section, a new player who takes the battle tutorial at StartUp
-        // fights the tutorial AI; the result goes to the server as tutorial/result, whose answer
-        // is stored and handed to the result view.
+        // Between the battle tutorial (Section4) and Section15, a player fights the tutorial AI;
+        // the result goes to the server as tutorial/result, whose answer is stored and handed to
+        // the result view.
         [Fact]
         public void TutorialBattleSendsItsResultToTheServer()
         {
-            StartUp(TutorialSkipType.Section1);
+            StartUp(TutorialSkipType.Section7);
             SingleBattleManager battle = StartBattle();
             PlayerLoop.Run(15, () => _result != null);
 
@@ -150,12 +153,72 @@ namespace Game.Tests
             Assert.Equal(battle.GetTileCount(StorageBattle.instance.alliesTeamDirection), stored.TilePoint);
         }
 
+        // J5: a new player is offered the tutorial at start-up and proceeds to the battle, whose Section1
+        // steps run in turn as the player taps them through: 204-208 pick and summon two cards on the
+        // lower lane, the last once its delay has brought the mana. The first battle's result stays
+        // on this side; the result guide is saved and goes home, where the lobby's guide runs on to
+        // the booster page and is saved. The next start-up goes to the Lobby without the choice.
+        [Fact]
+        public void NewPlayerWhoProceedsPlaysTheTutorialIntoTheLobby()
+        {
+            TutorialProcessInfo tutorial = StartUpToTheChoice("100/1");
+            Assert.Equal(SceneList.SingleInGame, SceneChanger.nextScene);
+            PlayerLoop.Run(15, () => SceneChanger.curScene == SceneList.SingleInGame);
+
+            // The Loading scene released the cached loads that the unit preload reads.
+            GiveUnitPrefabsControllers();
+            StartBattle();
+            Assert.Equal(Start(TutorialSkipType.Section1), tutorial.currentTutorialTableNo);
+            Assert.True(tutorial.isPlayTutorial);
+            // The field's own actions for these steps pick and summon through its hand and tiles, scene
+            // content cut off with its drawing: the steps run with what those do, below the views.
+            typeof(TutorialProcessInfo).GetField("_processTutorialAdditionalAction", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(tutorial, new TutorialProcessInfo.ProcessTutorialAddtionalAction(Hand));
+            Play(() => !tutorial.isPlayTutorial);
+            Assert.Equal(new[] { 200, 204, 205, 206, 207, 208 }, _steps);
+            Assert.Equal(Start(TutorialSkipType.Section3), tutorial.currentTutorialTableNo);
+            PlayerLoop.Run(15, () => _result != null);
+            Assert.Equal(-1, _gainLadderPoint);
+
+            // The result view (scene content) starts its guide as NormalInGameUIBattleResult.SetResultView
+            // does; its step 300 goes home as HomeClick does.
+            Assert.True(tutorial.IsInclusiveValue(Start(TutorialSkipType.Section4)));
+            tutorial.StartTutorial(Start(TutorialSkipType.Section3), (no, blocker, finish) =>
+            {
+                SceneChanger.ChangeScene(SceneList.Lobby, true);
+                finish(true);
+            });
+            Play(() => SceneChanger.curScene == SceneList.Lobby && !tutorial.isPlayTutorial);
+            Assert.Equal(300, CompletedTutorial());
+
+            LobbyGuide(tutorial);
+            Play(() => !tutorial.isPlayTutorial);
+            Assert.Equal(Start(TutorialSkipType.Section5), tutorial.currentTutorialTableNo);
+            Assert.Equal(400, CompletedTutorial());
+            AssertNextStartUpGoesToTheLobby();
+        }
+
+        // J5: a player who skips the tutorial at start-up goes to the Lobby, where the first guide is
+        // saved; the next start-up doesn't offer the choice again.
+        [Fact]
+        public void PlayerWhoSkipsIsNotOfferedTheTutorialAgain()
+        {
+            TutorialProcessInfo tutorial = StartUpToTheChoice("100/2");
+            Assert.Equal(SceneList.Lobby, SceneChanger.nextScene);
+            PlayerLoop.Run(15, () => SceneChanger.curScene == SceneList.Lobby);
+
+            LobbyGuide(tutorial);
+            Play(() => tutorial.currentTutorialTableNo != Start(TutorialSkipType.SkipBattleTutorial));
+            Assert.Equal(Start(TutorialSkipType.SkipBattleTutorial), CompletedTutorial());
+            AssertNextStartUpGoesToTheLobby();
+        }
+
         // RequestSummon takes the card's cost from the player's mana and refuses a card the mana
         // doesn't cover.
         [Fact]
         public void SummonIsRefusedWithoutTheCardsMana()
         {
-            StartUp(TutorialSkipType.SkipBattleTutorial);
+            StartUp(TutorialSkipType.Section15);
             SingleBattleManager battle = StartBattle();
             InGameUserData me = StorageBattle.instance.GetMyUserData().inGameUserData;
             CardData card = me.inGameDeckData.cardListInDeck.First(c => c.cardTableData.unitSummonType == UnitSummonType.Unit);
@@ -175,7 +238,7 @@ namespace Game.Tests
         [Fact]
         public void DestroyedCampEndsTheGame()
         {
-            StartUp(TutorialSkipType.SkipBattleTutorial);
+            StartUp(TutorialSkipType.Section15);
             SingleBattleManager battle = StartBattle();
             PlayerLoop.Run(1, () => _drawnUnits.Count >= 6);
             ((InGameObjDataBase)_drawnUnits.First(unit => !unit.isAlly && unit.summonType == UnitSummonType.Camp)).ForceDead();
@@ -191,7 +254,7 @@ namespace Game.Tests
         [Fact]
         public void UnitTakesTheTilesItWalksOnto()
         {
-            StartUp(TutorialSkipType.SkipBattleTutorial);
+            StartUp(TutorialSkipType.Section15);
             SingleBattleManager battle = StartBattle();
             TeamDirection allies = StorageBattle.instance.alliesTeamDirection;
             int held = battle.GetTileCount(allies, LineType.Top);
@@ -208,10 +271,9 @@ namespace Game.Tests
         }
 
         // Logs in a new player by nick (a debug build) and starts up as StartUpView does: the bundles
-        // (for the table key), get_user into StorageUser and the tutorial progress; then the
-        // tutorial choice StartUp offers a new player: its proceed button sets the progress to
-        // Section1's start, its skip button to SkipBattleTutorial's.
-        private static void StartUp(TutorialSkipType choice)
+        // (for the table key), get_user into StorageUser and the tutorial progress; then the progress
+        // is set to the start of <section>, as far as the player has come.
+        private static void StartUp(TutorialSkipType section)
         {
             HTTPRequest login = new HTTPRequest("login/nick");
             login.EncodeInt("osType", (int)PlatformInfoManager.GetCurrentOSType());
@@ -233,8 +295,117 @@ namespace Game.Tests
             StorageUser.instance.SetUserData(user);
             MonoSingleton<TutorialProcessInfo>.instance.SetTutorialCompleteTableNo(user.DecodeInt("completedTutorial"));
 
-            int start = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData).GetTutorialStartTableNo(choice);
-            MonoSingleton<TutorialProcessInfo>.instance.SetCurrentTutorialTableNo(start);
+            MonoSingleton<TutorialProcessInfo>.instance.SetCurrentTutorialTableNo(Start(section));
+        }
+
+        private static int Start(TutorialSkipType section)
+        {
+            return TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData).GetTutorialStartTableNo(section);
+        }
+
+        // A new player logs in and starts up in the StartUp scene, which offers the tutorial; the player
+        // presses <button> (proceed or skip). The intro (the Synopsis scene) counts as seen, so the choice
+        // leads straight on.
+        private static TutorialProcessInfo StartUpToTheChoice(string button)
+        {
+            string nick = LoginStartUpTests.NewNick();
+            LoginStartUpTests.UseLogIn(LoginStartUpTests.LogIn("login/nick", "nick", nick));
+            PJPlayerPrefs.SetBool(StorageUser.instance.userNo + "_SYNOPSIS", true);
+            LoginStartUpTests.RegisterScenes();
+            SceneManager.RegisterScene((int)SceneList.SingleInGame, "SingleInGame", UIRootWithTutorialParts);
+            SceneManager.RegisterScene((int)SceneList.Lobby, "Lobby", UIRootWithTutorialParts);
+            Func<bool> offered = () => StorageUser.instance.userData != null && StorageUser.instance.userData.nickName == nick && LoginStartUpTests.StartUpPart("100").activeSelf;
+            LoginStartUpTests.RunStartUp(offered);
+            Assert.True(offered());
+            EventDelegate.Execute(LoginStartUpTests.StartUpPart(button).GetComponent<UIButton>().onClick);
+            return MonoSingleton<TutorialProcessInfo>.instance;
+        }
+
+        // Each scene's UI Root, under which the steps put the speech viewer and the finger; those
+        // prefabs (blank here) get the numbered parts they look up.
+        private static void UIRootWithTutorialParts()
+        {
+            new GameObject("UI Root").AddComponent<UIRoot>();
+            GameObject speech = ResourceLoader.LoadResource<GameObject>("UIPrefab/SpeechViewer", true);
+            if (speech.GetComponent<SpeechViewer>() != null)
+            {
+                return;
+            }
+            Type[] speechParts = { typeof(UISprite), typeof(UIButton), typeof(UIButton), null, typeof(UILabel), typeof(UISprite), null };
+            for (int part = 0; part < speechParts.Length; part++)
+            {
+                LoginStartUpTests.Part(speech, part.ToString(), speechParts[part]);
+            }
+            LoginStartUpTests.Part(speech, "5/1");
+            LoginStartUpTests.Part(speech, "5/2");
+            speech.AddComponent<UIPanel>();
+            speech.AddComponent<SpeechViewer>();
+            GameObject finger = ResourceLoader.LoadResource<GameObject>("TutorialRelated/TutorialFinger", true);
+            LoginStartUpTests.Part(finger, "0", typeof(UITexture));
+            LoginStartUpTests.Part(finger, "1", typeof(UIButton));
+            LoginStartUpTests.Part(finger, "2");
+            finger.AddComponent<TutorialFinger>();
+        }
+
+        // Plays the running steps as the player: taps each speech through (its end button, part 2)
+        // and each finger (its button, part 1), until <done>.
+        private static void Play(Func<bool> done)
+        {
+            PlayerLoop.Run(15, () =>
+            {
+                SpeechViewer speech = UnityEngine.Object.FindObjectOfType<SpeechViewer>();
+                TutorialFinger finger = UnityEngine.Object.FindObjectOfType<TutorialFinger>();
+                Transform button = speech != null ? speech.transform.Find("2") : finger != null ? finger.transform.Find("1") : null;
+                if (button != null)
+                {
+                    EventDelegate.Execute(button.GetComponent<UIButton>().onClick);
+                }
+                return done();
+            });
+            Assert.True(done());
+        }
+
+        // What the field's hand and tiles do for steps 204-208 (SingleBattleFieldRoot's
+        // ProcessTutorialAddtionalAction), through the battle manager: 204 and 207 pick the hand's first
+        // and second card, 205 and 208 summon the picked card on the lower lane's tiles 3 and 1.
+        private void Hand(int tableNo, Action<bool> blockerSettingAction, Action<bool> processFinishAction)
+        {
+            _steps.Add(tableNo);
+            BattleManagerBase battle = BattleController.instance.battleManager;
+            if (tableNo == 204 || tableNo == 207)
+            {
+                battle.selectedCardData = StorageBattle.instance.GetMyUserData().inGameUserData.inGameDeckData.GetCardBySlotInOrderDeck(tableNo == 204 ? 0 : 1);
+            }
+            if (tableNo == 205 || tableNo == 208)
+            {
+                Assert.True(battle.RequestSummon(LineType.Bottom, tableNo == 205 ? 3 : 1));
+            }
+            processFinishAction(true);
+        }
+
+        // The lobby's main view (scene content) starts the guide at the player's progress as
+        // ContentsMainView.ShowTutorialMainView does; its step 400 opens the booster page, where the
+        // guide goes on (ContentsMainView.ProcessTutorialAddtionalAction).
+        private static void LobbyGuide(TutorialProcessInfo tutorial)
+        {
+            Assert.Equal(Start(TutorialSkipType.Section4), tutorial.currentTutorialTableNo);
+            tutorial.StartTutorial(tutorial.currentTutorialTableNo, (no, blocker, finish) => finish(no != 400));
+        }
+
+        private static int CompletedTutorial()
+        {
+            lock (servers::Servers.Store.Lock)
+            {
+                return servers::Servers.Store.Users[(long)StorageUser.instance.userNo].CompletedTutorial;
+            }
+        }
+
+        // The StartUp scene again, as on the next start of the game: the stored progress takes the
+        // player on to the Lobby instead of offering the choice.
+        private static void AssertNextStartUpGoesToTheLobby()
+        {
+            LoginStartUpTests.RunStartUp(() => SceneChanger.nextScene == SceneList.Lobby);
+            Assert.Equal(SceneList.Lobby, SceneChanger.nextScene);
         }
 
         private static HTTPResponse Send<T>(HTTPRequest request) where T : HTTPHandlerBase
