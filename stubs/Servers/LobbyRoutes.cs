@@ -1,13 +1,16 @@
 // Stand-in for the game's main server (port 8184), the lobby's user part: decks and cards (select_deck, set_card,
 // card_level_up, costume/use, card/slot/extend), quests (user/quest, quest/reward, quest/replay/view), ranking and
-// profiles (ranking/user, get_another_user, emoticon/use), the nick change (told to the user's kingdom chat), push, account binding and friends, and
-// item/use. Where the server would decide, the plainest choice the client accepts: a level-up costs what the
-// client shows (52 nextLevelExp cards, 53 nextUpgradeCost gold) and gives 53 upgradeEXP; a quest step gives its
-// 602 items and questClearExp, then moves to questLinkTableNo keeping its count, or is complete (a daily one until
-// midnight); quests count only replays viewed; every event quest (1105) is on each month from eventStartDay at
-// eventStartTime hours through the whole of eventEndDay (the month's last day at most), plus eventEndTime hours; the ranking is every user by ladder points, search by nick only
-// (no location); a profile's favourite card is its deck's first, its kingdom figures 0; a Google/Apple/Facebook id is taken as the platform's answer, unchecked; every other user bound
-// to Facebook counts as a friend; a daily-candy item gives its 810 buffContinueImmediatelyValue once a day.
+// profiles (ranking/user, get_another_user, emoticon/use), the nick change (told to the user's kingdom chat), push,
+// account binding and friends, and item/use. Where the server would decide, the plainest choice the client
+// accepts: a level-up costs what the client shows (52 nextLevelExp cards, 53 nextUpgradeCost gold) and gives 53
+// upgradeEXP; a quest step gives its 602 items and questClearExp, then moves to questLinkTableNo keeping its
+// count, or is complete (a daily one until midnight); here quests count replays viewed (battles count where
+// their results arrive: PvpServer, tutorial/result); every event quest (1105) is on each month from
+// eventStartDay at eventStartTime hours through the whole of eventEndDay (the month's last day at most), plus
+// eventEndTime hours; the ranking is every user by ladder points, search by nick only (no location); a profile's
+// favourite card is its deck's first, its kingdom figures 0; a Google/Apple/Facebook id is taken as the
+// platform's answer, unchecked; every other user bound to Facebook counts as a friend; a daily-candy item gives
+// its 810 buffContinueImmediatelyValue once a day.
 using System;
 using System.Collections.Generic;
 using System.Linq;
