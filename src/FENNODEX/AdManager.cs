@@ -52,12 +52,17 @@ namespace FENNODEX
                 return false;
             }
 
-            // If the ads are not ready, or the item has no limit record, the result is false while
-            // nextAbleTime still holds the daily value.
+            // If the ads are not ready, the result is false while nextAbleTime still holds the
+            // daily value. An item with no limit record has not been watched, so it is allowed now.
             if (MonoSingleton<UnityAdsHelper>.instance.IsReadyAds())
             {
                 // 현재 횟수제한 체크시 단순히 횟수만 체크함.
                 ShopItemLimitData shopItemCountLimitData = GSingleton<StorageUser>.instance.GetShopItemLimitData(shopItemLimitTableNo);
+                if (null == shopItemCountLimitData)
+                {
+                    nextAbleTime = GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby);
+                    return true;
+                }
                 if (null != shopItemCountLimitData)
                 {
                     TableShopItemData shopItemTableData = TableShopItem.GetData(shopItemLimitTableNo);
