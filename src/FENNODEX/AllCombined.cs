@@ -443,7 +443,8 @@ namespace FENNODEX
 					InGameSummonDataBase createUnitData = this.CreateUnitData(_fieldUnitList, objSeqNo, unitSpawnData, i, GSingleton<StageManager>.instance.convertTileSize, (int)offsetPos.x);
 					// Add throws if objSeqNo is already on the field, so sequence numbers must be
 					// unique across every spawn.
-					_fieldUnitList.Add(objSeqNo, createUnitData);
+					if (createUnitData != null)
+						_fieldUnitList.Add(objSeqNo, createUnitData);
 
 					// 유닛 생성을 위한 UnitCreatePack 세팅
 					if (createUnitData != null)
