@@ -1072,8 +1072,8 @@ namespace FENNODEX
                 bool isFinding = false;
                 int randomIndex = 0;
                 // This loop only ends once it finds a line whose user camp or guardian still
-                // stands, or through the boosted-time branch. If every user placement is gone and
-                // there is no boosted time, it never ends.
+                // stands, or through the boosted-time branch. If the user placement on every line
+                // it can draw is gone, it ends with the destroyed line that was drawn.
                 while (isFinding == false)
                 {
                     if (additionalWeightingLineList.Count > 0)
@@ -1104,6 +1104,17 @@ namespace FENNODEX
                         }
 
                         QUADABEX.Debug.Log("[BattleAIProcess] GetUnitSummonPosition, [Avoid destory guardian line] line= " + searchLine);
+                        bool isAllUserPlacementDestroyed = true;
+                        for (LineType line = LineType.Top; line < LineType.Count; ++line)
+                        {
+                            if ((additionalWeightingLineList.Count <= 0 || additionalWeightingLineList.Contains(line)) && _userInGameBattleInfoData.IsPlacementDestoryed(line) == false)
+                            {
+                                isAllUserPlacementDestroyed = false;
+                                break;
+                            }
+                        }
+                        if (isAllUserPlacementDestroyed)
+                            break;
                         continue;
                     }
 
@@ -1152,8 +1163,13 @@ namespace FENNODEX
             int currentTileCount = _aiInGameBattleInfoData.GetTileCount(outLine);
             // When the user holds more tiles, the tile is drawn from the upper half of the
             // candidates. Otherwise a uniform index is averaged with the mean of three draws from
-            // the lower half, which pulls it toward the start. An empty candidate list makes the
-            // indexing throw.
+            // the lower half, which pulls it toward the start. An empty candidate list means no
+            // summon position.
+            if (summonAbleTileList.Count <= 0)
+            {
+                outLine = LineType.NONE;
+                return;
+            }
             int halfSummonAbleTileCount = (int)(summonAbleTileList.Count * 0.5f);
             bool hasUserMoreTile = (whatTheFuckingNumberIS > currentTileCount);
             if (hasUserMoreTile)
