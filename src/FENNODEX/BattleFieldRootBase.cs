@@ -58,14 +58,18 @@ namespace FENNODEX
 
         /// <summary>
         /// Initialize runs first so BattleFieldInitialize, if a subclass calls it there, takes the
-        /// map camera pose; the lines below then overwrite it with the main camera's local pose.
+        /// map camera pose; the lines below fall back to the main camera's local pose only when
+        /// no map camera was set.
         /// </summary>
         void Awake()
         {
             Initialize();
 
-            _originCamPos = Camera.main.transform.localPosition;
-            _originCamRot = Camera.main.transform.localEulerAngles;
+            if (_mapCamera == null)
+            {
+                _originCamPos = Camera.main.transform.localPosition;
+                _originCamRot = Camera.main.transform.localEulerAngles;
+            }
         }
 
         protected abstract void Initialize();
