@@ -86,6 +86,13 @@ namespace FENNODEX
 
             QUADABEX.TableBuffData buffTableData = buffData.buffTableData;
 
+            if (buffTableData == null)
+            {
+                QUADABEX.Debug.LogError("[BuffDisplayObject] SetData, buffTableData is null");
+                gameObject.SetActive(false);
+                return;
+            }
+
             string iconSpritePath = buffTableData.buffUIRoute + buffTableData.buffIconName;
             _iconTexture.mainTexture = QUADABEX.ResourceLoader.LoadResource<Texture>(iconSpritePath, true);
             _buffExpireTime = Util.ConvertUnixTimeToDateTime(buffData.expireTime);

@@ -84,6 +84,9 @@ namespace FENNODEX
 			BuffData buffData = null;
 			for (int i = 0; i < appliedBuffList.Count; i++) {
 				buffData = appliedBuffList [i];
+				if (buffData.buffTableData == null) {
+					continue;
+				}
 
 				switch (buffData.buffType) {
 				case QUADABEX.ShopBuffType.DailyCandy:
