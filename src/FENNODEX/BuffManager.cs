@@ -177,7 +177,9 @@ namespace FENNODEX
             {
                 itemData = appliedBuffDataList[i];
                 tableBuffData = itemData.buffTableData;
-                // An entry with a null buff row throws here.
+                // An entry with a null buff row is skipped.
+                if (null == tableBuffData)
+                    continue;
                 for (int j = 0; j < tableBuffData.buffApplyTypeList.Count; j++)
                 {
                     for (int k = 0; k < appliedTypeCount; k++)

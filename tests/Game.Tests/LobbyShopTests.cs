@@ -36,6 +36,11 @@ namespace Game.Tests
             LobbySession.Settle();
             Assert.Equal(31UL, storage.candy);
             Assert.Equal(ShopBuffType.GoldUp, GSingleton<BuffDataManager>.instance.GetAppliedBuffDataByAppliedType(WealthType.Gold).buffType);
+            // An owned boost whose rows this client's tables lack is passed over by the lookup (the booster
+            // page's), which then finds nothing for the pack types.
+            BuffData bought = GSingleton<BuffDataManager>.instance.GetAppliedBuffDataList()[0];
+            GSingleton<BuffDataManager>.instance.AddBuffDataFromItemData(new ItemData(bought.no + 1000, 99999, 1, bought.expireTime, bought.nextAvailableTime));
+            Assert.Null(GSingleton<BuffDataManager>.instance.GetAppliedBuffDataByAppliedType(WealthType.FreePack, WealthType.SlotOpenPack));
 
             // Two copies of the shop's normal card, the second dearer by cardIncrease (as ShopBuyCardPopup prices them).
             ShopCardData offer = GSingleton<StorageShop>.instance.GetShopCardData(2001);
