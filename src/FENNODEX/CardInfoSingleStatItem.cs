@@ -563,7 +563,7 @@ namespace FENNODEX
 					{
 						// The type string here holds a multiplier. For example, 0.25 with attack
 						// 200 shows 50.
-						float ratio = System.Convert.ToSingle(infoData.unitInfoTypeStringList[infoOrder]);
+						float ratio = System.Convert.ToSingle(infoData.unitInfoTypeStringList[infoOrder], System.Globalization.CultureInfo.InvariantCulture);
 						float propertyDamage = statData.attack * ratio;
 						originText = propertyDamage.ToString();
 
@@ -579,7 +579,7 @@ namespace FENNODEX
 					break;
 				case UnitInfoControlType.PropertyBuildingDamage: // 건물 속성 데미지
 					{
-						float ratio = System.Convert.ToSingle(infoData.unitInfoTypeStringList[infoOrder]);
+						float ratio = System.Convert.ToSingle(infoData.unitInfoTypeStringList[infoOrder], System.Globalization.CultureInfo.InvariantCulture);
 						float propertyDamage = statData.buildingAttack * ratio;
 						originText = propertyDamage.ToString();
 
