@@ -124,6 +124,7 @@ namespace FENNODEX
 
 
 			List<int> dicKeyIndexList = new List<int>();
+			List<int> rowIndexList = new List<int>();
 
 			// Each visible row maps to the first unitInfoList index with the same control type;
 			// rows whose type is NONE are hidden and add no entry.
@@ -151,17 +152,18 @@ namespace FENNODEX
 					}
 
 					dicKeyIndexList.Add(j);
+					rowIndexList.Add(i);
 					break;
 				}
 			}
 
 
 
-			// Rows are filled in order from 0, so a hidden NONE slot at index i can be filled here
-			// by a later entry. Old stats are shown with the new ones as the increase.
+			// Each entry fills the row it was found for, so hidden NONE rows stay untouched.
+			// Old stats are shown with the new ones as the increase.
 			for (int i = 0; i < dicKeyIndexList.Count; i++)
 			{
-				_statInfoDic[i].SetData(prevTableLevel, _currentCardData.cardTableData, baseUnit, prevUnitStat, currentUnitStat, controlData, dicKeyIndexList[i], false);
+				_statInfoDic[rowIndexList[i]].SetData(prevTableLevel, _currentCardData.cardTableData, baseUnit, prevUnitStat, currentUnitStat, controlData, dicKeyIndexList[i], false);
 			}
 
 			_levelUpEffectCard.SetData(_prevCardData);
