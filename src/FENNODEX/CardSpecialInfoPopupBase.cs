@@ -556,6 +556,23 @@ namespace FENNODEX
 
             _currentSpecialCategoryIndex = categoryIndex;
 
+            _detailSpecialData = _cardSpecialData.GetDetailSpecialData(_currentSpecialCategoryIndex);
+
+            if (_cardSpecialInfoPopupAddonDictionary.ContainsKey((int)_detailSpecialData.specialType) == false)
+            {
+                QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SelectSpecialCategory, _specialTypeAddonDictionary not contain key. key= ", _detailSpecialData.specialType);
+                return;
+            }
+
+            _currentCardSpecialInfoPopupAddonBase = _cardSpecialInfoPopupAddonDictionary[(int)_detailSpecialData.specialType];
+
+            SetSpecialDataList();
+            _currentCardSpecialInfoPopupAddonBase.SetSpecialSettingAble(GetSpecialSettingAble());
+            _currentCardSpecialInfoPopupAddonBase.SetData(_cardSpecialData, _detailSpecialData, _cardData);
+
+            // Clearing the loaded card makes SetUI rebuild the tabs and the addon for the new category.
+            _currentCardTableData = null;
+
             SetUI(0);
         }
 
