@@ -207,6 +207,12 @@ namespace FENNODEX
             // 닉네임 체크 하기
             GameInfoNetManager.ReceiveNickCheck receiveNickCheck = (hasPunctuation, hasWhitespace, hasProhibitedWord, invalidLength, duplicated) =>
             {
+                // The reply applies only while the input still holds the name that was sent.
+                if (_nameInput.value != inputTempNickName)
+                {
+                    return;
+                }
+
                 if (hasPunctuation == true)
                 {
                     isError = true;
