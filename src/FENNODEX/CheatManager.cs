@@ -510,10 +510,16 @@ public class CheatManager : GSingleton<CheatManager>
 			}
 			else
 			{
-				// The base card is looked up by the table row's baseCardIndex, so the player must
-				// already own that card; its cardNo is what the costume is stored and attached
-				// under.
-				baseCardNo = GSingleton<StorageUser>.instance.GetCardDataByOriginTableNo(tempSpecialRenewalTableData.baseCardIndex).cardNo;
+				// The base card is looked up by the table row's baseCardIndex; a costume whose base
+				// card the player does not own is logged and skipped. Its cardNo is what the costume
+				// is stored and attached under.
+				var baseCardData = GSingleton<StorageUser>.instance.GetCardDataByOriginTableNo(tempSpecialRenewalTableData.baseCardIndex);
+				if (baseCardData == null)
+				{
+					QUADABEX.Debug.LogErrorWithAdditionalData("[CheatManager] DecodeSpecials, base card data is null. tableNo=", tableNo);
+					continue;
+				}
+				baseCardNo = baseCardData.cardNo;
 				tempSpecialData = GSingleton<StorageUser>.instance.GetSpecialData(baseCardNo, cardTableNo);
 
 				if (tempSpecialData != null)
