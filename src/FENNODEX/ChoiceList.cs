@@ -131,7 +131,7 @@ namespace FENNODEX
 				this._uiWidgets [i].color = widgetColor;
 			}
 
-			if (isEnable == true) {
+			if (isEnable == true && this._choiceValueDictionary != null) {
 				this.SetData (this._choiceValueDictionary, this._currentValue);
 			} else {
 				this._currentValueLabel.text = "-";
