@@ -1493,7 +1493,7 @@ namespace FENNODEX {
 					double currentServerUnixTime = Util.ConvertDateTimeToUnixTime(GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby));
 					if (this._plunderData.CurrentEventState(currentServerUnixTime) == EventState.READY)
 					{
-						System.TimeSpan timeSpan = GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby) - Util.ConvertUnixTimeToDateTime(this._plunderData.startTime);
+						System.TimeSpan timeSpan = Util.ConvertUnixTimeToDateTime(this._plunderData.startTime) - GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby);
 						additionalData = FENNODEXUtil.GetDisplayTimeString(timeSpan);
 					}
 					else
