@@ -993,8 +993,8 @@ namespace FENNODEX
 			GSingleton<GameInfoNetManager>.instance.RequestSelectdeck(deckIndex, delegate(int deckIdx)
 			                                                    	         {
 																					// The index is updated only after the server
-																					// confirms. Until then, Prev and Next keep stepping
-																					// from the local value.
+																					// confirms. Prev and Next step from the stored
+																					// selected deck number.
 																					_currentDeckIndex = deckIdx;
 																					DeselectCurrentItem();
 																					SetData();
@@ -1007,6 +1007,7 @@ namespace FENNODEX
 		
 		private void PrevDeckChange()
 		{
+			_currentDeckIndex = GSingleton<StorageUser>.instance.userData.privateUserData.selectedDeckNo;
 			_currentDeckIndex--;
 
 			// Wraps from 1 to the last tab. With three tabs: 1 goes to 3, 3 goes to 1.
@@ -1020,6 +1021,7 @@ namespace FENNODEX
 		
 		private void NextDeckChange()
 		{
+			_currentDeckIndex = GSingleton<StorageUser>.instance.userData.privateUserData.selectedDeckNo;
 			_currentDeckIndex++;
 			
 			if(_currentDeckIndex > _deckSelectTabDictionary.Count)

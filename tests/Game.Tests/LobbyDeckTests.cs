@@ -1,5 +1,6 @@
 extern alias servers;
 using System.Linq;
+using System.Reflection;
 using FENNODEX;
 using QUADABEX;
 using Xunit;
@@ -27,6 +28,18 @@ namespace Game.Tests
             GameInfoNetManager net = GSingleton<GameInfoNetManager>.instance;
 
             net.RequestSelectdeck(2, deckIdx => { });
+            LobbySession.Settle();
+            Assert.Equal(2, StorageUser.instance.userData.privateUserData.selectedDeckNo);
+
+            // The view's next and previous buttons step from the deck selected now (2), over its three tabs.
+            DeckInfoView view = new UnityEngine.GameObject("decks").AddComponent<DeckInfoView>();
+            var tabs = (System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, UIWidget>>)typeof(DeckInfoView)
+                .GetField("_deckSelectTabDictionary", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            for (int deck = 1; deck <= 3; deck++) tabs.Add(deck, new System.Collections.Generic.Dictionary<int, UIWidget>());
+            typeof(DeckInfoView).GetMethod("NextDeckChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+            LobbySession.Settle();
+            Assert.Equal(3, StorageUser.instance.userData.privateUserData.selectedDeckNo);
+            typeof(DeckInfoView).GetMethod("PrevDeckChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
             LobbySession.Settle();
             Assert.Equal(2, StorageUser.instance.userData.privateUserData.selectedDeckNo);
 
