@@ -115,7 +115,7 @@ namespace FENNODEX {
 
         /// <summary>
         /// Slot objects are reused and only created when the list is longer than before; slots
-        /// beyond the list keep their old data and stay active.
+        /// beyond the list are deactivated.
         /// </summary>
         private void SetCards(List<CardData> cardList) {
             for(int i = 0; i < cardList.Count; ++i) {
@@ -124,7 +124,12 @@ namespace FENNODEX {
                     _cardPrefabList.Add( deckCardInfoItem );
                 }
 
+                _cardPrefabList[i].gameObject.SetActive( true );
                 _cardPrefabList[i].SetData( cardList[i], DeckInfoItem.CardInfoItemType.kPersonalDonation );
+            }
+
+            for(int i = cardList.Count; i < _cardPrefabList.Count; ++i) {
+                _cardPrefabList[i].gameObject.SetActive( false );
             }
 
             _deckParentGrid.Reposition( );
