@@ -445,6 +445,15 @@ namespace FENNODEX
             _boosterPackDetailInfoTooltipParent.gameObject.SetActive(false);
         }
 
+        private Vector3 GetCurrRewardEffectPosition()
+        {
+            if (_currEventQuestDetailOrder >= 0 && _currEventQuestDetailOrder < _eventPopupDetailRewardObjectList.Count)
+            {
+                return _eventPopupDetailRewardObjectList[_currEventQuestDetailOrder].transform.position;
+            }
+            return this.transform.position;
+        }
+
 
         /// <summary>
         /// Returns without feedback if already claimed or the progress count is below the tier
@@ -558,12 +567,12 @@ namespace FENNODEX
                         switch (shopItemTableData.wealthType)
                         {
                             case QUADABEX.WealthType.Gold:
-                                // The currency effect starts from the claimed tier's slot, so
-                                // _currEventQuestDetailOrder must have been set by SetUI.
-                                QUADABEX.MonoSingleton<FixedUI>.instance.UpdateUISingleDataWithDirection(FixedUI.InfoType.kGold, _eventPopupDetailRewardObjectList[_currEventQuestDetailOrder].transform.position);
+                                // The currency effect starts from the claimed tier's slot, or from
+                                // this popup when that tier has no slot.
+                                QUADABEX.MonoSingleton<FixedUI>.instance.UpdateUISingleDataWithDirection(FixedUI.InfoType.kGold, GetCurrRewardEffectPosition());
                                 break;
                             case QUADABEX.WealthType.Candy:
-                                QUADABEX.MonoSingleton<FixedUI>.instance.UpdateUISingleDataWithDirection(FixedUI.InfoType.kCandy, _eventPopupDetailRewardObjectList[_currEventQuestDetailOrder].transform.position);
+                                QUADABEX.MonoSingleton<FixedUI>.instance.UpdateUISingleDataWithDirection(FixedUI.InfoType.kCandy, GetCurrRewardEffectPosition());
                                 break;
                             case QUADABEX.WealthType.Card:
                                 GetRewardCardTypeAction(productDataList);
@@ -627,7 +636,7 @@ namespace FENNODEX
             {
                 MonoSingleton<ToastMessage>.instance.SetMessage(string.Format(TableUIString.GetUIString(997), TableCard.GetName(cardNumber), 1), 0.75f, 0f);
 
-                QUADABEX.MonoSingleton<FixedUI>.instance.UpdateUISingleDataWithDirection(FixedUI.InfoType.kGold, _eventPopupDetailRewardObjectList[_currEventQuestDetailOrder].transform.position);
+                QUADABEX.MonoSingleton<FixedUI>.instance.UpdateUISingleDataWithDirection(FixedUI.InfoType.kGold, GetCurrRewardEffectPosition());
 
             }
 
