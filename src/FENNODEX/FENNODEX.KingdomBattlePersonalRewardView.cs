@@ -196,6 +196,7 @@ namespace FENNODEX
 				_itemBoxPackShopItemTableNoList.Clear();
 
 				_displayItemBoxTableData			= null;
+				_isOpenButtonActive					= false;
 				_itemBoxGoldQuantity				= 0;
 				_itemBoxCandyQuantity				= 0;
 			}
@@ -233,10 +234,8 @@ namespace FENNODEX
 					continue;
 				}
 
-				// Only the first link supplies the box name, image and pack art. If that entry's
-				// item box lookup fails, nothing is displayed from it and SetUI would then read a
-				// null box.
-				if( i1 == 0 ) {
+				// The first link whose item box is found supplies the box name, image and pack art.
+				if( _displayItemBoxTableData == null ) {
 
 					_displayItemBoxTableData = tempItemBoxTableData;
 				}
@@ -299,8 +298,8 @@ namespace FENNODEX
 				DateTime		kingdomJoinTime			= Util.ConvertUnixTimeToDateTime( StorageUser.instance.userData.kingdomUserData.kingdomJoinTime );
 
 				// Rewards are claimable only if the previous schedule ended after the user joined
-				// the kingdom. If it didn't, or no schedule is found, _isOpenButtonActive keeps
-				// whatever value it had from an earlier call.
+				// the kingdom. If it didn't, or no schedule is found, _isOpenButtonActive stays
+				// false.
 				if( prevScheduleEndDateTime.HasValue && prevScheduleEndDateTime.Value > kingdomJoinTime ) {
 
 					// 보상을 조회
