@@ -52,12 +52,16 @@ namespace FENNODEX
 			}
 
 			// Lookup-only item types and max-level cards skip all upgrade calculation. The upgrade
-			// flags then keep whatever values they already held.
+			// flags are then cleared.
 			if( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound
 				|| _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing
 				|| _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomInfo
 				|| cardData.level >= cardData.maxLevel ) {
 
+				_isExpEnoughToUpgrade			= false;
+				_isWhealthEnoughToUpgrade		= false;
+				_isPossibleToUpgradeNextLevel	= false;
+				_isPossibleToUpgrade			= false;
 				SetUI();
 				return;
 			}
