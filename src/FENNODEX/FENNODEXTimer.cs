@@ -38,17 +38,18 @@ namespace FENNODEX {
 
 		public void StartTimer(DateTime endTime, int adjustMilliSecond = 0)
 		{
-			_endTime = endTime.AddMilliseconds(adjustMilliSecond);
+			DateTime adjustedEndTime = endTime.AddMilliseconds(adjustMilliSecond);
 
 
 			// An end time already past leaves the earlier state untouched.
-			if (ServerTimeManager.instance.IsTimeOver(ServerType.kLobby, _endTime))
+			if (ServerTimeManager.instance.IsTimeOver(ServerType.kLobby, adjustedEndTime))
 			{
 				QUADABEX.Debug.LogWarning("[Timer] StartTimer, _endTime is over");
 				return;
 			}
 
 
+			_endTime			= adjustedEndTime;
 			_isTimeStop			= false;
 			// Set before the active check so OnEnable can start the countdown later if the object
 			// is inactive now.
