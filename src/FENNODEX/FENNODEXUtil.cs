@@ -656,9 +656,11 @@ namespace FENNODEX
 
 			if (prefixString.Contains(prefix))
 			{
+				try
+				{
 				// The split uses the first '&', which comes from the prefix. Table text with
-				// further '&' does not matter because only index 1 is read. A non-numeric table
-				// number makes Convert.ToInt32 throw.
+				// further '&' does not matter because only index 1 is read. Content that cannot
+				// be parsed or formatted leaves the text as received.
 				string[] divideArray = prefixString.Split('&');
 				if (divideArray.Length > 1)
 				{
@@ -688,6 +690,11 @@ namespace FENNODEX
 							break;
 						}
 					}
+				}
+				}
+				catch (Exception)
+				{
+					convertString = prefixString;
 				}
 			}
 

@@ -171,6 +171,12 @@ namespace Game.Tests
                 Assert.Equal(TableFixedChattingDetail.GetFixedChattingContent(2), sent.message);
                 Assert.Equal(GSingleton<StorageUser>.instance.userNo, sent.userNo);
             }
+
+            // A phrase from a row this client's table lacks (a newer client's) is stored as received.
+            ulong lastChannel = chat.GetChatMessageDataList(MessageProtocol.Target.CHANNEL).Max(m => m.sequence);
+            MonoSingleton<MessageServerManager>.instance.SendChat(MessageProtocol.Target.CHANNEL, "###FixedChat&99999");
+            PlayerLoop.Run(5, () => chat.GetChatMessageDataList(MessageProtocol.Target.CHANNEL).Any(m => m.sequence > lastChannel));
+            Assert.Equal("###FixedChat&99999", chat.GetChatMessageDataList(MessageProtocol.Target.CHANNEL).Single(m => m.sequence > lastChannel).message);
         }
 
         // A nick change through the client's request reaches the kingdom's chat as MessageServerManager records it.
