@@ -155,7 +155,7 @@ namespace FENNODEX {
                     return;
                 }
                     MonoSingleton<MatchmakingServerManager>.instance.RequestCustomizeFriendMatchOpen(BattleModeType.FriendshipBattle,
-                        MatchmakingProtocol.Target.USER, GSingleton<StorageUser>.instance.userData.userNo , _currentSelectTier, "730");
+                        MatchmakingProtocol.Target.USER, GSingleton<StorageUser>.instance.userData.userNo , _currentSelectTier, string.IsNullOrEmpty(_inputBox.value) ? "730" : _inputBox.value);
                     // Blocks repeated requests for 3 seconds and shows a toast if the button is
                     // pressed again during that time.
                     Invoke( "ActivateRequestBattle", 3 );

@@ -311,6 +311,24 @@ namespace Game.Tests
             Assert.Equal((uint)BattleModeType.FriendshipBattle, mine.BattleModeType);
             Assert.Equal(Ticket(mine.PvpAuthToken).MatchNo, Ticket(theirs.PvpAuthToken).MatchNo);
             Assert.Equal((long)GSingleton<StorageUser>.instance.userNo, Ticket(theirs.PvpAuthToken).OpponentUserNo);
+
+            // The request form opens the match with the message typed in its box.
+            _matchmaking.Clear();
+            GameObject form = new GameObject("FriendBattleFormPopup");
+            form.AddComponent<UIPlayTween>();
+            LoginStartUpTests.Part(form, "1", typeof(UIInput));
+            foreach (string part in new[] { "2", "3", "31", "32" })
+                LoginStartUpTests.Part(form, part, typeof(UILabel));
+            foreach (string part in new[] { "11", "41", "42" })
+                LoginStartUpTests.Part(form, part, typeof(UIButton));
+            LoginStartUpTests.Part(form, "21", typeof(UITexture));
+            LoginStartUpTests.Part(form, "22", typeof(UISprite));
+            FriendBattleFormPopup popup = form.AddComponent<FriendBattleFormPopup>();
+            popup.Initialize();
+            popup.SetPopup(FriendBattleFormPopup.FriendBattlePopupType.kRequestPopup, "friend", "me", LadderTier.Show6, LadderTier.Show6);
+            popup.GetPart<UIInput>(1).value = "gg?";
+            EventDelegate.Execute(popup.GetPart<UIButton>(11).onClick);
+            Assert.Equal("gg?", WaitFor(MatchmakingProtocol.PacketType.openCustomizeMatch)?.OpenCustomizeMatchField.Message);
         }
 
         // J26, the friendly path: a member's open match shows in the kingdom chat as a battle request; accepting
