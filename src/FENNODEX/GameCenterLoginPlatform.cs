@@ -99,6 +99,12 @@ namespace FENNODEX
 			else
 			{
 				QUADABEX.Debug.LogError("[GameCenterLoginPlatform] OnLocalAuthenticateResult, LocalAuthentificate failed.");
+				Action<bool> endAction = _loginChildEndAction;
+				_loginChildEndAction = null;
+				if(endAction != null)
+				{
+					endAction(false);
+				}
 			}
 		}
 
@@ -130,6 +136,12 @@ namespace FENNODEX
 		static void OnFailed(string reason)
 		{	
 			QUADABEX.Debug.LogErrorWithAdditionalData("[GameCenterLoginPlatform] OnFailed, GameCenter login failed reason= ", reason);
+			Action<bool> endAction = _loginChildEndAction;
+			_loginChildEndAction = null;
+			if(endAction != null)
+			{
+				endAction(false);
+			}
 		}
 
 		public override bool IsLogin()
