@@ -149,9 +149,9 @@ namespace FENNODEX {
 		protected override void UpdateAttack (long deltaTimeTicks, long playTimeTicks) {
 			var offsetTimeTicks = UpdateAttackCoolTime(deltaTimeTicks);
 			if (offsetTimeTicks <= 0) {
-				// t runs from 0 to 1 over the duration; past the end it exceeds 1, and Sqrt of a
-				// negative value gives NaN.
-				float t = (float)(playTimeTicks - _movingStartTimeTicks) / (_movingEndTimeTicks - _movingStartTimeTicks);
+				// t runs from 0 to 1 over the duration and is held within that range past the end,
+				// so Sqrt never receives a negative value.
+				float t = UnityEngine.Mathf.Clamp01((float)(playTimeTicks - _movingStartTimeTicks) / (_movingEndTimeTicks - _movingStartTimeTicks));
 				float d = 0;
 				switch (_movingType) {
 				case MovingValueType.Increase:
