@@ -118,7 +118,7 @@ namespace FENNODEX
 				}
 				else if((int)leftTime == 0)
 				{
-					Destroy(_countDown.GetComponent<TweenScale>());
+					DestroyImmediate(_countDown.GetComponent<TweenScale>());
 					_countDown.transform.localScale = Vector3.one;
 					_countDown.text = "TIME OVER";
 					_countDown.fontSize = 100;
