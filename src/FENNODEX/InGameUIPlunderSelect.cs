@@ -104,6 +104,12 @@ namespace FENNODEX
 
 					// Looks up the card by _selectCardTableNo, which SettingSelectCardItem has
 					// just set from the server data.
+					if (_selectCardTableNo == 0)
+					{
+						GSingleton<StorageUser>.instance.isUpdateCardData = true;
+						CloseView();
+						break;
+					}
 					CardData currentCardData = GSingleton<StorageUser>.instance.GetCardDataByOriginTableNo(_selectCardTableNo);
 					if(currentCardData == null)
 					{
