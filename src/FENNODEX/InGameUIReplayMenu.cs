@@ -194,7 +194,7 @@ namespace FENNODEX
 			GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString((int)TableUIStringIndex.Plunder_Disappear_Reward_Message), TableUIString.GetUIString(56), TableUIString.GetUIString(311), OnReplayQuit, TableUIString.GetUIString(312), OnReplayQuitCancel);
 
 			// Freezes the game while the quit prompt is open; Cancel restores the previous speed.
-			_prevPlaySpeed = _playSpeed;
+			if (!_isPause) _prevPlaySpeed = _playSpeed;
 			_playSpeed = 0;
 
 			Time.timeScale = _playSpeed;
@@ -203,7 +203,7 @@ namespace FENNODEX
 
 		private void OnReplayQuitCancel()
 		{
-			_playSpeed = _prevPlaySpeed;
+			_playSpeed = _isPause ? 0 : _prevPlaySpeed;
 			Time.timeScale = _playSpeed;
 		}
 

@@ -16,7 +16,7 @@ namespace Game.Tests
     }
 
     // Rules of the lobby's UI bases that the jobs lean on: a view reached by its number, going
-    // back through the opened views, and the record room's saved replays.
+    // back through the opened views, the record room's saved replays and the replay's pause.
     [Collection("UIRules")]
     public class UIRulesTests
     {
@@ -83,6 +83,47 @@ namespace Game.Tests
 
             backButton.RunBackButton();
             Assert.True(mainView.gameObject.activeSelf);
+        }
+
+        // A replay paused, then quit and the quit cancelled, plays on at its speed when unpaused.
+        [Fact]
+        public void PausedReplayResumesAfterQuitIsCancelled()
+        {
+            PlayerLoop.Reset();
+            GameObject menuObject = new GameObject("ReplayMenu");
+            GameObject directing = Child(menuObject, "100");
+            GameObject buttons = Child(directing, "1");
+            buttons.AddComponent<UIPanel>();
+            UIButton pause = Child(buttons, "1").AddComponent<UIButton>();
+            GameObject speed = Child(buttons, "2");
+            speed.AddComponent<UIButton>();
+            speed.AddComponent<UILabel>();
+            UIButton quit = Child(buttons, "3").AddComponent<UIButton>();
+            Child(directing, "2").AddComponent<UIButton>();
+            InGameUIReplayMenu menu = menuObject.AddComponent<InGameUIReplayMenu>();
+            try
+            {
+                menu.Initialize();
+
+                EventDelegate.Execute(pause.onClick);
+                EventDelegate.Execute(quit.onClick);
+                GSingleton<GlobalMessagePopup>.instance.Answer(false);
+                Assert.Equal(0f, Time.timeScale);
+                EventDelegate.Execute(pause.onClick);
+
+                Assert.Equal(1f, Time.timeScale);
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
         }
 
         // A finished battle is written under its owner; the record room lists it again from the
