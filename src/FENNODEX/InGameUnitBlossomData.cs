@@ -348,10 +348,12 @@ namespace FENNODEX
                         ResetSpecialCoolTime();
                     }
 
-                    _isInvoking = false;
-                    // The special state is cleared before damage is applied, so the next frame
-                    // goes back to normal attacks even if SpecialAttackAction returns early.
-                    _isSpecialState = false;
+                    // Both stay set until the last trigger, so the special is not started again
+                    // before its remaining triggers land. They are cleared before the last
+                    // trigger's damage is applied, so the next frame goes back to normal attacks
+                    // even if SpecialAttackAction returns early.
+                    _isInvoking = _multiTriggerTickList.Count > 0;
+                    _isSpecialState = _multiTriggerTickList.Count > 0;
                     // The leftover trigger time, zero or negative, is passed as the offset so
                     // damage is timed against the moment the trigger was actually due.
                     SpecialAttackAction(playTimeTicks, waitSpecialAttackTriggerTime);

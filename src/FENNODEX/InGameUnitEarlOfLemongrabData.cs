@@ -322,8 +322,10 @@ namespace FENNODEX {
                 if (_multiTriggerTickList.Count > 0)
                     attackDamageTriggerTime = _multiTriggerTickList[0];
 
-                // _isSpecialState is cleared before the damage is applied, so the next frame goes
-                // back to normal attacks even if SpecialAttackAction retargets or changes state.
+                // _isInvoking and _isSpecialState stay set until the last trigger, so the special is
+                // not started again before its remaining triggers land. They are cleared before the
+                // last damage is applied, so the next frame goes back to normal attacks even if
+                // SpecialAttackAction retargets or changes state.
                 if (attackDamageTriggerTime <= 0) {
                     if (_multiTriggerTickList.Count > 0)
                         _multiTriggerTickList.RemoveAt(0);
@@ -331,9 +333,9 @@ namespace FENNODEX {
                     if (_isInvoking)
                         ResetSpecialCoolTime();
 
-                    _isInvoking = false;
+                    _isInvoking = _multiTriggerTickList.Count > 0;
 
-                    _isSpecialState = false;
+                    _isSpecialState = _multiTriggerTickList.Count > 0;
 
                     // 데미지 전달 및 스펠
                     SpecialAttackAction(playTimeTicks, attackDamageTriggerTime);

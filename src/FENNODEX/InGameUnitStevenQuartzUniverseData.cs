@@ -327,10 +327,12 @@ namespace FENNODEX
                         ResetSpecialCoolTime();
 
                     }
-                    _isInvoking = false;
-                    // Leaves the special state before the hit is applied, so the next frame goes
-                    // back to normal attacks however SpecialAttackAction ends.
-                    _isSpecialState = false;
+                    // Both stay set until the last trigger, so the special is not started again
+                    // before its remaining triggers land. The special state is left before the
+                    // last hit is applied, so the next frame goes back to normal attacks however
+                    // SpecialAttackAction ends.
+                    _isInvoking = _multiTriggerTickList.Count > 0;
+                    _isSpecialState = _multiTriggerTickList.Count > 0;
                     SpecialAttackAction(playTimeTicks, compareValue); //타깃 변경 여부는 여기서
 
                     if (_attackFirstTargetUnit != null)

@@ -342,10 +342,12 @@ namespace FENNODEX
 						ResetSpecialCoolTime();
 					}
 
-					_isInvoking = false;
-					// The special state is cleared before damage is dealt, so the next cycle is a
-					// normal attack even if the special ends by switching targets.
-					_isSpecialState = false;
+					// Both stay set until the last trigger, so the special is not started again
+					// before its remaining triggers land. The special state is cleared before the
+					// last damage is dealt, so the next cycle is a normal attack even if the special
+					// ends by switching targets.
+					_isInvoking = _multiTriggerTickList.Count > 0;
+					_isSpecialState = _multiTriggerTickList.Count > 0;
 
 					SpecialAttackAction(playTimeTicks, triggerTimeTicks);
 
