@@ -130,6 +130,10 @@ namespace FENNODEX
                     {
                         isMinDistance = true;
                     }
+                    else if (enemyData != null && enemyData.summonType != UnitSummonType.Unit && tempEnemyData.summonType == UnitSummonType.Unit)
+                    {
+                        isMinDistance = true;
+                    }
 
                     if (isMinDistance)
                     {

@@ -128,6 +128,10 @@ namespace FENNODEX
 					{
 						changeTargetUnit = true;
 					}
+					else if (searchTargetUnit != null && searchTargetUnit.summonType != QUADABEX.UnitSummonType.Unit && tempUnitBase.summonType == QUADABEX.UnitSummonType.Unit)
+					{
+						changeTargetUnit = true;
+					}
 
 					if (changeTargetUnit == true)
 					{

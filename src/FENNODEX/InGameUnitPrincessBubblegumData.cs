@@ -152,8 +152,8 @@ namespace FENNODEX
                 }
 
                 // Once a Unit-type target is held, non-Unit objects are skipped, so Units win over
-                // closer objects of other summon types. The reverse does not apply: a Unit can
-                // still replace a held non-Unit if it is closer.
+                // closer objects of other summon types. Likewise a Unit replaces a held non-Unit
+                // even if it is farther.
                 if (nearUnit != null && obj.summonType != UnitSummonType.Unit && nearUnit.summonType == UnitSummonType.Unit)
                 {
                     continue;
@@ -164,6 +164,10 @@ namespace FENNODEX
                 // The comparison is strict, so on equal distance the first candidate in
                 // sequence-number order is kept.
                 if (curDist > dist)
+                {
+                    choice = true;
+                }
+                else if (nearUnit != null && nearUnit.summonType != UnitSummonType.Unit && obj.summonType == UnitSummonType.Unit)
                 {
                     choice = true;
                 }

@@ -157,6 +157,10 @@ namespace FENNODEX
                 {
                     choice = true;
                 }
+                else if (nearUnit != null && nearUnit.summonType != UnitSummonType.Unit && obj.summonType == UnitSummonType.Unit)
+                {
+                    choice = true;
+                }
 
                 if (choice == true)
                 {

@@ -137,6 +137,8 @@ namespace FENNODEX
                 // dictionary's key order is kept.
                 if (reachTemp > reachDistance)
                     isReachable = true;
+                else if (compareTarget != null && compareTarget.summonType != UnitSummonType.Unit && inGameObj.summonType == UnitSummonType.Unit)
+                    isReachable = true;
 
                 if (isReachable)
                 {
