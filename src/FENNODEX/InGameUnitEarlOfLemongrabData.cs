@@ -404,6 +404,9 @@ namespace FENNODEX {
                         return;
                     }
 
+                    _attackFirstTargetUnit = _trackingTargetUnit;
+                    _attackFirstTargetUnit.attackerList.Add(this);
+
                     _specialFirstTargetUnit = _attackFirstTargetUnit;
                 } else {
 
