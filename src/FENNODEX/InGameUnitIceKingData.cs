@@ -130,7 +130,7 @@ namespace FENNODEX
 				if (!(_trackingReach < num3) && (inGameObjDataBase == null || inGameObjDataBase2.summonType == global::QUADABEX.UnitSummonType.Unit || inGameObjDataBase.summonType != global::QUADABEX.UnitSummonType.Unit))
 				{
 					bool flag = false;
-					if (num > num3)
+					if (num > num3 || (inGameObjDataBase != null && inGameObjDataBase2.summonType == global::QUADABEX.UnitSummonType.Unit && inGameObjDataBase.summonType != global::QUADABEX.UnitSummonType.Unit))
 					{
 						flag = true;
 					}
