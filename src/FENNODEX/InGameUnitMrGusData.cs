@@ -221,6 +221,8 @@ namespace FENNODEX
 					// 공격
 					PullTheAttackTrigger(playTimeTicks, tempTriggerTick);
 
+					bool isOutOfReach = false;
+
 					if(_attackFirstTargetUnit != null)
 					{
 						// 사거리 체크(사거리보다 멀어지면 스페셜 공격카운트 초기화, 다시 이동한다.)
@@ -230,7 +232,8 @@ namespace FENNODEX
 						   targetRange > _attackMaxReach)
 						{
 							//스페셜 공격카운트 처리
-							CheckSpecialMotion();
+							ResetSpecialAttackPossibleCount();
+							isOutOfReach = true;
 							ChangeState(UnitState.Move);
 							_attackFirstTargetUnit = null;
 							_specialFirstTargetUnit = null;
@@ -238,7 +241,7 @@ namespace FENNODEX
 					}
 
 					// 공격횟수 소진 여부에 따른 스페셜 모션 여부 갱신(마지막 공격 타이밍에만)
-					if(_multiTriggerTickList.Count <= 0)
+					if(!isOutOfReach && _multiTriggerTickList.Count <= 0)
 					{
 						// The counter drops once per attack cycle, after its last hit.
 						CheckSpecialMotion();
@@ -348,10 +351,13 @@ namespace FENNODEX
 						ResetSpecialCoolTime();
 					}
 
-					_isInvoking = false;
-					// Clearing the special state before the attack returns the unit to normal
+					// Both stay set until the last hit, so the special is not started again before
+					// its remaining hits land.
+					_isInvoking = _multiTriggerTickList.Count > 0;
+					// Clearing the special state before the last hit's attack returns the unit to normal
 					// attacks even if the attack leaves early on a lost target.
-					_isSpecialState = false;
+					if(_multiTriggerTickList.Count <= 0)
+						_isSpecialState = false;
 					
 					// 공격
 					SpecialAttackAction(playTimeTicks, tempTriggerTick);
