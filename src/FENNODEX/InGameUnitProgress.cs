@@ -106,6 +106,7 @@ public class InGameUnitProgress : InGameUIProgressBase {
 
 		// 연출로 바뀐 위치, 회전 복구
 		for (int i = 0; i < _tweenList.Length; i++) {
+			_tweenList[i].enabled = false;
 			Transform tweenTrans = _tweenList[i].transform;
 			tweenTrans.localPosition = _originPos[i];
 			tweenTrans.localEulerAngles = _originAngle[i];
