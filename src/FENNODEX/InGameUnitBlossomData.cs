@@ -232,17 +232,21 @@ namespace FENNODEX
                         int distance = Mathf.Abs(_attackFirstTargetUnit.curPositionX - _curPositionX);
                         if (_attackMinReach > distance || distance > _attackMaxReach)
                         {
-                            // The attack is counted toward the special before the unit leaves
-                            // attack range, so a target that steps out does not lose the count.
-                            CheckSpecialMotion();
+                            // An attack cut short is counted toward the special before the unit
+                            // leaves attack range, so a target that steps out does not lose the
+                            // count; a last hit is counted below.
+                            if (_multiTriggerTickList.Count > 0)
+                            {
+                                CheckSpecialMotion();
+                            }
 
                             ChangeState(UnitState.Move);
                             _attackFirstTargetUnit = null;
                         }
                     }
 
-                    // Counts a full attack only after its last multi-hit trigger; together with
-                    // the range check above, a final hit that also leaves range counts twice.
+                    // Counts a full attack only after its last multi-hit trigger, once, whether or
+                    // not the target left range.
                     if (_multiTriggerTickList.Count <= 0)
                     {
                         CheckSpecialMotion();

@@ -194,8 +194,12 @@ namespace FENNODEX
                         if (_attackMinReach > distance || distance > _attackMaxReach)
                         {
                             // Moving out of reach also counts toward the special motion, so a
-                            // cycle cut short still advances the counter.
-                            CheckSpecialMotion();
+                            // cycle cut short still advances the counter; a last hit is counted
+                            // below.
+                            if (_multiTriggerTickList.Count > 0)
+                            {
+                                CheckSpecialMotion();
+                            }
                             ChangeState(UnitState.Move);
                             _attackFirstTargetUnit = null;
                         }
@@ -204,8 +208,8 @@ namespace FENNODEX
                     // 애니메이션이 다 끝났을 때
                     if (_multiTriggerTickList.Count <= 0)
                     {
-                        // A cycle is counted once all its triggers have fired; the out-of-reach
-                        // branch above can count it as well.
+                        // A cycle is counted once all its triggers have fired, once, whether or not
+                        // the target left reach.
                         CheckSpecialMotion();
                     }
                 }

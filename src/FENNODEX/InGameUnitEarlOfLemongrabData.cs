@@ -220,10 +220,11 @@ namespace FENNODEX {
                         int distancePosX = Mathf.Abs(_attackFirstTargetUnit.curPositionX - _curPositionX);
 
                         // The target has left reach after the hit, so the special counter still
-                        // advances before the unit starts walking.
+                        // advances before the unit starts walking; a last hit is counted below.
                         if (_attackMinReach > distancePosX || distancePosX > _attackMaxReach) {
 
-                            CheckSpecialMotion();
+                            if (_multiTriggerTickList.Count > 0)
+                                CheckSpecialMotion();
 
                             ChangeState(UnitState.Move);
 

@@ -218,10 +218,14 @@ namespace FENNODEX
                     {
                         int distance = Mathf.Abs(_attackFirstTargetUnit.curPositionX - _curPositionX);
                         // If the target leaves the allowed reach, the unit goes back to moving.
-                        // This still counts as a finished motion for the special counter.
+                        // A motion cut short still counts for the special counter; a last hit is
+                        // counted below.
                         if (_attackMinReach > distance || distance > _attackMaxReach)
                         {
-                            CheckSpecialMotion();
+                            if (_multiTriggerTickList.Count > 0)
+                            {
+                                CheckSpecialMotion();
+                            }
                             ChangeState(UnitState.Move);
                             _attackFirstTargetUnit = null;
                         }

@@ -190,15 +190,15 @@ namespace FENNODEX
 					_multiTriggerTickList[i] -= deltaTimeTicks;
 				}
 
-				// In the normal attack, firing follows the cooldown alone. The trigger list only
-				// decides when the hit is counted toward the special.
+				// In the normal attack, firing follows the cooldown alone, and each firing counts
+				// as one hit toward the special.
 				long triggerTimeTicks = remainTimeTicks;
 
 				if (triggerTimeTicks <= 0)
 				{
 					if (_multiTriggerTickList.Count > 0)
 					{
-						_multiTriggerTickList.RemoveAt(0);
+						_multiTriggerTickList.Clear();
 					}
 
 					if (_isInvoking)
@@ -222,9 +222,8 @@ namespace FENNODEX
 						if (_attackMinReach > dist ||
 							dist > _attackMaxReach)
 						{
-							// The hit is counted here before the target is cleared, because the
-							// unit leaves Attack and will not reach the check below with a target.
-							CheckSpecialMotion();
+							// The hit is counted by the check below, which runs with or without a
+							// target.
 							// 타겟이 사정거리를 벗어나면 Move로 변경
 							ChangeState(UnitState.Move);
 							_attackFirstTargetUnit = null;
@@ -232,8 +231,8 @@ namespace FENNODEX
 						}
 					}
 
-					// The count only moves when the list is empty, which is a single-shot attack
-					// or the last of a multi-shot one.
+					// The list is emptied on every firing, so the count moves once per cycle
+					// whatever the number of trigger times.
 					if (_multiTriggerTickList.Count <= 0) // 한발만 존재하거나 마지막 발
 					{
 						CheckSpecialMotion();
