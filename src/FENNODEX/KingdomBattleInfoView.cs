@@ -320,8 +320,8 @@ namespace FENNODEX
 
             // 킹덤 현황
             this._kingdomStatsDictionary[(int)KingdomStats.kKingdomLv].text = this._kingdomData.kingdomLevel.ToString();
-            this._kingdomStatsDictionary[(int)KingdomStats.kCastleLv].text = tempKingdomCastleCardData.unitLevel.ToString();
-            this._kingdomStatsDictionary[(int)KingdomStats.kGuardianLv].text = tempKingdomNonUnitCardData.unitLevel.ToString();
+            this._kingdomStatsDictionary[(int)KingdomStats.kCastleLv].text = (tempKingdomCastleCardData != null) ? tempKingdomCastleCardData.unitLevel.ToString() : "-";
+            this._kingdomStatsDictionary[(int)KingdomStats.kGuardianLv].text = (tempKingdomNonUnitCardData != null) ? tempKingdomNonUnitCardData.unitLevel.ToString() : "-";
             this._kingdomStatsDictionary[(int)KingdomStats.kRoundRanking].text = "-";
             this._kingdomStatsDictionary[(int)KingdomStats.kRoundScore].text = this._kingdomData.kingdomRoundScore.ToString();
             this._kingdomStatsDictionary[(int)KingdomStats.kSeasonRanking].text = "-";
