@@ -250,6 +250,9 @@ namespace FENNODEX
 				for( int i2 = 0; i2 < tempItemBoxTableData.rewardLinkList.Count; ++i2 ) {
 
 					tempShopItemTableData = TableShopItem.GetData( tempItemBoxTableData.rewardLinkList[ i2 ] );
+					if( tempShopItemTableData == null ) {
+						continue;
+					}
 
 					// A shop item with no tier links is plain currency. Its value is multiplied by
 					// the box count, e.g. 500 gold times 3 boxes adds 1500 gold. Currency types

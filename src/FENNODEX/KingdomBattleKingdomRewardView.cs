@@ -303,7 +303,7 @@ namespace FENNODEX
 
                             // tierLinkList で制御されるアイテムの場合も含めるとそれっぽく見えないのでここで除外する。
                             // 実際の報酬は pack806FromTierTable を使用してゲーム内で実行してもらう。
-                            if (tempShopItemTableData.tierLinkList.Count == 0)
+                            if (tempShopItemTableData != null && tempShopItemTableData.tierLinkList.Count == 0)
                             {
                                 // The displayed total is the per-item wealth value multiplied by
                                 // the entry's count. For example, a wealthValue of 500 with a
@@ -693,6 +693,12 @@ namespace FENNODEX
             if(this._isSeasonReward)
             {
                 this._kingdomSeasonRewardTableData = FENNODEXUtil.GetSeasonRewardTableData(this._previousKingdomRankingInfoData);
+                if (this._kingdomSeasonRewardTableData == null)
+                {
+                    MonoSingleton<ToastMessage>.instance.SetMessage(TableUIString.GetUIString(414/*取得失敗しました*/), 0.75f, 0.0f);
+                    Debug.LogError("[KingdomBattleKingdomRewardView] SetData, _kingdomSeasonRewardTableData is null.");
+                    return;
+                }
                 // The season table row supplies both 801 numbers. The round branch below does the
                 // same with the round table.
                 this._kingdomExp801TableNo = this._kingdomSeasonRewardTableData.kingdomEXPReward;
@@ -701,6 +707,12 @@ namespace FENNODEX
             else
             {
                 this._kingdomRoundRewardTableData = FENNODEXUtil.GetRoundRewardTableData(this._previousKingdomRankingInfoData);
+                if (this._kingdomRoundRewardTableData == null)
+                {
+                    MonoSingleton<ToastMessage>.instance.SetMessage(TableUIString.GetUIString(414/*取得失敗しました*/), 0.75f, 0.0f);
+                    Debug.LogError("[KingdomBattleKingdomRewardView] SetData, _kingdomRoundRewardTableData is null.");
+                    return;
+                }
                 this._kingdomExp801TableNo = this._kingdomRoundRewardTableData.kingdomEXPReward;
                 this._kingdomPoint801TableNo = this._kingdomRoundRewardTableData.kingdomPointReward;
             }
@@ -717,6 +729,8 @@ namespace FENNODEX
             this._personalRewardPart.SetData(this._personalReward806TableLinkList, this._personalReward806TableItemCountList);
 
             // 報酬受け取り可能判定。
+            this._isKingdomRewardButtonActive = false;
+            this._isPersonalRewardButtonActive = false;
             DateTime? kingdomTurnDate = null; // キングダムが所属しているターン。
             DateTime? kingdomResultDate = null; // キングダムターンの結果。
 
@@ -729,7 +743,7 @@ namespace FENNODEX
                     ulong kingdomNo = GSingleton<StorageUser>.instance.userData.GetUserKingdomNo();
                     KingdomData kingdomData = GSingleton<KingdomDataPoolManager>.instance.GetKingdomData(kingdomNo);
                     // キングダムの作成日時。
-                    DateTime kindomCreatedDateTime = Util.ConvertUnixTimeToDateTime(kingdomData.kingdomCreatedTime);
+                    DateTime kindomCreatedDateTime = (kingdomData != null) ? Util.ConvertUnixTimeToDateTime(kingdomData.kingdomCreatedTime) : DateTime.MaxValue;
                     // キングダムが発生していることが条件。
                     if (kingdomResultDate.HasValue && kingdomResultDate.Value > kindomCreatedDateTime)
                     {
