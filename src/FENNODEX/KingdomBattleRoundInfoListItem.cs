@@ -173,10 +173,11 @@ namespace FENNODEX
 
         private void RoundStartTimerComplete()
         {
-            // When the start countdown runs out, the row moves to playing. The end timer is not
-            // started here.
+            // When the start countdown runs out, the row moves to playing and the end timer
+            // starts.
             _progressingState = RoundProgressingState.kPlaying;
             SetUI();
+            _kingdomBattleRoundEndTimer.StartTimer(_kingdomBattleRoundEndTime);
         }
 
         private void RoundEndTimerActions(TimeSpan timeSpan)

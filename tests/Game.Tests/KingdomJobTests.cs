@@ -448,6 +448,14 @@ namespace Game.Tests
             Assert.Equal(0, Servers.Store.Users[donor.UserNo].Cards.First(c => c.No == donorCard).Quantity);
         }
 
+        // A numbered part of a view: a child object with its component.
+        private static T Part<T>(GameObject parent, string no) where T : Component
+        {
+            GameObject child = new GameObject(no);
+            child.transform.SetParent(parent.transform, false);
+            return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
+        }
+
         // J25: the schedule gives the season, its round and the kingdom's place; once the round has ended, the
         // King takes the kingdom's reward and his own, and the ranking lists the kingdom.
         [Fact]
@@ -483,6 +491,27 @@ namespace Game.Tests
             Run(done => net.RequestKingdomRanking(string.Empty, 0, 0, 0, (schedules, top, all, own) => { mine = own; done(); }));
             Assert.Equal(kingdom.kingdomNo, mine.kingdomNo);
             Assert.Equal(1, mine.rank);
+        }
+
+        // J25, the main view's row of the current round: once the round's start countdown runs out, it counts down
+        // to the round's end and then shows the round ended.
+        [Fact]
+        public void CurrentRoundRowCountsDownToTheRoundsEnd()
+        {
+            Client();
+            GameObject row = new GameObject("KingdomBattleRoundInfoListItem");
+            Part<UILabel>(row, "1");
+            UILabel timer = Part<UILabel>(row, "2");
+            Part<UILabel>(row, "3"); Part<UILabel>(row, "4");
+            KingdomBattleRoundInfoListItem item = row.AddComponent<KingdomBattleRoundInfoListItem>();
+            long now = Servers.Http.Now;
+            item.SetData(new KingdomScheduleData((int)KingdomBattleScheduleType.Round, (now + 1000).ToString(), (now + 3000).ToString()),
+                new KingdomRankingInfoData((int)KingdomBattleScheduleType.Round, 1, 1, 1, 0, 0f), 1, RoundType.kCurRound);
+
+            PlayerLoop.Run(3, () => timer.text.StartsWith(TableUIString.GetUIString(284)));
+            Assert.StartsWith(TableUIString.GetUIString(284) + " ", timer.text);
+            PlayerLoop.Run(4, () => timer.text == TableUIString.GetUIString(282));
+            Assert.Equal(TableUIString.GetUIString(282), timer.text);
         }
 
         // J26, the friendly path: the King (in the kingdom's matchmaking group since founding it) offers a
