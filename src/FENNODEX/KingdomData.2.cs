@@ -295,8 +295,10 @@ namespace FENNODEX
                 for (int i = 0; i < _kingdomMembersUserNoList.Count; i++)
                 {
                     // Previous members are looked up in the pool again. Users removed from the
-                    // pool come back as null here.
+                    // pool come back as null here and are skipped.
                     userData = UserDataPoolManager.instance.GetUserData(_kingdomMembersUserNoList[i]);
+                    if (userData == null)
+                        continue;
                     sortingTargetUserDataList.Add(userData);
 
                     // If previous userList contains new userList then remove.
