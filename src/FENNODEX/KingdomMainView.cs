@@ -457,6 +457,7 @@ namespace FENNODEX
 			    // When the timer reaches the season end it calls SetUI again, which then finds the
 			    // end passed and switches to the no-season layout.
 			    _kingdomBattleSeasonTimer.StartTimer(_kingdomBattleSeasonEndTime, 0);
+			    _seasonEndDateLabel.gameObject.SetActive(true);
 
 				_seasonTitleLabel.text = string.Format(TableUIString.GetUIString(387), _kingdomBattleSeasonScheduleData.no);
 
