@@ -343,6 +343,9 @@ namespace FENNODEX
 			uiButton = parts[(int)Parts.kBackButton].GetComponentInChildren<UIButton>();
             EventDelegate.Add(uiButton.onClick, new EventDelegate.Callback(BackButtonClick));
 
+			_kingdomRankingLocationTypeFilterData = QUADABEX.TableKingdomFilter.GetKingdomFilterByFilterType(QUADABEX.KingdomFilterType.LocationType);
+			_kingdomRankingSortTypeFilterData = QUADABEX.TableKingdomFilter.GetKingdomFilterByFilterType(QUADABEX.KingdomFilterType.KingdomSortType);
+
 			// Each choice list gets one entry per filter value, keyed by index. When there are
 			// fewer strings than values, the extra entries get an empty label.
 			if( _kingdomRankingLocationTypeFilterData != null )
