@@ -223,6 +223,11 @@ namespace FENNODEX
 				_dataList.Add(dataStructBase);
 			}
 
+			if(_isListMoveForward == false)
+			{
+				_dataList.Reverse();
+			}
+
 			QUADABEX.DataStructBase simpleInfoData = null;
 
 			// Reuses the current views in place: the delegate picks each view's new data from the
@@ -454,7 +459,7 @@ namespace FENNODEX
                 }
                 else if (_lineUp == LineUpType.Horizon)
                 {
-                    direction = _isListMoveForward ? -1 : 1;
+                    direction = _isListMoveForward ? 1 : -1;
                 }
 
                 // Nothing is recycled while the content sits inside the panel bounds (constraint
