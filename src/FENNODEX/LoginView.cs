@@ -490,9 +490,10 @@ namespace FENNODEX
                     string.Empty,
                     null
                 ); 
+                return;
             }
             
-            // This runs whether or not the update popup was opened.
+            // This runs only when no update popup was opened.
             LoadPreviousLoginPlatform();
         }
 
@@ -640,7 +641,7 @@ namespace FENNODEX
         private void LoginPlatformInitialize(LoginPlatformType loginPlatformType)
         {
             // This key-tagged Loading blocker is released only with the same key, in RequestLogin
-            // on failure or at the end of ResponseLogin.
+            // on failure or in ResponseLogin.
             MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(true, EventBlockType.Loading, LOGIN_BLOCKER_KEY);
 
             // Addresses are rebuilt before platform init so login requests go to the current
@@ -931,6 +932,7 @@ namespace FENNODEX
                 userNo      = jsonData["userNo"].DecodeUInt64();
             }
             else {
+                MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(false, EventBlockType.Loading, LOGIN_BLOCKER_KEY);
                 Debug.LogError("[LoginView] ResponseLogin, userNo is Empty");
                 GSingleton<GlobalMessagePopup>.instance.OpenPopup(
                     GlobalMessagePopup.PopupType.Yes, 
@@ -949,6 +951,7 @@ namespace FENNODEX
                 key         = jsonData["key"].DecodeStr();
             }
             else {
+                MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(false, EventBlockType.Loading, LOGIN_BLOCKER_KEY);
                 Debug.LogError("[LoginView] ResponseLogin, key is Empty");
                 GSingleton<GlobalMessagePopup>.instance.OpenPopup(
                     GlobalMessagePopup.PopupType.Yes, 
@@ -967,6 +970,7 @@ namespace FENNODEX
                 isNeedNickName  = jsonData["requireToSetNick"].DecodeBool();
             }
             else {
+                MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(false, EventBlockType.Loading, LOGIN_BLOCKER_KEY);
                 Debug.LogError("[LoginView] ResponseLogin, requireToSetNick is Empty");
                 GSingleton<GlobalMessagePopup>.instance.OpenPopup(
                     GlobalMessagePopup.PopupType.Yes, 
