@@ -19,13 +19,13 @@ namespace FENNODEX
         /// </summary>
         public void Initialize()
         {
-            // Skips OnInitialize when the flag is set; the flag is read here but not assigned in
-            // this class.
+            // Skips OnInitialize when the flag is set; the flag is set on the first call.
             if (_isInitialize)
             {
                 return;
             }
 
+            _isInitialize = true;
             this.OnInitialize();
         }
     }
