@@ -431,6 +431,7 @@ namespace FENNODEX
 					costumeTableNo = resData.DecodeInt("tableNo");
 					cardTableNoForCostume = resData.DecodeInt("cardTableNo");
                     costumeSlotIdx = resData.DecodeInt("slotIdx");
+					cardDataWithCostume = null;
 					tableCardSpecialRenewalData = TableCardSpecialRenewal.GetData(costumeTableNo);
 
 					// Takes the first card whose originTableNo matches the costume's
@@ -448,7 +449,7 @@ namespace FENNODEX
 					}
 
 					// A slotIdx of zero or less applies no costume.
-					if(costumeSlotIdx > 0)
+					if(costumeSlotIdx > 0 && cardDataWithCostume != null)
 					{
                         cardDataWithCostume.SetSpecialData(cardTableNoForCostume, costumeSlotIdx);
 					}
