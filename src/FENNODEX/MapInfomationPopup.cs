@@ -204,9 +204,9 @@ namespace FENNODEX
             // Throws KeyNotFoundException if the donation table has no row for this tier.
             for (int i = 0; i < _privateDonationTableData[tier].requestRarityList.Count; i++)
             {
-                // Uses <=, so the last slot is never filled; with 4 slots only indices 0 to 2 can
+                // Uses <, so every slot can be filled; with 4 slots indices 0 to 3 can
                 // show.
-                if (_requestInfoList.Count - 1 <= i)
+                if (_requestInfoList.Count - 1 < i)
                 {
                     continue;
                 }
@@ -229,7 +229,7 @@ namespace FENNODEX
             }
             for (int i = 0; i < _privateDonationTableData[tier].donationRarityList.Count; i++)
             {
-                if(_donateInfoList.Count - 1 <= i)
+                if(_donateInfoList.Count - 1 < i)
                 {
                     continue;
                 }
@@ -249,7 +249,7 @@ namespace FENNODEX
             // Throws NullReferenceException if the sheet held no kingdom-type row.
             for (int i = 0; i < _kingdomDonationTableData.donationRarityList.Count; i++)
             {
-                if(_kingdomDonateInfoList.Count - 1 <= i)
+                if(_kingdomDonateInfoList.Count - 1 < i)
                 {
                     continue;
                 }
