@@ -86,6 +86,7 @@ namespace FENNODEX
 
 		private UIPanel _scrollViewPanel;
 		private UIScrollView _scrollView;
+		private Coroutine _setCardListCoroutine;
 		private SpringPanel _scrollViewSpringPanel;
 		private UIWidget _scrollTopWidget;
 
@@ -897,12 +898,11 @@ namespace FENNODEX
 			_deckCardListGrid.Reposition();
 			_deckCardListParent.SetActive(_deckCardDataList.Count != 0);
 
-			// Stopping by name has no effect on a run started with an IEnumerator, so an earlier
-			// reveal may keep going.
-			this.StopCoroutine("SetCardListWithTweeners");
+			if (_setCardListCoroutine != null)
+				this.StopCoroutine(_setCardListCoroutine);
 			if(isSetCardListEffect)
 			{
-				this.StartCoroutine(SetCardListWithTweeners(_deckCardList, _deckCardDataList));
+				_setCardListCoroutine = this.StartCoroutine(SetCardListWithTweeners(_deckCardList, _deckCardDataList));
 			}
 
 			// 보유 카드 리스트

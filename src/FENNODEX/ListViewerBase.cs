@@ -143,21 +143,22 @@ namespace FENNODEX
 			Debug.LogWarning ("Initialize View : " + _simpleViewParent);			
 		}
 
+		private Coroutine _updateListViewerCoroutine;
+
 		public override void OpenView()
 		{
 			base.OpenView();
             _scrollView.DisableSpring();
 			Refresh();
-			StartCoroutine(UpdateListViewer(_scrollPanel, _scrollView));
+			_updateListViewerCoroutine = StartCoroutine(UpdateListViewer(_scrollPanel, _scrollView));
 		}
 
 		public override void CloseView()
 		{
 			_scrollView.DisableSpring ();
 			_scrollView.ResetPosition();
-			// Stopping by name only affects coroutines started by name; this one was started from
-			// an IEnumerator.
-			StopCoroutine("UpdateListViewer");
+			if (_updateListViewerCoroutine != null)
+				StopCoroutine(_updateListViewerCoroutine);
             base.CloseView();
 		}
 

@@ -302,13 +302,14 @@ namespace FENNODEX
             return output;
         }
 
+        private UnityEngine.Coroutine _animationTimeCoroutine;
+
         public void GetAnimationTime( System.Action<float> action )
         {
-            // Any earlier pending query is stopped so only the most recent callback fires. Because
-            // the coroutine was started by reference, stopping it by its string name may not
-            // cancel it.
-            StopCoroutine("GetActiveUnitCurrentAnimationTime");
-            StartCoroutine(GetActiveUnitCurrentAnimationTime(action));
+            // Any earlier pending query is stopped so only the most recent callback fires.
+            if (_animationTimeCoroutine != null)
+                StopCoroutine(_animationTimeCoroutine);
+            _animationTimeCoroutine = StartCoroutine(GetActiveUnitCurrentAnimationTime(action));
         }
 
         System.Collections.IEnumerator GetActiveUnitCurrentAnimationTime( System.Action<float> action )

@@ -50,6 +50,7 @@ namespace FENNODEX
         /// Seconds counted by UpdateFont and sent with the battle log when a match is found.
         /// </summary>
         private float _matchingWaitTime = 0;
+        private Coroutine _updateFontCoroutine;
 
         private BattleModeType _battleModeType = BattleModeType.Ladder;
         private MatchmakingProtocol.Target _channel;
@@ -99,7 +100,8 @@ namespace FENNODEX
             _matchingCancel.isEnabled = true;
 
             // Starts the elapsed timer, which resets _matchingWaitTime to zero.
-            StartCoroutine(UpdateFont());
+            StopUpdateFont();
+            _updateFontCoroutine = StartCoroutine(UpdateFont());
         }
 
         /// <summary>
@@ -357,12 +359,21 @@ namespace FENNODEX
 
         public override void ClosePopup()
         {
-            // Stops the timer by name.
-            StopCoroutine("UpdateFont");
+            // Stops the timer.
+            StopUpdateFont();
             base.ClosePopup();
             // Drops the pending 5-second close so it cannot fire after the popup has already
             // closed.
             CancelInvoke("ClosePopup");
+        }
+
+        private void StopUpdateFont()
+        {
+            if (_updateFontCoroutine != null)
+            {
+                StopCoroutine(_updateFontCoroutine);
+                _updateFontCoroutine = null;
+            }
         }
 
         private void ResponseMatching(Protocol.Response res)
@@ -383,7 +394,7 @@ namespace FENNODEX
                 // A reconnect is treated as a found match and goes straight to the in-game scene.
                 case Protocol.GameStatus.RECONN:
                     BackButton.instance.CloseAllOpenView();
-                    StopCoroutine("UpdateFont");
+                    StopUpdateFont();
                     _matchingString = TableUIString.GetUIString(709);
                     // The wait time sent is the elapsed seconds counted by UpdateFont.
                     UnityAnalyticsManager.instance.SendBattleLog(_battleModeType, _matchingWaitTime);

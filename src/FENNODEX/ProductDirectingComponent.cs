@@ -17,6 +17,7 @@ namespace FENNODEX
 		/// 현재 연출중인지 여부
 		/// </summary>
 		private bool _isDirecting;
+		private Coroutine _itemDirectingCoroutine;
 
 		/// <summary>
 		/// 연출 중 추가 연출에 필요한 데이터
@@ -85,10 +86,9 @@ namespace FENNODEX
 				return;
 			}
 
-			// Stopping by name has no effect, since the coroutine is started from an IEnumerator
-			// rather than a string.
-			StopCoroutine("ItemDirecting");
-			StartCoroutine(ItemDirecting(shopItemPackTableNo, productDataList, productDataListFromPack, fixedDirectingStartWorldPosition, directingEndAction, packDirectingAdditionlData));
+			if (_itemDirectingCoroutine != null)
+				StopCoroutine(_itemDirectingCoroutine);
+			_itemDirectingCoroutine = StartCoroutine(ItemDirecting(shopItemPackTableNo, productDataList, productDataListFromPack, fixedDirectingStartWorldPosition, directingEndAction, packDirectingAdditionlData));
 		}
 
 		/// <summary>
