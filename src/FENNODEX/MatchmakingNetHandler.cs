@@ -42,6 +42,8 @@ namespace FENNODEX
 		/// </summary>
 		private string _serverURL = string.Empty;
 
+		private string _socketManagerURL = string.Empty;
+
 		public void ConnectToServer(string serverUrl)
         {
             if (String.IsNullOrEmpty(serverUrl) == true)
@@ -52,9 +54,12 @@ namespace FENNODEX
 
 			_serverURL = serverUrl;
 
-            // A manager is built only once, so the query values (user number, key, locale) are
-            // read only at that point. Later reconnects that reuse the manager keep the values
+            // A manager is built once per address, so the query values (user number, key, locale)
+            // are read only at that point. Later reconnects that reuse the manager keep the values
             // from the first build.
+            if (_socketManager != null && _socketManager.State == SocketManager.States.Closed && _socketManagerURL != serverUrl)
+                _socketManager = null;
+
             if (_socketManager == null)
             {
                 SocketOptions options = new SocketOptions();
@@ -73,6 +78,7 @@ namespace FENNODEX
                     options.QueryParamsOnlyForHandshake = false;
                 }
                 _socketManager = new SocketManager(new Uri(serverUrl), options);
+                _socketManagerURL = serverUrl;
             }
             else
             {

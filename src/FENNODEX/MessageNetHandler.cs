@@ -30,10 +30,12 @@ namespace FENNODEX
 
 		private string _serverURL = string.Empty;
 
+		private string _socketManagerURL = string.Empty;
+
 		/// <summary>
-		/// A manager is built only once, so user number, key and locale are read at that point.
-		/// When the manager is not Closed, the call returns before Open and before the blocker is
-		/// set.
+		/// A manager is built once per address, so user number, key and locale are read at that
+		/// point. When the manager is not Closed, the call returns before Open and before the
+		/// blocker is set.
 		/// </summary>
 		public void ConnectToServer(string serverUrl)
         {
@@ -45,6 +47,9 @@ namespace FENNODEX
 
 			// Kept so that a send made while the link is down can reconnect to the same address.
 			_serverURL = serverUrl;
+
+            if (_socketManager != null && _socketManager.State == SocketManager.States.Closed && _socketManagerURL != serverUrl)
+                _socketManager = null;
 
             if (_socketManager == null)
             {
@@ -60,6 +65,7 @@ namespace FENNODEX
                     options.QueryParamsOnlyForHandshake = false;
                 }
                 _socketManager = new SocketManager(new Uri(serverUrl), options);
+                _socketManagerURL = serverUrl;
             }
             else
             {
