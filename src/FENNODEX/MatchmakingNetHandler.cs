@@ -86,9 +86,15 @@ namespace FENNODEX
                 // call returns before the handlers, Open and the blocker are reached.
                 if (_socketManager.State != SocketManager.States.Closed)
                     return;
+
+                _socketManager.Socket.Off("connect", SocketOpened);
+                _socketManager.Socket.Off("event", SocketEvent);
+                _socketManager.Socket.Off("binaryevent", SocketBinaryEvent);
+                _socketManager.Socket.Off("error", SocketError);
+                _socketManager.Socket.Off("disconnect", SocketConnectionClosed);
             }
 
-            // These handlers are registered again on every reopen of a reused manager.
+            // A reused manager has its earlier handlers removed above, so each is registered once.
             _socketManager.Socket.On("connect", SocketOpened);
             _socketManager.Socket.On("event", SocketEvent);
 			_socketManager.Socket.On("binaryevent", SocketBinaryEvent);

@@ -71,6 +71,12 @@ namespace FENNODEX
             {
                 if (_socketManager.State != SocketManager.States.Closed)
                     return;
+
+                _socketManager.Socket.Off("connect", SocketOpened);
+                _socketManager.Socket.Off("event", SocketEvent);
+                _socketManager.Socket.Off("binaryevent", SocketBinaryEvent);
+                _socketManager.Socket.Off("error", SocketError);
+                _socketManager.Socket.Off("disconnect", SocketConnectionClosed);
             }
 
             _socketManager.Socket.On("connect", SocketOpened);

@@ -17,15 +17,21 @@ namespace BestHTTP.SocketIO
         /// <summary>
         /// Names "connect", "disconnect" and "error" are the link's own events; "event" gets every text
         /// event and "binaryevent" every binary one; any other name gets the events of that name.
-        /// Adding the same callback twice to a name keeps one.
+        /// Adding the same callback twice to a name calls it twice.
         /// </summary>
         public void On(string eventName, SocketIOCallback callback)
         {
             List<SocketIOCallback> list;
             if (!_handlers.TryGetValue(eventName, out list))
                 _handlers.Add(eventName, list = new List<SocketIOCallback>());
-            if (!list.Contains(callback))
-                list.Add(callback);
+            list.Add(callback);
+        }
+
+        public void Off(string eventName, SocketIOCallback callback)
+        {
+            List<SocketIOCallback> list;
+            if (_handlers.TryGetValue(eventName, out list))
+                list.Remove(callback);
         }
 
         /// <summary>
