@@ -656,8 +656,8 @@ namespace FENNODEX
         }
 
         /// <summary>
-        /// Expects "userNo/nick/quantity". A nickname that contains '/' moves the quantity into a
-        /// different field. A non-numeric number field makes Parse throw.
+        /// Expects "userNo/nick/quantity". The number fields are taken from the first and last
+        /// positions, so a nickname may contain '/'. A non-numeric number field makes Parse throw.
         /// </summary>
         private MessageProtocol.DonationProgress ConvertToDonationProgress(string data)
         {
@@ -665,8 +665,8 @@ namespace FENNODEX
 
             var item = new MessageProtocol.DonationProgress();
             item.UserNo = ulong.Parse(donationData[0]);
-            item.Nick = donationData[1];
-            item.Quantity = int.Parse(donationData[2]);
+            item.Nick = string.Join(DONATION_SPLIT_KEY.ToString(), donationData, 1, donationData.Length - 2);
+            item.Quantity = int.Parse(donationData[donationData.Length - 1]);
 
             return item;
         }
