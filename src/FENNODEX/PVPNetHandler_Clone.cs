@@ -239,7 +239,10 @@ namespace FENNODEX
         {
             // The callback runs before any status check, so it also receives failed and empty
             // replies.
-            _matchingCallback(res);
+            if (_matchingCallback != null)
+            {
+                _matchingCallback(res);
+            }
 
             if (res.Matching == null)
             {
