@@ -652,7 +652,8 @@ namespace FENNODEX
                     // A rarity missing from the budget means either the pack cannot hold it or the
                     // real gains already exceeded it and it was removed above.
                     QUADABEX.Debug.Log("[PackOpenPopup] SetInfo, packContainCardRarityCountDictionary is not contain. Usable card count set to 1");
-                    usableCardSetCount = 1;
+                    // One card for this entry plus one held back for each dummy still waiting.
+                    usableCardSetCount = requireDummySettingCardCount[tempCardRarity];
                 }
 
                 // Keep at least one card for each dummy entry of this rarity still waiting after
