@@ -101,9 +101,10 @@ namespace FENNODEX
             button = tempObject.GetComponentInChildren<UIButton>();
             EventDelegate.Add(button.onClick, BackButtonClick);
 
-            // The filter data is still null during initialization because it is only loaded in
-            // SetRankingOptionToDefault, so this block finds it null and the choice dictionary
-            // stays empty.
+            // The filter data is loaded here so that the choice dictionary can be filled.
+            if ( _rankingLocationTypeFilterData == null )
+                _rankingLocationTypeFilterData = QUADABEX.TableKingdomFilter.GetKingdomFilterByFilterType(QUADABEX.KingdomFilterType.LocationType);
+
             if (_rankingLocationTypeFilterData != null)
             {
                 string value = string.Empty ;
