@@ -40,8 +40,8 @@ namespace FENNODEX
 
         private DonationMessageData donationMessageData { get { return _messageData as DonationMessageData; } }
         /// <summary>
-        /// Stays -1 until the tier lookup fills it, which only happens when the tier differs from
-        /// _tableTier.
+        /// Stays -1 until the tier lookup fills it, which happens on the first SetData and whenever
+        /// the tier differs from _tableTier.
         /// </summary>
         private int _dailyDonationLimit = -1; // 일일 기부 한계치
 
@@ -144,7 +144,7 @@ namespace FENNODEX
         public override void SetData(ChatMessageData messageData)
         {
             base.SetData(messageData);
-            // A null card is only logged; the card lookup below reads its tableNo anyway.
+            // A null card is only logged; the card lookup below is then skipped.
             if (donationMessageData.donateCardData == null)
             {
                 QUADABEX.Debug.LogError("[RequestDonation] SetData, Null Data Card Data in Chat Data.");
@@ -155,10 +155,11 @@ namespace FENNODEX
             }
 
             // Takes the first owned card with the same table number; with no match _myCardData
-            // keeps whatever a previous message set.
+            // stays null.
             var allCard = GSingleton<StorageUser>.instance.GetAllCardListEnumerator();
+            _myCardData = null;
             ulong cardNo = 0ul;
-            while(allCard.MoveNext())
+            while(donationMessageData.donateCardData != null && allCard.MoveNext())
             {
                 CardData cardData = (CardData)allCard.Value;
                 if(cardData.tableNo != donationMessageData.donateCardData.tableNo)
@@ -187,9 +188,8 @@ namespace FENNODEX
                 _remainingTimer.StartTimer(donationMessageData.endDateTime, 0);
             }
 
-            // The tier is read again only when it changes; _tableTier starts at the enum's
-            // default, so a user at that tier never gets the limits loaded.
-            if(GSingleton<StorageUser>.instance.userData.tier != _tableTier)
+            // The tier is read on first use and again only when it changes.
+            if(GSingleton<StorageUser>.instance.userData.tier != _tableTier || _rarityDonationTableDictionary == null)
             {
                 // 변경된 티어 확인
                 _rarityDonationTableDictionary = _kingdomDonationLimitData.GetDonationLimitDataDictionary(DonationType.Individual, GSingleton<StorageUser>.instance.userData.tier, out _dailyDonationLimit);

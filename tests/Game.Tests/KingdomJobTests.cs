@@ -448,6 +448,41 @@ namespace Game.Tests
             Assert.Equal(0, Servers.Store.Users[donor.UserNo].Cards.First(c => c.No == donorCard).Quantity);
         }
 
+        // J24, the chat's request row reused for another request: a card the client doesn't hold shows none of
+        // it, not the count of the card the row showed before.
+        [Fact]
+        public void ReusedDonationRowCountsOnlyTheRequestedCard()
+        {
+            Client();
+            StorageUser storage = GSingleton<StorageUser>.instance;
+            List<CardData> owned = new List<CardData>();
+            System.Collections.IDictionaryEnumerator all = storage.GetAllCardListEnumerator();
+            while (all.MoveNext())
+                owned.Add((CardData)all.Value);
+            CardData mine = owned.First(c => c.quantity > 0 && c.cardTableData.rarity == CardRarity.Normal);
+            int notHeld = new[] { 1, 2, 3, 4, 5, 9, 57, 105, 106 }.First(n => owned.All(c => c.tableNo != n));
+
+            GameObject row = new GameObject("RequestDonation");
+            UILabel myCount = Part<UILabel>(row, "41");
+            Part<UILabel>(row, "3"); Part<UISprite>(row, "10"); Part<UIButton>(row, "21"); Part<UIButton>(row, "22");
+            Part<UISprite>(row, "42"); Part<UILabel>(row, "51"); Part<UIButton>(row, "61");
+            GameObject info = Part<Transform>(row, "100").gameObject;
+            Part<UILabel>(info, "1"); Part<UILabel>(info, "2"); Part<UIButton>(info, "10");
+            GameObject card = Part<UIButton>(row, "31").gameObject;
+            card.AddComponent<BoxCollider>();
+            foreach (string part in new[] { "0", "1", "3", "5" }) Part<UISprite>(card, part);
+            Part<UITexture>(card, "2"); Part<UITexture>(card, "7"); Part<UILabel>(card, "4"); Part<UILabel>(card, "11");
+            Part<Transform>(card, "6"); Part<Transform>(card, "8");
+            card.AddComponent<InGameCard>();
+            RequestDonation item = row.AddComponent<RequestDonation>();
+            item.Initialize();
+
+            item.SetData(new DonationMessageData(1, "other", "other", 1, "Requesting Card!", ChatType.kDonation, 10, new CardData(0, mine.tableNo, 1, 0)));
+            Assert.StartsWith("[00FF00FF]" + mine.quantity + "[-]/", myCount.text);
+            item.SetData(new DonationMessageData(1, "other", "other", 2, "Requesting Card!", ChatType.kDonation, 10, new CardData(0, notHeld, 1, 0)));
+            Assert.StartsWith("[00FF00FF]0[-]/", myCount.text);
+        }
+
         // A numbered part of a view: a child object with its component.
         private static T Part<T>(GameObject parent, string no) where T : Component
         {
