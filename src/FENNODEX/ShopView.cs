@@ -835,6 +835,7 @@ namespace FENNODEX
       // Dragging clears the highlight since the visible section may no longer match the selected
       // button.
       SetShopCategoryButtonSelectObjectToOrigin();
+      _currentCategory = ShopCategory.kNone;
     }
 
     // Scroll Move Action.
