@@ -542,7 +542,10 @@ namespace FENNODEX
 				_friendSimpleInfoDataList.Add(friendSimpleInfoData);
 			}
 
-			// The response only appends entries; it does not re-sort the list or redraw it.
+			// The response appends entries, then re-sorts the list and redraws it.
+			_friendSimpleInfoDataList.Sort(SortFriendList);
+			SetDataListWithRefresh(ResponsePacketType.FriendSimpleInfo, _friendSimpleInfoDataList);
+			SetOnlineFriendLabel();
 			_lastFriendUpdateTime = DateTime.UtcNow.Ticks;
 		}
 
