@@ -372,7 +372,7 @@ namespace FENNODEX
             float timer = 0f;
             // Each line gets an equal share of the keep time; for example 6 seconds and 3 lines
             // give 2 seconds each.
-            float autoFinishTime = _speechKeepTime / _speechStringList.Count;
+            float autoFinishTime = _speechKeepTime / Mathf.Max(1, _speechStringList.Count);
 
             int talkingOrder = _currentSpeechOrder;
 
