@@ -78,6 +78,7 @@ namespace FENNODEX
             _lineTileCountList = _curStageData.tileCountList;
 
             _lineLengthList.Clear();
+            _longestLineLength = 0;
 
             for (int i = 0; i < lineCount; ++i)
             {
@@ -87,8 +88,8 @@ namespace FENNODEX
                 LineType lineType = (LineType)(i + 1);
                 _lineLengthList.Add(lineType, sizeForUnitLine);
 
-                // _longestLineLength is never reset here, so a later, shorter stage keeps the
-                // earlier maximum.
+                // _longestLineLength is reset above, so each stage keeps only its own
+                // maximum.
                 if(_longestLineLength < _lineLengthList[lineType])
                     _longestLineLength = _lineLengthList[lineType];
             }
@@ -134,7 +135,7 @@ namespace FENNODEX
 
         public float GetEnemiesCampPosition(LineType lineType)
         {
-            return _lineLengthList[lineType] - tileSize / 2;
+            return _lineLengthList[lineType] / CONVERT_X_POSITION_VALUE - tileSize / 2;
         }
 
         /// <summary>
