@@ -55,6 +55,10 @@ namespace FENNODEX
 			{
 				_triggerActivateTimeTicks += _applyTimeTicks;
 				dotUnit += _dotDamage;
+				if (_applyTimeTicks <= 0)
+				{
+					break;
+				}
 			}
 
 			return dotUnit;
@@ -77,6 +81,10 @@ namespace FENNODEX
 				float direction = _objPositionX - (posX + movement);
 				bool flg = direction < 0.0f;
 				movement += flg? -_magnetMovePos : _magnetMovePos;
+				if (_applyTimeTicks <= 0)
+				{
+					break;
+				}
 			}
 
 			return movement;
