@@ -272,8 +272,8 @@ namespace FENNODEX
             }
 
             /// <summary>
-            /// Only reached when sequence &lt; _chatLastSequence, so some node with a larger
-            /// sequence exists and the loop always inserts before the first such node.
+            /// Only reached when sequence &lt; _chatLastSequence. Inserts before the first node with
+            /// a larger sequence, or appends when no such node remains.
             /// </summary>
             private void InsertChatData(ChatMessageData chatData)
             {
@@ -289,6 +289,11 @@ namespace FENNODEX
                         _chatMessageDataList.AddBefore(chatMessageDataLinkedListNode, chatData);
                         break;
                     }
+                }
+
+                if (chatMessageDataLinkedListNode == null)
+                {
+                    _chatMessageDataList.AddLast(chatData);
                 }
             }
 
