@@ -38,6 +38,7 @@ namespace FENNODEX
             if (objDic.ContainsKey("isCardListRefreshed")) { _isCardListRefreshed = objDic["isCardListRefreshed"].DecodeBool(); }
             if (objDic.ContainsKey("isNewSpecialItemPackExposed")) { _isNewSpecialItemPackExposed = objDic["isNewSpecialItemPackExposed"].DecodeBool(); }
             if (objDic.ContainsKey("isPromoted")) { _isPromoted = objDic["isPromoted"].DecodeBool(); }
+            if (objDic.ContainsKey("isDemoted")) { _isDemoted = objDic["isDemoted"].DecodeBool(); }
             if (objDic.ContainsKey("isItemExpired")) { _isItemExpired = objDic["isItemExpired"].DecodeBool(); }
         }
         //상점 데이터 세팅
