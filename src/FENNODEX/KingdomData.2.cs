@@ -840,8 +840,8 @@ namespace FENNODEX
         }
 
         /// <summary>
-        /// Products are applied in list order. An unsupported wealth type is logged and stops
-        /// processing at that product.
+        /// Products are applied in list order. An unsupported wealth type is logged and skipped, so
+        /// the products after it are still applied.
         /// </summary>
         public void SetProductDataList(List<ProductData> products)
         {
@@ -894,7 +894,7 @@ namespace FENNODEX
                         break;
                     default:
                         Debug.LogErrorWithAdditionalData("[KingdomData] SetProductDataList, No process. Type= ", wealthType);
-                        return;
+                        break;
                 }
             }
         }

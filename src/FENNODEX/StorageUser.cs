@@ -622,11 +622,11 @@ namespace FENNODEX
 					}
 				}
 				break;
-				// An unhandled wealth type logs an error and returns, so any products after it in
-				// the list are not applied.
+				// An unhandled wealth type logs an error and is skipped, so any products after it in
+				// the list are still applied.
 				default:
 					QUADABEX.Debug.LogErrorWithAdditionalData( "[StorageUser] SetProductDataList, No process. Type= ", type );
-					return;
+					break;
 				}
 			}
 		}
