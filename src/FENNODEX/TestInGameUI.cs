@@ -356,6 +356,10 @@ namespace FENNODEX
                 SummitTable();
                 int tableNo = int.Parse(_tableNo.text);
                 int level = int.Parse(_level.text);
+                if (!TableCard.GetSheet().ContainsKey(tableNo) || level <= 0)
+                {
+                    return;
+                }
 
                 long playTimeTicks = MonoSingleton<BattleController>.instance.battleManager.battleTimer.playTimeTicks +
                                      System.TimeSpan.TicksPerSecond;
