@@ -29,7 +29,7 @@ namespace FENNODEX
 			}
 
 			_uiPanel = GetComponent<UIPanel>();
-			_messageLabel = GetComponentInChildren<UILabel>();
+			_messageLabel = GetComponentInChildren<UILabel>(true);
 			_tweeners = GetComponents<UITweener>();
 
 			_isInitialize = true;
@@ -71,6 +71,8 @@ namespace FENNODEX
 		{
 			yield return new WaitForSeconds(delay);
 
+			_uiPanel.alpha = 1f;
+
 			for(int i = 0, ii = _tweeners.Length; i < ii; i++)
 			{
 				_tweeners[i].ResetToBeginning();
@@ -79,8 +81,6 @@ namespace FENNODEX
 
 			// Gives the tweens time to play before the fade begins.
 			yield return new WaitForSeconds(0.6f);
-
-			_uiPanel.alpha = 1f;
 
 			float t = 0f;
 			while(t < 1f)
