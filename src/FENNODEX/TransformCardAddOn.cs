@@ -60,6 +60,11 @@ namespace FENNODEX
                 Initialize();
             }
 
+            foreach (UISprite _sprite in _transformAbleList.Values)
+            {
+                _sprite.gameObject.SetActive( false );
+            }
+
             for (int i=0; i<unitTableNoArray.Length; i++)
             {
                 _transformAbleList[i + 1].gameObject.SetActive( true );
