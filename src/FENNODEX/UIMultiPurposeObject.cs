@@ -189,8 +189,8 @@ namespace FENNODEX
         }
 
         /// <summary>
-        /// Extra strings beyond the widget count are dropped. Extra widgets are hidden but never
-        /// shown again, so a later call with more strings leaves them hidden.
+        /// Extra strings beyond the widget count are dropped. Extra widgets are hidden, and are
+        /// shown again when a later call assigns them a string.
         /// </summary>
         public void SetUI()
         {
@@ -209,6 +209,7 @@ namespace FENNODEX
                 }
 
                 _labelList[i].text = _textList[i];
+                _labelList[i].gameObject.SetActive(true);
             }
 
             // Label 오브젝트의 수가 문자열의 수보다 많은 경우 나머지 Label 오브젝트들은 비활성화 한다.
@@ -227,6 +228,7 @@ namespace FENNODEX
                 }
 
                 _spriteList[i].spriteName = _spriteNameList[i];
+                _spriteList[i].gameObject.SetActive(true);
             }
 
             // Image 오브젝트의 수가 문자열의 수보다 많은 경우 나머지 Image 오브젝트들은 비활성화 한다.
@@ -248,6 +250,7 @@ namespace FENNODEX
                 // Each texture is loaded from its resource path on every call.
                 Texture texture = ResourceLoader.LoadResource<Texture>(_texturePathList[i], true);
                 _textureList[i].mainTexture = texture;
+                _textureList[i].gameObject.SetActive(true);
             }
 
             // Image 오브젝트의 수가 문자열의 수보다 많은 경우 나머지 Image 오브젝트들은 비활성화 한다.
