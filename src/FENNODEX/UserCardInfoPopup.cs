@@ -83,11 +83,15 @@ namespace FENNODEX
             _currentItemType = itemType;
 
             // Findable or info views, and cards already at max level, skip all upgrade
-            // calculations and keep whatever upgrade fields were left from before.
+            // calculations and clear the upgrade flags.
             if (_currentItemType == DeckInfoItem.CardInfoItemType.kFindable ||
                 _currentItemType == DeckInfoItem.CardInfoItemType.kInfo ||
                 cardData.level >= cardData.maxLevel)
             {
+                this._isExpEnoughToUpgrade = false;
+                this._isWhealthEnoughToUpgrade = false;
+                this._isPossibleToUpgradeNextLevel = false;
+                this._isPossibleToUpgrade = false;
                 SetUI();
                 return;
             }
