@@ -68,6 +68,7 @@ namespace FENNODEX
         private int _prevLevel;
         private int _userMaxLevel;
         private bool _isInitialize                  = false;
+        private bool _isBlocking                    = false;
 
         private void Initialize()
         {
@@ -135,7 +136,21 @@ namespace FENNODEX
         public void StopDirection()
         {
             this.StopCoroutine("GainEffect");
+            this.ReleaseBlocker();
             this.SetUI(this._currentExp, this._currentMaxExp, this._currentLevel);
+        }
+
+        private void OnDisable()
+        {
+            this.ReleaseBlocker();
+        }
+
+        private void ReleaseBlocker()
+        {
+            if(this._isBlocking == false)
+                return;
+            this._isBlocking = false;
+            MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(false, UserLevelInfoGauge.BLOCK_KEY);
         }
 
         private void SetUI(int currentExp, int currentMaxExp, int currentLevel_)
@@ -163,10 +178,11 @@ namespace FENNODEX
 
         IEnumerator GainEffect(float startDelay)
         {
-            // Blocks UI input during a level-up until the popup opens; a stop in the middle leaves
-            // the blocker set.
+            // Blocks UI input during a level-up until the popup opens; a stop in the middle releases
+            // the blocker.
             if(this._prevLevel != this._currentLevel)
             {
+                this._isBlocking = true;
                 MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(true, UserLevelInfoGauge.BLOCK_KEY);
             }
 
@@ -223,7 +239,7 @@ namespace FENNODEX
                                          this._currentLevel,
                                          GSingleton<StorageUser>.instance.userData.tier);
 
-                MonoSingleton<GlobalUIEventBlocker>.instance.SetEventBlocker(false, UserLevelInfoGauge.BLOCK_KEY);
+                this.ReleaseBlocker();
             }
 
             if(this._prevExp != this._currentExp)
