@@ -44,6 +44,7 @@ namespace IxviLio
 
                 using (MemoryStream ms = new MemoryStream())
                 {
+                    ms.Write(oAes.IV, 0, oAes.IV.Length);
                     using (CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
                     {
                         cs.Write(source, 0, source.Length);
@@ -76,15 +77,15 @@ namespace IxviLio
 
                 string strByte = Encoding.UTF8.GetString(source);
                 byte[] forIV = Convert.FromBase64String(strByte);
-                byte[] iv = new byte[oAes.BlockSize];
-                Array.Copy(forIV, 0, iv, 0, oAes.BlockSize);
+                byte[] iv = new byte[oAes.BlockSize / 8];
+                Array.Copy(forIV, 0, iv, 0, iv.Length);
 
                 ICryptoTransform decryptor = oAes.CreateDecryptor(oAes.Key, iv);
                 using (MemoryStream ms = new MemoryStream())
                 {
                     using (CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Write))
                     {
-                        cs.Write(source, 0, source.Length);
+                        cs.Write(forIV, iv.Length, forIV.Length - iv.Length);
                     }
 
                     return ms.ToArray();
@@ -111,7 +112,7 @@ namespace IxviLio
             // 암호화 할 순수 데이터는 Input으로 받습니다
             // 이후 암호화 할 수 있도록 키 값 설정
             String key;
-            if (customKey != null && customKey.Length != 16)
+            if (customKey != null && customKey.Length == 16)
             {
                 key = customKey;
             }
@@ -150,7 +151,7 @@ namespace IxviLio
             // 복호화 할 데이터는 Input으로 받습니다
             // 이후 복호화 할 수 있도록 키 값 설정
             String key;
-            if (customKey != null && customKey.Length != 16)
+            if (customKey != null && customKey.Length == 16)
             {
                 key = customKey;
             }
