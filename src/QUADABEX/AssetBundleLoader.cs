@@ -220,6 +220,7 @@ namespace QUADABEX
                         if (webRequest.isError)
                         {
                             Debug.LogError("[AssetBundleLoader] LoadAssetBundle, Get file size webRequestHead Error = " + webRequest.error );
+                            manifestBundle.Unload(true);
                             if (null != _bundleDownloadErrorAction)
                             {
                                 _bundleDownloadErrorAction();
@@ -237,10 +238,11 @@ namespace QUADABEX
                         #endregion
 
                         string contentRange = webRequest.GetResponseHeader("CONTENT-RANGE");
-                        string[] fileSizeStringArray = contentRange.Split('/');
+                        string[] fileSizeStringArray = (contentRange ?? string.Empty).Split('/');
                         if (2 != fileSizeStringArray.Length)
                         {
                             Debug.LogError("[AssetBundleLoader] LoadAssetBundle, Can't split CONTENT-RANGE. CONTENT-RANGE= " + contentRange);
+                            manifestBundle.Unload(true);
                             if (null != _bundleDownloadErrorAction)
                             {
                                 _bundleDownloadErrorAction();
@@ -252,6 +254,7 @@ namespace QUADABEX
                         if (!UInt64.TryParse(fileSizeString, out fileSize))
                         {
                             Debug.LogError("[AssetBundleLoader] LoadAssetBundle, Can't parse fileSizeString to ulong. fileSizeString= " + fileSizeString);
+                            manifestBundle.Unload(true);
                             if (null != _bundleDownloadErrorAction)
                             {
                                 _bundleDownloadErrorAction();
@@ -311,6 +314,7 @@ namespace QUADABEX
                     if (webRequest.isError)
                     {
                         Debug.LogError("[AssetBundleLoader] LoadAssetBundle, Download Asset Bundle webRequest Error = " + webRequest.error);
+                        manifestBundle.Unload(true);
                         if (null != _bundleDownloadErrorAction)
                         {
                             _bundleDownloadErrorAction();
@@ -323,6 +327,7 @@ namespace QUADABEX
                     if (null == tempAssetBundle)
                     {
                         Debug.LogError("[AssetBundleLoader] LoadAssetBundle, Download Asset Bundle is null");
+                        manifestBundle.Unload(true);
                         if (null != _bundleDownloadErrorAction)
                         {
                             _bundleDownloadErrorAction();
