@@ -98,7 +98,10 @@ namespace QUADABEX
 				return;
 			}
 
-			_previousBGM 	  = _currentPlayingBGM;
+			if (_isLoop)
+			{
+				_previousBGM 	  = _currentPlayingBGM;
+			}
 			_transitioningBGM = value;
 			_isLoop           = false;
 
