@@ -281,8 +281,10 @@ namespace QUADABEX
 				}
 
 				// 일치될 경우.
-				emptyEffectAudioPlayData = iterateEffectAudioPlayData;
-				break;
+				if ( emptyEffectAudioPlayData == null )
+				{
+					emptyEffectAudioPlayData = iterateEffectAudioPlayData;
+				}
 			}
 
 			// 못찾을 경우. 새롭게 생성.
