@@ -43,8 +43,19 @@ namespace QUADABEX
                     newText = StreamToString(stream);
                 }
 
-                string plainText = AES.AESDecrypt128(newText, null);
-                HTTPResponse res = new HTTPResponse(JsonFx.Json.JsonReader.Deserialize(plainText));
+                string plainText;
+                HTTPResponse res;
+                try
+                {
+                    plainText = AES.AESDecrypt128(newText, null);
+                    res = new HTTPResponse(JsonFx.Json.JsonReader.Deserialize(plainText));
+                }
+                catch (System.Exception exception)
+                {
+                    Debug.LogErrorWithAdditionalData("[CouponHTTPHandler] WaitForRequest, Response Decode Error= ", exception.Message);
+                    ResetCurrentRequestInfo();
+                    yield break;
+                }
 
                 // An Err of 0 means success, which no named CODE covers.
                 PJCouponError.CODE errorCode = (PJCouponError.CODE)res.DecodeInt("Err");

@@ -170,12 +170,22 @@ namespace QUADABEX
                     }
                 }
 
-                if (_useEncrypted)
+                HTTPResponse response;
+                try
                 {
-                    unzippedText = AES.AESDecrypt128(unzippedText, null);
-                }
+                    if (_useEncrypted)
+                    {
+                        unzippedText = AES.AESDecrypt128(unzippedText, null);
+                    }
 
-                HTTPResponse response = new HTTPResponse(JsonFx.Json.JsonReader.Deserialize(unzippedText));
+                    response = new HTTPResponse(JsonFx.Json.JsonReader.Deserialize(unzippedText));
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogErrorWithAdditionalData("[HTTPHandlerBase] WaitForRequest, Response Decode Error= ", exception.Message);
+                    ResetCurrentRequestInfo();
+                    yield break;
+                }
                 Debug.Log("<color=#9999FF>[HTTPHandlerBase] WWW OK= </color> " + unzippedText);
 
                 // A response with a SET-COOKIE header does not reach the callback. State is still
