@@ -20,8 +20,8 @@ namespace QUADABEX
             public int _pushRegisterID;
             public int _pushLaunchDelayMillisecond;
             /// <summary>
-            /// Written with DateTime.ToString() and read back with Convert.ToDateTime, both in the
-            /// current culture.
+            /// Written with DateTime.ToString() and read back with DateTime.TryParse, both in the
+            /// current culture; an entry that does not parse is dropped.
             /// </summary>
             public string _pushLaunchTime;
             public string _pushTitle;
@@ -68,7 +68,12 @@ namespace QUADABEX
             {
                 tempBasePushAlarmInfo = iterator.Value as BasePushAlarmInfo;
 
-                timeSpanBetweenNow = Convert.ToDateTime(tempBasePushAlarmInfo._pushLaunchTime) - DateTime.Now;
+                DateTime launchTime;
+                if (DateTime.TryParse(tempBasePushAlarmInfo._pushLaunchTime, out launchTime) == false)
+                {
+                    continue;
+                }
+                timeSpanBetweenNow = launchTime - DateTime.Now;
                 if (timeSpanBetweenNow.TotalMilliseconds > 0)
                 {
                     newDictionary.Add((int)iterator.Key, tempBasePushAlarmInfo);
