@@ -44,9 +44,9 @@ namespace QUADABEX
 			_buffCoolDownTime = System.Convert.ToInt32( splitData[ 7 ] );
 			_buffContinueImmediately = (ShopBuffType)System.Convert.ToInt32( splitData[ 8 ] );
 			_calculateType = (RankCalculateType)System.Convert.ToInt32( splitData[ 9 ] );
-			// Read with Convert.ToSingle, which follows the current culture, so the decimal
-			// separator in the sheet must match it.
-			_buffContinueImmediatelyValue = System.Convert.ToSingle( splitData[ 10 ] );
+			// Read with Convert.ToSingle using the invariant culture, so the sheet uses a dot
+			// as the decimal separator on every device.
+			_buffContinueImmediatelyValue = System.Convert.ToSingle( splitData[ 10 ], System.Globalization.CultureInfo.InvariantCulture );
 			if ( splitData[ 11 ] != "-1" )
 			{
 				_buffApplyTypeList.Add( (WealthType)System.Convert.ToInt32( splitData[ 11 ] ) );
