@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace QUADABEX
 {
@@ -29,23 +30,23 @@ namespace QUADABEX
 			if (splitData[3] != "-1")
 				_cardRarityList.Add((CardRarity)Convert.ToInt32(splitData[3]));
 			if (splitData[4] != "-1")
-				_buffPercentageList.Add(Convert.ToSingle(splitData[4]));
+				_buffPercentageList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
 			if (splitData[5] != "-1")
 				_cardRarityList.Add((CardRarity)Convert.ToInt32(splitData[5]));
 			if (splitData[6] != "-1")
-				_buffPercentageList.Add(Convert.ToSingle(splitData[6]));
+				_buffPercentageList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
 			if (splitData[7] != "-1")
 				_cardRarityList.Add((CardRarity)Convert.ToInt32(splitData[7]));
 			if (splitData[8] != "-1")
-				_buffPercentageList.Add(Convert.ToSingle(splitData[8]));
+				_buffPercentageList.Add(Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture));
 			if (splitData[9] != "-1")
 				_cardRarityList.Add((CardRarity)Convert.ToInt32(splitData[9]));
 			if (splitData[10] != "-1")
-				_buffPercentageList.Add(Convert.ToSingle(splitData[10]));
+				_buffPercentageList.Add(Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture));
 			if (splitData[11] != "-1")
 				_cardRarityList.Add((CardRarity)Convert.ToInt32(splitData[11]));
 			if (splitData[12] != "-1")
-				_buffPercentageList.Add(Convert.ToSingle(splitData[12]));
+				_buffPercentageList.Add(Convert.ToSingle(splitData[12], CultureInfo.InvariantCulture));
 		}
 
 		public int no { get { return _no; } }

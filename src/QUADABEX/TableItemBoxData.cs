@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace QUADABEX
 {
@@ -48,9 +49,9 @@ namespace QUADABEX
 			}
 			if (splitData[10] != "-1")
 			{
-				// Convert.ToSingle uses the current culture, so a decimal point is read
-				// differently where the comma is the decimal separator.
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[10]));
+				// Convert.ToSingle uses the invariant culture, so a decimal point is read
+				// the same where the comma is the decimal separator.
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture));
 			}
 			if (splitData[11] != "-1")
 			{
@@ -58,7 +59,7 @@ namespace QUADABEX
 			}
 			if (splitData[12] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[12]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[12], CultureInfo.InvariantCulture));
 			}
 			if (splitData[13] != "-1")
 			{
@@ -66,7 +67,7 @@ namespace QUADABEX
 			}
 			if (splitData[14] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[14]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[14], CultureInfo.InvariantCulture));
 			}
 			if (splitData[15] != "-1")
 			{
@@ -74,7 +75,7 @@ namespace QUADABEX
 			}
 			if (splitData[16] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[16]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[16], CultureInfo.InvariantCulture));
 			}
 			if (splitData[17] != "-1")
 			{
@@ -82,7 +83,7 @@ namespace QUADABEX
 			}
 			if (splitData[18] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[18]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[18], CultureInfo.InvariantCulture));
 			}
 			if (splitData[19] != "-1")
 			{
@@ -90,7 +91,7 @@ namespace QUADABEX
 			}
 			if (splitData[20] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[20]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[20], CultureInfo.InvariantCulture));
 			}
 			if (splitData[21] != "-1")
 			{
@@ -98,7 +99,7 @@ namespace QUADABEX
 			}
 			if (splitData[22] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[22]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[22], CultureInfo.InvariantCulture));
 			}
 			if (splitData[23] != "-1")
 			{
@@ -106,7 +107,7 @@ namespace QUADABEX
 			}
 			if (splitData[24] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[24]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[24], CultureInfo.InvariantCulture));
 			}
 			if (splitData[25] != "-1")
 			{
@@ -114,7 +115,7 @@ namespace QUADABEX
 			}
 			if (splitData[26] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[26]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[26], CultureInfo.InvariantCulture));
 			}
 			if (splitData[27] != "-1")
 			{
@@ -122,7 +123,7 @@ namespace QUADABEX
 			}
 			if (splitData[28] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[28]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[28], CultureInfo.InvariantCulture));
 			}
 			if (splitData[29] != "-1")
 			{
@@ -130,7 +131,7 @@ namespace QUADABEX
 			}
 			if (splitData[30] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[30]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[30], CultureInfo.InvariantCulture));
 			}
 			if (splitData[31] != "-1")
 			{
@@ -138,7 +139,7 @@ namespace QUADABEX
 			}
 			if (splitData[32] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[32]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[32], CultureInfo.InvariantCulture));
 			}
 			if (splitData[33] != "-1")
 			{
@@ -146,7 +147,7 @@ namespace QUADABEX
 			}
 			if (splitData[34] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[34]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[34], CultureInfo.InvariantCulture));
 			}
 			if (splitData[35] != "-1")
 			{
@@ -154,7 +155,7 @@ namespace QUADABEX
 			}
 			if (splitData[36] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[36]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[36], CultureInfo.InvariantCulture));
 			}
 			if (splitData[37] != "-1")
 			{
@@ -162,7 +163,7 @@ namespace QUADABEX
 			}
 			if (splitData[38] != "-1")
 			{
-				_itemProbabilityList.Add(Convert.ToSingle(splitData[38]));
+				_itemProbabilityList.Add(Convert.ToSingle(splitData[38], CultureInfo.InvariantCulture));
 			}
 			// The details text is the last column; with Unix line endings and no '\r' strip, a
 			// trailing '\r' here would stay part of the text.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using SimpleJSON;
 
@@ -26,9 +27,9 @@ namespace QUADABEX
             }
             if (splitData[2] != "-1")
             {
-                // The probability is parsed with the current culture, as with every
+                // The probability is parsed with the invariant culture, as with every
                 // Convert.ToSingle in these tables.
-                _probabilityList.Add(Convert.ToSingle(splitData[2]));
+                _probabilityList.Add(Convert.ToSingle(splitData[2], CultureInfo.InvariantCulture));
             }
             if (splitData[3] != "-1")
             {
@@ -36,7 +37,7 @@ namespace QUADABEX
             }
             if (splitData[4] != "-1")
             {
-                _probabilityList.Add(Convert.ToSingle(splitData[4]));
+                _probabilityList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
             }
             if (splitData[5] != "-1")
             {
@@ -44,7 +45,7 @@ namespace QUADABEX
             }
             if (splitData[6] != "-1")
             {
-                _probabilityList.Add(Convert.ToSingle(splitData[6]));
+                _probabilityList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
             }
             if (splitData[7] != "-1")
             {
@@ -52,7 +53,7 @@ namespace QUADABEX
             }
             if (splitData[8] != "-1")
             {
-                _probabilityList.Add(Convert.ToSingle(splitData[8]));
+                _probabilityList.Add(Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture));
             }
             if (splitData[9] != "-1")
             {
@@ -60,7 +61,7 @@ namespace QUADABEX
             }
             if (splitData[10] != "-1")
             {
-                _probabilityList.Add(Convert.ToSingle(splitData[10]));
+                _probabilityList.Add(Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture));
             }
         }
         
