@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace QUADABEX
 {
@@ -66,84 +67,84 @@ namespace QUADABEX
 			_rarity = (CardRarity)Convert.ToInt32(splitData[5]);
 			_cardChangeTime = Convert.ToInt32(splitData[6]);
 			_unitLocationType = (UnitLocationType)Convert.ToInt32(splitData[7]);
-			_summonCoolTime = Convert.ToSingle(splitData[8]);
+			_summonCoolTime = Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture);
 			_summonCost = Convert.ToInt32(splitData[9]);
 			_table115Link = Convert.ToInt32(splitData[10]);
 			_summonRangeActivateType = (SummonRangeActivateType)Convert.ToInt32(splitData[11]);
-			_summonRangeValue = Convert.ToSingle(splitData[12]);
+			_summonRangeValue = Convert.ToSingle(splitData[12], CultureInfo.InvariantCulture);
 			// Columns 13 to 48 are twelve triplets of unit link, return mana and link stat; each
 			// "-1" cell is dropped on its own, so the three lists may end up with different
 			// lengths and indices.
 			if (splitData[13] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[13]));
 			if (splitData[14] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[14]));
+				_returnManaList.Add(Convert.ToSingle(splitData[14], CultureInfo.InvariantCulture));
 			if (splitData[15] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[15]));
 			if (splitData[16] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[16]));
 			if (splitData[17] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[17]));
+				_returnManaList.Add(Convert.ToSingle(splitData[17], CultureInfo.InvariantCulture));
 			if (splitData[18] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[18]));
 			if (splitData[19] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[19]));
 			if (splitData[20] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[20]));
+				_returnManaList.Add(Convert.ToSingle(splitData[20], CultureInfo.InvariantCulture));
 			if (splitData[21] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[21]));
 			if (splitData[22] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[22]));
 			if (splitData[23] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[23]));
+				_returnManaList.Add(Convert.ToSingle(splitData[23], CultureInfo.InvariantCulture));
 			if (splitData[24] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[24]));
 			if (splitData[25] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[25]));
 			if (splitData[26] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[26]));
+				_returnManaList.Add(Convert.ToSingle(splitData[26], CultureInfo.InvariantCulture));
 			if (splitData[27] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[27]));
 			if (splitData[28] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[28]));
 			if (splitData[29] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[29]));
+				_returnManaList.Add(Convert.ToSingle(splitData[29], CultureInfo.InvariantCulture));
 			if (splitData[30] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[30]));
 			if (splitData[31] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[31]));
 			if (splitData[32] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[32]));
+				_returnManaList.Add(Convert.ToSingle(splitData[32], CultureInfo.InvariantCulture));
 			if (splitData[33] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[33]));
 			if (splitData[34] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[34]));
 			if (splitData[35] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[35]));
+				_returnManaList.Add(Convert.ToSingle(splitData[35], CultureInfo.InvariantCulture));
 			if (splitData[36] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[36]));
 			if (splitData[37] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[37]));
 			if (splitData[38] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[38]));
+				_returnManaList.Add(Convert.ToSingle(splitData[38], CultureInfo.InvariantCulture));
 			if (splitData[39] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[39]));
 			if (splitData[40] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[40]));
 			if (splitData[41] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[41]));
+				_returnManaList.Add(Convert.ToSingle(splitData[41], CultureInfo.InvariantCulture));
 			if (splitData[42] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[42]));
 			if (splitData[43] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[43]));
 			if (splitData[44] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[44]));
+				_returnManaList.Add(Convert.ToSingle(splitData[44], CultureInfo.InvariantCulture));
 			if (splitData[45] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[45]));
 			if (splitData[46] != "-1")
 				_unitLinkList.Add(Convert.ToInt32(splitData[46]));
 			if (splitData[47] != "-1")
-				_returnManaList.Add(Convert.ToSingle(splitData[47]));
+				_returnManaList.Add(Convert.ToSingle(splitData[47], CultureInfo.InvariantCulture));
 			if (splitData[48] != "-1")
 				_unitLinkStatList.Add(Convert.ToInt32(splitData[48]));
 			// The fixed columns resume at 49, after the twelve triplets; adding a triplet shifts
@@ -160,15 +161,15 @@ namespace QUADABEX
 			_skillName = splitData[58];
 			_skillDescription = splitData[59];
 			_preStartUnitSound = splitData[60];
-			// Convert.ToSingle uses the current culture, so a decimal comma locale may read "0.5"
-			// differently or throw.
-			_preStartUnitDelayTime = Convert.ToSingle(splitData[61]);
+			// Convert.ToSingle uses the invariant culture, so a decimal comma locale reads "0.5"
+			// the same.
+			_preStartUnitDelayTime = Convert.ToSingle(splitData[61], CultureInfo.InvariantCulture);
 			_startUnitSound = splitData[62];
-			_startUnitDelayTime = Convert.ToSingle(splitData[63]);
+			_startUnitDelayTime = Convert.ToSingle(splitData[63], CultureInfo.InvariantCulture);
 			_preStartEffectSound = splitData[64];
-			_preStartEffectDelayTime = Convert.ToSingle(splitData[65]);
+			_preStartEffectDelayTime = Convert.ToSingle(splitData[65], CultureInfo.InvariantCulture);
 			_startEffectSound = splitData[66];
-			_startEffectDelayTime = Convert.ToSingle(splitData[67]);
+			_startEffectDelayTime = Convert.ToSingle(splitData[67], CultureInfo.InvariantCulture);
 		}
 
 		#region 기획서 프로퍼티

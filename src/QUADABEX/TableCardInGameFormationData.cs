@@ -2,6 +2,7 @@ namespace QUADABEX
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using UnityEngine;
 
     /// <summary>
@@ -24,101 +25,101 @@ namespace QUADABEX
             // with Z. For example, X=-1 with Z=2 shifts every later Z by one.
             if (splitData[1] != "-1")
             {
-                // Convert.ToSingle parses with the current culture, so the decimal separator in
-                // the sheet must match it.
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[1]));
+                // Convert.ToSingle parses with the invariant culture, so the sheet must use a
+                // period as the decimal separator.
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[1], CultureInfo.InvariantCulture));
             }
             if (splitData[2] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[2]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[2], CultureInfo.InvariantCulture));
             }
             if (splitData[3] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[3]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[3], CultureInfo.InvariantCulture));
             }
             if (splitData[4] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[4]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
             }
             if (splitData[5] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[5]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[5], CultureInfo.InvariantCulture));
             }
             if (splitData[6] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[6]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
             }
             if (splitData[7] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[7]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[7], CultureInfo.InvariantCulture));
             }
             if (splitData[8] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[8]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture));
             }
             if (splitData[9] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[9]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[9], CultureInfo.InvariantCulture));
             }
             if (splitData[10] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[10]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture));
             }
             if (splitData[11] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[11]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[11], CultureInfo.InvariantCulture));
             }
             if (splitData[12] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[12]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[12], CultureInfo.InvariantCulture));
             }
             if (splitData[13] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[13]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[13], CultureInfo.InvariantCulture));
             }
             if (splitData[14] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[14]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[14], CultureInfo.InvariantCulture));
             }
             if (splitData[15] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[15]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[15], CultureInfo.InvariantCulture));
             }
             if (splitData[16] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[16]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[16], CultureInfo.InvariantCulture));
             }
             if (splitData[17] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[17]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[17], CultureInfo.InvariantCulture));
             }
             if (splitData[18] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[18]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[18], CultureInfo.InvariantCulture));
             }
             if (splitData[19] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[19]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[19], CultureInfo.InvariantCulture));
             }
             if (splitData[20] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[20]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[20], CultureInfo.InvariantCulture));
             }
             if (splitData[21] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[21]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[21], CultureInfo.InvariantCulture));
             }
             if (splitData[22] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[22]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[22], CultureInfo.InvariantCulture));
             }
             if (splitData[23] != "-1")
             {
-                this._unitFormationXList.Add(Convert.ToSingle(splitData[23]));
+                this._unitFormationXList.Add(Convert.ToSingle(splitData[23], CultureInfo.InvariantCulture));
             }
             if (splitData[24] != "-1")
             {
-                this._unitFormationZList.Add(Convert.ToSingle(splitData[24]));
+                this._unitFormationZList.Add(Convert.ToSingle(splitData[24], CultureInfo.InvariantCulture));
             }
         }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace QUADABEX
 {
@@ -25,101 +26,101 @@ namespace QUADABEX
 			_no = Convert.ToInt32(splitData[0]);
 			if (splitData[1] != "-1")
 			{
-				// Convert.ToSingle uses the current culture, so a decimal separator that differs
-				// from the sheet's can misread or reject values.
-				_unitFormationXList.Add(Convert.ToSingle(splitData[1]));
+				// Convert.ToSingle uses the invariant culture, so the sheet's decimal point reads
+				// the same whatever the device's separator is.
+				_unitFormationXList.Add(Convert.ToSingle(splitData[1], CultureInfo.InvariantCulture));
 			}
 			if (splitData[2] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[2]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[2], CultureInfo.InvariantCulture));
 			}
 			if (splitData[3] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[3]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[3], CultureInfo.InvariantCulture));
 			}
 			if (splitData[4] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[4]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
 			}
 			if (splitData[5] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[5]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[5], CultureInfo.InvariantCulture));
 			}
 			if (splitData[6] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[6]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
 			}
 			if (splitData[7] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[7]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[7], CultureInfo.InvariantCulture));
 			}
 			if (splitData[8] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[8]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture));
 			}
 			if (splitData[9] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[9]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[9], CultureInfo.InvariantCulture));
 			}
 			if (splitData[10] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[10]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture));
 			}
 			if (splitData[11] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[11]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[11], CultureInfo.InvariantCulture));
 			}
 			if (splitData[12] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[12]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[12], CultureInfo.InvariantCulture));
 			}
 			if (splitData[13] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[13]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[13], CultureInfo.InvariantCulture));
 			}
 			if (splitData[14] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[14]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[14], CultureInfo.InvariantCulture));
 			}
 			if (splitData[15] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[15]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[15], CultureInfo.InvariantCulture));
 			}
 			if (splitData[16] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[16]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[16], CultureInfo.InvariantCulture));
 			}
 			if (splitData[17] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[17]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[17], CultureInfo.InvariantCulture));
 			}
 			if (splitData[18] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[18]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[18], CultureInfo.InvariantCulture));
 			}
 			if (splitData[19] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[19]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[19], CultureInfo.InvariantCulture));
 			}
 			if (splitData[20] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[20]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[20], CultureInfo.InvariantCulture));
 			}
 			if (splitData[21] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[21]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[21], CultureInfo.InvariantCulture));
 			}
 			if (splitData[22] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[22]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[22], CultureInfo.InvariantCulture));
 			}
 			if (splitData[23] != "-1")
 			{
-				_unitFormationXList.Add(Convert.ToSingle(splitData[23]));
+				_unitFormationXList.Add(Convert.ToSingle(splitData[23], CultureInfo.InvariantCulture));
 			}
 			if (splitData[24] != "-1")
 			{
-				_unitFormationZList.Add(Convert.ToSingle(splitData[24]));
+				_unitFormationZList.Add(Convert.ToSingle(splitData[24], CultureInfo.InvariantCulture));
 			}
 		}
 
