@@ -39,28 +39,28 @@ namespace QUADABEX
             // group must append to every list, or the same index would refer to different images.
             _speechBubbleImgTypeList.Add((SpeechBubbleImgType)System.Convert.ToInt32(splitData[5]));
             _speechBubbleImgList.Add(splitData[6]);
-            // Convert.ToSingle parses using the current culture, so the decimal separator in the
-            // file must match the device culture.
-            _speechBubbleImgXLocationList.Add(System.Convert.ToSingle(splitData[7]));
-            _speechBubbleImgYLocationList.Add(System.Convert.ToSingle(splitData[8]));
-            _speechBubbleImgPlayTimeList.Add(System.Convert.ToSingle(splitData[9]));
-            _speechBubbleImgExposureList.Add(System.Convert.ToSingle(splitData[10]));
+            // Convert.ToSingle parses using the invariant culture, so the file uses a dot as the
+            // decimal separator on every device.
+            _speechBubbleImgXLocationList.Add(System.Convert.ToSingle(splitData[7], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgYLocationList.Add(System.Convert.ToSingle(splitData[8], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgPlayTimeList.Add(System.Convert.ToSingle(splitData[9], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgExposureList.Add(System.Convert.ToSingle(splitData[10], System.Globalization.CultureInfo.InvariantCulture));
             // This caption is the raw text from the base table. ChangeLocalizeData overwrites it
             // once the localized sheet is loaded.
             _speechBubbleImgStringList.Add(splitData[11]);
             _speechBubbleImgTypeList.Add((SpeechBubbleImgType)System.Convert.ToInt32(splitData[12]));
             _speechBubbleImgList.Add(splitData[13]);
-            _speechBubbleImgXLocationList.Add(System.Convert.ToSingle(splitData[14]));
-            _speechBubbleImgYLocationList.Add(System.Convert.ToSingle(splitData[15]));
-            _speechBubbleImgPlayTimeList.Add(System.Convert.ToSingle(splitData[16]));
-            _speechBubbleImgExposureList.Add(System.Convert.ToSingle(splitData[17]));
+            _speechBubbleImgXLocationList.Add(System.Convert.ToSingle(splitData[14], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgYLocationList.Add(System.Convert.ToSingle(splitData[15], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgPlayTimeList.Add(System.Convert.ToSingle(splitData[16], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgExposureList.Add(System.Convert.ToSingle(splitData[17], System.Globalization.CultureInfo.InvariantCulture));
             _speechBubbleImgStringList.Add(splitData[18]);
             _speechBubbleImgTypeList.Add((SpeechBubbleImgType)System.Convert.ToInt32(splitData[19]));
             _speechBubbleImgList.Add(splitData[20]);
-            _speechBubbleImgXLocationList.Add(System.Convert.ToSingle(splitData[21]));
-            _speechBubbleImgYLocationList.Add(System.Convert.ToSingle(splitData[22]));
-            _speechBubbleImgPlayTimeList.Add(System.Convert.ToSingle(splitData[23]));
-            _speechBubbleImgExposureList.Add(System.Convert.ToSingle(splitData[24]));
+            _speechBubbleImgXLocationList.Add(System.Convert.ToSingle(splitData[21], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgYLocationList.Add(System.Convert.ToSingle(splitData[22], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgPlayTimeList.Add(System.Convert.ToSingle(splitData[23], System.Globalization.CultureInfo.InvariantCulture));
+            _speechBubbleImgExposureList.Add(System.Convert.ToSingle(splitData[24], System.Globalization.CultureInfo.InvariantCulture));
             _speechBubbleImgStringList.Add(splitData[25]);
         }
 
