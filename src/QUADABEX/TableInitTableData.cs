@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace QUADABEX
 {
@@ -99,10 +100,9 @@ namespace QUADABEX
             _ladderTierLimit = (LadderTier)Convert.ToInt32(splitData[24]);
             _maxLadderPoint = Convert.ToInt32(splitData[25]);
             _gameTipRotationTime = Convert.ToInt32(splitData[26]);
-            // Convert.ToSingle parses with the current culture, so a value like "1.5" depends on
-            // the device's decimal separator and can fail or misread under a culture that uses a
-            // comma.
-            _matchingResumeTime = Convert.ToSingle(splitData[27]);
+            // Convert.ToSingle parses with the invariant culture, so a value like "1.5" reads the
+            // same whatever the device's decimal separator is.
+            _matchingResumeTime = Convert.ToSingle(splitData[27], CultureInfo.InvariantCulture);
             _userMaxLvLimit = Convert.ToInt32(splitData[28]);
             _nickNameChangeCandy = Convert.ToInt32(splitData[29]);
             _deckNameLimitMin = Convert.ToInt32(splitData[30]);
@@ -115,12 +115,12 @@ namespace QUADABEX
             _boosterPackSlotCount = Convert.ToInt32(splitData[35]);
             _advertisementLimitInfo = Convert.ToInt32(splitData[36]);
             _advertisementPackSlotCount = Convert.ToInt32(splitData[37]);
-            _cardSummonReservationCost = Convert.ToSingle(splitData[38]);
+            _cardSummonReservationCost = Convert.ToSingle(splitData[38], CultureInfo.InvariantCulture);
             _heartBeatTime = Convert.ToInt32(splitData[39]);
-            _boosterRightOffOpenTime = Convert.ToSingle(splitData[40]);
-            _boosterRightOffOpenCandy = Convert.ToSingle(splitData[41]);
-            _speechBubbleImgReExposure = Convert.ToSingle(splitData[42]);
-            _plunderModeCardSelectTime = Convert.ToSingle(splitData[43]);
+            _boosterRightOffOpenTime = Convert.ToSingle(splitData[40], CultureInfo.InvariantCulture);
+            _boosterRightOffOpenCandy = Convert.ToSingle(splitData[41], CultureInfo.InvariantCulture);
+            _speechBubbleImgReExposure = Convert.ToSingle(splitData[42], CultureInfo.InvariantCulture);
+            _plunderModeCardSelectTime = Convert.ToSingle(splitData[43], CultureInfo.InvariantCulture);
             _userStartEmoticon = Convert.ToInt32(splitData[44]);
             _inGameEmoticonLimitCount = Convert.ToInt32(splitData[45]);
 
