@@ -43,7 +43,7 @@ namespace QUADABEX
             _kingdomGuardianStartLV = System.Convert.ToInt32(splitData[23]);
             // Read as float, unlike the surrounding integer columns, so a fractional value such as
             // 4.5 is allowed here.
-            _dailyDonationResetTime = System.Convert.ToSingle(splitData[24]);
+            _dailyDonationResetTime = System.Convert.ToSingle(splitData[24], System.Globalization.CultureInfo.InvariantCulture);
 
             // Columns 25 to 54 hold ten starting-card groups of three: card, count, level. "-1"
             // marks an empty cell and is left out.

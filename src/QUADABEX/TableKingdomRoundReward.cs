@@ -28,10 +28,10 @@ namespace QUADABEX
 		{
 			_no = System.Convert.ToInt32(splitData[0]);
 			_rankCalculateType = (RankCalculateType)System.Convert.ToInt32(splitData[1]);
-			// Convert.ToSingle uses the current culture. A comma-decimal locale would read "0.5"
-			// differently or fail.
-			_roundRankMin = System.Convert.ToSingle(splitData[2]);
-			_roundRankMax = System.Convert.ToSingle(splitData[3]);
+			// Convert.ToSingle uses the invariant culture here, so "0.5" reads the same in every
+			// locale.
+			_roundRankMin = System.Convert.ToSingle(splitData[2], System.Globalization.CultureInfo.InvariantCulture);
+			_roundRankMax = System.Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture);
 			_kingdomEXPReward = System.Convert.ToInt32(splitData[4]);
 			_kingdomPointReward = System.Convert.ToInt32(splitData[5]);
 			// Cells 6-11 alternate link then count for three reward slots. Each list skips its own
