@@ -22,14 +22,14 @@ namespace QUADABEX
 		
 		/// <summary>
 		/// Expects at least 18 tab-separated cells. The rank bounds in cells 2-3 parse as float
-		/// through the current culture.
+		/// through the invariant culture.
 		/// </summary>
 		public TableKingdomSeasonRewardData(string[] splitData)
 		{
 			_no = System.Convert.ToInt32(splitData[0]);
 			_rankCalculateType = (RankCalculateType)System.Convert.ToInt32(splitData[1]);
-			_seasonRankMin = System.Convert.ToSingle(splitData[2]);
-			_seasonRankMax = System.Convert.ToSingle(splitData[3]);
+			_seasonRankMin = System.Convert.ToSingle(splitData[2], System.Globalization.CultureInfo.InvariantCulture);
+			_seasonRankMax = System.Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture);
 			_kingdomEXPReward = System.Convert.ToInt32(splitData[4]);
 			_kingdomPointReward = System.Convert.ToInt32(splitData[5]);
 			// Cells 6-11 alternate link then count for three slots. A "-1" cell is dropped only
