@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace QUADABEX
@@ -25,11 +26,11 @@ namespace QUADABEX
             // both fields of a pair are set or both are "-1". With type 2 and value "-1" in the
             // first pair and 5, 1.5 in the second, the types are [2, 5] and the values are [1.5].
             if (splitData[3] != "-1") _mainMatchingConditionTypeList.Add((MatchingConditionType)Convert.ToInt32(splitData[3]));
-            // Convert.ToSingle parses with the current culture, so a decimal point depends on the
-            // device locale.
-            if (splitData[4] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[4]));
+            // Convert.ToSingle parses with the invariant culture, so a decimal point does not depend
+            // on the device locale.
+            if (splitData[4] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
             if (splitData[5] != "-1") _mainMatchingConditionTypeList.Add((MatchingConditionType)Convert.ToInt32(splitData[5]));
-            if (splitData[6] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[6]));
+            if (splitData[6] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
         }
 
 		//! 번호
