@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using SimpleJSON;
 
@@ -21,9 +22,9 @@ namespace QUADABEX
             _no = Convert.ToInt32(splitData[0]);
             _reviseConditionType = (MatchingConditionType)Convert.ToInt32(splitData[1]);
             _cardRarityType = (CardRarity)Convert.ToInt32(splitData[2]);
-            // Convert.ToSingle uses the current culture, so a decimal written as "0.5" parses
-            // differently under a locale whose decimal separator is a comma.
-            _reviseValue = Convert.ToSingle(splitData[3]);
+            // Parsed with the invariant culture, so a decimal written as "0.5" parses the same
+            // under a locale whose decimal separator is a comma.
+            _reviseValue = Convert.ToSingle(splitData[3], CultureInfo.InvariantCulture);
         }
         
         public int no
