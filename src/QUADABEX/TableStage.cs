@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -47,14 +48,14 @@ namespace QUADABEX
             _mapLineResourceName = splitData[4];
             _mapStartSound = splitData[5];
             _mapMainSound = splitData[6];
-            // Convert.ToSingle uses the current culture, so decimal separators depend on the
-            // device locale.
-            _baseMana = Convert.ToSingle(splitData[7]);
-            _maxMana = Convert.ToSingle(splitData[8]);
+            // Convert.ToSingle uses the invariant culture, so decimal separators do not depend on
+            // the device locale.
+            _baseMana = Convert.ToSingle(splitData[7], CultureInfo.InvariantCulture);
+            _maxMana = Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture);
             _inGameBattleTime = Convert.ToInt32(splitData[9]);
-            _increaseMana = Convert.ToSingle(splitData[10]);
+            _increaseMana = Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture);
             _inGameBattleBurningTime = Convert.ToInt32(splitData[11]);
-            _burningIncreaseMana = Convert.ToSingle(splitData[12]);
+            _burningIncreaseMana = Convert.ToSingle(splitData[12], CultureInfo.InvariantCulture);
             _mapTimeAttackSound = splitData[13];
             // Season descriptions 14 and 15 are kept only when not "-1", so the list holds 0 to 2
             // entries.

@@ -32,9 +32,9 @@ public class TableStageControlData
       _no = System.Convert.ToInt32(splitData[0]);
       _battleModeType = (BattleModeType)System.Convert.ToInt32(splitData[1]);
       _name = splitData[2];
-      // Convert.ToSingle follows the current culture, so a decimal such as "1.5" only reads as
-      // intended where '.' is the decimal separator.
-      _rankingScoreIncrease = System.Convert.ToSingle(splitData[3]);
+      // Convert.ToSingle uses the invariant culture, so a decimal such as "1.5" reads as
+      // intended whatever the device's decimal separator is.
+      _rankingScoreIncrease = System.Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture);
       _increaseType = (IncreaseType)System.Convert.ToInt32(splitData[4]);
       _plunderLimitLV = System.Convert.ToInt32(splitData[5]);
       if (splitData[6] != "-1")
@@ -1113,8 +1113,8 @@ public class TableStageControlData
       if (splitData[3] != "-1")
       {
         // A value of exactly "-1" is treated as empty and cannot be stored as a real condition
-        // value. Other values are parsed with the current culture.
-        _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[3]));
+        // value. Other values are parsed with the invariant culture.
+        _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture));
       }
       if (splitData[4] != "-1")
       {
@@ -1122,7 +1122,7 @@ public class TableStageControlData
       }
       if (splitData[5] != "-1")
       {
-        _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[5]));
+        _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[5], System.Globalization.CultureInfo.InvariantCulture));
       }
       if (splitData[6] != "-1")
       {
@@ -1130,7 +1130,7 @@ public class TableStageControlData
       }
       if (splitData[7] != "-1")
       {
-        _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[7]));
+        _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[7], System.Globalization.CultureInfo.InvariantCulture));
       }
     }
 
