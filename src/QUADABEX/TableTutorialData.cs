@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace QUADABEX
@@ -47,8 +48,8 @@ namespace QUADABEX
         protected List<int> _tutorialRewardCountList = new List<int>();
 
         /// <summary>
-        /// Convert.ToSingle follows the current culture. On a device whose locale uses a decimal
-        /// comma, a cell such as "0.5" fails to parse or reads wrong.
+        /// Float cells are parsed with the invariant culture, so a cell such as "0.5" reads the
+        /// same on a device whose locale uses a decimal comma.
         /// </summary>
         public TableTutorialData(string[] splitData)
         {
@@ -61,29 +62,29 @@ namespace QUADABEX
             _skipButtonExposure = (SkipButtonExposure)Convert.ToInt32(splitData[6]);
             _skipSection = (TutorialSkipType)Convert.ToInt32(splitData[7]);
             _nextTutorialLink = Convert.ToInt32(splitData[8]);
-            _delayTime = Convert.ToSingle(splitData[9]);
-            _tutorialKeepTime = Convert.ToSingle(splitData[10]);
+            _delayTime = Convert.ToSingle(splitData[9], CultureInfo.InvariantCulture);
+            _tutorialKeepTime = Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture);
             // Text fields are stored as given, with no trimming and no "-1" handling.
             _tutorialPrefabRoute = splitData[11];
             _prefabString = splitData[12];
-            _prefabXLocation = Convert.ToSingle(splitData[13]);
-            _prefabYLocation = Convert.ToSingle(splitData[14]);
+            _prefabXLocation = Convert.ToSingle(splitData[13], CultureInfo.InvariantCulture);
+            _prefabYLocation = Convert.ToSingle(splitData[14], CultureInfo.InvariantCulture);
             _tutorialHandUIRoute = splitData[15];
             _tutorialHandIMG = splitData[16];
             _fingerType = (FingerType)Convert.ToInt32(splitData[17]);
             _fingerUIType = (FingerUIType)Convert.ToInt32(splitData[18]);
             _fingerAnchorType = (FingerAnchorType)Convert.ToInt32(splitData[19]);
             _fingerAngle = Convert.ToInt32(splitData[20]);
-            _xLocation = Convert.ToSingle(splitData[21]);
-            _yLocation = Convert.ToSingle(splitData[22]);
+            _xLocation = Convert.ToSingle(splitData[21], CultureInfo.InvariantCulture);
+            _yLocation = Convert.ToSingle(splitData[22], CultureInfo.InvariantCulture);
             _tutorialCharacterUIRoute = splitData[23];
             _tutorialCharacterIMG = splitData[24];
-            _characterXLocation = Convert.ToSingle(splitData[25]);
-            _characterYLocation = Convert.ToSingle(splitData[26]);
+            _characterXLocation = Convert.ToSingle(splitData[25], CultureInfo.InvariantCulture);
+            _characterYLocation = Convert.ToSingle(splitData[26], CultureInfo.InvariantCulture);
             _tutorialCharacterDirection = (TutorialCharacterDirectionType)Convert.ToInt32(splitData[27]);
             _tutorialText = splitData[28];
-            _textXLocation = Convert.ToSingle(splitData[29]);
-            _textYLocation = Convert.ToSingle(splitData[30]);
+            _textXLocation = Convert.ToSingle(splitData[29], CultureInfo.InvariantCulture);
+            _textYLocation = Convert.ToSingle(splitData[30], CultureInfo.InvariantCulture);
             _tutorialSeasonPromotion = (LadderTier)Convert.ToInt32(splitData[31]);
             // A "-1" cell is left out. The id and count lists are filtered separately, so they
             // stay paired only when both cells of a pair are set or both are "-1".
