@@ -66,13 +66,13 @@ namespace QUADABEX
 			// is without an error.
 			_flyingType = (FlyingType) System.Convert.ToInt32(splitData[6]);
 			_minionNo = System.Convert.ToInt32(splitData[7]);
-			_targetCount = System.Convert.ToSingle(splitData[8]);
-			_strikeRange = System.Convert.ToSingle(splitData[9]);
-			_attackSpeed = System.Convert.ToSingle(splitData[10]);
-			_attackMinReach = System.Convert.ToSingle(splitData[11]);
-			_attackReach = System.Convert.ToSingle(splitData[12]);
-			_moveSpeed = System.Convert.ToSingle(splitData[13]);
-			_eyesightRange = System.Convert.ToSingle(splitData[14]);
+			_targetCount = System.Convert.ToSingle(splitData[8], System.Globalization.CultureInfo.InvariantCulture);
+			_strikeRange = System.Convert.ToSingle(splitData[9], System.Globalization.CultureInfo.InvariantCulture);
+			_attackSpeed = System.Convert.ToSingle(splitData[10], System.Globalization.CultureInfo.InvariantCulture);
+			_attackMinReach = System.Convert.ToSingle(splitData[11], System.Globalization.CultureInfo.InvariantCulture);
+			_attackReach = System.Convert.ToSingle(splitData[12], System.Globalization.CultureInfo.InvariantCulture);
+			_moveSpeed = System.Convert.ToSingle(splitData[13], System.Globalization.CultureInfo.InvariantCulture);
+			_eyesightRange = System.Convert.ToSingle(splitData[14], System.Globalization.CultureInfo.InvariantCulture);
 			_targetDeadReSearchType = (TargetDeadReSearchType) System.Convert.ToInt32(splitData[15]);
 			_buildingLifeTime = System.Convert.ToInt32(splitData[16]);
 			_statusEffect = System.Convert.ToInt32(splitData[17]);
@@ -95,24 +95,24 @@ namespace QUADABEX
 			// Resource and sound names are kept exactly as written; this constructor gives no
 			// special meaning to any empty or "-1" value.
 			_resourceName = splitData[29];
-			_resourceSizeControl = System.Convert.ToSingle(splitData[30]);
+			_resourceSizeControl = System.Convert.ToSingle(splitData[30], System.Globalization.CultureInfo.InvariantCulture);
 			_attackUnitSound = splitData[31];
-			_attackUnitDelayTime = System.Convert.ToSingle(splitData[32]);
+			_attackUnitDelayTime = System.Convert.ToSingle(splitData[32], System.Globalization.CultureInfo.InvariantCulture);
 			_attackEffectSound = splitData[33];
-			_attackEffectDelayTime = System.Convert.ToSingle(splitData[34]);
+			_attackEffectDelayTime = System.Convert.ToSingle(splitData[34], System.Globalization.CultureInfo.InvariantCulture);
 			_hitSound = splitData[35];
-			_hitSoundDelayTime = System.Convert.ToSingle(splitData[36]);
+			_hitSoundDelayTime = System.Convert.ToSingle(splitData[36], System.Globalization.CultureInfo.InvariantCulture);
 			_moveSound = splitData[37];
-			_moveStartSoundDelayTime = System.Convert.ToSingle(splitData[38]);
-			_moveLoopDelayTime = System.Convert.ToSingle(splitData[39]);
+			_moveStartSoundDelayTime = System.Convert.ToSingle(splitData[38], System.Globalization.CultureInfo.InvariantCulture);
+			_moveLoopDelayTime = System.Convert.ToSingle(splitData[39], System.Globalization.CultureInfo.InvariantCulture);
 			_deadSound = splitData[40];
-			_deadSoundDelayTime = System.Convert.ToSingle(splitData[41]);
+			_deadSoundDelayTime = System.Convert.ToSingle(splitData[41], System.Globalization.CultureInfo.InvariantCulture);
 			_attackSkillSound = splitData[42];
-			_attackSkillSoundDelayTime = System.Convert.ToSingle(splitData[43]);
+			_attackSkillSoundDelayTime = System.Convert.ToSingle(splitData[43], System.Globalization.CultureInfo.InvariantCulture);
 			_idleSkillSound = splitData[44];
-			_idleSkillSoundDelayTime = System.Convert.ToSingle(splitData[45]);
+			_idleSkillSoundDelayTime = System.Convert.ToSingle(splitData[45], System.Globalization.CultureInfo.InvariantCulture);
 			_moveSkillSound = splitData[46];
-			_moveSkillSoundDelayTime = System.Convert.ToSingle(splitData[47]);
+			_moveSkillSoundDelayTime = System.Convert.ToSingle(splitData[47], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public int		no 					{	get { return _no; }	}

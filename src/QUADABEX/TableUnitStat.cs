@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Collections.Concurrent;
 
 using QUADABEX;
@@ -28,11 +29,11 @@ namespace QUADABEX
 		{
 			_no = Convert.ToInt32(splitData[0]);
 			_unitLv = Convert.ToInt32(splitData[1]);
-			// Convert.ToSingle uses the current culture, so decimal separators are read by the
-			// device locale.
-			_baseHp = Convert.ToSingle(splitData[2]);
-			_attack = Convert.ToSingle(splitData[3]);
-			_buildingAttack = Convert.ToSingle(splitData[4]);
+			// Convert.ToSingle uses the invariant culture, so decimal separators do not depend on
+			// the device locale.
+			_baseHp = Convert.ToSingle(splitData[2], CultureInfo.InvariantCulture);
+			_attack = Convert.ToSingle(splitData[3], CultureInfo.InvariantCulture);
+			_buildingAttack = Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture);
 			_shieldHP = Convert.ToInt32(splitData[5]);
 			_minionLV = Convert.ToInt32(splitData[6]);
 		}		

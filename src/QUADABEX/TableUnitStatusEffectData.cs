@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 
 using QUADABEX;
 
@@ -32,18 +33,18 @@ namespace QUADABEX
 		public TableUnitStatusEffectData(string[] splitData)
 		{
 			_no = Convert.ToInt32(splitData[0]);
-			// Convert.ToSingle uses the current culture for the decimal separator.
-			_specialDamage = Convert.ToSingle(splitData[1]);
-			_specialBuildingDamage = Convert.ToSingle(splitData[2]);
-			_cardInfoDurationValue = Convert.ToSingle(splitData[3]);
-			_statusEffectDuration = Convert.ToSingle(splitData[4]);
-			_statusEffectApplyTime = Convert.ToSingle(splitData[5]);
-			_reStartTime = Convert.ToSingle(splitData[6]);
-			_damageValue = Convert.ToSingle(splitData[7]);
-			_moveSpeedRate = Convert.ToSingle(splitData[8]);
-			_attackSpeedRate = Convert.ToSingle(splitData[9]);
-			_magnetMovePos = Convert.ToSingle(splitData[10]);
-			_knockbackPow = Convert.ToSingle(splitData[11]);
+			// Parsed with the invariant culture, so the decimal separator is always a dot.
+			_specialDamage = Convert.ToSingle(splitData[1], CultureInfo.InvariantCulture);
+			_specialBuildingDamage = Convert.ToSingle(splitData[2], CultureInfo.InvariantCulture);
+			_cardInfoDurationValue = Convert.ToSingle(splitData[3], CultureInfo.InvariantCulture);
+			_statusEffectDuration = Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture);
+			_statusEffectApplyTime = Convert.ToSingle(splitData[5], CultureInfo.InvariantCulture);
+			_reStartTime = Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture);
+			_damageValue = Convert.ToSingle(splitData[7], CultureInfo.InvariantCulture);
+			_moveSpeedRate = Convert.ToSingle(splitData[8], CultureInfo.InvariantCulture);
+			_attackSpeedRate = Convert.ToSingle(splitData[9], CultureInfo.InvariantCulture);
+			_magnetMovePos = Convert.ToSingle(splitData[10], CultureInfo.InvariantCulture);
+			_knockbackPow = Convert.ToSingle(splitData[11], CultureInfo.InvariantCulture);
 			// Stored as given, so an empty cell gives an empty name, not null.
 			_prefabName = splitData[12];
 		}		

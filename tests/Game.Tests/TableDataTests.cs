@@ -96,6 +96,32 @@ namespace Game.Tests
             }
         }
 
+        // On a device whose culture writes decimals with a comma, the tables' dotted decimals read as
+        // written: a unit's attack speed and attack, a status effect's rate, formations, item box odds, a buff.
+        [Fact]
+        public void DottedDecimalsReadAsWrittenUnderACommaCulture()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                TableSingletonManager.ClearAllTableSingleton();
+                StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
+
+                Assert.Equal(1.2f, TableUnit.GetAttackSpeed(102));
+                Assert.Equal(27.5f, TableUnitStat.GetAttack(10302));
+                Assert.Equal(0.5f, TableUnitStatusEffect.GetMoveSpeedRate(1001));
+                Assert.Equal(-0.8f, TableCardInGameFormation.GetUnitFormationZByOrder(2, 0));
+                Assert.Equal(-0.8f, TableCardLobbyFormation.GetUnitFormationZByOrder(2, 0));
+                Assert.Equal(0.5f, TableItemBox.GetItemProbabilityByOrder(1, 0));
+                Assert.Equal(0.2f, TableBuff.GetBuffContinueImmediatelyValue(1));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                TableSingletonManager.ClearAllTableSingleton();
+            }
+        }
+
         // Each language file's rows, English and Korean, are the same rows with as many cells and the
         // same format placeholders; the message names the rows that differ.
         [Fact]
