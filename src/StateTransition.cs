@@ -28,7 +28,7 @@ public class StateTransition<S> : IEquatable<StateTransition<S>>
         if (Object.ReferenceEquals(this, other)) return true;
 
         //check whether the objects fields are equal. 
-        return mInitState.Equals(other.GetInitState()) && mEndState.Equals(other.GetEndState());
+        return System.Collections.Generic.EqualityComparer<S>.Default.Equals(mInitState, other.GetInitState()) && System.Collections.Generic.EqualityComparer<S>.Default.Equals(mEndState, other.GetEndState());
     }
 
     // calculate combined hash code
