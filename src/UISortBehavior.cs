@@ -77,6 +77,8 @@ public class UISortBehavior : MonoBehaviour
             if (_baseWidget != null && _baseWidget.drawCall != null)
             {
                 Renderer rend = (Renderer)iter.Key;
+                if (rend == null)
+                    continue;
                 rend.sortingOrder = _baseWidget.drawCall.sortingOrder;
 
                 int baseRenderQueue = _baseWidget.drawCall.renderQueue;
