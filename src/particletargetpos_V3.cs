@@ -370,9 +370,9 @@ public class particletargetpos_V3 : uScriptLogic
     private void Relay_In_9() {
         { // Set params for this invoke here
         logic_uScriptAct_DivideFloat_A_9 = local_Distance_System_Single;
-        // This is the distance from Start_Pos to BoddyEnd measured this frame, so it follows the
-        // body's current scale as well as its position.
-        logic_uScriptAct_DivideFloat_B_9 = local_body_size_X_System_Single;}
+        // This is the distance from Start_Pos to BoddyEnd measured this frame, divided by the
+        // body's current Z scale so that it stays the unscaled body length.
+        logic_uScriptAct_DivideFloat_B_9 = local_body_size_X_System_Single / (null != scaleBody ? scaleBody.transform.localScale.z : 1f);}
         
         logic_uScriptAct_DivideFloat_uScriptAct_DivideFloat_9.In(logic_uScriptAct_DivideFloat_A_9, logic_uScriptAct_DivideFloat_B_9, out logic_uScriptAct_DivideFloat_FloatResult_9, out logic_uScriptAct_DivideFloat_IntResult_9);
         local_scalebodysize_System_Single = logic_uScriptAct_DivideFloat_FloatResult_9;
@@ -472,7 +472,7 @@ public class particletargetpos_V3 : uScriptLogic
     private void Relay_LookAt_26() {
         { // Set params for this invoke here
         method_Detox_ScriptEditor_Plug_UnityEngine_GameObject_target_26 = Target;
-        method_Detox_ScriptEditor_Plug_UnityEngine_GameObject_worldUp_26 = local_87_UnityEngine_Vector3;}
+        method_Detox_ScriptEditor_Plug_UnityEngine_GameObject_worldUp_26 = local_87_UnityEngine_Vector3 - local_Effect_End_UnityEngine_Vector3;}
         // Throws if rotarion_root is null. The null check only covers a missing Transform.
         UnityEngine.Transform method_Detox_ScriptEditor_Plug_UnityEngine_GameObject_LookAt_26 = rotarion_root.GetComponent<UnityEngine.Transform>();
         if (null != method_Detox_ScriptEditor_Plug_UnityEngine_GameObject_LookAt_26)
