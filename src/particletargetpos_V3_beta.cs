@@ -628,11 +628,10 @@ public class particletargetpos_V3_beta : uScriptLogic
     }
     
     /// <summary>
-    /// The four comparison outputs are not exclusive, so the rotations stack. With root X 5 and
-    /// stored target X 2, GreaterThan and GreaterThanOrEqualTo both hold and the inverted offset is
-    /// applied twice. With X 2 against 5, LessThan and LessThanOrEqualTo both hold and the offset
-    /// is applied twice. With equal X values, the inverted offset and the plain offset each run
-    /// once.
+    /// The four comparison outputs are checked in order and only the first that holds runs, so
+    /// exactly one rotation is applied. With root X 5 and stored target X 2, the inverted offset is
+    /// applied once. With X 2 against 5, the offset is applied once. With equal X values, the
+    /// inverted offset runs once.
     /// </summary>
     void Relay_In_46()
     {
@@ -655,15 +654,15 @@ public class particletargetpos_V3_beta : uScriptLogic
         {
             Relay_In_103();
         }
-        if (test_55 == true)
+        else if (test_55 == true)
         {
             Relay_In_103();
         }
-        if (test_58 == true)
+        else if (test_58 == true)
         {
             Relay_Rotate_37();
         }
-        if (test_61 == true)
+        else if (test_61 == true)
         {
             Relay_Rotate_37();
         }
