@@ -67,14 +67,15 @@ using UnityEngine.SceneManagement;
 		// Get Property[Detox ScriptEditor] UnityEngine.Material.mainTextureScale
 		private UnityEngine.Vector2 property_mainTextureScale_Detox_ScriptEditor_Parameter_mainTextureScale_2_Get_Refresh( )
 		{
-			// With no target, or no Material component on it, the getter returns a zero vector, so
+			// With no target, or no Renderer on it, the getter returns a zero vector, so
 			// the divide steps then start from (0, 0).
 			UnityEngine.Material instance = null;
 			if ( null != (System.Object)target )
 			{
-				// Material is looked up with GetComponent each call, so the lookup runs every
+				// The Renderer is looked up with GetComponent each call, so the lookup runs every
 				// frame rather than being cached.
-				instance = target.GetComponent<UnityEngine.Material>();
+				UnityEngine.Renderer renderer = target.GetComponent<UnityEngine.Renderer>();
+				if ( null != (System.Object)renderer ) instance = renderer.material;
 			}
 			
 			if ( null != (System.Object)instance )
@@ -92,7 +93,8 @@ using UnityEngine.SceneManagement;
 			UnityEngine.Material instance = null;
 			if ( null != (System.Object)target )
 			{
-				instance = target.GetComponent<UnityEngine.Material>();
+				UnityEngine.Renderer renderer = target.GetComponent<UnityEngine.Renderer>();
+				if ( null != (System.Object)renderer ) instance = renderer.material;
 			}
 			
 			if ( null != (System.Object)instance )
