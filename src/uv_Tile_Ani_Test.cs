@@ -61,11 +61,12 @@ using UnityEngine.SceneManagement;
 		private UnityEngine.Vector2 property_mainTextureScale_Detox_ScriptEditor_Parameter_mainTextureScale_6_Get_Refresh( )
 		{
 			UnityEngine.Material instance = null;
-			// With no object or no Material component on it, reads yield (0, 0) and writes are
+			// With no object or no Renderer on it, reads yield (0, 0) and writes are
 			// skipped.
 			if ( null != (System.Object)targetmat )
 			{
-				instance = targetmat.GetComponent<UnityEngine.Material>();
+				UnityEngine.Renderer renderer = targetmat.GetComponent<UnityEngine.Renderer>();
+				if ( null != renderer ) instance = renderer.material;
 			}
 			
 			if ( null != (System.Object)instance )
@@ -81,7 +82,8 @@ using UnityEngine.SceneManagement;
 			UnityEngine.Material instance = null;
 			if ( null != (System.Object)targetmat )
 			{
-				instance = targetmat.GetComponent<UnityEngine.Material>();
+				UnityEngine.Renderer renderer = targetmat.GetComponent<UnityEngine.Renderer>();
+				if ( null != renderer ) instance = renderer.material;
 			}
 			
 			if ( null != (System.Object)instance )
