@@ -119,7 +119,7 @@ namespace MessageProtocol
                 ProtocolParser.WriteUInt32(stream, (uint)data.Length);
                 stream.Write(data, 0, data.Length);
             }
-#if SECOND_COPY // the same 16 properties stand in Response.5.cs, which is built
+#if SECOND_COPY // the same 16 properties stand in Response.ChangeNickname.IndividualDonationUpdate.cs, which is built
 
             /// <summary>
             /// UInt32
