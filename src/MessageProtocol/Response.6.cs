@@ -1,4 +1,0 @@
-using SilentOrbit.ProtocolBuffers;
-namespace MessageProtocol
-{
-}
