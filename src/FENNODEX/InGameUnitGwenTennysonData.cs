@@ -1,10 +1,17 @@
+using UnityEngine;
+
+using System;
+using System.Collections.Generic;
+
+using QUADABEX;
+
 namespace FENNODEX
 {
 	/// <summary>
 	/// Unit that periodically grants a shield to the nearest living allied unit in its own lane,
 	/// then returns to normal attacking.
 	/// </summary>
-	public class InGameUnitGwenTennysonData : global::FENNODEX.InGameUnitData
+	public class InGameUnitGwenTennysonData : InGameUnitData
 	{
 		private long _specialMotionPossibleTimeTicks;
 
@@ -12,15 +19,15 @@ namespace FENNODEX
 
 		private float _addShieldHP;
 
-		public InGameUnitGwenTennysonData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::FENNODEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
+		public InGameUnitGwenTennysonData(SortedDictionary<ulong, InGameSummonDataBase> fieldUnitList, ulong objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
 			: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
 		{
 			// Shield search radius is propertyValueList[1] tiles converted to position units; e.g.
 			// 2.5 tiles with tileSize 100 gives 250.
-			_specialMotionRange = (int)(global::System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * (float)tileSize);
+			_specialMotionRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * (float)tileSize);
 			// Shield amount scales with this unit's attack stat; e.g. attack 40 and factor 0.5
 			// gives a 20 HP shield.
-			_addShieldHP = _tableUnitStatData.attack * global::System.Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+			_addShieldHP = _tableUnitStatData.attack * Convert.ToSingle(_tableUnitData.propertyValueList[2]);
 			// Starts the shield timer so the first shield cannot fire immediately on construction,
 			// although summoning later zeroes it.
 			ResetSpecialMotionPossibleTime();
@@ -30,13 +37,13 @@ namespace FENNODEX
 		{
 		}
 
-		public override global::FENNODEX.UnitState UpdateState(long deltaTimeTicks, long playTimeTicks)
+		public override UnitState UpdateState(long deltaTimeTicks, long playTimeTicks)
 		{
 			// Death is checked before any other update so a unit at zero HP never acts in the same
 			// tick.
-			if (_curState < global::FENNODEX.UnitState.Dead && curHP <= 0f)
+			if (_curState < UnitState.Dead && curHP <= 0f)
 			{
-				ChangeState(global::FENNODEX.UnitState.Dead);
+				ChangeState(UnitState.Dead);
 				return _curState;
 			}
 			UpdateDamagePack(deltaTimeTicks, playTimeTicks);
@@ -47,19 +54,19 @@ namespace FENNODEX
 			{
 				switch (_curState)
 				{
-				case global::FENNODEX.UnitState.PreSummoning:
+				case UnitState.PreSummoning:
 					UpdatePreSummoning(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::FENNODEX.UnitState.Summoning:
+				case UnitState.Summoning:
 					UpdateSummoning(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::FENNODEX.UnitState.Move:
+				case UnitState.Move:
 					UpdateMove(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::FENNODEX.UnitState.Attack:
+				case UnitState.Attack:
 					UpdateAttack(deltaTimeTicks, playTimeTicks);
 					break;
-				case global::FENNODEX.UnitState.SpecialAttack:
+				case UnitState.SpecialAttack:
 					UpdateSpecialAttack(deltaTimeTicks, playTimeTicks);
 					break;
 				}
@@ -77,7 +84,7 @@ namespace FENNODEX
 			{
 				return;
 			}
-			ChangeState(global::FENNODEX.UnitState.Summoning);
+			ChangeState(UnitState.Summoning);
 		}
 
 		protected override void UpdateSummoning(long deltaTimeTicks, long playTimeTicks)
@@ -96,7 +103,7 @@ namespace FENNODEX
 			_specialMotionPossibleTimeTicks = 0L;
 			if (PJConfigHandler.instance.IsReporterOn())
 			{
-				string msg = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", num.ToString());
+				string msg = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", num.ToString());
 				QUADABEX.Debug.LogSave(msg);
 			}
 			if (_trackingTargetUnit != null)
@@ -105,10 +112,10 @@ namespace FENNODEX
 				{
 					_attackFirstTargetUnit = _trackingTargetUnit;
 					_attackFirstTargetUnit.attackerList.Add(this);
-					ChangeState(global::FENNODEX.UnitState.Attack);
+					ChangeState(UnitState.Attack);
 					if (PJConfigHandler.instance.IsReporterOn())
 					{
-						string msg2 = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
+						string msg2 = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
 						QUADABEX.Debug.LogSave(msg2);
 					}
 				}
@@ -118,10 +125,10 @@ namespace FENNODEX
 					// positive catch-up distance for the time overshot past creation (10,000,000
 					// ticks per second).
 					UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 					if (PJConfigHandler.instance.IsReporterOn())
 					{
-						string msg3 = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+						string msg3 = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
 						QUADABEX.Debug.LogSave(msg3);
 					}
 				}
@@ -129,10 +136,10 @@ namespace FENNODEX
 			else
 			{
 				UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
-				ChangeState(global::FENNODEX.UnitState.Move);
+				ChangeState(UnitState.Move);
 				if (PJConfigHandler.instance.IsReporterOn())
 				{
-					string msg4 = global::Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+					string msg4 = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
 					QUADABEX.Debug.LogSave(msg4);
 				}
 			}
@@ -146,7 +153,7 @@ namespace FENNODEX
 			if (_isSpecialState && _specialFirstTargetUnit != null)
 			{
 				_isInvoking = false;
-				ChangeState(global::FENNODEX.UnitState.SpecialAttack);
+				ChangeState(UnitState.SpecialAttack);
 				return;
 			}
 			if (_tableUnitData.attackSpeed > 0f)
@@ -172,7 +179,7 @@ namespace FENNODEX
 								ResetAttackCoolTime(-_movingCheckTime);
 							}
 							ResetSpecialCoolTime();
-							ChangeState(global::FENNODEX.UnitState.Attack);
+							ChangeState(UnitState.Attack);
 							return;
 						}
 					}
@@ -199,7 +206,7 @@ namespace FENNODEX
 							ResetAttackCoolTime(-_movingCheckTime);
 						}
 						ResetSpecialCoolTime();
-						ChangeState(global::FENNODEX.UnitState.Attack);
+						ChangeState(UnitState.Attack);
 						return;
 					}
 				}
@@ -219,7 +226,7 @@ namespace FENNODEX
 					num = StageManager.instance.GetLineLimitPosition(_curLine, true);
 					if (_curPositionX > num)
 					{
-						ChangeState(global::FENNODEX.UnitState.Consume);
+						ChangeState(UnitState.Consume);
 					}
 				}
 			}
@@ -228,7 +235,7 @@ namespace FENNODEX
 				num = StageManager.instance.GetLineLimitPosition(_curLine, false);
 				if (_curPositionX < num)
 				{
-					ChangeState(global::FENNODEX.UnitState.Consume);
+					ChangeState(UnitState.Consume);
 				}
 			}
 		}
@@ -242,7 +249,7 @@ namespace FENNODEX
 			{
 				flag = true;
 			}
-			else if (_specialFirstTargetUnit.afterHP <= 0f || _specialFirstTargetUnit.state >= global::FENNODEX.UnitState.Dead)
+			else if (_specialFirstTargetUnit.afterHP <= 0f || _specialFirstTargetUnit.state >= UnitState.Dead)
 			{
 				flag = true;
 			}
@@ -262,18 +269,18 @@ namespace FENNODEX
 							InitializeAttackCoolTime(0L);
 							_attackFirstTargetUnit = _trackingTargetUnit;
 							_attackFirstTargetUnit.attackerList.Add(this);
-							ChangeState(global::FENNODEX.UnitState.Attack);
+							ChangeState(UnitState.Attack);
 						}
 						else
 						{
 							_attackFirstTargetUnit = null;
-							ChangeState(global::FENNODEX.UnitState.Move);
+							ChangeState(UnitState.Move);
 						}
 					}
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::FENNODEX.UnitState.Move);
+						ChangeState(UnitState.Move);
 					}
 					return;
 				}
@@ -285,11 +292,11 @@ namespace FENNODEX
 			{
 				if (_specialFirstTargetUnit.curPositionX > _curPositionX)
 				{
-					_curDirection = global::FENNODEX.UnitDirection.right;
+					_curDirection = UnitDirection.right;
 				}
 				else
 				{
-					_curDirection = global::FENNODEX.UnitDirection.left;
+					_curDirection = UnitDirection.left;
 				}
 				if (_specialAttackDelegate != null)
 				{
@@ -315,7 +322,7 @@ namespace FENNODEX
 			if (_attackFirstTargetUnit != null)
 			{
 				InitializeAttackCoolTime(0L);
-				ChangeState(global::FENNODEX.UnitState.Attack);
+				ChangeState(UnitState.Attack);
 				return;
 			}
 			_trackingTargetUnit = SearchingEnemy();
@@ -326,18 +333,18 @@ namespace FENNODEX
 					InitializeAttackCoolTime(0L);
 					_attackFirstTargetUnit = _trackingTargetUnit;
 					_attackFirstTargetUnit.attackerList.Add(this);
-					ChangeState(global::FENNODEX.UnitState.Attack);
+					ChangeState(UnitState.Attack);
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 				}
 			}
 			else
 			{
 				_attackFirstTargetUnit = null;
-				ChangeState(global::FENNODEX.UnitState.Move);
+				ChangeState(UnitState.Move);
 			}
 		}
 
@@ -358,10 +365,10 @@ namespace FENNODEX
 			if (ChangeAttackTarget(_attackFirstTargetUnit))
 			{
 				_trackingTargetUnit = SearchingEnemy();
-				if (_tableUnitData.targetDeadReSearchType == global::QUADABEX.TargetDeadReSearchType.NotSearch)
+				if (_tableUnitData.targetDeadReSearchType == TargetDeadReSearchType.NotSearch)
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 					return;
 				}
 				if (_trackingTargetUnit != null)
@@ -374,14 +381,14 @@ namespace FENNODEX
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::FENNODEX.UnitState.Move);
+						ChangeState(UnitState.Move);
 						return;
 					}
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 					return;
 				}
 			}
@@ -394,11 +401,11 @@ namespace FENNODEX
 				System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					if (((global::FENNODEX.InGameSummonDataBase)enumerator.Value).summonType == global::QUADABEX.UnitSummonType.Spell)
+					if (((InGameSummonDataBase)enumerator.Value).summonType == UnitSummonType.Spell)
 					{
 						continue;
 					}
-					global::FENNODEX.InGameObjDataBase inGameObjDataBase = enumerator.Value as global::FENNODEX.InGameObjDataBase;
+					InGameObjDataBase inGameObjDataBase = enumerator.Value as InGameObjDataBase;
 					if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, inGameObjDataBase, _strikeRange))
 					{
 						_targetList.Add(inGameObjDataBase);
@@ -412,16 +419,16 @@ namespace FENNODEX
 			System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
 			for (int i = 0; i < _targetList.Count; i++)
 			{
-				if (_targetList[i].summonType == global::QUADABEX.UnitSummonType.Spell)
+				if (_targetList[i].summonType == UnitSummonType.Spell)
 				{
 					continue;
 				}
-				global::FENNODEX.InGameObjDataBase inGameObjDataBase2 = _targetList[i] as global::FENNODEX.InGameObjDataBase;
-				System.Collections.Generic.List<global::FENNODEX.StatusEffectPack> list2 = new System.Collections.Generic.List<global::FENNODEX.StatusEffectPack>();
+				InGameObjDataBase inGameObjDataBase2 = _targetList[i] as InGameObjDataBase;
+				System.Collections.Generic.List<StatusEffectPack> list2 = new System.Collections.Generic.List<StatusEffectPack>();
 				if (_statusEffectDataList != null)
 				{
-					global::QUADABEX.UnitStatusEffectType unitStatusEffectType = global::QUADABEX.UnitStatusEffectType.NONE;
-					global::FENNODEX.StatusEffectPack item = null;
+					UnitStatusEffectType unitStatusEffectType = UnitStatusEffectType.NONE;
+					StatusEffectPack item = null;
 					int num = 0;
 					for (int j = 0; j < _statusEffectDataList.statusEffectStatList.Count; j++)
 					{
@@ -431,7 +438,7 @@ namespace FENNODEX
 							// Effect stat id is offset by card level, so level 1 uses the table
 							// value unchanged.
 							num = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
-							item = new global::FENNODEX.StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
+							item = new StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
 							list2.Add(item);
 							if (!list.Contains(j))
 							{
@@ -461,10 +468,10 @@ namespace FENNODEX
 			for (int k = 0; k < list.Count; k++)
 			{
 				int num2 = list[k];
-				if (global::QUADABEX.TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
+				if (TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
 				{
-					long num3 = (long)(global::QUADABEX.TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
-					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new global::FENNODEX.StatusEffectCoolTime(playTimeTicks, num3));
+					long num3 = (long)(TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
+					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new StatusEffectCoolTime(playTimeTicks, num3));
 				}
 			}
 			// A shield request raised during the attack interrupts further attacking once this hit
@@ -472,7 +479,7 @@ namespace FENNODEX
 			if (_isSpecialState && _specialFirstTargetUnit != null)
 			{
 				_isInvoking = false;
-				ChangeState(global::FENNODEX.UnitState.SpecialAttack);
+				ChangeState(UnitState.SpecialAttack);
 				return;
 			}
 			if (ChangeAttackTarget(_attackFirstTargetUnit))
@@ -487,34 +494,34 @@ namespace FENNODEX
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::FENNODEX.UnitState.Move);
+						ChangeState(UnitState.Move);
 					}
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 				}
 			}
 		}
 
-		private global::FENNODEX.InGameObjDataBase SearchingSpecialMotionTarget()
+		private InGameObjDataBase SearchingSpecialMotionTarget()
 		{
 			int num = int.MaxValue;
 			System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
-			global::FENNODEX.InGameObjDataBase result = null;
+			InGameObjDataBase result = null;
 			while (enumerator.MoveNext())
 			{
 				// Only regular units can be shielded; spells and other summon types are skipped.
-				if ((enumerator.Value as global::FENNODEX.InGameSummonDataBase).summonType != global::QUADABEX.UnitSummonType.Unit)
+				if ((enumerator.Value as InGameSummonDataBase).summonType != UnitSummonType.Unit)
 				{
 					continue;
 				}
-				global::FENNODEX.InGameObjDataBase inGameObjDataBase = enumerator.Value as global::FENNODEX.InGameObjDataBase;
+				InGameObjDataBase inGameObjDataBase = enumerator.Value as InGameObjDataBase;
 				// Candidates must be another living, already-spawned ally in the same lane.
-				if (!(inGameObjDataBase == null) && inGameObjDataBase != this && inGameObjDataBase.teamDirection == _teamDirection && inGameObjDataBase.curLine == _curLine && !(inGameObjDataBase.state >= global::FENNODEX.UnitState.Dead) && inGameObjDataBase.state != global::FENNODEX.UnitState.PreSummoning)
+				if (!(inGameObjDataBase == null) && inGameObjDataBase != this && inGameObjDataBase.teamDirection == _teamDirection && inGameObjDataBase.curLine == _curLine && !(inGameObjDataBase.state >= UnitState.Dead) && inGameObjDataBase.state != UnitState.PreSummoning)
 				{
-					int num2 = global::UnityEngine.Mathf.Abs(inGameObjDataBase.curPositionX - _curPositionX);
+					int num2 = Mathf.Abs(inGameObjDataBase.curPositionX - _curPositionX);
 					// Ties keep the first unit found, which is the lowest key in the sorted field
 					// list.
 					if (!(_specialMotionRange < num2) && num > num2)
@@ -551,24 +558,24 @@ namespace FENNODEX
 		{
 			// propertyValueList[0] is the shield interval in seconds, converted to ticks; e.g. 4
 			// seconds gives 40,000,000 ticks.
-			_specialMotionPossibleTimeTicks = (long)(global::System.Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000f);
+			_specialMotionPossibleTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000f);
 		}
 
-		protected override void SetStatusAfterUnitStateChangeAction(global::QUADABEX.UnitStatusEffectType statusEffectType, long offsetTimeTicks)
+		protected override void SetStatusAfterUnitStateChangeAction(UnitStatusEffectType statusEffectType, long offsetTimeTicks)
 		{
 			switch (statusEffectType)
 			{
-			case global::QUADABEX.UnitStatusEffectType.Stun:
-			case global::QUADABEX.UnitStatusEffectType.Knockback:
+			case UnitStatusEffectType.Stun:
+			case UnitStatusEffectType.Knockback:
 				// Stun or knockback during a shield cancels it and restarts both the special
 				// cooldown and the shield interval.
-				if (_curState == global::FENNODEX.UnitState.SpecialIdle || _curState == global::FENNODEX.UnitState.SpecialMove || _curState == global::FENNODEX.UnitState.SpecialAttack)
+				if (_curState == UnitState.SpecialIdle || _curState == UnitState.SpecialMove || _curState == UnitState.SpecialAttack)
 				{
 					_isInvoking = false;
 					_isSpecialState = false;
 					ResetSpecialCoolTime();
 					ResetSpecialMotionPossibleTime();
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 				}
 				break;
 			}

@@ -1,14 +1,21 @@
+using UnityEngine;
+
+using System;
+using System.Collections.Generic;
+
+using QUADABEX;
+
 namespace FENNODEX
 {
 	/// <summary>
 	/// Unit that spawns its minion card's units on arrival and targets the closest enemy,
 	/// preferring units.
 	/// </summary>
-	public class InGameUnitIceKingData : global::FENNODEX.InGameUnitData
+	public class InGameUnitIceKingData : InGameUnitData
 	{
 		private bool _isSummonAttack;
 
-		public InGameUnitIceKingData(global::System.Collections.Generic.SortedDictionary<ulong, global::FENNODEX.InGameSummonDataBase> fieldUnitList, ulong objSeqNo, global::FENNODEX.UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
+		public InGameUnitIceKingData(SortedDictionary<ulong, InGameSummonDataBase> fieldUnitList, ulong objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
 			: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
 		{
 			_isSummonAttack = false;
@@ -20,22 +27,22 @@ namespace FENNODEX
 			// every tick until spawn time.
 			if (_isSummonAttack == false)
 			{
-				global::QUADABEX.TableCardData tableCardData = global::QUADABEX.TableCard.GetData(_tableUnitData.minionNo);
+				TableCardData tableCardData = TableCard.GetData(_tableUnitData.minionNo);
 				if (tableCardData != null)
 				{
-					global::System.Collections.Generic.List<global::FENNODEX.SummonUnit> list = new global::System.Collections.Generic.List<global::FENNODEX.SummonUnit>();
+					List<SummonUnit> list = new List<SummonUnit>();
 					for (int i = 0; i < tableCardData.unitLinkList.Count; i++)
 					{
 						// Each linked unit gets its own clone sequence number derived from this
 						// unit's number.
 						ulong cloneSeqNo = StorageBattle.instance.GetCloneSeqNo(objSeqNo, _userNo, tableCardData.unitLinkList[i], playTimeTicks);
-						list.Add(new global::FENNODEX.SummonUnit(cloneSeqNo, tableCardData.unitLinkList[i], _tableUnitStatData.minionLV, tableCardData.unitSummonType, tableCardData.summonCoolTime, tableCardData.returnManaList[i], tableCardData.unitLinkStatList[i]));
+						list.Add(new SummonUnit(cloneSeqNo, tableCardData.unitLinkList[i], _tableUnitStatData.minionLV, tableCardData.unitSummonType, tableCardData.summonCoolTime, tableCardData.returnManaList[i], tableCardData.unitLinkStatList[i]));
 					}
-					global::System.String empty = global::System.String.Empty;
+					String empty = String.Empty;
 					float offsetPosX = 0f;
 					switch (tableCardData.unitSummonType)
 					{
-					case global::QUADABEX.UnitSummonType.Spell:
+					case UnitSummonType.Spell:
 						empty = tableCardData.startEffectSound;
 						break;
 					default:
@@ -43,7 +50,7 @@ namespace FENNODEX
 						break;
 					}
 					// Minions share this unit's spawn time, lane, tile and position.
-					global::QUADABEX.MonoSingleton<BattleController>.instance.battleManager.PushUnitSpawnData(_userNo, _unitNo, tableCardData.no, _spawnTimeTicks, list, _tableUnitStatData.minionLV, _curLine, _objSeqNo, empty, offsetPosX, _curTileNo, global::FENNODEX.UnitSpawnType.Clone, _curPositionX);
+					MonoSingleton<BattleController>.instance.battleManager.PushUnitSpawnData(_userNo, _unitNo, tableCardData.no, _spawnTimeTicks, list, _tableUnitStatData.minionLV, _curLine, _objSeqNo, empty, offsetPosX, _curTileNo, UnitSpawnType.Clone, _curPositionX);
 				}
 				// Set even when the minion card is missing, so the lookup is not retried every
 				// tick.
@@ -52,7 +59,7 @@ namespace FENNODEX
 			long num = _spawnTimeTicks - playTimeTicks;
 			if (num <= 0)
 			{
-				ChangeState(global::FENNODEX.UnitState.Summoning);
+				ChangeState(UnitState.Summoning);
 			}
 		}
 
@@ -74,7 +81,7 @@ namespace FENNODEX
 					ResetAttackCoolTime(-_movingCheckTime);
 				}
 				ResetSpecialCoolTime();
-				ChangeState(global::FENNODEX.UnitState.Attack);
+				ChangeState(UnitState.Attack);
 			}
 			else if (_tableUnitData.moveSpeed > 0f)
 			{
@@ -87,7 +94,7 @@ namespace FENNODEX
 						num = StageManager.instance.GetLineLimitPosition(_curLine, true);
 						if (_curPositionX > num)
 						{
-							ChangeState(global::FENNODEX.UnitState.Consume);
+							ChangeState(UnitState.Consume);
 						}
 					}
 				}
@@ -96,13 +103,13 @@ namespace FENNODEX
 					num = StageManager.instance.GetLineLimitPosition(_curLine, false);
 					if (_curPositionX < num)
 					{
-						ChangeState(global::FENNODEX.UnitState.Consume);
+						ChangeState(UnitState.Consume);
 					}
 				}
 			}
 		}
 
-		protected override global::FENNODEX.InGameObjDataBase SearchingEnemy()
+		protected override InGameObjDataBase SearchingEnemy()
 		{
 			_targetList.Clear();
 			// A unit with no attack reach never targets anything.
@@ -112,25 +119,25 @@ namespace FENNODEX
 			}
 			int num = int.MaxValue;
 			System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
-			global::FENNODEX.InGameObjDataBase inGameObjDataBase = null;
+			InGameObjDataBase inGameObjDataBase = null;
 			while (enumerator.MoveNext())
 			{
-				if (((global::FENNODEX.InGameSummonDataBase)enumerator.Value).summonType == global::QUADABEX.UnitSummonType.Spell)
+				if (((InGameSummonDataBase)enumerator.Value).summonType == UnitSummonType.Spell)
 				{
 					continue;
 				}
-				global::FENNODEX.InGameObjDataBase inGameObjDataBase2 = enumerator.Value as global::FENNODEX.InGameObjDataBase;
+				InGameObjDataBase inGameObjDataBase2 = enumerator.Value as InGameObjDataBase;
 				if (!IsAttackableMainTargetCheck(this, inGameObjDataBase2))
 				{
 					continue;
 				}
-				int num3 = global::UnityEngine.Mathf.Abs(inGameObjDataBase2.curPositionX - _curPositionX);
+				int num3 = Mathf.Abs(inGameObjDataBase2.curPositionX - _curPositionX);
 				// A unit candidate can always replace a non-unit, but a non-unit never replaces a
 				// unit; within that rule the nearest within tracking reach wins.
-				if (!(_trackingReach < num3) && (inGameObjDataBase == null || inGameObjDataBase2.summonType == global::QUADABEX.UnitSummonType.Unit || inGameObjDataBase.summonType != global::QUADABEX.UnitSummonType.Unit))
+				if (!(_trackingReach < num3) && (inGameObjDataBase == null || inGameObjDataBase2.summonType == UnitSummonType.Unit || inGameObjDataBase.summonType != UnitSummonType.Unit))
 				{
 					bool flag = false;
-					if (num > num3 || (inGameObjDataBase != null && inGameObjDataBase2.summonType == global::QUADABEX.UnitSummonType.Unit && inGameObjDataBase.summonType != global::QUADABEX.UnitSummonType.Unit))
+					if (num > num3 || (inGameObjDataBase != null && inGameObjDataBase2.summonType == UnitSummonType.Unit && inGameObjDataBase.summonType != UnitSummonType.Unit))
 					{
 						flag = true;
 					}
@@ -149,10 +156,10 @@ namespace FENNODEX
 			if (ChangeAttackTarget(_attackFirstTargetUnit))
 			{
 				_trackingTargetUnit = SearchingEnemy();
-				if (_tableUnitData.targetDeadReSearchType == global::QUADABEX.TargetDeadReSearchType.NotSearch)
+				if (_tableUnitData.targetDeadReSearchType == TargetDeadReSearchType.NotSearch)
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 					return;
 				}
 				if (_trackingTargetUnit != null)
@@ -165,14 +172,14 @@ namespace FENNODEX
 					else
 					{
 						_attackFirstTargetUnit = null;
-						ChangeState(global::FENNODEX.UnitState.Move);
+						ChangeState(UnitState.Move);
 						return;
 					}
 				}
 				else
 				{
 					_attackFirstTargetUnit = null;
-					ChangeState(global::FENNODEX.UnitState.Move);
+					ChangeState(UnitState.Move);
 					return;
 				}
 			}
@@ -183,9 +190,9 @@ namespace FENNODEX
 				System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					if (((global::FENNODEX.InGameSummonDataBase)enumerator.Value).summonType != global::QUADABEX.UnitSummonType.Spell)
+					if (((InGameSummonDataBase)enumerator.Value).summonType != UnitSummonType.Spell)
 					{
-						global::FENNODEX.InGameObjDataBase inGameObjDataBase = enumerator.Value as global::FENNODEX.InGameObjDataBase;
+						InGameObjDataBase inGameObjDataBase = enumerator.Value as InGameObjDataBase;
 						if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, inGameObjDataBase, _strikeRange))
 						{
 							_targetList.Add(inGameObjDataBase);
@@ -197,19 +204,19 @@ namespace FENNODEX
 					}
 				}
 			}
-			global::System.Collections.Generic.List<int> list = new global::System.Collections.Generic.List<int>();
+			List<int> list = new List<int>();
 			for (int i = 0; i < _targetList.Count; i++)
 			{
-				if (_targetList[i].summonType == global::QUADABEX.UnitSummonType.Spell)
+				if (_targetList[i].summonType == UnitSummonType.Spell)
 				{
 					continue;
 				}
-				global::FENNODEX.InGameObjDataBase inGameObjDataBase2 = _targetList[i] as global::FENNODEX.InGameObjDataBase;
-				global::System.Collections.Generic.List<global::FENNODEX.StatusEffectPack> list2 = new global::System.Collections.Generic.List<global::FENNODEX.StatusEffectPack>();
+				InGameObjDataBase inGameObjDataBase2 = _targetList[i] as InGameObjDataBase;
+				List<StatusEffectPack> list2 = new List<StatusEffectPack>();
 				if (_statusEffectDataList != null)
 				{
-					global::QUADABEX.UnitStatusEffectType unitStatusEffectType = global::QUADABEX.UnitStatusEffectType.NONE;
-					global::FENNODEX.StatusEffectPack item = null;
+					UnitStatusEffectType unitStatusEffectType = UnitStatusEffectType.NONE;
+					StatusEffectPack item = null;
 					int num = 0;
 					for (int j = 0; j < _statusEffectDataList.statusEffectStatList.Count; j++)
 					{
@@ -217,7 +224,7 @@ namespace FENNODEX
 						if (IsStatusEffectPossible(inGameObjDataBase2, unitStatusEffectType))
 						{
 							num = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
-							item = new global::FENNODEX.StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
+							item = new StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
 							list2.Add(item);
 							if (!list.Contains(j))
 							{
@@ -239,10 +246,10 @@ namespace FENNODEX
 			for (int k = 0; k < list.Count; k++)
 			{
 				int num2 = list[k];
-				if (global::QUADABEX.TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
+				if (TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
 				{
-					long num3 = (long)(global::QUADABEX.TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
-					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new global::FENNODEX.StatusEffectCoolTime(playTimeTicks, num3));
+					long num3 = (long)(TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
+					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new StatusEffectCoolTime(playTimeTicks, num3));
 				}
 			}
 			// After each hit the target is re-selected, so attacks always follow the currently
@@ -250,7 +257,7 @@ namespace FENNODEX
 			if ((_trackingTargetUnit = SearchingEnemy()) == null)
 			{
 				_attackFirstTargetUnit = null;
-				ChangeState(global::FENNODEX.UnitState.Move);
+				ChangeState(UnitState.Move);
 			}
 			else if (IsTrackingTargetAttackPossible())
 			{
@@ -260,7 +267,7 @@ namespace FENNODEX
 			else
 			{
 				_attackFirstTargetUnit = null;
-				ChangeState(global::FENNODEX.UnitState.Move);
+				ChangeState(UnitState.Move);
 			}
 		}
 	}
