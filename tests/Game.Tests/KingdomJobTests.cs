@@ -18,7 +18,7 @@ using Servers = servers::Servers;
 
 namespace Game.Tests
 {
-    // The kingdom jobs (J21-J26) through GameInfoNetManager, the approval row and the donation request as the
+    // The kingdom jobs through GameInfoNetManager, the approval row and the donation request as the
     // views send them, against the stand-in servers in-process, into KingdomData, the kingdom pool and StorageUser.
     // The client is one logged-in user; the other members act by direct requests to the stand-in. Each test's
     // kingdoms leave the store with it, so rankings see only its own.
@@ -150,7 +150,7 @@ namespace Game.Tests
 
         #endregion
 
-        // J21: a new kingdom is made from the name and marks the create view sends, for 510's gold; its founder
+        // A new kingdom is made from the name and marks the create view sends, for 510's gold; its founder
         // is the King, and it starts with 510's cards, deck, camp and guardian.
         [Fact]
         public void CreateMakesTheClientKing()
@@ -171,7 +171,7 @@ namespace Game.Tests
             Assert.NotNull(kingdom.GetKingdomNonUnitCardData(QUADABEX.UnitSummonType.Camp));
         }
 
-        // J22: an open kingdom found by name is joined at once; the member leaves and its withdraw time is kept.
+        // An open kingdom found by name is joined at once; the member leaves and its withdraw time is kept.
         // A King alone disbands.
         [Fact]
         public void FindJoinLeaveAndDisband()
@@ -200,7 +200,7 @@ namespace Game.Tests
             Assert.False(Servers.Store.Kingdoms.ContainsKey((long)mine.kingdomNo));
         }
 
-        // J22: in an approval kingdom the applicant waits; the King sees them and takes one in from the approval
+        // In an approval kingdom the applicant waits; the King sees them and takes one in from the approval
         // row (ApproveSignSimpleInfo), turns the other away.
         [Fact]
         public void KingApprovesAndRejectsApplicants()
@@ -249,7 +249,7 @@ namespace Game.Tests
             return info;
         }
 
-        // J22: the King promotes one member, banishes another, changes the settings, levels the kingdom up with
+        // The King promotes one member, banishes another, changes the settings, levels the kingdom up with
         // its exp, and hands the crown over, taking the new King's former rank.
         [Fact]
         public void KingManagesMembersSettingsAndLevel()
@@ -286,7 +286,7 @@ namespace Game.Tests
             Assert.Equal(KingdomMemberType.King, kingdom.GetKingdomUserData((ulong)first.UserNo).kingdomUserData.memberType);
         }
 
-        // J22 refused: a kingdom at its member cap takes no one more, and a member below King may not level it up.
+        // Kingdom management refused: a kingdom at its member cap takes no one more, and a member below King may not level it up.
         // The client shows the server's error and keeps its data.
         [Fact]
         public void FullKingdomAndLowRankAreRefused()
@@ -314,7 +314,7 @@ namespace Game.Tests
             GSingleton<GlobalMessagePopup>.instance.Answer(true);
         }
 
-        // J23: the King gives a card to the kingdom, upgrades it with the kingdom's points, opens another, puts it
+        // The King gives a card to the kingdom, upgrades it with the kingdom's points, opens another, puts it
         // in the kingdom deck, likes it and upgrades the camp; the history tells it all.
         [Fact]
         public void KingdomCardsAreDonatedUpgradedAndBought()
@@ -356,7 +356,7 @@ namespace Game.Tests
                 history.Select(h => h.historyType));
         }
 
-        // J23, a kingdom card's costume slot: KingdomCardSpecialInfoPopup checks the slot's 801 price against the
+        // A kingdom card's costume slot: KingdomCardSpecialInfoPopup checks the slot's 801 price against the
         // kingdom's own wealth and asks for it; the kingdom pays that price for one more slot.
         [Fact]
         public void KingdomCardSlotIsExtendedForTheKingdomsWealth()
@@ -383,7 +383,7 @@ namespace Game.Tests
             Assert.Equal(100UL - (ulong)price.wealthValue, kingdom.GetKingdomWealthQuantity(WealthType.KingdomPoint));
         }
 
-        // J23, a kingdom costume: bought for its 522 price from the kingdom's wealth, and refused a slot that the
+        // A kingdom costume: bought for its 522 price from the kingdom's wealth, and refused a slot that the
         // card doesn't have.
         [Fact]
         public void KingdomCostumeCostsItsPriceAndWantsASlot()
@@ -404,7 +404,7 @@ namespace Game.Tests
             GSingleton<GlobalMessagePopup>.instance.Answer(true);
         }
 
-        // J24: a member asks the kingdom for a card as the chat view asks; another member gives one, and the
+        // A member asks the kingdom for a card as the chat view asks; another member gives one, and the
         // message server's donation update brings it to the asker's card.
         [Fact]
         public void MemberDonatesToAnotherMembersRequest()
@@ -448,7 +448,7 @@ namespace Game.Tests
             Assert.Equal(0, Servers.Store.Users[donor.UserNo].Cards.First(c => c.No == donorCard).Quantity);
         }
 
-        // J24, the chat's request row reused for another request: a card the client doesn't hold shows none of
+        // The kingdom card request's chat row reused for another request: a card the client doesn't hold shows none of
         // it, not the count of the card the row showed before.
         [Fact]
         public void ReusedDonationRowCountsOnlyTheRequestedCard()
@@ -491,7 +491,7 @@ namespace Game.Tests
             return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
         }
 
-        // J25: the schedule gives the season, its round and the kingdom's place; once the round has ended, the
+        // The schedule gives the season, its round and the kingdom's place; once the round has ended, the
         // King takes the kingdom's reward and his own, and the ranking lists the kingdom.
         [Fact]
         public void RoundEndsAndItsRewardsAreTaken()
@@ -528,7 +528,7 @@ namespace Game.Tests
             Assert.Equal(1, mine.rank);
         }
 
-        // J25, the main view's row of the current round: once the round's start countdown runs out, it counts down
+        // The kingdom schedule's main view row of the current round: once the round's start countdown runs out, it counts down
         // to the round's end and then shows the round ended.
         [Fact]
         public void CurrentRoundRowCountsDownToTheRoundsEnd()
@@ -549,7 +549,7 @@ namespace Game.Tests
             Assert.Equal(TableUIString.GetUIString(282), timer.text);
         }
 
-        // J26, the friendly path: the King (in the kingdom's matchmaking group since founding it) offers a
+        // The kingdom battle's friendly path: the King (in the kingdom's matchmaking group since founding it) offers a
         // friendly battle to the kingdom as the chat view does; a member who joined through the kingdom routes
         // attends from their own link, and both are matched.
         [Fact]

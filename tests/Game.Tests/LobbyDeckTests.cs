@@ -9,7 +9,7 @@ using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J10: the deck view's requests through GameInfoNetManager, from the stand-in into StorageUser.
+    // The deck view's requests through GameInfoNetManager, from the stand-in into StorageUser.
     public class LobbyDeckTests : LobbyTestBase
     {
         // A deck is chosen, the new user's card that no deck holds (902 gives more cards than a deck takes) is

@@ -9,7 +9,7 @@ using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J6, J7 and J33: the options popup's settings kept in prefs, the account tab's binding, and push switched
+    // The options popup's settings kept in prefs, the account tab's binding, and push switched
     // through the server and the push SDK stand-in.
     public class LobbyOptionTests : LobbyTestBase
     {

@@ -12,7 +12,7 @@ using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J11 and J32: the booster page's packs and rewarded ads through GameInfoNetManager and AdManager, and the
+    // The booster page's packs and rewarded ads through GameInfoNetManager and AdManager, and the
     // test builds' pack and costume cheats.
     public class LobbyPackTests : LobbyTestBase
     {

@@ -8,7 +8,7 @@ using Store = servers::Servers.Store;
 
 namespace Game.Tests
 {
-    // J16, J8 and J18's view: the ranking list, another player's profile, the emoticon choice, the nick change
+    // The ranking list, another player's profile, the emoticon choice, the nick change
     // and the lobby's chat view.
     public class LobbyProfileTests : LobbyTestBase
     {

@@ -8,7 +8,7 @@ using Quest = servers::Servers.Quest;
 
 namespace Game.Tests
 {
-    // J14 and J15: achievements, daily quests and event quests claimed through GameInfoNetManager.
+    // Achievements, daily quests and event quests claimed through GameInfoNetManager.
     public class LobbyQuestTests : LobbyTestBase
     {
         // A reached achievement step pays both rewards the achievements view reads (gold and candy) and exp and
@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.False((bool)badge.Invoke(main, new object[] { ContentsMainView.TopRight.kEventQuestButton }));
         }
 
-        // J30's watch button: a watched replay counts toward the replay achievement (601 questTargetType Replay).
+        // The record room's watch button: a watched replay counts toward the replay achievement (601 questTargetType Replay).
         [Fact]
         public void WatchedReplayCountsTowardItsQuest()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J12 and J13: the shop view's requests through GameInfoNetManager and IAPManager, into StorageShop and
+    // The shop view's requests through GameInfoNetManager and IAPManager, into StorageShop and
     // StorageUser, and the daily candy buff used through item/use.
     public class LobbyShopTests : LobbyTestBase
     {
@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.Equal(6, storage.GetCardDataByOriginTableNo(offer.cardTableNo).quantity);
         }
 
-        // J13: the daily candy item, bought as a buff offer of the player's tier (the shop view's 301
+        // The daily candy item, bought as a buff offer of the player's tier (the shop view's 301
         // shopBuffFixedData), is shown as claimable (DailyRewardBuff's test), pays its candy once used, and is not
         // claimable again until its next time.
         [Fact]

@@ -48,7 +48,7 @@ namespace Game.Tests
             }
         }
 
-        // J2: the guest platform signs up for an id, which logs in a new user who has no nick yet;
+        // The guest platform signs up for an id, which logs in a new user who has no nick yet;
         // a debug build logs in by nick alone.
         [Fact]
         public void LogInAsGuestAndByNick()
@@ -70,7 +70,7 @@ namespace Game.Tests
             Assert.NotEqual(guest.DecodeStr("key"), nick.DecodeStr("key"));
         }
 
-        // J3: a new guest checks a nick another player holds, then a free one, and sets it.
+        // A new guest checks a nick another player holds, then a free one, and sets it.
         [Fact]
         public void FirstNickRefusedThenAccepted()
         {
@@ -88,7 +88,7 @@ namespace Game.Tests
             Assert.Equal(free, Send<GameHTTPHandler_Clone>(request).DecodeStr("nick"));
         }
 
-        // J4: the StartUp scene fetches the bundle address and the table key, loads the user from
+        // The StartUp scene fetches the bundle address and the table key, loads the user from
         // get_user, then goes on to the tutorial check: a new player is offered the tutorial.
         [Fact]
         public void StartUpFillsTheUserFromGetUser()
@@ -140,7 +140,7 @@ namespace Game.Tests
             Assert.Equal("", GSingleton<PJConfigHandler>.instance.LoginServerURL);
         }
 
-        // J2, debug build: the device has granted the storage permission, so the chain goes on to the terms;
+        // Guest start-up, debug build: the device has granted the storage permission, so the chain goes on to the terms;
         // agreeing to both runs review, maintenance and version (debug builds skip their downloads and leave
         // the log-in to the nick entry) with no popup.
         [Fact]
@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.False(GSingleton<GlobalMessagePopup>.instance.isOpen);
         }
 
-        // J2, release build: a returning guest's chain runs permission, terms (agreed before), review (a PC
+        // Guest start-up, release build: a returning guest's chain runs permission, terms (agreed before), review (a PC
         // reads no notice), the maintenance notice, the version check and the previous platform, whose log-in
         // reaches StartUp. The review notice an Android or iOS device reads says this version is not in review.
         [Fact]

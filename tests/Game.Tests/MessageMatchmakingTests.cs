@@ -151,7 +151,7 @@ namespace Game.Tests
             }
         }
 
-        // J18: a fixed phrase sent to the world channel and to the kingdom comes back from the server with the
+        // A fixed phrase sent to the world channel and to the kingdom comes back from the server with the
         // group's next sequence, stored as its phrase.
         [Fact]
         public void ChatComesBackWithItsSequence()
@@ -218,7 +218,7 @@ namespace Game.Tests
             Assert.Equal(allowed, chat.GetChatMessageDataList(MessageProtocol.Target.CHANNEL).Count(m => m.userNo == GSingleton<StorageUser>.instance.userNo));
         }
 
-        // J19: a cheat typed into chat in a test build goes to the game server, which changes the stored user:
+        // A cheat typed into chat in a test build goes to the game server, which changes the stored user:
         // the client's wealth and the next get_user both show it.
         [Fact]
         public void CheatChangesWhatGetUserReturns()
@@ -237,7 +237,7 @@ namespace Game.Tests
             Assert.Contains(wealth.EnumerateArray(), w => w.GetProperty("tableNo").GetInt32() == (int)WealthType.Gold && w.GetProperty("quantity").GetInt64() == (long)gold + 500);
         }
 
-        // J24, the message half: the kingdom's donation events (raised by the HTTP side when a card is requested
+        // The kingdom card request's message half: the kingdom's donation events (raised by the HTTP side when a card is requested
         // and when a member donates) reach the requester, who sees the request and the donated cards.
         [Fact]
         public void DonationUpdatesReachTheRequester()
@@ -285,7 +285,7 @@ namespace Game.Tests
             return new servers::MessageProtocol.Response { PacketType = servers::MessageProtocol.PacketType.individualDonationUpdate, IndividualDonationUpdateField = update };
         }
 
-        // J20: a friend match opened from the social popup is matched when the friend attends with its token;
+        // A friend match opened from the social popup is matched when the friend attends with its token;
         // both get a PvP ticket of one match.
         [Fact]
         public void FriendMatchIsMatchedWhenTheFriendAttends()
@@ -331,7 +331,7 @@ namespace Game.Tests
             Assert.Equal("gg?", WaitFor(MatchmakingProtocol.PacketType.openCustomizeMatch)?.OpenCustomizeMatchField.Message);
         }
 
-        // J26, the friendly path: a member's open match shows in the kingdom chat as a battle request; accepting
+        // The kingdom battle's friendly path: a member's open match shows in the kingdom chat as a battle request; accepting
         // it (the chat item's button) fills it, so it leaves the chat, and matches the two members.
         [Fact]
         public void FriendlyKingdomMatchIsAcceptedFromTheChat()
@@ -372,7 +372,7 @@ namespace Game.Tests
             Assert.Equal(Ticket(mine.PvpAuthToken).MatchNo, Ticket(member.Received.Last().SuccessMatchmakingField.PvpAuthToken).MatchNo);
         }
 
-        // J28, the matchmaking half: a ladder request opens the wait with the server's estimate, and a player
+        // The PvP match's matchmaking half: a ladder request opens the wait with the server's estimate, and a player
         // left alone is matched with a stand-in opponent: successMatchmaking names the PvP stand-in and a token
         // it will accept for this user.
         [Fact]

@@ -71,7 +71,7 @@ namespace Game.Tests
             }
         }
 
-        // J28: a plunder match from the matching popup to the result, then the winner's pick from the loser's
+        // A plunder match from the matching popup to the result, then the winner's pick from the loser's
         // deck; the result is the server's, and the store holds what the client was told.
         [Fact]
         public void PlunderMatchRunsFromMatchingToResultAndPick()
@@ -125,7 +125,7 @@ namespace Game.Tests
             Assert.Equal(1, GSingleton<StorageUser>.instance.GetQuestData(1).count);
         }
 
-        // J31: an emoticon sent in battle comes back from the server to the battle's receiver.
+        // An emoticon sent in battle comes back from the server to the battle's receiver.
         [Fact]
         public void EmoticonGoesThroughTheServer()
         {
@@ -145,7 +145,7 @@ namespace Game.Tests
             Assert.Equal(StorageBattle.instance.myUserNo, _emoticonFrom);
         }
 
-        // J29: the app closes mid-match, after its summon has spawned; at the next start-up get_user says
+        // The app closes mid-match, after its summon has spawned; at the next start-up get_user says
         // isRestart, the client goes back into the running match, gets again what it missed and plays it
         // through from the start, then plays on to the result.
         [Fact]
@@ -181,7 +181,7 @@ namespace Game.Tests
             Assert.Equal(GameResult.Win, _result);
         }
 
-        // J30: the finished match is saved, listed in the record room and played back to the same result.
+        // The finished match is saved, listed in the record room and played back to the same result.
         [Fact]
         public void SavedMatchPlaysBackToTheSameResult()
         {

@@ -153,7 +153,7 @@ namespace Game.Tests
             Assert.Equal(battle.GetTileCount(StorageBattle.instance.alliesTeamDirection), stored.TilePoint);
         }
 
-        // J5: a new player is offered the tutorial at start-up and proceeds to the battle, whose Section1
+        // A new player is offered the tutorial at start-up and proceeds to the battle, whose Section1
         // steps run in turn as the player taps them through: 204-208 pick and summon two cards on the
         // lower lane, the last once its delay has brought the mana. The first battle's result stays
         // on this side; the result guide is saved and goes home, where the lobby's guide runs on to
@@ -198,7 +198,7 @@ namespace Game.Tests
             AssertNextStartUpGoesToTheLobby();
         }
 
-        // J5: a player who skips the tutorial at start-up goes to the Lobby, where the first guide is
+        // A player who skips the tutorial at start-up goes to the Lobby, where the first guide is
         // saved; the next start-up doesn't offer the choice again.
         [Fact]
         public void PlayerWhoSkipsIsNotOfferedTheTutorialAgain()
