@@ -30,34 +30,34 @@ namespace FENNODEX
 				TableCardData tableCardData = TableCard.GetData(_tableUnitData.minionNo);
 				if (tableCardData != null)
 				{
-					List<SummonUnit> list = new List<SummonUnit>();
+					List<SummonUnit> summonUnitList = new List<SummonUnit>();
 					for (int i = 0; i < tableCardData.unitLinkList.Count; i++)
 					{
 						// Each linked unit gets its own clone sequence number derived from this
 						// unit's number.
 						ulong cloneSeqNo = StorageBattle.instance.GetCloneSeqNo(objSeqNo, _userNo, tableCardData.unitLinkList[i], playTimeTicks);
-						list.Add(new SummonUnit(cloneSeqNo, tableCardData.unitLinkList[i], _tableUnitStatData.minionLV, tableCardData.unitSummonType, tableCardData.summonCoolTime, tableCardData.returnManaList[i], tableCardData.unitLinkStatList[i]));
+						summonUnitList.Add(new SummonUnit(cloneSeqNo, tableCardData.unitLinkList[i], _tableUnitStatData.minionLV, tableCardData.unitSummonType, tableCardData.summonCoolTime, tableCardData.returnManaList[i], tableCardData.unitLinkStatList[i]));
 					}
-					String empty = String.Empty;
+					String startSound = String.Empty;
 					float offsetPosX = 0f;
 					switch (tableCardData.unitSummonType)
 					{
 					case UnitSummonType.Spell:
-						empty = tableCardData.startEffectSound;
+						startSound = tableCardData.startEffectSound;
 						break;
 					default:
-						empty = tableCardData.startUnitSound;
+						startSound = tableCardData.startUnitSound;
 						break;
 					}
 					// Minions share this unit's spawn time, lane, tile and position.
-					MonoSingleton<BattleController>.instance.battleManager.PushUnitSpawnData(_userNo, _unitNo, tableCardData.no, _spawnTimeTicks, list, _tableUnitStatData.minionLV, _curLine, _objSeqNo, empty, offsetPosX, _curTileNo, UnitSpawnType.Clone, _curPositionX);
+					MonoSingleton<BattleController>.instance.battleManager.PushUnitSpawnData(_userNo, _unitNo, tableCardData.no, _spawnTimeTicks, summonUnitList, _tableUnitStatData.minionLV, _curLine, _objSeqNo, startSound, offsetPosX, _curTileNo, UnitSpawnType.Clone, _curPositionX);
 				}
 				// Set even when the minion card is missing, so the lookup is not retried every
 				// tick.
 				_isSummonAttack = true;
 			}
-			long num = _spawnTimeTicks - playTimeTicks;
-			if (num <= 0)
+			long offsetTimeTicks = _spawnTimeTicks - playTimeTicks;
+			if (offsetTimeTicks <= 0)
 			{
 				ChangeState(UnitState.Summoning);
 			}
@@ -86,13 +86,13 @@ namespace FENNODEX
 			else if (_tableUnitData.moveSpeed > 0f)
 			{
 				UpdateObjPosition((int)(_speed * ((float)deltaTimeTicks / 10000000f)));
-				float num = 0f;
+				float limitPos = 0f;
 				if (_teamDirection == StorageBattle.instance.alliesTeamDirection)
 				{
 					if (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(StorageBattle.instance.enemiesTeamDirection, _curLine))
 					{
-						num = StageManager.instance.GetLineLimitPosition(_curLine, true);
-						if (_curPositionX > num)
+						limitPos = StageManager.instance.GetLineLimitPosition(_curLine, true);
+						if (_curPositionX > limitPos)
 						{
 							ChangeState(UnitState.Consume);
 						}
@@ -100,8 +100,8 @@ namespace FENNODEX
 				}
 				else if (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(StorageBattle.instance.alliesTeamDirection, _curLine))
 				{
-					num = StageManager.instance.GetLineLimitPosition(_curLine, false);
-					if (_curPositionX < num)
+					limitPos = StageManager.instance.GetLineLimitPosition(_curLine, false);
+					if (_curPositionX < limitPos)
 					{
 						ChangeState(UnitState.Consume);
 					}
@@ -117,38 +117,38 @@ namespace FENNODEX
 			{
 				return null;
 			}
-			int num = int.MaxValue;
+			int nearPosX = int.MaxValue;
 			System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
-			InGameObjDataBase inGameObjDataBase = null;
+			InGameObjDataBase targetUnit = null;
 			while (enumerator.MoveNext())
 			{
 				if (((InGameSummonDataBase)enumerator.Value).summonType == UnitSummonType.Spell)
 				{
 					continue;
 				}
-				InGameObjDataBase inGameObjDataBase2 = enumerator.Value as InGameObjDataBase;
-				if (!IsAttackableMainTargetCheck(this, inGameObjDataBase2))
+				InGameObjDataBase otherObj = enumerator.Value as InGameObjDataBase;
+				if (!IsAttackableMainTargetCheck(this, otherObj))
 				{
 					continue;
 				}
-				int num3 = Mathf.Abs(inGameObjDataBase2.curPositionX - _curPositionX);
+				int distance = Mathf.Abs(otherObj.curPositionX - _curPositionX);
 				// A unit candidate can always replace a non-unit, but a non-unit never replaces a
 				// unit; within that rule the nearest within tracking reach wins.
-				if (!(_trackingReach < num3) && (inGameObjDataBase == null || inGameObjDataBase2.summonType == UnitSummonType.Unit || inGameObjDataBase.summonType != UnitSummonType.Unit))
+				if (!(_trackingReach < distance) && (targetUnit == null || otherObj.summonType == UnitSummonType.Unit || targetUnit.summonType != UnitSummonType.Unit))
 				{
 					bool flag = false;
-					if (num > num3 || (inGameObjDataBase != null && inGameObjDataBase2.summonType == UnitSummonType.Unit && inGameObjDataBase.summonType != UnitSummonType.Unit))
+					if (nearPosX > distance || (targetUnit != null && otherObj.summonType == UnitSummonType.Unit && targetUnit.summonType != UnitSummonType.Unit))
 					{
 						flag = true;
 					}
 					if (flag)
 					{
-						num = num3;
-						inGameObjDataBase = inGameObjDataBase2;
+						nearPosX = distance;
+						targetUnit = otherObj;
 					}
 				}
 			}
-			return inGameObjDataBase;
+			return targetUnit;
 		}
 
 		protected override void PullTheAttackTrigger(long playTimeTicks, long offsetTimeTicks)
@@ -192,10 +192,10 @@ namespace FENNODEX
 				{
 					if (((InGameSummonDataBase)enumerator.Value).summonType != UnitSummonType.Spell)
 					{
-						InGameObjDataBase inGameObjDataBase = enumerator.Value as InGameObjDataBase;
-						if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, inGameObjDataBase, _strikeRange))
+						InGameObjDataBase otherObj = enumerator.Value as InGameObjDataBase;
+						if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, otherObj, _strikeRange))
 						{
-							_targetList.Add(inGameObjDataBase);
+							_targetList.Add(otherObj);
 						}
 						if (!(_tableUnitData.targetCount <= 0f) && (float)_targetList.Count >= _tableUnitData.targetCount)
 						{
@@ -204,52 +204,52 @@ namespace FENNODEX
 					}
 				}
 			}
-			List<int> list = new List<int>();
+			List<int> addedIndexList = new List<int>();
 			for (int i = 0; i < _targetList.Count; i++)
 			{
 				if (_targetList[i].summonType == UnitSummonType.Spell)
 				{
 					continue;
 				}
-				InGameObjDataBase inGameObjDataBase2 = _targetList[i] as InGameObjDataBase;
-				List<StatusEffectPack> list2 = new List<StatusEffectPack>();
+				InGameObjDataBase otherObj = _targetList[i] as InGameObjDataBase;
+				List<StatusEffectPack> statusList = new List<StatusEffectPack>();
 				if (_statusEffectDataList != null)
 				{
-					UnitStatusEffectType unitStatusEffectType = UnitStatusEffectType.NONE;
-					StatusEffectPack item = null;
-					int num = 0;
+					UnitStatusEffectType statusType = UnitStatusEffectType.NONE;
+					StatusEffectPack eachSetting = null;
+					int dataNo = 0;
 					for (int j = 0; j < _statusEffectDataList.statusEffectStatList.Count; j++)
 					{
-						unitStatusEffectType = _statusEffectDataList.statusEffectTypeList[j];
-						if (IsStatusEffectPossible(inGameObjDataBase2, unitStatusEffectType))
+						statusType = _statusEffectDataList.statusEffectTypeList[j];
+						if (IsStatusEffectPossible(otherObj, statusType))
 						{
-							num = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
-							item = new StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
-							list2.Add(item);
-							if (!list.Contains(j))
+							dataNo = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
+							eachSetting = new StatusEffectPack(_userNo, statusType, dataNo, _curPositionX);
+							statusList.Add(eachSetting);
+							if (!addedIndexList.Contains(j))
 							{
-								list.Add(j);
+								addedIndexList.Add(j);
 							}
 						}
 					}
 				}
-				float attackDamage = GetAttackDamage(inGameObjDataBase2.summonType);
+				float attackDamage = GetAttackDamage(otherObj.summonType);
 				if (StorageBattle.instance.playMode == FENNODEX.PlayMode.SINGLE)
 				{
 					QUADABEX.Debug.LogWarning(Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
 				}
-				inGameObjDataBase2.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, list2);
+				otherObj.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, statusList);
 				// The attacker is removed from every hit target even if it survived, since the
 				// main target is re-chosen below.
-				inGameObjDataBase2.attackerList.Remove(this);
+				otherObj.attackerList.Remove(this);
 			}
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < addedIndexList.Count; k++)
 			{
-				int num2 = list[k];
-				if (TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
+				int addedIndex = addedIndexList[k];
+				if (TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[addedIndex]).reStartTime > 0f)
 				{
-					long num3 = (long)(TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
-					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new StatusEffectCoolTime(playTimeTicks, num3));
+					long coolTimeTicks = (long)(TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[addedIndex]).reStartTime * 10000000f);
+					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[addedIndex], new StatusEffectCoolTime(playTimeTicks, coolTimeTicks));
 				}
 			}
 			// After each hit the target is re-selected, so attacks always follow the currently
