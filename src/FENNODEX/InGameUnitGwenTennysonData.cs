@@ -79,8 +79,8 @@ namespace FENNODEX
 
 		protected override void UpdatePreSummoning(long deltaTimeTicks, long playTimeTicks)
 		{
-			long num = _spawnTimeTicks - playTimeTicks;
-			if (num > 0)
+			long offsetTimeTicks = _spawnTimeTicks - playTimeTicks;
+			if (offsetTimeTicks > 0)
 			{
 				return;
 			}
@@ -89,21 +89,21 @@ namespace FENNODEX
 
 		protected override void UpdateSummoning(long deltaTimeTicks, long playTimeTicks)
 		{
-			long num = _creationTimeTicks - playTimeTicks;
-			if (num > 0)
+			long offsetTimeTicks = _creationTimeTicks - playTimeTicks;
+			if (offsetTimeTicks > 0)
 			{
 				return;
 			}
 			_trackingTargetUnit = SearchingEnemy();
 			_isInvoking = false;
-			InitializeAttackCoolTime(num);
+			InitializeAttackCoolTime(offsetTimeTicks);
 			ResetSpecialCoolTime();
 			// Zeroing the timer lets the first shield be attempted on the very next tick after
 			// summoning completes.
 			_specialMotionPossibleTimeTicks = 0L;
 			if (PJConfigHandler.instance.IsReporterOn())
 			{
-				string msg = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", num.ToString());
+				string msg = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tUpdateSummoning Off Set : ", offsetTimeTicks.ToString());
 				QUADABEX.Debug.LogSave(msg);
 			}
 			if (_trackingTargetUnit != null)
@@ -115,32 +115,32 @@ namespace FENNODEX
 					ChangeState(UnitState.Attack);
 					if (PJConfigHandler.instance.IsReporterOn())
 					{
-						string msg2 = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
-						QUADABEX.Debug.LogSave(msg2);
+						string msg = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tAttack Target : ", _attackFirstTargetUnit.objSeqNo.ToString());
+						QUADABEX.Debug.LogSave(msg);
 					}
 				}
 				else
 				{
-					// num is zero or negative here, so dividing by a negative tick count yields a
+					// offsetTimeTicks is zero or negative here, so dividing by a negative tick count yields a
 					// positive catch-up distance for the time overshot past creation (10,000,000
 					// ticks per second).
-					UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
+					UpdateObjPosition((int)(_speed * ((float)offsetTimeTicks / -10000000f)));
 					ChangeState(UnitState.Move);
 					if (PJConfigHandler.instance.IsReporterOn())
 					{
-						string msg3 = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
-						QUADABEX.Debug.LogSave(msg3);
+						string msg = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+						QUADABEX.Debug.LogSave(msg);
 					}
 				}
 			}
 			else
 			{
-				UpdateObjPosition((int)(_speed * ((float)num / -10000000f)));
+				UpdateObjPosition((int)(_speed * ((float)offsetTimeTicks / -10000000f)));
 				ChangeState(UnitState.Move);
 				if (PJConfigHandler.instance.IsReporterOn())
 				{
-					string msg4 = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
-					QUADABEX.Debug.LogSave(msg4);
+					string msg = Util.StringFormat("PlayTime : ", playTimeTicks.ToString(), "\tUnitSeq : ", _objSeqNo.ToString(), "\tMove");
+					QUADABEX.Debug.LogSave(msg);
 				}
 			}
 		}
@@ -216,15 +216,15 @@ namespace FENNODEX
 				return;
 			}
 			UpdateObjPosition((int)(_speed * ((float)deltaTimeTicks / 10000000f)));
-			float num = 0f;
+			float limitPos = 0f;
 			// Allies cross their limit by moving past it to the right; enemies by moving past it
 			// to the left.
 			if (_teamDirection == StorageBattle.instance.alliesTeamDirection)
 			{
 				if (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(StorageBattle.instance.enemiesTeamDirection, _curLine))
 				{
-					num = StageManager.instance.GetLineLimitPosition(_curLine, true);
-					if (_curPositionX > num)
+					limitPos = StageManager.instance.GetLineLimitPosition(_curLine, true);
+					if (_curPositionX > limitPos)
 					{
 						ChangeState(UnitState.Consume);
 					}
@@ -232,8 +232,8 @@ namespace FENNODEX
 			}
 			else if (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.IsConsumePossible(StorageBattle.instance.alliesTeamDirection, _curLine))
 			{
-				num = StageManager.instance.GetLineLimitPosition(_curLine, false);
-				if (_curPositionX < num)
+				limitPos = StageManager.instance.GetLineLimitPosition(_curLine, false);
+				if (_curPositionX < limitPos)
 				{
 					ChangeState(UnitState.Consume);
 				}
@@ -285,10 +285,10 @@ namespace FENNODEX
 					return;
 				}
 			}
-			long num = UpdateSpecialCoolTime(deltaTimeTicks);
+			long offsetSpecialCoolTimeTicks = UpdateSpecialCoolTime(deltaTimeTicks);
 			// The animation and facing are triggered once, when the remaining cooldown enters the
 			// invoking window, not when it expires.
-			if (!_isInvoking && num <= _specialInvokingTimeTicks)
+			if (!_isInvoking && offsetSpecialCoolTimeTicks <= _specialInvokingTimeTicks)
 			{
 				if (_specialFirstTargetUnit.curPositionX > _curPositionX)
 				{
@@ -305,7 +305,7 @@ namespace FENNODEX
 				_isInvoking = true;
 			}
 			// The shield itself is applied only when the special cooldown has fully elapsed.
-			if (num > 0)
+			if (offsetSpecialCoolTimeTicks > 0)
 			{
 				return;
 			}
@@ -316,7 +316,7 @@ namespace FENNODEX
 			{
 				// The shield timer restarts only when a shield is actually applied.
 				ResetSpecialMotionPossibleTime();
-				SpecialAttackAction(playTimeTicks, num);
+				SpecialAttackAction(playTimeTicks, offsetSpecialCoolTimeTicks);
 			}
 			// A previous attack target is resumed directly, skipping a new enemy search.
 			if (_attackFirstTargetUnit != null)
@@ -405,10 +405,10 @@ namespace FENNODEX
 					{
 						continue;
 					}
-					InGameObjDataBase inGameObjDataBase = enumerator.Value as InGameObjDataBase;
-					if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, inGameObjDataBase, _strikeRange))
+					InGameObjDataBase otherObj = enumerator.Value as InGameObjDataBase;
+					if (IsRangeAttackableTargetCheck(this, _attackFirstTargetUnit, otherObj, _strikeRange))
 					{
-						_targetList.Add(inGameObjDataBase);
+						_targetList.Add(otherObj);
 					}
 					if (!(_tableUnitData.targetCount <= 0f) && (float)_targetList.Count >= _tableUnitData.targetCount)
 					{
@@ -416,48 +416,48 @@ namespace FENNODEX
 					}
 				}
 			}
-			System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+			System.Collections.Generic.List<int> addedIndexList = new System.Collections.Generic.List<int>();
 			for (int i = 0; i < _targetList.Count; i++)
 			{
 				if (_targetList[i].summonType == UnitSummonType.Spell)
 				{
 					continue;
 				}
-				InGameObjDataBase inGameObjDataBase2 = _targetList[i] as InGameObjDataBase;
-				System.Collections.Generic.List<StatusEffectPack> list2 = new System.Collections.Generic.List<StatusEffectPack>();
+				InGameObjDataBase otherObj = _targetList[i] as InGameObjDataBase;
+				System.Collections.Generic.List<StatusEffectPack> statusList = new System.Collections.Generic.List<StatusEffectPack>();
 				if (_statusEffectDataList != null)
 				{
-					UnitStatusEffectType unitStatusEffectType = UnitStatusEffectType.NONE;
-					StatusEffectPack item = null;
-					int num = 0;
+					UnitStatusEffectType statusType = UnitStatusEffectType.NONE;
+					StatusEffectPack eachSetting = null;
+					int dataNo = 0;
 					for (int j = 0; j < _statusEffectDataList.statusEffectStatList.Count; j++)
 					{
-						unitStatusEffectType = _statusEffectDataList.statusEffectTypeList[j];
-						if (IsStatusEffectPossible(inGameObjDataBase2, unitStatusEffectType))
+						statusType = _statusEffectDataList.statusEffectTypeList[j];
+						if (IsStatusEffectPossible(otherObj, statusType))
 						{
 							// Effect stat id is offset by card level, so level 1 uses the table
 							// value unchanged.
-							num = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
-							item = new StatusEffectPack(_userNo, unitStatusEffectType, num, _curPositionX);
-							list2.Add(item);
-							if (!list.Contains(j))
+							dataNo = _statusEffectDataList.statusEffectStatList[j] + (_cardLevel - 1);
+							eachSetting = new StatusEffectPack(_userNo, statusType, dataNo, _curPositionX);
+							statusList.Add(eachSetting);
+							if (!addedIndexList.Contains(j))
 							{
-								list.Add(j);
+								addedIndexList.Add(j);
 							}
 						}
 					}
 				}
-				float attackDamage = GetAttackDamage(inGameObjDataBase2.summonType);
+				float attackDamage = GetAttackDamage(otherObj.summonType);
 				if (StorageBattle.instance.playMode == FENNODEX.PlayMode.SINGLE)
 				{
 					QUADABEX.Debug.LogWarning(Util.StringFormat("=== Attacker : ", _tableUnitData.no.ToString(), " / AttackDmg : ", attackDamage.ToString(), " ==="));
 				}
-				inGameObjDataBase2.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, list2);
+				otherObj.UpdateHp(playTimeTicks, offsetTimeTicks, attackDamage, _userNo, _objSeqNo, _attackDamageTriggerTimeTicks, statusList);
 				// Dead targets drop this attacker, and the main target is cleared so the later
 				// check can pick a new one.
-				if (inGameObjDataBase2.afterHP <= 0f)
+				if (otherObj.afterHP <= 0f)
 				{
-					inGameObjDataBase2.attackerList.Remove(this);
+					otherObj.attackerList.Remove(this);
 					if (_targetList[i] == _attackFirstTargetUnit)
 					{
 						_attackFirstTargetUnit = null;
@@ -465,13 +465,13 @@ namespace FENNODEX
 				}
 			}
 			// Cooldowns are recorded once per effect index even if it hit several targets.
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < addedIndexList.Count; k++)
 			{
-				int num2 = list[k];
-				if (TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime > 0f)
+				int addedIndex = addedIndexList[k];
+				if (TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[addedIndex]).reStartTime > 0f)
 				{
-					long num3 = (long)(TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[num2]).reStartTime * 10000000f);
-					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[num2], new StatusEffectCoolTime(playTimeTicks, num3));
+					long coolTimeTicks = (long)(TableUnitStatusEffect.GetData(_statusEffectDataList.statusEffectStatList[addedIndex]).reStartTime * 10000000f);
+					_statusEffectCoolTimeList.Add(_statusEffectDataList.statusEffectTypeList[addedIndex], new StatusEffectCoolTime(playTimeTicks, coolTimeTicks));
 				}
 			}
 			// A shield request raised during the attack interrupts further attacking once this hit
@@ -507,7 +507,7 @@ namespace FENNODEX
 
 		private InGameObjDataBase SearchingSpecialMotionTarget()
 		{
-			int num = int.MaxValue;
+			int nearPosX = int.MaxValue;
 			System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
 			InGameObjDataBase result = null;
 			while (enumerator.MoveNext())
@@ -517,17 +517,17 @@ namespace FENNODEX
 				{
 					continue;
 				}
-				InGameObjDataBase inGameObjDataBase = enumerator.Value as InGameObjDataBase;
+				InGameObjDataBase otherObj = enumerator.Value as InGameObjDataBase;
 				// Candidates must be another living, already-spawned ally in the same lane.
-				if (!(inGameObjDataBase == null) && inGameObjDataBase != this && inGameObjDataBase.teamDirection == _teamDirection && inGameObjDataBase.curLine == _curLine && !(inGameObjDataBase.state >= UnitState.Dead) && inGameObjDataBase.state != UnitState.PreSummoning)
+				if (!(otherObj == null) && otherObj != this && otherObj.teamDirection == _teamDirection && otherObj.curLine == _curLine && !(otherObj.state >= UnitState.Dead) && otherObj.state != UnitState.PreSummoning)
 				{
-					int num2 = Mathf.Abs(inGameObjDataBase.curPositionX - _curPositionX);
+					int distance = Mathf.Abs(otherObj.curPositionX - _curPositionX);
 					// Ties keep the first unit found, which is the lowest key in the sorted field
 					// list.
-					if (!(_specialMotionRange < num2) && num > num2)
+					if (!(_specialMotionRange < distance) && nearPosX > distance)
 					{
-						num = num2;
-						result = inGameObjDataBase;
+						nearPosX = distance;
+						result = otherObj;
 					}
 				}
 			}
