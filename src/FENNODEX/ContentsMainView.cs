@@ -1028,13 +1028,12 @@ namespace FENNODEX {
 					return;
 				}
 			}
-			int num = GSingleton<StorageUser>.instance.GetBoosterPackCount();
-			// The base slot count is 4, the same value as MAX_BOOSTER_PACK_SLOT. Open ad slots add
-			// to it. For example, 3 packs plus 1 ad pack against 4 + 0 slots counts as full.
-			int num2 = 4;
-			int num3 = num + GSingleton<StorageUser>.instance.GetAdsSlotBoosterPackCount();
-			int num4 = num2 + GSingleton<StorageUser>.instance.GetOpenAdPackSlotCount();
-			if (num3 >= num4) {
+			int packCount = GSingleton<StorageUser>.instance.GetBoosterPackCount();
+			// The base slot count is MAX_BOOSTER_PACK_SLOT (4). Open ad slots add to it. For
+			// example, 3 packs plus 1 ad pack against 4 + 0 slots counts as full.
+			int totalPackCount = packCount + GSingleton<StorageUser>.instance.GetAdsSlotBoosterPackCount();
+			int slotCount = MAX_BOOSTER_PACK_SLOT + GSingleton<StorageUser>.instance.GetOpenAdPackSlotCount();
+			if (totalPackCount >= slotCount) {
 				GSingleton<QUADABEX.GlobalMessagePopup>.instance.OpenPopup(QUADABEX.GlobalMessagePopup.PopupType.YesNo, QUADABEX.TableUIString.GetUIString(404), QUADABEX.TableUIString.GetUIString(105), QUADABEX.TableUIString.GetUIString(311), battleAction, string.Empty, null);
 				return;
 			}
@@ -1475,7 +1474,7 @@ namespace FENNODEX {
 				}
 			case QUADABEX.SpeechBubbleImgConditionType.LobbyWaitingBoosterFull:
 				{
-					if (GSingleton<StorageUser>.instance.GetBoosterPackCount() < 4)
+					if (GSingleton<StorageUser>.instance.GetBoosterPackCount() < MAX_BOOSTER_PACK_SLOT)
 					{
 						isNext = true;
 					}
