@@ -458,11 +458,11 @@ namespace FENNODEX {
 		private void ActiveMiniGameButton( )
 		{
 			QUADABEX.TableCardData lobbyCurrentCardTableData = QUADABEX.MonoSingleton<LobbyMain>.instance.lobbyCurrentCardTableData;
-			bool flag = false;
+			bool isActive = false;
 			if (lobbyCurrentCardTableData != null) {
 				int no = lobbyCurrentCardTableData.no;
 				if (this._miniGameButtonDictionary.ContainsKey( no )) {
-					flag = true;
+					isActive = true;
 					System.Collections.IDictionaryEnumerator enumerator = this._miniGameButtonDictionary.GetEnumerator();
 					int key;
 					UnityEngine.GameObject gameObject;
@@ -473,7 +473,7 @@ namespace FENNODEX {
 					}
 				}
 			}
-			this._miniGameButton.gameObject.SetActive( flag );
+			this._miniGameButton.gameObject.SetActive( isActive );
 		}
 
 		/// <summary>
@@ -505,18 +505,18 @@ namespace FENNODEX {
 			if (QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.isPlayTutorial) {
 				return;
 			}
-			int num = nextSectionTutorialTableNo;
-			if (num == 0) {
-				num = QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.currentTutorialTableNo;
+			int tutorialTableNo = nextSectionTutorialTableNo;
+			if (tutorialTableNo == 0) {
+				tutorialTableNo = QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.currentTutorialTableNo;
 			}
-			this.SetTutorialUI(num);
+			this.SetTutorialUI(tutorialTableNo);
 			TableCustomDataManager.TutorialSectionTableNoData tableCustomData = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData);
-			int tutorialStartTableNo = tableCustomData.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section5);
+			int section5StartTableNo = tableCustomData.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section5);
 			TableCustomDataManager.TutorialSectionTableNoData tableCustomData2 = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData);
-			int num2 = tableCustomData2.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section6);
+			int section6StartTableNo = tableCustomData2.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section6);
 			// Inside the Section5 to Section6 range, the booster page is opened instead of
 			// starting the tutorial.
-			if (QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.IsInclusiveValue( num2, tutorialStartTableNo )) {
+			if (QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.IsInclusiveValue( section6StartTableNo, section5StartTableNo )) {
 				if (!this._boosterPackPage.isOpen) {
 					this.OpenBoosterPage();
 				}
@@ -527,15 +527,15 @@ namespace FENNODEX {
 				return;
 			}
 			TableCustomDataManager.TutorialSectionTableNoData tableCustomData3 = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData);
-			int tutorialStartTableNo2 = tableCustomData3.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section27);
+			int section27StartTableNo = tableCustomData3.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section27);
 			TableCustomDataManager.TutorialSectionTableNoData tableCustomData4 = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData);
-			int tutorialStartTableNo3 = tableCustomData4.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.EndPoint);
+			int endPointTableNo = tableCustomData4.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.EndPoint);
 			// Inside the Section27 to EndPoint range, the kingdom main view is opened instead.
-			if (QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.IsInclusiveValue( tutorialStartTableNo3, tutorialStartTableNo2 )) {
+			if (QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.IsInclusiveValue( endPointTableNo, section27StartTableNo )) {
 				QUADABEX.ContentsUIBase.GetView<KingdomMainView>(QUADABEX.UIViewNo.kKingdomMainView).OpenViewWithSetData();
 				return;
 			}
-			QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.StartTutorial(num, new TutorialProcessInfo.ProcessTutorialAddtionalAction(this.ProcessTutorialAddtionalAction), new TutorialProcessInfo.TutorialSectionEndAction(this.ShowTutorialMainView));
+			QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.StartTutorial(tutorialTableNo, new TutorialProcessInfo.ProcessTutorialAddtionalAction(this.ProcessTutorialAddtionalAction), new TutorialProcessInfo.TutorialSectionEndAction(this.ShowTutorialMainView));
 		}
 
 		/// <summary>
@@ -732,8 +732,8 @@ namespace FENNODEX {
 				return;
 			}
 			System.Uri uri = new System.Uri(result.Url);
-			int num = uri.Query.IndexOf( "request_ids" );
-			if (num == -1) {
+			int requestIdsIndex = uri.Query.IndexOf( "request_ids" );
+			if (requestIdsIndex == -1) {
 				return;
 			}
 		}
@@ -1129,12 +1129,12 @@ namespace FENNODEX {
 				this._battleModeIpLogo.spriteName = QUADABEX.TableLadderTier.GetLobbyResourceIPIcon( System.Convert.ToInt32( tier ) );
 				this._worldText.text = QUADABEX.TableLadderTier.GetTierNameString( System.Convert.ToInt32( tier ) );
 				this._trophyUIComponent.SetData( GSingleton<StorageUser>.instance.userData.ladderPoint, string.Empty );
-				bool flag = false;
+				bool isPlunderEvent = false;
 				// The plunder event counts as available only when event data exists and the user's
 				// tier has positive normal, hard and hell settings. If any of them is 0, plunder
 				// falls back to NONE.
 				if (this._plunderData != null && QUADABEX.TableStage.GetPlunderNormalSetting((int)GSingleton<StorageUser>.instance.userData.tier) > 0 && QUADABEX.TableStage.GetPlunderHardSetting((int)GSingleton<StorageUser>.instance.userData.tier) > 0 && QUADABEX.TableStage.GetPlunderHellSetting((int)GSingleton<StorageUser>.instance.userData.tier) > 0) {
-					flag = true;
+					isPlunderEvent = true;
 					this._plunderBattleMode = GSingleton<StorageEvent>.instance.GetPlunderBattleModeType( this._plunderData.eventType );
 					// Entering a plunder event turns revision mode off.
 					GSingleton<StorageBattle>.instance.isRevisionMode = false;
@@ -1160,15 +1160,15 @@ namespace FENNODEX {
 					battleModeType = this._plunderBattleMode;
 					this._plunderBattleButton.SetEventData( this._plunderData, this._plunderBattleData );
 				} else {
-					flag = false;
+					isPlunderEvent = false;
 					this._plunderBattleMode = QUADABEX.BattleModeType.NONE;
 					this._plunderBattleData = null;
 				}
 				TableCustomDataManager.BattleModeStageData tableCustomData = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.BattleModeStageData>(TableCustomDataManager.TableCustomDataType.kBattleModeStageData);
 				QUADABEX.LadderTier battleModeTierLimit = tableCustomData.GetBattleModeTierLimit(battleModeType);
-				bool flag2 = tier < battleModeTierLimit;
-				QUADABEX.LadderTier battleModeTierLimit2 = tableCustomData.GetBattleModeTierLimit(QUADABEX.BattleModeType.Training);
-				bool flag3 = tier < battleModeTierLimit2;
+				bool isTierLocked = tier < battleModeTierLimit;
+				QUADABEX.LadderTier trainingTierLimit = tableCustomData.GetBattleModeTierLimit(QUADABEX.BattleModeType.Training);
+				bool isTrainingTierLocked = tier < trainingTierLimit;
 				int currentTutorialTableNo = QUADABEX.MonoSingleton<TutorialProcessInfo>.instance.currentTutorialTableNo;
 				TableCustomDataManager.TutorialSectionTableNoData tableCustomData2 = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.TutorialSectionTableNoData>(TableCustomDataManager.TableCustomDataType.kTutorialSectionTableNoData);
 				int tutorialStartTableNo = tableCustomData2.GetTutorialStartTableNo(QUADABEX.TutorialSkipType.Section15);
@@ -1180,24 +1180,24 @@ namespace FENNODEX {
 					this._practiceBattleButton.SetActive( false, false );
 					this._plunderBattleMode = QUADABEX.BattleModeType.NONE;
 				} else {
-					this._plunderBattleButton.SetActive( (flag && !flag2), false );
-					this._practiceBattleButton.SetActive( !flag3, false );
+					this._plunderBattleButton.SetActive( (isPlunderEvent && !isTierLocked), false );
+					this._practiceBattleButton.SetActive( !isTrainingTierLocked, false );
 				}
 				this._battleNewMark.SetActive( false );
 				// The button is locked when the tier is too low, or when there is no running
 				// event. The tier message takes precedence in the label.
-				this._plunderBattleButton.SetLock( (flag2 || !flag) );
-				string empty = string.Empty;
-				if (flag2) {
-					empty = string.Format(QUADABEX.TableUIString.GetUIString(738), FENNODEXUtil.GetTierName(battleModeTierLimit));
-				} else if (!flag) {
-					empty = QUADABEX.TableUIString.GetUIString(853);
+				this._plunderBattleButton.SetLock( (isTierLocked || !isPlunderEvent) );
+				string lockLabel = string.Empty;
+				if (isTierLocked) {
+					lockLabel = string.Format(QUADABEX.TableUIString.GetUIString(738), FENNODEXUtil.GetTierName(battleModeTierLimit));
+				} else if (!isPlunderEvent) {
+					lockLabel = QUADABEX.TableUIString.GetUIString(853);
 				}
-				this._plunderBattleButton.SetLockButtonLabel( empty );
-				this._plunderBattleButton.SetTimerUIActive( (!flag2 && flag) );
-				this._plunderBattleButton.SetDifficultyUIActive( (!flag2 && flag) );
-				this._practiceBattleButton.SetLock( flag3 );
-				this._practiceBattleButton.SetLockButtonLabel( FENNODEXUtil.GetTierName(battleModeTierLimit2) );
+				this._plunderBattleButton.SetLockButtonLabel( lockLabel );
+				this._plunderBattleButton.SetTimerUIActive( (!isTierLocked && isPlunderEvent) );
+				this._plunderBattleButton.SetDifficultyUIActive( (!isTierLocked && isPlunderEvent) );
+				this._practiceBattleButton.SetLock( isTrainingTierLocked );
+				this._practiceBattleButton.SetLockButtonLabel( FENNODEXUtil.GetTierName(trainingTierLimit) );
 			}
 		}
 
@@ -1283,15 +1283,15 @@ namespace FENNODEX {
 
 		private bool CheckBottomMenuNewIcon(ContentsMainView.Bottom menu)
 		{
-			bool flag = false;
+			bool isNew = false;
 			switch (menu) {
 			case ContentsMainView.Bottom.kDeckSettingButton: {
-				flag = GSingleton<StorageUser>.instance.HasUpgradePossibleCard();
-				if (!flag) {
-					flag = (QUADABEX.PJPlayerPrefs.GetList(QUADABEX.PJConst.NEW_CARD_LIST + GSingleton<StorageUser>.instance.userNo.ToString()).Count > 0);
+				isNew = GSingleton<StorageUser>.instance.HasUpgradePossibleCard();
+				if (!isNew) {
+					isNew = (QUADABEX.PJPlayerPrefs.GetList(QUADABEX.PJConst.NEW_CARD_LIST + GSingleton<StorageUser>.instance.userNo.ToString()).Count > 0);
 				}
-				if (!flag) {
-					flag = (QUADABEX.PJPlayerPrefs.GetList(QUADABEX.PJConst.NEW_SPECIAL_LIST + GSingleton<StorageUser>.instance.userNo.ToString()).Count > 0);
+				if (!isNew) {
+					isNew = (QUADABEX.PJPlayerPrefs.GetList(QUADABEX.PJConst.NEW_SPECIAL_LIST + GSingleton<StorageUser>.instance.userNo.ToString()).Count > 0);
 				}
 				break;
 			}
@@ -1303,53 +1303,53 @@ namespace FENNODEX {
 					ulong savedSeasonNo = System.Convert.ToUInt64( QUADABEX.PJPlayerPrefs.GetString(QUADABEX.PJConst.KINGDOM_SEASON + GSingleton<StorageUser>.instance.userNo.ToString(), "0") );
 					KingdomScheduleData kingdomScheduleData = GSingleton<KingdomDataPoolManager>.instance.GetKingdomScheduleData( QUADABEX.KingdomBattleScheduleType.Season );
 					if (kingdomScheduleData != null) {
-						flag = ( savedSeasonNo != kingdomScheduleData.no );
+						isNew = ( savedSeasonNo != kingdomScheduleData.no );
 					}
-					if (!flag) {
+					if (!isNew) {
 						KingdomData kingdomData = GSingleton<KingdomDataPoolManager>.instance.GetKingdomData( GSingleton<StorageUser>.instance.userData.GetUserKingdomNo() );
-						flag = GSingleton<KingdomDataPoolManager>.instance.IsReceivAbleKingdomBattleReward( kingdomData.kingdomNo, GSingleton<StorageUser>.instance.userNo, kingdomData.kingdomCreatedTime );
+						isNew = GSingleton<KingdomDataPoolManager>.instance.IsReceivAbleKingdomBattleReward( kingdomData.kingdomNo, GSingleton<StorageUser>.instance.userNo, kingdomData.kingdomCreatedTime );
 					}
 				}
 				break;
 			}
 			case ContentsMainView.Bottom.kQuestButton: {
-				flag = GSingleton<StorageUser>.instance.HasGetReceiveAbleAchievementByQuestType( QUADABEX.QuestType.Achievement );
+				isNew = GSingleton<StorageUser>.instance.HasGetReceiveAbleAchievementByQuestType( QUADABEX.QuestType.Achievement );
 				break;
 			}
 			case ContentsMainView.Bottom.kShopButton: {
-				bool flag2 = false;
+				bool isAbleUI = false;
 				if (!ShopView.IsAdLock()) {
-					System.DateTime dateTime = System.DateTime.UtcNow;
-					bool flag3 = false;
-					flag2 = ShopView.IsAbleUI(QUADABEX.PJConst.ADS_CARD_RESET_TABLE_NO, out flag3, out dateTime);
+					System.DateTime nextRefreshTime = System.DateTime.UtcNow;
+					bool isAdsShow = false;
+					isAbleUI = ShopView.IsAbleUI(QUADABEX.PJConst.ADS_CARD_RESET_TABLE_NO, out isAdsShow, out nextRefreshTime);
 				}
-				flag = (flag2 || GSingleton<StorageShop>.instance.isNewSpecialItemPackExposed);
-				if (!flag) {
+				isNew = (isAbleUI || GSingleton<StorageShop>.instance.isNewSpecialItemPackExposed);
+				if (!isNew) {
 					int shopEntranceDay = QUADABEX.PJPlayerPrefs.GetInt(QUADABEX.PJConst.SHOP_ENTRANCE_DAY + GSingleton<StorageUser>.instance.userNo.ToString(), 0);
 					// The shop mark also shows on the first visit each server day. ShopButtonClick
 					// stores the day of the month, so the same day number in a different month
 					// counts as already visited.
-					flag = (GSingleton<ServerTimeManager>.instance.GetServerTime( ServerType.kLobby ).Day != shopEntranceDay);
+					isNew = (GSingleton<ServerTimeManager>.instance.GetServerTime( ServerType.kLobby ).Day != shopEntranceDay);
 				}
 				break;
 			}}
-			return flag;
+			return isNew;
 		}
 
 		private void SetBattleNewIcon( )
 		{
-			bool flag = false;
+			bool isNew = false;
 			if (this._plunderData != null) {
 				TableCustomDataManager.BattleModeStageData tableCustomData = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.BattleModeStageData>(TableCustomDataManager.TableCustomDataType.kBattleModeStageData);
 				QUADABEX.BattleModeType plunderBattleModeType = GSingleton<StorageEvent>.instance.GetPlunderBattleModeType( this._plunderData.eventType );
 				QUADABEX.LadderTier battleModeTierLimit = tableCustomData.GetBattleModeTierLimit( plunderBattleModeType );
-				bool flag2 = GSingleton<StorageUser>.instance.userData.tier < battleModeTierLimit;
-				if (!flag2) {
+				bool isTierLocked = GSingleton<StorageUser>.instance.userData.tier < battleModeTierLimit;
+				if (!isTierLocked) {
 					double savedStartTime = System.Convert.ToDouble( QUADABEX.PJPlayerPrefs.GetString(QUADABEX.PJConst.PLUNDER_BATTLE_START_TIME + GSingleton<StorageUser>.instance.userNo.ToString(), "0") );
-					flag = ( savedStartTime != this._plunderData.startTime );
+					isNew = ( savedStartTime != this._plunderData.startTime );
 				}
 			}
-			this._battleNewMark.SetActive( flag );
+			this._battleNewMark.SetActive( isNew );
 		}
 
 		/// <summary>
@@ -1396,10 +1396,10 @@ namespace FENNODEX {
 				this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(1));
 				this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(2));
 			} else {
-				bool flag = this.PlunderBattlePossibleCheck();
+				bool isPlunderPossible = this.PlunderBattlePossibleCheck();
 				switch (this._plunderBattleMode) {
 				case QUADABEX.BattleModeType.PlunderNormal: {
-					if (flag) {
+					if (isPlunderPossible) {
 						this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(14));
 					} else {
 						this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(21));
@@ -1407,7 +1407,7 @@ namespace FENNODEX {
 					break;
 				}
 				case QUADABEX.BattleModeType.PlunderHard: {
-					if (flag) {
+					if (isPlunderPossible) {
 						this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(16));
 					} else {
 						this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(22));
@@ -1415,7 +1415,7 @@ namespace FENNODEX {
 					break;
 				}
 				case QUADABEX.BattleModeType.PlunderHell: {
-					if (flag) {
+					if (isPlunderPossible) {
 						this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(18));
 					} else {
 						this.AddWaitSpeechBubbleList(QUADABEX.TableContentsExplanation.GetData(23));
@@ -1808,8 +1808,8 @@ namespace FENNODEX {
 				System.DateTime dateTime = new System.DateTime(1970, 1, 1);
 				// Milliseconds since 1970, using the DateTime ticks. This is the same unit
 				// CurrentEventState receives elsewhere in this file.
-				double num = (double)((GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby).Ticks - dateTime.Ticks) / 10000L);
-				EventState eventState = this._eventData.CurrentEventState( num );
+				double currentServerUnixTime = (double)((GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby).Ticks - dateTime.Ticks) / 10000L);
+				EventState eventState = this._eventData.CurrentEventState( currentServerUnixTime );
 				this._timerLabelText = "-";
 				switch (eventState) {
 				case EventState.READY: {
