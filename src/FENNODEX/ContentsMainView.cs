@@ -545,7 +545,6 @@ namespace FENNODEX {
 		/// </summary>
 		private void ProcessTutorialAddtionalAction(int tableNo, System.Action<bool> blockerSettingAction, System.Action<bool> processFinishAction)
 		{
-			bool obj = true;
 			switch (tableNo) {
 			case 400: {
 				processFinishAction(false);
@@ -675,7 +674,7 @@ namespace FENNODEX {
 				QUADABEX.ContentsUIBase.GetView(QUADABEX.UIViewNo.kKingdomView).OpenView();
 				return;
 			}}
-			processFinishAction(obj);
+			processFinishAction(true);
 		}
 
 		/// <summary>
@@ -936,8 +935,7 @@ namespace FENNODEX {
 			}
 			QUADABEX.LadderTier tier = GSingleton<StorageUser>.instance.userData.tier;
 			QUADABEX.LadderTier battleModeTierLimit = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.BattleModeStageData>(TableCustomDataManager.TableCustomDataType.kBattleModeStageData).GetBattleModeTierLimit(battleModeType);
-			bool flag = tier < battleModeTierLimit;
-			if (flag) {
+			if (tier < battleModeTierLimit) {
 				FENNODEXUtil.OnToastMessageAndEffectSound(string.Format(QUADABEX.TableUIString.GetUIString(807), FENNODEXUtil.GetTierName(battleModeTierLimit)), "Sound/Se/", "failure_sound");
 			} else {
 				FENNODEXUtil.OnToastMessageAndEffectSound(QUADABEX.TableUIString.GetUIString(854), "Sound/Se/", "failure_sound");
