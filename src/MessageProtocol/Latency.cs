@@ -56,10 +56,10 @@ namespace MessageProtocol
 			{
 				while (true)
 				{
-					int num = stream.ReadByte();
-					if (num == -1)
+					int keyByte = stream.ReadByte();
+					if (keyByte == -1)
 						break;
-					switch (num)
+					switch (keyByte)
 					{
 					case 8:
 						// The varint is read as ulong and cast back to long, which restores
@@ -67,7 +67,7 @@ namespace MessageProtocol
 						instance.SendTime = (long)ProtocolParser.ReadUInt64(stream);
 						continue;
 					default:
-                            Key key = ProtocolParser.ReadKey((byte)num, stream);
+                            Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				  switch (key.Field) {
 				    case 0: throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
 				  }

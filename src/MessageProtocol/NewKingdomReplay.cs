@@ -69,10 +69,10 @@ namespace MessageProtocol
                 while (true)
                 {
                     // End of stream is the normal end of an unprefixed message.
-                    int num = stream.ReadByte();
-                    if (num == -1)
+                    int keyByte = stream.ReadByte();
+                    if (keyByte == -1)
                         break;
-                    switch (num)
+                    switch (keyByte)
                     {
                         case 18:
                             // A repeated ReceiveGroup field merges into the existing object
@@ -109,7 +109,7 @@ namespace MessageProtocol
                         default:
                             // ReadKey decodes the rest of the multi-byte varint key starting from
                             // the byte already read.
-                            Key key = ProtocolParser.ReadKey((byte)num, stream);
+                            Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
                                     switch (key.Field) {
                                       // Field 0 is never valid in protobuf, so it means the stream
                                       // is out of step.

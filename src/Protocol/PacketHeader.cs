@@ -81,18 +81,18 @@ namespace Protocol {
 			instance.Type = PacketType.None;
 			// Varint length prefix is added to the current position to form an absolute stop
 			// offset; reading past it throws instead of stopping.
-			long num = (long) ProtocolParser.ReadUInt32(stream);
-			num += stream.Position;
+			long limit = (long) ProtocolParser.ReadUInt32(stream);
+			limit += stream.Position;
 			while(true) {
-				if (stream.Position >= num) {
-					if (stream.Position == num)
+				if (stream.Position >= limit) {
+					if (stream.Position == limit)
 						break;
 					throw new ProtocolBufferException("Read past max limit");
 				}
-				int num1 = stream.ReadByte();
-				if (num1 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 					throw new EndOfStreamException();
-				switch(num1) {
+				switch(keyByte) {
 					case 8:
 						instance.Type = (PacketType) ProtocolParser.ReadUInt64(stream);
 						continue;
@@ -100,7 +100,7 @@ namespace Protocol {
 						instance.Size = (int) ProtocolParser.ReadUInt64(stream);
 						continue;
 					default:
-						Key key = ProtocolParser.ReadKey((byte) num1, stream);
+						Key key = ProtocolParser.ReadKey((byte) keyByte, stream);
 						uint field = key.Field;
 						if (field == 0U)
 							throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
@@ -113,17 +113,17 @@ namespace Protocol {
 
 		public static PacketHeader DeserializeLength(Stream stream, int length, PacketHeader instance) {
 			instance.Type = PacketType.None;
-			long num = stream.Position + (long) length;
+			long limit = stream.Position + (long) length;
 			while(true) {
-				if (stream.Position >= num) {
-					if (stream.Position == num)
+				if (stream.Position >= limit) {
+					if (stream.Position == limit)
 						break;
 					throw new ProtocolBufferException("Read past max limit");
 				}
-				int num1 = stream.ReadByte();
-				if (num1 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 					throw new EndOfStreamException();
-				switch(num1) {
+				switch(keyByte) {
 					case 8:
 						instance.Type = (PacketType) ProtocolParser.ReadUInt64(stream);
 						continue;
@@ -131,7 +131,7 @@ namespace Protocol {
 						instance.Size = (int) ProtocolParser.ReadUInt64(stream);
 						continue;
 					default:
-						Key key = ProtocolParser.ReadKey((byte) num1, stream);
+						Key key = ProtocolParser.ReadKey((byte) keyByte, stream);
 						uint field = key.Field;
 						if (field == 0U)
 							throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
