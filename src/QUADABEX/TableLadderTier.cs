@@ -26,18 +26,18 @@ namespace QUADABEX
 			TextAsset textAsset = ResourceLoader.LoadResource<TextAsset>(path, true);
 			// Row 0 is the header, so parsing starts at index 1; splitting on '\r' first drops the
 			// carriage return left by CRLF line endings.
-			string[] array = textAsset.text.Split('\n');
-			for (int i = 1; i < array.Length; i++)
+			string[] strLine = textAsset.text.Split('\n');
+			for (int i = 1; i < strLine.Length; i++)
 			{
-				string[] array2 = array[i].Split('\r');
-				string[] array3 = array2[0].Split('\t');
+				string[] strCol = strLine[i].Split('\r');
+				string[] strCell = strCol[0].Split('\t');
 				// Blank lines, including the trailing one after the last newline, split into a
 				// single field and are skipped.
-				if (array3.Length <= 1)
+				if (strCell.Length <= 1)
 				{
 					continue;
 				}
-				TableLadderTierData tableLadderTierData = new TableLadderTierData(array3);
+				TableLadderTierData tableLadderTierData = new TableLadderTierData(strCell);
 				// Dictionary.Add throws on a duplicate row number, so every "no" in the sheet must
 				// be unique.
 				_sheet.Add(tableLadderTierData.no, tableLadderTierData);
@@ -559,12 +559,12 @@ namespace QUADABEX
 				_stringSheet.Clear();
 				string path = "tabledatalocalize/301_LadderTier_" + nation.ToString();
 				TextAsset textAsset = ResourceLoader.LoadResource<TextAsset>(path, true);
-				string[] array = textAsset.text.Split('\n');
-				for (int i = 1; i < array.Length; i++)
+				string[] strLine = textAsset.text.Split('\n');
+				for (int i = 1; i < strLine.Length; i++)
 				{
-					string[] array2 = array[i].Split('\r');
-					string[] array3 = array2[0].Split('\t');
-					if (array3.Length <= 1)
+					string[] strCol = strLine[i].Split('\r');
+					string[] strCell = strCol[0].Split('\t');
+					if (strCell.Length <= 1)
 					{
 						continue;
 					}
@@ -573,7 +573,7 @@ namespace QUADABEX
 					int result = 0;
 					try
 					{
-						result = Convert.ToInt32(array3[0]);
+						result = Convert.ToInt32(strCell[0]);
 					}
 					catch (Exception ex)
 					{
@@ -581,11 +581,11 @@ namespace QUADABEX
 						continue;
 					}
 					List<string> list = new List<string>();
-					for (int j = 1; j < array3.Length; j++)
+					for (int j = 1; j < strCell.Length; j++)
 					{
 						// The sheet stores line breaks as the two characters backslash and n; they
 						// become real newlines here.
-						list.Add(array3[j].Replace("\\n", "\n"));
+						list.Add(strCell[j].Replace("\\n", "\n"));
 					}
 					// A duplicate row number in the localized sheet throws here.
 					_stringSheet.Add(result, list);
