@@ -346,7 +346,7 @@ namespace FENNODEX
 
             if(_curlobbyCardTableNo == 0)
             {
-                _curlobbyCardTableNo = 9;
+                _curlobbyCardTableNo = DEFAULT_LOBBY_CARD_TABLE_NO;
                 OutGameDeckData outGameDeckData = GSingleton<StorageUser>.instance.userData.privateUserData.currentDeckData;
 
                 System.Collections.Generic.List<CardData> list = new System.Collections.Generic.List<CardData>( outGameDeckData.cardUnitNoList.Count );
