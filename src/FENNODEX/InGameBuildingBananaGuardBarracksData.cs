@@ -23,7 +23,7 @@ namespace FENNODEX
 			: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
 		{
 			// 좌우 생성거리.
-			_summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 1000.0f);
+			_summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * StageManager.CONVERT_X_POSITION_VALUE);
 			// 클론 생성 시간(초).
 			_cloneSummonTimeTicks = (Int64)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 10000000.0f);
 		}

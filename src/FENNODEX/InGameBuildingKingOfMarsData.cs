@@ -11,7 +11,7 @@ namespace FENNODEX {
 		public InGameBuildingKingOfMarsData (SortedDictionary<ulong, InGameSummonDataBase> fieldUnitList, ulong objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX) : base (fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX) {
 			// propertyValueList[0] is a distance in tiles scaled by 1000, so 0.5 becomes 500
 			// position units ahead of the building.
-			_summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 1000);
+			_summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * StageManager.CONVERT_X_POSITION_VALUE);
 			// propertyValueList[1] is a delay in seconds; 1.5 gives 15,000,000 ticks between the
 			// trigger and the clones appearing.
 			_cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * TimeSpan.TicksPerSecond);

@@ -21,7 +21,7 @@ namespace FENNODEX
 		{
 			// Table value scaled by 1000 into position units, e.g. 1.5 becomes 1500 added ahead of
 			// the unit's X when a clone is summoned.
-			_summonPosAddValue	 = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 1000);
+			_summonPosAddValue	 = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * StageManager.CONVERT_X_POSITION_VALUE);
 			// Seconds converted to 100-nanosecond ticks (10,000,000 per second), e.g. 0.5 becomes
 			// 5,000,000 ticks of delay before the clone appears.
 			_cloneSummonTimeTicks = (long)(System.Convert.ToSingle(_tableUnitData.propertyValueList[2]) * 10000000);

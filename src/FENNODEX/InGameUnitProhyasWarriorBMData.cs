@@ -32,7 +32,7 @@ namespace FENNODEX
             _attackSummonTriggerTimeTicks = (long)((Convert.ToSingle(_tableUnitData.propertyValueList[1])) * 10000000.0f);
             // The third property is the forward offset of the first minion, scaled by 1000. For
             // example, 1.5 becomes 1,500.
-            _summonPosAddValue = (int)((Convert.ToSingle(_tableUnitData.propertyValueList[2])) * 1000f);
+            _summonPosAddValue = (int)((Convert.ToSingle(_tableUnitData.propertyValueList[2])) * StageManager.CONVERT_X_POSITION_VALUE);
         }
 
         /// <summary>

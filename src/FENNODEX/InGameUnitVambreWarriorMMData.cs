@@ -37,7 +37,7 @@ namespace FENNODEX
 
             // The pull gap is scaled by 1000 into the same fixed-point position units as
             // _curPositionX. A table value of 3 places the grabbed unit 3000 units from this one.
-            _grabPosGap = (Convert.ToInt32(_tableUnitData.propertyValueList[2]) * 1000);
+            _grabPosGap = (Convert.ToInt32(_tableUnitData.propertyValueList[2]) * StageManager.CONVERT_X_POSITION_VALUE);
             _grabDamageRate = Convert.ToSingle(_tableUnitData.propertyValueList[3]);
         }
 

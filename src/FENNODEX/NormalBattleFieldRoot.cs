@@ -627,7 +627,7 @@ namespace FENNODEX
                     // Field positions are stored as integers in thousandths of a local unit, so
                     // the tile's x is scaled by 1000 before comparing. For example, x = 2.5 gives
                     // 2500.
-                    int distance = Mathf.Abs(targetData.curPositionX - (int)(attackerPosTile.transform.localPosition.x * 1000));
+                    int distance = Mathf.Abs(targetData.curPositionX - (int)(attackerPosTile.transform.localPosition.x * StageManager.CONVERT_X_POSITION_VALUE));
 
                     // Targets beyond eyesight, converted from tiles to position units, are
                     // skipped. The scan continues, so a later enemy inside sight can still return
@@ -692,7 +692,7 @@ namespace FENNODEX
                     bool isInAttackableRange = true;
 
                     // 드래그 선택시 타겟의 y좌표
-                    int distance = Mathf.Abs(targetData.curPositionX - (int)(attackerPosTile.transform.localPosition.x * 1000));
+                    int distance = Mathf.Abs(targetData.curPositionX - (int)(attackerPosTile.transform.localPosition.x * StageManager.CONVERT_X_POSITION_VALUE));
 
                     // 드래그하고 있는 유닛 카드 소환범위(타일 단위)를 실제 소환 좌표로 변경한 좌표
                     float selectingCardRearRange = 0;
@@ -801,7 +801,7 @@ namespace FENNODEX
                     bool isAttackableUnit = true;
 
                     // 드래그 선택시 타겟의 y좌표
-                    int distance = Mathf.Abs((int)(targetPosTile.transform.localPosition.x * 1000) - attackerData.curPositionX);
+                    int distance = Mathf.Abs((int)(targetPosTile.transform.localPosition.x * StageManager.CONVERT_X_POSITION_VALUE) - attackerData.curPositionX);
 
                     // An enemy is marked only if it has a positive attack reach and the drop point
                     // lies within its tracking reach.
@@ -1737,7 +1737,7 @@ namespace FENNODEX
                                     {
                                         // Store the ghost's offset in thousandths so range checks
                                         // can read the ghost like a field unit.
-                                        int posX = (int)(tempUnitObj.transform.localPosition.x * 1000);
+                                        int posX = (int)(tempUnitObj.transform.localPosition.x * StageManager.CONVERT_X_POSITION_VALUE);
                                         controller.objData.SetPositionX(posX);
                                     }
 

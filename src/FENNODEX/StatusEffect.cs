@@ -17,8 +17,8 @@ namespace FENNODEX
 			_attackSpeedRate			= tableData.attackSpeedRate;
 
 			// Stored as an int scaled by 1000, so 0.25 becomes 250; finer fractions are truncated.
-			_magnetMovePos				= (int)(tableData.magnetMovePos * 1000f);
-			_knockbackPow				= (int)(tableData.knockbackPow * 1000f);
+			_magnetMovePos				= (int)(tableData.magnetMovePos * StageManager.CONVERT_X_POSITION_VALUE);
+			_knockbackPow				= (int)(tableData.knockbackPow * StageManager.CONVERT_X_POSITION_VALUE);
 
 			// Seconds to .NET ticks at 10,000,000 per second, so 1.5 s becomes 15,000,000.
 			_durationTicks				= (long)(tableData.statusEffectDuration * 10000000.0f);
