@@ -215,7 +215,7 @@ namespace FENNODEX
 			{
 				return;
 			}
-			UpdateObjPosition((int)(_speed * ((float)deltaTimeTicks / 10000000f)));
+			UpdateObjPosition((int)(_speed * (deltaTimeTicks / 10000000f)));
 			float limitPos = 0f;
 			// Allies cross their limit by moving past it to the right; enemies by moving past it
 			// to the left.
@@ -396,7 +396,7 @@ namespace FENNODEX
 			_targetList.Add(_attackFirstTargetUnit);
 			// targetCount 0 means no limit on splash targets; otherwise the main target counts
 			// toward the limit.
-			if (_tableUnitData.targetCount == 0f || (float)_targetList.Count < _tableUnitData.targetCount)
+			if (_tableUnitData.targetCount == 0f || _targetList.Count < _tableUnitData.targetCount)
 			{
 				System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
 				while (enumerator.MoveNext())
@@ -410,7 +410,7 @@ namespace FENNODEX
 					{
 						_targetList.Add(otherObj);
 					}
-					if (!(_tableUnitData.targetCount <= 0f) && (float)_targetList.Count >= _tableUnitData.targetCount)
+					if (!(_tableUnitData.targetCount <= 0f) && _targetList.Count >= _tableUnitData.targetCount)
 					{
 						break;
 					}

@@ -85,7 +85,7 @@ namespace FENNODEX
 			}
 			else if (_tableUnitData.moveSpeed > 0f)
 			{
-				UpdateObjPosition((int)(_speed * ((float)deltaTimeTicks / 10000000f)));
+				UpdateObjPosition((int)(_speed * (deltaTimeTicks / 10000000f)));
 				float limitPos = 0f;
 				if (_teamDirection == StorageBattle.instance.alliesTeamDirection)
 				{
@@ -185,7 +185,7 @@ namespace FENNODEX
 			}
 			_targetList.Clear();
 			_targetList.Add(_attackFirstTargetUnit);
-			if (_tableUnitData.targetCount == 0f || (float)_targetList.Count < _tableUnitData.targetCount)
+			if (_tableUnitData.targetCount == 0f || _targetList.Count < _tableUnitData.targetCount)
 			{
 				System.Collections.IDictionaryEnumerator enumerator = _fieldUnitList.GetEnumerator();
 				while (enumerator.MoveNext())
@@ -197,7 +197,7 @@ namespace FENNODEX
 						{
 							_targetList.Add(otherObj);
 						}
-						if (!(_tableUnitData.targetCount <= 0f) && (float)_targetList.Count >= _tableUnitData.targetCount)
+						if (!(_tableUnitData.targetCount <= 0f) && _targetList.Count >= _tableUnitData.targetCount)
 						{
 							break;
 						}

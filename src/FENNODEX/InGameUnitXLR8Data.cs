@@ -31,9 +31,9 @@ namespace FENNODEX
         {
             // Example: a table value of 3 with tileSize 100 gives a trigger range of 300 position
             // units.
-            this._specialActionTriggerRange = Convert.ToSingle(this._tableUnitData.propertyValueList[1]) * (float)tileSize;
+            this._specialActionTriggerRange = Convert.ToSingle(this._tableUnitData.propertyValueList[1]) * tileSize;
             this._specialAttackDamage = Convert.ToSingle(this._tableUnitData.propertyValueList[2]);
-            this._specialAttackTriggerRange = Convert.ToSingle(this._tableUnitData.propertyValueList[3]) * (float)tileSize;
+            this._specialAttackTriggerRange = Convert.ToSingle(this._tableUnitData.propertyValueList[3]) * tileSize;
             this._specialActionIncreaseValue = Convert.ToSingle(this._tableUnitData.propertyValueList[4]);
         }
 
@@ -109,7 +109,7 @@ namespace FENNODEX
         /// </summary>
         public override UnitState UpdateState(long deltaTimeTicks, long playTimeTicks)
         {
-            if (this._curState < UnitState.Dead && (double)this.curHP <= 0.0)
+            if (this._curState < UnitState.Dead && this.curHP <= 0.0)
             {
                 this.ChangeState(UnitState.Dead);
                 return this._curState;
@@ -123,7 +123,7 @@ namespace FENNODEX
             this.UpdateSpecialStatePossibleCoolTime(deltaTimeTicks);
             // When _speedRate is zero or less, state logic is frozen, though damage, effects and
             // the cooldown above still advance.
-            if ((double)this._speedRate > 0.0)
+            if (this._speedRate > 0.0)
             {
                 switch (this._curState)
                 {
@@ -326,7 +326,7 @@ namespace FENNODEX
         protected override void UpdateMove(long deltaTimeTicks, long playTimeTicks)
         {
             this._movingCheckTime += deltaTimeTicks;
-            if ((double)this._tableUnitData.attackSpeed > 0.0)
+            if (this._tableUnitData.attackSpeed > 0.0)
             {
                 if (this._trackingTargetUnit != null)
                 {
@@ -407,9 +407,9 @@ namespace FENNODEX
                 }
             }
             // Units with no move speed never advance or reach the Consume line.
-            if ((double)this._tableUnitData.moveSpeed <= 0.0)
+            if (this._tableUnitData.moveSpeed <= 0.0)
                 return;
-            this.UpdateObjPosition((int)(this._speed * ((float)deltaTimeTicks / 10000000f)));
+            this.UpdateObjPosition((int)(this._speed * (deltaTimeTicks / 10000000f)));
             float limitX = 0.0f;
             // Allies move toward smaller X, so they consume once they pass below the lane limit;
             // enemies consume once they pass above it. This only happens while the opposing side
@@ -475,7 +475,7 @@ namespace FENNODEX
             }
             // The wait shrinks faster under a higher _attackSpeedRate: a rate of 2 halves the idle
             // time.
-            this._specialAttackWaitTimeTicks -= (long)((float)deltaTimeTicks * this._attackSpeedRate);
+            this._specialAttackWaitTimeTicks -= (long)(deltaTimeTicks * this._attackSpeedRate);
             if (this._specialAttackWaitTimeTicks > 0L)
                 return;
             this.ResetSpecialAttackWaitTime();
@@ -499,7 +499,7 @@ namespace FENNODEX
                 this._prevPositionX = this._curPositionX;
                 // Boosted step: speed 200, 0.1 s, multiplier 3 and speedRate 1 give 60 units per
                 // tick. Fractions are dropped, so very small deltas may not move the unit at all.
-                int moveDistance = (int)(this._speed * ((float)deltaTimeTicks / 10000000f) * this._specialActionIncreaseValue * this._speedRate);
+                int moveDistance = (int)(this._speed * (deltaTimeTicks / 10000000f) * this._specialActionIncreaseValue * this._speedRate);
                 if (this._specialFirstTargetUnit.curPositionX > this._curPositionX)
                 {
                     this._curDirection = UnitDirection.right;
@@ -658,7 +658,7 @@ namespace FENNODEX
             this._specialFirstTargetUnit.UpdateHp(playTimeTicks, 0L, amt, this._userNo, this._objSeqNo, 0L, (List<StatusEffectPack>)null);
             // afterHP is used so that damage already pending counts when deciding whether this hit
             // kills.
-            if ((double)this._specialFirstTargetUnit.afterHP > 0.0)
+            if (this._specialFirstTargetUnit.afterHP > 0.0)
                 return;
             this._specialFirstTargetUnit.attackerList.Remove((InGameObjDataBase)this);
             this._attackFirstTargetUnit = (InGameObjDataBase)null;
