@@ -365,17 +365,17 @@ namespace FENNODEX {
 					synopsisPrefabName = data.scenarioPrefab;
 				}
 				if (!string.IsNullOrEmpty( synopsisPrefabName )) {
-					SynopsisPlayPopup popup1 = QUADABEX.PopupBase.GetPopup<SynopsisPlayPopup>( QUADABEX.UIPopupNo.kSynopsisPlayPopup );
-					popup1.SetDataWithOpenPopup( maxTier );
-					popup1.SetCloseAfterFunc(delegate {
-						WorldOpenPopup popup2 = QUADABEX.PopupBase.GetPopup<WorldOpenPopup>( QUADABEX.UIPopupNo.kWorldOpenPopup );
-						popup2.OpenDefaultPopup();
-						popup2.SetCloseAfterFunc( new EventDelegate.Callback( this.WorldOpenPopupCloseAction ) );
+					SynopsisPlayPopup synopsisPlayPopup = QUADABEX.PopupBase.GetPopup<SynopsisPlayPopup>( QUADABEX.UIPopupNo.kSynopsisPlayPopup );
+					synopsisPlayPopup.SetDataWithOpenPopup( maxTier );
+					synopsisPlayPopup.SetCloseAfterFunc(delegate {
+						WorldOpenPopup worldOpenPopup = QUADABEX.PopupBase.GetPopup<WorldOpenPopup>( QUADABEX.UIPopupNo.kWorldOpenPopup );
+						worldOpenPopup.OpenDefaultPopup();
+						worldOpenPopup.SetCloseAfterFunc( new EventDelegate.Callback( this.WorldOpenPopupCloseAction ) );
 					});
 				} else {
-					WorldOpenPopup popup3 = QUADABEX.PopupBase.GetPopup<WorldOpenPopup>( QUADABEX.UIPopupNo.kWorldOpenPopup );
-					popup3.OpenDefaultPopup();
-					popup3.SetCloseAfterFunc( new EventDelegate.Callback( this.WorldOpenPopupCloseAction ) );
+					WorldOpenPopup worldOpenPopup = QUADABEX.PopupBase.GetPopup<WorldOpenPopup>( QUADABEX.UIPopupNo.kWorldOpenPopup );
+					worldOpenPopup.OpenDefaultPopup();
+					worldOpenPopup.SetCloseAfterFunc( new EventDelegate.Callback( this.WorldOpenPopupCloseAction ) );
 				}
 			} else {
 				this.UpdateFixedUI();
@@ -594,9 +594,9 @@ namespace FENNODEX {
 				break;
 			}
 			case 1852: {
-				WorldOpenPopup popup2 = QUADABEX.PopupBase.GetPopup<WorldOpenPopup>(QUADABEX.UIPopupNo.kWorldOpenPopup);
-				if (popup2.isOpen) {
-					popup2.ClosePopup();
+				WorldOpenPopup worldOpenPopup = QUADABEX.PopupBase.GetPopup<WorldOpenPopup>(QUADABEX.UIPopupNo.kWorldOpenPopup);
+				if (worldOpenPopup.isOpen) {
+					worldOpenPopup.ClosePopup();
 				}
 				break;
 			}
@@ -615,9 +615,9 @@ namespace FENNODEX {
 			}
 			case 2000: {
 				processFinishAction(false);
-				SocialPopup popup3 = QUADABEX.PopupBase.GetPopup<SocialPopup>(QUADABEX.UIPopupNo.kSocialPopup);
-				popup3.OpenDefaultPopup();
-				popup3.SetCloseAfterFunc(delegate {
+				SocialPopup socialPopup = QUADABEX.PopupBase.GetPopup<SocialPopup>(QUADABEX.UIPopupNo.kSocialPopup);
+				socialPopup.OpenDefaultPopup();
+				socialPopup.SetCloseAfterFunc(delegate {
 					this.ShowTutorialMainView( 0 );
 				});
 				return;
@@ -629,12 +629,12 @@ namespace FENNODEX {
 			}
 			case 2200: {
 				processFinishAction(false);
-				HelpPopup popup4 = QUADABEX.PopupBase.GetPopup<HelpPopup>(QUADABEX.UIPopupNo.kHelpPopup);
-				popup4.OpenDefaultPopup();
-				popup4.SetCloseAfterFunc(delegate {
-					HelpDetailPopup popup5 = QUADABEX.PopupBase.GetPopup<HelpDetailPopup>(QUADABEX.UIPopupNo.kHelpDetailPopup);
-					if (popup5.isOpen) {
-						popup5.SetCloseAfterFunc(delegate {
+				HelpPopup helpPopup = QUADABEX.PopupBase.GetPopup<HelpPopup>(QUADABEX.UIPopupNo.kHelpPopup);
+				helpPopup.OpenDefaultPopup();
+				helpPopup.SetCloseAfterFunc(delegate {
+					HelpDetailPopup helpDetailPopup = QUADABEX.PopupBase.GetPopup<HelpDetailPopup>(QUADABEX.UIPopupNo.kHelpDetailPopup);
+					if (helpDetailPopup.isOpen) {
+						helpDetailPopup.SetCloseAfterFunc(delegate {
 							this.ShowTutorialMainView( 0 );
 						});
 					}
@@ -751,9 +751,9 @@ namespace FENNODEX {
 
 		private void OpenEventPopup( )
 		{
-			EventPopup popup1 = QUADABEX.PopupBase.GetPopup<EventPopup>( QUADABEX.UIPopupNo.kEventQuestPopup );
-			popup1.OpenDefaultPopup();
-			popup1.SetCloseAfterFunc(delegate {
+			EventPopup eventPopup = QUADABEX.PopupBase.GetPopup<EventPopup>( QUADABEX.UIPopupNo.kEventQuestPopup );
+			eventPopup.OpenDefaultPopup();
+			eventPopup.SetCloseAfterFunc(delegate {
 				this.SetTopRightMenuNewIcon( ContentsMainView.TopRight.kEventQuestButton );
 			});
 		}
@@ -1503,11 +1503,11 @@ namespace FENNODEX {
 			case QUADABEX.SpeechBubbleImgConditionType.PlunderModeHardProgress:
 			case QUADABEX.SpeechBubbleImgConditionType.PlunderModeHellProgress:
 				{
-					double currentServerUnixTime2 = Util.ConvertDateTimeToUnixTime(GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby));
-					if (this._plunderData.CurrentEventState(currentServerUnixTime2) == EventState.PROGRESS)
+					double currentServerUnixTime = Util.ConvertDateTimeToUnixTime(GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby));
+					if (this._plunderData.CurrentEventState(currentServerUnixTime) == EventState.PROGRESS)
 					{
-						System.TimeSpan timeSpan2 = Util.ConvertUnixTimeToDateTime(this._plunderData.endTime) - GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby);
-						additionalData = FENNODEXUtil.GetDisplayTimeString(timeSpan2);
+						System.TimeSpan timeSpan = Util.ConvertUnixTimeToDateTime(this._plunderData.endTime) - GSingleton<ServerTimeManager>.instance.GetServerTime(ServerType.kLobby);
+						additionalData = FENNODEXUtil.GetDisplayTimeString(timeSpan);
 					}
 					else
 					{
