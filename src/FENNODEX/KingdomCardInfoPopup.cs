@@ -53,9 +53,9 @@ namespace FENNODEX
 
 			// Lookup-only item types and max-level cards skip all upgrade calculation. The upgrade
 			// flags are then cleared.
-			if( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound
-				|| _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing
-				|| _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomInfo
+			if( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound
+				|| _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing
+				|| _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomInfo
 				|| cardData.level >= cardData.maxLevel ) {
 
 				_isExpEnoughToUpgrade			= false;
@@ -108,14 +108,14 @@ namespace FENNODEX
 			base.SetUI();
 
 			KingdomCardInfoItem		cardInfoItem			= _cardInfoItem as KingdomCardInfoItem;
-			cardInfoItem.SetData( cardData, FENNODEX.KingdomCardInfoItem.CardInfoItemType.kNone );
+			cardInfoItem.SetData( cardData, KingdomCardInfoItem.CardInfoItemType.kNone );
 			cardInfoItem.SetDisplayLevel( false );
 			cardInfoItem.SetCardInfoGaugeParentPosition( Vector3.down * 125.0f );
 
 			// Lookup-only item types hide the gauge, matching the early return in SetData.
-			bool					isKingdomCardInfo		= ( _currentItemType != FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing
-															&& _currentItemType != FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound 
-															&& _currentItemType != FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomInfo );
+			bool					isKingdomCardInfo		= ( _currentItemType != KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing
+															&& _currentItemType != KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound 
+															&& _currentItemType != KingdomCardInfoItem.CardInfoItemType.kKingdomInfo );
 			cardInfoItem.SetCardInfoGaugeParentActive( isKingdomCardInfo );
 		}
 
@@ -124,19 +124,19 @@ namespace FENNODEX
 			// 왕국 도감 정보는 특성 확인 버튼 필요 없음.
 			// 특성 정보가 대체되어 있으면 특성 확인은 버튼 자체가 생기지 않도록 처리
 			bool					isPossibleToCheckSpecialAttack			= ( cardTableData.unitSummonType == UnitSummonType.Unit )
-																			&& ( _currentItemType != FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing )
-																			&& ( _currentItemType != FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound )
-																			&& ( _currentItemType != FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomInfo )
+																			&& ( _currentItemType != KingdomCardInfoItem.CardInfoItemType.kKingdomNotFoundForKing )
+																			&& ( _currentItemType != KingdomCardInfoItem.CardInfoItemType.kKingdomNotFound )
+																			&& ( _currentItemType != KingdomCardInfoItem.CardInfoItemType.kKingdomInfo )
 																			&& ( originCardTableData.table115Link != -1 );
-			SetButtonActive( FENNODEX.KingdomCardInfoPopup.Buttons.kSpecialButton, isPossibleToCheckSpecialAttack );
+			SetButtonActive( Buttons.kSpecialButton, isPossibleToCheckSpecialAttack );
 
 			bool					isPossibleToUpgradeNextLevel			= ( _isPossibleToUpgradeNextLevel == true )
 																			&& (
-																				( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomDeckForKing )
-																				|| ( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomOwnedForKing )
-																				|| ( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing )
+																				( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomDeckForKing )
+																				|| ( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomOwnedForKing )
+																				|| ( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing )
 																			);
-			SetButtonActive( FENNODEX.KingdomCardInfoPopup.Buttons.kUpgradeButton, isPossibleToUpgradeNextLevel );
+			SetButtonActive( Buttons.kUpgradeButton, isPossibleToUpgradeNextLevel );
 
 			// The block overlay is shown only when the upgrade button itself is visible but exp or
 			// kingdom points fall short.
@@ -147,15 +147,15 @@ namespace FENNODEX
 			// of the normal one. Exactly one of the two shows for those types.
 			bool					isPossibleToUpgradeNextLevelDisable		= ( ( isPossibleToUpgradeNextLevel == false )
 																			&& (
-																				( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomDeckForKing )
-																				|| ( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomOwnedForKing )
-																				|| ( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing )
+																				( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomDeckForKing )
+																				|| ( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomOwnedForKing )
+																				|| ( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomDonationForKing )
 																			) );
-			SetButtonActive( FENNODEX.KingdomCardInfoPopup.Buttons.kUpgradeDisableButton, isPossibleToUpgradeNextLevelDisable );
+			SetButtonActive( Buttons.kUpgradeDisableButton, isPossibleToUpgradeNextLevelDisable );
 
 			// Only the king's owned list offers the use button.
-			bool					isPossibleToUseUnit						= ( _currentItemType == FENNODEX.KingdomCardInfoItem.CardInfoItemType.kKingdomOwnedForKing );
-			SetButtonActive( FENNODEX.KingdomCardInfoPopup.Buttons.kUseButton, isPossibleToUseUnit );
+			bool					isPossibleToUseUnit						= ( _currentItemType == KingdomCardInfoItem.CardInfoItemType.kKingdomOwnedForKing );
+			SetButtonActive( Buttons.kUseButton, isPossibleToUseUnit );
 		}
 	}
 }
