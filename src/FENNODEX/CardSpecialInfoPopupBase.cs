@@ -306,14 +306,29 @@ namespace FENNODEX
                 return;
             }
 
+            if (SetCategoryAddon() == false)
+            {
+                return;
+            }
+
+            // Zero makes SetUI fall back to this card's own table number.
+            int unitTableNo = 0;
+
+            // 보여줘야 하는 유닛의 tableNo를 인자로 호출합니다.
+            SetUI(unitTableNo);
+        }
+
+        // Fills the addon of the current category's special type for the popup's own card. A
+        // special type with no matching addon child under kSpecialTypeParent is logged, and the
+        // popup is not filled in.
+        private bool SetCategoryAddon()
+        {
             _detailSpecialData = _cardSpecialData.GetDetailSpecialData(_currentSpecialCategoryIndex);
 
-            // A special type with no matching addon child under kSpecialTypeParent is logged and
-            // the popup is not filled in.
             if (_cardSpecialInfoPopupAddonDictionary.ContainsKey((int)_detailSpecialData.specialType) == false)
             {
-                QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SetData, _specialTypeAddonDictionary not contain key. key= ", _detailSpecialData.specialType);
-                return;
+                QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SetCategoryAddon, _specialTypeAddonDictionary not contain key. key= ", _detailSpecialData.specialType);
+                return false;
             }
 
             _currentCardSpecialInfoPopupAddonBase = _cardSpecialInfoPopupAddonDictionary[(int)_detailSpecialData.specialType];
@@ -325,13 +340,8 @@ namespace FENNODEX
 
             _currentCardSpecialInfoPopupAddonBase.SetSpecialSettingAble(specialSettingAble);
 
-            _currentCardSpecialInfoPopupAddonBase.SetData(_cardSpecialData, _detailSpecialData, cardData);
-
-            // Zero makes SetUI fall back to this card's own table number.
-            int unitTableNo = 0;
-
-            // 보여줘야 하는 유닛의 tableNo를 인자로 호출합니다.
-            SetUI(unitTableNo);
+            _currentCardSpecialInfoPopupAddonBase.SetData(_cardSpecialData, _detailSpecialData, _cardData);
+            return true;
         }
 
         // 인자의 불린값으로 모든 인게임 유닛 오브젝트들을 켜거나 끕니다.
@@ -556,19 +566,10 @@ namespace FENNODEX
 
             _currentSpecialCategoryIndex = categoryIndex;
 
-            _detailSpecialData = _cardSpecialData.GetDetailSpecialData(_currentSpecialCategoryIndex);
-
-            if (_cardSpecialInfoPopupAddonDictionary.ContainsKey((int)_detailSpecialData.specialType) == false)
+            if (SetCategoryAddon() == false)
             {
-                QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SelectSpecialCategory, _specialTypeAddonDictionary not contain key. key= ", _detailSpecialData.specialType);
                 return;
             }
-
-            _currentCardSpecialInfoPopupAddonBase = _cardSpecialInfoPopupAddonDictionary[(int)_detailSpecialData.specialType];
-
-            SetSpecialDataList();
-            _currentCardSpecialInfoPopupAddonBase.SetSpecialSettingAble(GetSpecialSettingAble());
-            _currentCardSpecialInfoPopupAddonBase.SetData(_cardSpecialData, _detailSpecialData, _cardData);
 
             // Clearing the loaded card makes SetUI rebuild the tabs and the addon for the new category.
             _currentCardTableData = null;
