@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "reply WAIT", "notify SUCCEED" }, seen);
         }
 
-        private static GameObject Child(GameObject parent, string name)
+        internal static GameObject Child(GameObject parent, string name)
         {
             GameObject child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);

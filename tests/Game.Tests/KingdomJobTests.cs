@@ -486,8 +486,7 @@ namespace Game.Tests
         // A numbered part of a view: a child object with its component.
         private static T Part<T>(GameObject parent, string no) where T : Component
         {
-            GameObject child = new GameObject(no);
-            child.transform.SetParent(parent.transform, false);
+            GameObject child = FrameworkRulesTests.Child(parent, no);
             return typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
         }
 

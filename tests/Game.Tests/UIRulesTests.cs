@@ -91,15 +91,15 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             GameObject menuObject = new GameObject("ReplayMenu");
-            GameObject directing = Child(menuObject, "100");
-            GameObject buttons = Child(directing, "1");
+            GameObject directing = FrameworkRulesTests.Child(menuObject, "100");
+            GameObject buttons = FrameworkRulesTests.Child(directing, "1");
             buttons.AddComponent<UIPanel>();
-            UIButton pause = Child(buttons, "1").AddComponent<UIButton>();
-            GameObject speed = Child(buttons, "2");
+            UIButton pause = FrameworkRulesTests.Child(buttons, "1").AddComponent<UIButton>();
+            GameObject speed = FrameworkRulesTests.Child(buttons, "2");
             speed.AddComponent<UIButton>();
             speed.AddComponent<UILabel>();
-            UIButton quit = Child(buttons, "3").AddComponent<UIButton>();
-            Child(directing, "2").AddComponent<UIButton>();
+            UIButton quit = FrameworkRulesTests.Child(buttons, "3").AddComponent<UIButton>();
+            FrameworkRulesTests.Child(directing, "2").AddComponent<UIButton>();
             InGameUIReplayMenu menu = menuObject.AddComponent<InGameUIReplayMenu>();
             try
             {
@@ -117,13 +117,6 @@ namespace Game.Tests
             {
                 Time.timeScale = 1f;
             }
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
 
         // A finished battle is written under its owner; the record room lists it again from the
