@@ -239,9 +239,8 @@ namespace FENNODEX
                 return string.Empty;
             }
 
-            // Text starting with the keyword has the keyword removed and is then used as a format
-            // string with {0} filled. Any other braces in that text would make string.Format
-            // throw.
+            // Text starting with the keyword has the keyword removed and then has {0} replaced by
+            // the remaining time. Any other braces in that text stay as they are.
             if (changedText.StartsWith(REMAINING_TIME_KEY_WORD))
             {
                 changedText = changedText.Remove(0, REMAINING_TIME_KEY_WORD.Length);
@@ -249,15 +248,15 @@ namespace FENNODEX
                 // startTime moves forward with each showing, so the displayed remaining time
                 // shrinks. Example: a 3h window shown 3 times reads 3h, then 2h, then 1h.
                 System.TimeSpan remainingTimeSpan = (notificationData.endTime - notificationData.startTime);
-                changedText = string.Format(changedText, FENNODEXUtil.GetDisplayTimeString(remainingTimeSpan));
+                changedText = changedText.Replace("{0}", FENNODEXUtil.GetDisplayTimeString(remainingTimeSpan));
             }
 
             return changedText;
         }
 
         /// <summary>
-        /// One queued notice. startTime is the next time it will be shown, not the original start,
-        /// and it advances after each showing.
+        /// One queued notice. startTime is the next time it will be shown, at first its start (or
+        /// the slot it was created in, if late), and it advances after each showing.
         /// </summary>
         public class TopNotificationData
         {
@@ -290,8 +289,8 @@ namespace FENNODEX
                 _titleText = titleText_;
                 _messageText = messageText_;
 
-                // Catches up when created late by skipping showings whose slot has already passed.
-                // The first slot used is start plus one interval, not start itself. If every slot
+                // Catches up when created late by skipping showings whose slot has already passed,
+                // that is whose next slot is due too. The first slot is start itself. If every slot
                 // has passed, the count reaches 0, and the first showing still happens and then
                 // removes the notice.
                 if (_remainingShowCount > 1)
@@ -299,13 +298,13 @@ namespace FENNODEX
                     while (_remainingShowCount > 0)
                     {   // 이벤트 표시 시간전에 함수 호출이 늦을 경우를 대비 
                         var elapsedDateTime = _startTime.AddMilliseconds(_nextNotificationMillieSecond);
-                        _startTime = elapsedDateTime;
                         var isTimeOver = ServerTimeManager.instance.IsTimeOver(ServerType.kLobby, elapsedDateTime);
                         if (isTimeOver == false)
                         {
                             break;
                         }
 
+                        _startTime = elapsedDateTime;
                         --_remainingShowCount;
                     }
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using FENNODEX;
 using QUADABEX;
 using UnityEngine;
@@ -16,7 +17,8 @@ namespace Game.Tests
     }
 
     // Rules of the lobby's UI bases that the jobs lean on: a view reached by its number, going
-    // back through the opened views, the record room's saved replays and the replay's pause.
+    // back through the opened views, the record room's saved replays, the replay's pause and the
+    // top notices.
     [Collection("UIRules")]
     public class UIRulesTests
     {
@@ -174,6 +176,31 @@ namespace Game.Tests
                 Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", previousPath);
                 Directory.Delete(dataPath, true);
             }
+        }
+
+        // A table notice pushed before its start is first due at the start; one pushed during its
+        // second slot is due at once, at that slot.
+        [Fact]
+        public void TableNoticeIsDueFromItsStart()
+        {
+            const long hour = 3600000;
+            long now = (long)Util.ConvertDateTimeToUnixTime(ServerTimeManager.instance.GetServerTime(ServerType.kLobby));
+            TopNotification.TopNotificationData early = new TopNotification.TopNotificationData(1, now + hour, now + 4 * hour, 3, "", "");
+            TopNotification.TopNotificationData late = new TopNotification.TopNotificationData(2, now - hour * 3 / 2, now + hour * 3 / 2, 3, "", "");
+
+            Assert.Equal(Util.ConvertUnixTimeToDateTime(now + hour), early.startTime);
+            Assert.Equal(Util.ConvertUnixTimeToDateTime(now - hour / 2), late.startTime);
+        }
+
+        // Notice text after the remaining-time keyword has the time put at {0}; other braces stay.
+        [Fact]
+        public void RemainingTimeNoticeKeepsItsOtherBraces()
+        {
+            PlayerLoop.Reset();
+            MethodInfo getText = typeof(TopNotification).GetMethod("GetText", BindingFlags.NonPublic | BindingFlags.Instance);
+            object[] args = { "[REMAINING_TIME]{Event} ends in {0}", new TopNotification.TopNotificationData("", "") };
+
+            Assert.Equal("{Event} ends in -", getText.Invoke(MonoSingleton<TopNotification>.instance, args));
         }
     }
 }
