@@ -450,10 +450,11 @@ namespace FENNODEX
             }
 
             QUADABEX.TutorialSkipType toSkipType = _currentTutorialData.skipSection;
-            // Steps with no skip section do not chain any further; only steps that have a skip
-            // section continue automatically.
+            // Steps with no skip section have no section end to reach, so they start the next step
+            // at once.
             if(toSkipType == QUADABEX.TutorialSkipType.NONE)
             {   // 스킵 기능이 없는 경우 
+                StartTutorial(nextTutorialTableNo, _processTutorialAdditionalAction, _tutorialSectionEndAction);
                 return;
             }
 

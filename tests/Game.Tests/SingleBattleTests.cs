@@ -213,6 +213,22 @@ namespace Game.Tests
             AssertNextStartUpGoesToTheLobby();
         }
 
+        // A lobby guide step with no skip section (350 here) runs on to its next step (400) when the
+        // player finishes it, as a step with one does.
+        [Fact]
+        public void GuideStepWithoutSkipSectionRunsOnToItsNextStep()
+        {
+            TutorialProcessInfo tutorial = StartUpToTheChoice("100/2");
+            PlayerLoop.Run(15, () => SceneChanger.curScene == SceneList.Lobby);
+            typeof(TableTutorialData).GetField("_skipSection", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(TableTutorial.GetData(350), TutorialSkipType.NONE);
+
+            LobbyGuide(tutorial);
+            Play(() => !tutorial.isPlayTutorial);
+            Assert.Equal(400, CompletedTutorial());
+            Assert.Equal(Start(TutorialSkipType.Section5), tutorial.currentTutorialTableNo);
+        }
+
         // RequestSummon takes the card's cost from the player's mana and refuses a card the mana
         // doesn't cover.
         [Fact]
