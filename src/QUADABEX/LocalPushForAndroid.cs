@@ -23,8 +23,9 @@ namespace QUADABEX
 		protected override void RegisterPushAlarm(QUADABEX.LocalPushBase.BasePushAlarmInfo pushAlarm)
 		{
 			// Argument order must match the native RegisterAlarm signature: id, delay in
-			// milliseconds, title, description.
-			this._androidNativeObject.Call("RegisterAlarm", new object[] { pushAlarm._pushRegisterID, pushAlarm._pushLaunchDelayMillisecond, pushAlarm._pushTitle, pushAlarm._pushDescription });
+			// milliseconds from now, title, description. The delay runs to the stored launch time,
+			// as registering comes later than the add (on pause, or in a later session).
+			this._androidNativeObject.Call("RegisterAlarm", new object[] { pushAlarm._pushRegisterID, (int)(System.DateTime.Parse(pushAlarm._pushLaunchTime) - System.DateTime.Now).TotalMilliseconds, pushAlarm._pushTitle, pushAlarm._pushDescription });
 		}
 
 		protected override void RemoveRegisterPushAlarm(int registerPushID)

@@ -6,8 +6,8 @@ using UnityEngine;
 namespace QUADABEX
 {
     /// <summary>
-    /// One matching-condition row. Columns 3 to 6 hold two type and value pairs, and "-1" leaves a
-    /// slot empty.
+    /// One matching-condition row. Columns 3 to 6 hold two type and value pairs, and a type of "-1"
+    /// leaves its pair empty.
     /// </summary>
     public class TableMainMatchingConditionData
     {
@@ -22,15 +22,15 @@ namespace QUADABEX
             _no = Convert.ToInt32(splitData[0]);
             _nextLink = Convert.ToInt32(splitData[1]);
             _timeIncrease = Convert.ToInt32(splitData[2]);
-            // Types and values are added to separate lists, so an index lines them up only when
-            // both fields of a pair are set or both are "-1". With type 2 and value "-1" in the
-            // first pair and 5, 1.5 in the second, the types are [2, 5] and the values are [1.5].
+            // Each value is added under its own type's check, so an index lines a type up with its
+            // value. With type 2 and value "-1" in the first pair and 5, 1.5 in the second, the
+            // types are [2, 5] and the values are [-1, 1.5].
             if (splitData[3] != "-1") _mainMatchingConditionTypeList.Add((MatchingConditionType)Convert.ToInt32(splitData[3]));
             // Convert.ToSingle parses with the invariant culture, so a decimal point does not depend
             // on the device locale.
-            if (splitData[4] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
+            if (splitData[3] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture));
             if (splitData[5] != "-1") _mainMatchingConditionTypeList.Add((MatchingConditionType)Convert.ToInt32(splitData[5]));
-            if (splitData[6] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
+            if (splitData[5] != "-1") _mainMatchingConditionList.Add(Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture));
         }
 
 		//! 번호
@@ -151,8 +151,8 @@ namespace QUADABEX
 		public static float GetMainMatchingConditionByOrder(int tableNo, int order)
 		{
 			if (!instance._sheet.ContainsKey(tableNo)) { Debug.LogError("The key is not valid : " + tableNo); }
-			// The value list is filled on its own, so a given order may not match the same order
-			// in the type list.
+			// The value list is filled under the type list's checks, so an order matches the same
+			// order in the type list.
 			return instance._sheet[tableNo].mainMatchingConditionList[order];
 		}
     }
