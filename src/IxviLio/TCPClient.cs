@@ -52,6 +52,9 @@ namespace IxviLio
         // 수신 받은 메시지를 저장할 큐
         private Queue<ReceivedMessage> _receivedMessageQueue = new Queue<ReceivedMessage>();
 
+        // The heartbeat timer's thread and the game thread both write to one stream.
+        private object _sendLock = new object();
+
         // HeartBeat용 타이머
         private Timer _heartbeatTimer;
 
@@ -211,7 +214,10 @@ namespace IxviLio
             _serverExceptionWaitTime = 0.0d;
 
             // NetCenter의 Receive 큐를 비워준다.
-            _receivedMessageQueue.Clear();
+            lock (_receivedMessageQueue)
+            {
+                _receivedMessageQueue.Clear();
+            }
 
             try
             {
@@ -400,7 +406,10 @@ namespace IxviLio
                 radomKeycity.CopyTo(buf, headerPacketSize);
 
                 // 서버로 보낸다
-                _networkStream.BeginWrite(buf, 0, buf.Length, WriteData, null);
+                lock (_sendLock)
+                {
+                    _networkStream.BeginWrite(buf, 0, buf.Length, WriteData, null);
+                }
             }
             catch (Exception e)
             {
@@ -435,7 +444,8 @@ namespace IxviLio
 
                 transferData.InvokeSuccessAction(readSize);
             }
-            catch (SocketException socketException)
+            // EndRead wraps a socket error in an IOException; OperationAborted is a read that our own Close ended.
+            catch (System.IO.IOException ioException) when (ioException.InnerException is SocketException socketException && socketException.SocketErrorCode != SocketError.OperationAborted)
             {
                 if (socketException.SocketErrorCode == SocketError.ConnectionReset)
                 {
@@ -483,6 +493,15 @@ namespace IxviLio
         {
             if (readBufferSize > 0)
             {
+                // A header can come in pieces: objectData holds the count read so far, the rest is read before parsing.
+                int headerReadSize = readBufferSize + (objectData == null ? 0 : (int)objectData);
+
+                if (headerReadSize < readBuffer.Length)
+                {
+                    ReadData(readBuffer, headerReadSize, readBuffer.Length - headerReadSize, ReadHeaderSuccess, headerReadSize);
+                    return;
+                }
+
                 Protocol.PacketHeader header = Protocol.PacketHeader.Deserialize(readBuffer);
 
                 if (header.Size > 0)
@@ -514,7 +533,10 @@ namespace IxviLio
 
                 if (received.IsBody())
                 {
-                    _receivedMessageQueue.Enqueue(received);
+                    lock (_receivedMessageQueue)
+                    {
+                        _receivedMessageQueue.Enqueue(received);
+                    }
 
                     if (received.packet_type != Protocol.PacketType.Ping)
                     {
@@ -540,26 +562,29 @@ namespace IxviLio
 
         public void FrameMove()
         {
-            while (_receivedMessageQueue.Count > 0)
+            lock (_receivedMessageQueue)
             {
-                ReceivedMessage received = _receivedMessageQueue.Peek();
-                _receivedMessageQueue.Dequeue();
-
-                List<IRmiStub>.Enumerator stubListEnumerator = _stubList.GetEnumerator();
-                bool processReceived = false;
-
-                while (stubListEnumerator.MoveNext())
+                while (_receivedMessageQueue.Count > 0)
                 {
-                    if (stubListEnumerator.Current.ProcessReceivedMessage(received) == true)
+                    ReceivedMessage received = _receivedMessageQueue.Peek();
+                    _receivedMessageQueue.Dequeue();
+
+                    List<IRmiStub>.Enumerator stubListEnumerator = _stubList.GetEnumerator();
+                    bool processReceived = false;
+
+                    while (stubListEnumerator.MoveNext())
                     {
-                        processReceived = true;
-                        break;
-                    }
-                } // foreach
+                        if (stubListEnumerator.Current.ProcessReceivedMessage(received) == true)
+                        {
+                            processReceived = true;
+                            break;
+                        }
+                    } // foreach
 
-                if (processReceived == false)
-                {
-                    _netClientEventInterface.OnPacketProcessed(received.packet_type);
+                    if (processReceived == false)
+                    {
+                        _netClientEventInterface.OnPacketProcessed(received.packet_type);
+                    }
                 }
             }
         }

@@ -146,7 +146,7 @@ namespace Servers
 
         // The header as the client parses it, the whole 10 bytes as protobuf: the padding is field 3 = 0,
         // pairs 0x18 0x00, with one non-canonical 0x18 0x80 0x00 where the count is odd. Header and body go
-        // in one write, as the client reads the header with a single read.
+        // in one write.
         static void Send(Conn conn, PacketType type, Response res)
         {
             if (conn == null) return;

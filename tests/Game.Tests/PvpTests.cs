@@ -267,15 +267,48 @@ namespace Game.Tests
             }
         }
 
+        // A header that comes in two reads is read whole before it is parsed.
+        [Fact]
+        public void HeaderSplitInTwoReadsArrivesWhole()
+        {
+            StartUp(NewNick(), true);
+            using (SplittingRelay relay = new SplittingRelay(2))
+            {
+                Assert.Equal(Protocol.ErrorCode.NONE_E, Match(IssueToken(BattleModeType.Ladder), relay.Port).Error);
+            }
+        }
+
+        // A server that drops the connection with what the client sent unread (so it resets) is left at once, not
+        // at the 5 s no-response time-out.
+        [Fact]
+        public void ServerResetIsLeftAtOnce()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(async () =>
+            {
+                Socket dropped = await listener.AcceptSocketAsync();
+                await Task.Delay(200);
+                dropped.Close();
+            });
+            TakeMatch("not-issued", BattleModeType.Ladder, ((IPEndPoint)listener.LocalEndpoint).Port);
+            bool left = false;
+            NetSingleton<PVPNetHandler_Clone>.instance.SetLeaveServerAction(() => left = true);
+            NetSingleton<PVPNetHandler_Clone>.instance.StartInGame();
+            PlayerLoop.Run(2, () => left);
+            listener.Stop();
+            Assert.True(left);
+        }
+
         // Between the client and the PvP stand-in: what the client sends goes on as it is; each packet the server
-        // sends goes on as its header, then its body in three writes 0.1 s apart.
+        // sends goes on as its header in headerPieces writes, then its body in three, 0.1 s apart.
         private sealed class SplittingRelay : IDisposable
         {
             private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
             private readonly TcpClient _server = new TcpClient();
             private TcpClient _client;
 
-            public SplittingRelay()
+            public SplittingRelay(int headerPieces = 1)
             {
                 _listener.Start();
                 Task.Run(async () =>
@@ -291,14 +324,19 @@ namespace Game.Tests
                         await fromServer.ReadExactlyAsync(header);
                         byte[] body = new byte[Protocol.PacketHeader.Deserialize(header).Size];
                         await fromServer.ReadExactlyAsync(body);
-                        await toClient.WriteAsync(header);
-                        for (int piece = 0; piece < 3; piece++)
-                        {
-                            await Task.Delay(100);
-                            await toClient.WriteAsync(body, body.Length * piece / 3, body.Length * (piece + 1) / 3 - body.Length * piece / 3);
-                        }
+                        await WriteInPieces(toClient, header, headerPieces);
+                        await WriteInPieces(toClient, body, 3);
                     }
                 });
+            }
+
+            private static async Task WriteInPieces(NetworkStream stream, byte[] bytes, int pieces)
+            {
+                for (int piece = 0; piece < pieces; piece++)
+                {
+                    await Task.Delay(100);
+                    await stream.WriteAsync(bytes, bytes.Length * piece / pieces, bytes.Length * (piece + 1) / pieces - bytes.Length * piece / pieces);
+                }
             }
 
             public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
