@@ -1097,9 +1097,8 @@ public class TableStageControlData
     protected List<float> _subMatchingConditionList = new List<float>();
 
     /// <summary>
-    /// Needs at least 8 fields. Columns 2/4/6 are condition types and 3/5/7 their values. Each list
-    /// skips "-1" on its own, so type i matches value i only while each pair is filled or empty
-    /// together.
+    /// Needs at least 8 fields. Columns 2/4/6 are condition types and 3/5/7 their values. A type of
+    /// "-1" leaves its pair empty, so type i matches value i.
     /// </summary>
     public TableSubMatchingConditionData(string[] splitData)
     {
@@ -1110,17 +1109,16 @@ public class TableStageControlData
       {
         _subMatchingConditionTypeList.Add((MatchingConditionType)System.Convert.ToInt32(splitData[2]));
       }
-      if (splitData[3] != "-1")
+      if (splitData[2] != "-1")
       {
-        // A value of exactly "-1" is treated as empty and cannot be stored as a real condition
-        // value. Other values are parsed with the invariant culture.
+        // The value is kept under its type's check. Values are parsed with the invariant culture.
         _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture));
       }
       if (splitData[4] != "-1")
       {
         _subMatchingConditionTypeList.Add((MatchingConditionType)System.Convert.ToInt32(splitData[4]));
       }
-      if (splitData[5] != "-1")
+      if (splitData[4] != "-1")
       {
         _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[5], System.Globalization.CultureInfo.InvariantCulture));
       }
@@ -1128,7 +1126,7 @@ public class TableStageControlData
       {
         _subMatchingConditionTypeList.Add((MatchingConditionType)System.Convert.ToInt32(splitData[6]));
       }
-      if (splitData[7] != "-1")
+      if (splitData[6] != "-1")
       {
         _subMatchingConditionList.Add(System.Convert.ToSingle(splitData[7], System.Globalization.CultureInfo.InvariantCulture));
       }

@@ -122,16 +122,19 @@ namespace Game.Tests
             }
         }
 
-        // A matching-condition row with a type but an empty ("-1") value in its first pair keeps the
-        // second pair's type and value at the same order.
+        // A main or sub matching-condition row with a type but an empty ("-1") value in its first
+        // pair keeps the second pair's type and value at the same order.
         [Fact]
-        public void MainMatchingConditionPairsStayAlignedWhenAValueIsEmpty()
+        public void MatchingConditionPairsStayAlignedWhenAValueIsEmpty()
         {
             var row = new TableMainMatchingConditionData("1\t-1\t0\t2\t-1\t5\t1.5".Split('\t'));
+            var subRow = new TableSubMatchingConditionData("1\t-1\t2\t-1\t5\t1.5\t-1\t-1".Split('\t'));
 
             Assert.Equal(MatchingConditionType.WinningRate, row.mainMatchingConditionTypeList[1]);
             Assert.Equal(2, row.mainMatchingConditionList.Count);
             Assert.Equal(1.5f, row.mainMatchingConditionList[1]);
+            Assert.Equal(MatchingConditionType.WinningRate, subRow.subMatchingConditionTypeList[1]);
+            Assert.Equal(1.5f, subRow.subMatchingConditionList[1]);
         }
 
         // Each language file's rows, English and Korean, are the same rows with as many cells and the
